@@ -1,0 +1,10 @@
+using UnityEngine;
+using Vision;
+
+
+/// <summary>
+/// Empty type with no members.
+/// </summary>
+public class CanvasLayerAnimateSystem
+{
+}

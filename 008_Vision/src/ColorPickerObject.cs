@@ -1,0 +1,12 @@
+using Battlehub.RTEditor;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Serialization;
+using UnityEngine.UI;
+
+/// <summary>
+/// Carries no behaviour; it only marks an object as part of the picker.
+/// </summary>
+public class ColorPickerObject : MonoBehaviour
+{
+}

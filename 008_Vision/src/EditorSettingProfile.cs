@@ -1,0 +1,4 @@
+public class EditorSettingProfile {
+    public string Group;
+    IPropertiesProvider property;
+}

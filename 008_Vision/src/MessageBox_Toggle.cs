@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MessageBox_Toggle : MonoBehaviour {
+    void Start () {
+
+    }
+
+    void Update () {
+
+    }
+}

@@ -1,0 +1,18 @@
+using Evravel.TTS.Analysis;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Vision.MovieDirector.Editor;
+using Vision.Repo;
+
+public class ResPanel_Particles : ResourcesPanelBasic
+{
+
+    private void listContents()
+    {
+
+        // The result of GetParticles is not used here.
+        Resource.repo.GetParticles();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Drawer for audio clip entries.
+/// </summary>
+public class ResourceContentDrawerAudioClip : ResourceContentDrawer
+{
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Drawer for image entries.
+/// </summary>
+public class ResourceContentDrawerImage : ResourceContentDrawer
+{
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Drawer for particle entries.
+/// </summary>
+public class ResourceContentDrawerParticles : ResourceContentDrawer
+{
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Drawer for skybox entries.
+/// </summary>
+public class ResourceContentDrawerSkybox : ResourceContentDrawer
+{
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Drawer for subtitle style entries.
+/// </summary>
+public class ResourceContentDrawerSubtitleStyle : ResourceContentDrawer
+{
+
+}

@@ -1,0 +1,6 @@
+public class ResourceContentObjectFileTmp : ResourceContentObjectFile
+{
+    public ResourceContentObjectFileTmp(string filename) : base(filename)
+    {
+    }
+}

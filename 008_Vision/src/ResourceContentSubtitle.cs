@@ -1,0 +1,6 @@
+public class ResourceContentSubtitle
+{
+    public ResourceContentSubtitle()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class ResourceContentText : ResourceContent
+{
+    public ResourceContentText()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class SubtitleEditorWindow {
+    [SerializeField]
+    public uguiTextLogger Log;
+}

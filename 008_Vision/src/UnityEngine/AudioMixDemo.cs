@@ -1,0 +1,7 @@
+namespace UnityEngine
+{
+    public class AudioMixDemo : MonoBehaviour
+    {
+        
+    }
+}

@@ -1,0 +1,13 @@
+namespace UnityEngine 
+{
+    using Battlehub.RTHandles;
+    using Vision.Handle;
+    using Vision.MovieDirector;
+
+    /// <summary>
+    /// Adds nothing to BaseHandle; all behaviour is inherited.
+    /// </summary>
+    public class RuntimeHandle : BaseHandle
+    {
+    }
+}

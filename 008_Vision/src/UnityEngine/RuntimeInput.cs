@@ -1,0 +1,9 @@
+namespace UnityEngine
+{
+    /// <summary>
+    /// Declares no members of its own.
+    /// </summary>
+    public class RuntimeInput
+    {
+    }
+}

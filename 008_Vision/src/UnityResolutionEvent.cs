@@ -1,0 +1,4 @@
+using UnityEngine.Events;
+
+public class UnityResolutionEvent : UnityEvent<int, int> {
+}

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using TalbevikCor.FIO;
+using UnityEngine;
+
+namespace Vision.MovieDirector
+{
+    // 目录树
+    class HierarchyView
+    {
+        // 平铺的obj
+        List<HierarchyItem> children;
+        public HierarchyView()
+        {
+            children = new List<HierarchyItem>();
+        }
+
+        /// <summary>
+        /// Sorts in place on every call; List.Sort throws unless the element type is comparable,
+        /// and HierarchyItem as shown does not implement IComparable.
+        /// </summary>
+        public HierarchyItem[] ListChildren() {
+            children.Sort();
+            return children.ToArray();
+        }
+
+        public void AddRange(IEnumerable<HierarchyItem> obj)
+        {
+            children.AddRange(obj);
+        }
+
+        public void Clear()
+        {
+            children.Clear();
+        }
+
+        public void Add(HierarchyItem obj) {
+
+            children.Add(obj);
+        }
+    }
+
+
+
+    class HierarchyItem {
+        public VisionObjectType objectType;
+        public string Name;
+        public int weight;
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+namespace Vision.Reporter
+{
+    public class Console
+    {
+        ILogger SampleLog = new FileLogerSample();
+
+        ILogger FullLog = new FileLogerFull();
+
+        internal void Application_logMessageReceived(string condition, string stackTrace, LogType type)
+        {
+            // This message is dropped entirely, from both files and the early log.
+            if (condition.Contains("Screen position out of view frustum"))
+                return;
+
+
+            // These two messages skip the log files but can still reach the early log.
+            if (!condition.Contains("注册字体")
+                && !condition.Contains("donsent support glow effect"))
+            {
+                SampleLog.AppendLog(type, condition, stackTrace);
+
+                FullLog.AppendLog(type, condition, stackTrace);
+            }
+
+            // Before loading finishes, messages are also forwarded to Global.Log.
+            if (VisionApp.AppState == AppState.BEFORE_LOAD)
+            {
+                Global.Log.Normal(condition);
+            }
+        }
+
+        public Console()
+        {
+            Application.logMessageReceived += Application_logMessageReceived;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections;
+
+namespace Vision.Video
+{
+	/// <summary>
+	/// Subclasses supply a mix option and a coroutine run before mixing.
+	/// </summary>
+	public abstract class AudioMixerEvent
+	{
+        public abstract AudioMixOption GetOption();
+		internal abstract IEnumerator Prepare();
+		
+	}
+}

@@ -1,0 +1,17 @@
+using Vision.MovieDirector;
+using Vision.MovieDirector.Editor;
+using Vision.MovieDirectorConfig;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class VisionFileCreateTTSAudio : IVisionFileCreateHandler
+{
+    public void Handle(VisionFile fff)
+    {
+
+
+        // TTS audio is only created while a timeline is being instantiated.
+        if (!TimelineGUIManager.TIMELINE_INSTANTIATE_ING) return;
+        Timeline_SubtitleAudio.CreateAudio(fff as Audio_TTS_File);
+    }
+}

@@ -1,0 +1,32 @@
+using Vision.MovieDirector;
+using Vision.MovieDirector.Editor;
+using Vision.MovieDirectorConfig;
+using UnityEngine;
+using UnityEngine.UI;
+using Vision.Animation;
+using static ATokenResponse;
+using TalbevikCor.Unity;
+using MC;
+
+/// <summary>
+/// Casts the incoming file to T; a file of another type reaches handle as null.
+/// </summary>
+public class VisionFileCreation<T> : IVisionFileCreateHandler where T:VisionFile
+{
+    public void Handle(VisionFile file)
+    {
+        handle( file as T);
+    }
+
+    protected virtual void handle(T tfile)
+    {
+    }
+
+}
+
+public class VisionFileCreationDebugName : VisionFileCreation<VisionFile>
+{
+    protected override void handle(VisionFile file)
+    {
+    }
+}

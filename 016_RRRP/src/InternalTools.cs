@@ -1,0 +1,43 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Security.Cryptography;
+using Vision.RRRP;
+
+internal static class InternalTools
+{
+    private static SHA1 sha;
+    private const string RandomStr = "qwertyuiopasdfghjklzxcvbnmQWERTYUIOPASDFGHJKLZXCVBNM0123456789";
+    public static string Get_SHA1(byte[] data)
+    {
+        if (sha == null)
+            sha = new SHA1CryptoServiceProvider();
+        byte[] _sha_byteData = sha.ComputeHash(data);
+        // Hash text is uppercase hex pairs joined by dashes, so all 20 bytes give 59 characters.
+        string _sha_strData = BitConverter.ToString(_sha_byteData);
+        return _sha_strData;
+    }
+
+    public static FileType GetFileTypeByFileName(string fileName)
+    {
+        return FileType.NONE;
+    }
+
+    public static string RandonString(int length, string comclude = RandomStr)
+    {
+        int _lub = comclude.Length;
+        // The seed is only the current millisecond (0 to 999), so calls within the same
+        // millisecond return the same string.
+        int _Millisecond = DateTime.Now.Millisecond % 9999;
+        Random rnd = new Random(_Millisecond);
+
+
+        StringBuilder builder = new StringBuilder();
+        for (int i = 0; i< length;  ++i)
+        {
+            // Next() is never negative, so the modulo always lands inside the character set.
+            builder.Append(comclude[rnd.Next() % _lub]);
+        }
+        return builder.ToString();
+    }
+}
