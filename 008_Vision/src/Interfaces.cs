@@ -18,11 +18,6 @@ public interface I3DAnimationClip : IPlayableObject
     void ReloadParameters();
 }
 
-public interface IAnimScReateFactory
-{
-    I3DAnimationClip Create(string className);
-}
-
 public interface ICRPObject
 {
     bool RedoDelete();

@@ -124,12 +124,3 @@ public struct PointerDetail
         position = data.position;
     }
 }
-
-public enum HandleAnchor2D
-{
-    none = -1,
-
-    highLeft,highCenter,highRight,
-    CenterLeft,Center,CenterRight,
-    LowLeft,LowCenter,LowRight
- };

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-public interface IObjectsPlayer<T>
-{
-    void PlayOneShot(T obj);
-}
 public class PlayerParticle : MonoBehaviour, IObjectsPlayer<ParticleSystem>
 {
     public void PlayOneShot(ParticleSystem obj)
