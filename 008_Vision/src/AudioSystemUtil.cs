@@ -6,7 +6,7 @@ using System.Linq;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using TalbevikCor.Serialize;
 using TalbevikCor.Unity.Common;
 

@@ -3,7 +3,7 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using VisionEditor;
+using static VisionEditor;
 using Object = UnityEngine.Object;
 
 public class CanvasLayerCustom : ICanvasLayer

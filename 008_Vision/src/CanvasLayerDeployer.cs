@@ -1,5 +1,5 @@
 using UnityEngine;
-using VisionEditor;
+using static VisionEditor;
 using HRenderer = UnityEngine.Renderer;
 using System.Collections.Generic;
 /// <summary>

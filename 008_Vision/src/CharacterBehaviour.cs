@@ -8,7 +8,7 @@ using Evravel.Data.Character;
 using UnityEngine;
 using UnityEngine.Events;
 using Vision.MovieDirector;
-using VisionEditor;
+using static VisionEditor;
 using v3dCharacter.Character;
 using VisionTimeline;
 using VisionTimeline.AssetDragDrop;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Points to a raw file through a guid link in the current scene.

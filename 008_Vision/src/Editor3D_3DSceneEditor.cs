@@ -6,7 +6,7 @@ using System.Linq;
 using Battlehub.RTCommon;
 using Ionic.Zip;
 using UnityEngine;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using Vision.MovieDirector.Editor.functional;
 using Vision.Unity;
 using Vision.Unity.WinApi;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using VAEditor;
+using static VAEditor;
 
 public class EditorHandleGUI : Common.MonoSingleton<EditorHandleGUI>
 {

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using CoroutineHelper = TalbevikCor.Unity.CoroutineHelper;
 
 /// <summary>

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.UI;
 using ZenFulcrum.EmbeddedBrowser;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using TalbevikCor.Security;
 using TalbevikCor.Win32;
 

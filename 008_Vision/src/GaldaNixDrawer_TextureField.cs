@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Texture slot that opens the asset browser. It can open from its click-area button, or from a

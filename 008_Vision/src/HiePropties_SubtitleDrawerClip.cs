@@ -10,7 +10,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Inspector row for one subtitle line: time fields, text, estimated speaking time, speech

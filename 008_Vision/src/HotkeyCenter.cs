@@ -5,7 +5,7 @@ using LitJson;
 using Battlehub.RTCommon;
 
 using Vision.MovieDirector;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 /// <summary>
 /// 全局熱鍵配置文件
 /// </summary>

@@ -1,4 +1,4 @@
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 /// <summary>
 /// 不允许出现 update 等函数到加载场景
 /// </summary>

@@ -1,4 +1,4 @@
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Builds the editor's top-level menus keyed by their display title; only File and Help are

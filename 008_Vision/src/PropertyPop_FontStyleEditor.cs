@@ -1,4 +1,4 @@
-using Evravel.ColorPicker;
+using static Evravel.ColorPicker;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using TalbevikCor.Unity;
 using UnityEngine.EventSystems;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Pop-up that lists the font presets as clickable clips and closes on any click outside itself.

@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using System.IO;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Item for a 3D object resource that can be dragged into the scene.

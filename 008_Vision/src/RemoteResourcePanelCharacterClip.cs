@@ -1,7 +1,7 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using v3dCharacter.Character;
 using UnityEngine.UI;
 

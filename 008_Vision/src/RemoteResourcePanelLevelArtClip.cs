@@ -1,7 +1,7 @@
 using TalbevikCor.Win32;
 using System.IO;
 using UnityEngine;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Item for a scene resource that is deployed on click.

@@ -3,7 +3,7 @@ using System.IO;
 using TalbevikCor.Unity;
 using UnityEngine;
 using UnityEngine.Networking;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Panel clip for a downloaded skybox; clicking it loads the local bundle and applies its first

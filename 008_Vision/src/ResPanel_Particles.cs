@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using Vision.Repo;
 
 public class ResPanel_Particles : ResourcesPanelBasic

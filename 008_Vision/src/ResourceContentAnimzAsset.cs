@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using TriLibCore;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using UnityEngine;
 using UnityEngine.Networking;
 

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using v3dCharacter.Character;
 using TalbevikCor.Unity;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 public class ResourceContentCharacterRawFile : ResourceContentCharacter
 {

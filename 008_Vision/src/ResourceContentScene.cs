@@ -4,7 +4,7 @@ using TalbevikCor.Unity;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 public class SceneConfig
 {

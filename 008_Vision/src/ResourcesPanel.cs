@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using TalbevikCor.MVC.Patterns;
 using TalbevikCor.MVC.Interfaces;
 using UnityEngine;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using System.Linq;
 
 /// <summary>

@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TMPro;
 using System.IO;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using Vision.MovieDirector.Editor.CLI;
 using UnityEngine.Networking;
 

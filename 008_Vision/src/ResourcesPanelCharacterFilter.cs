@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine;

@@ -2,7 +2,7 @@ using TalbevikCor.MVC.Interfaces;
 using TalbevikCor.MVC.Patterns;
 using System;
 using UnityEngine;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 public class ResourcesPanelDrawer : MonoBehaviour, IMediator
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 public class ResourcesPanelParticleClip : MonoBehaviour, IRecyclable
 {

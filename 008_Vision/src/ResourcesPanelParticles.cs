@@ -1,5 +1,5 @@
 using UnityEngine;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Builds the particle list once at Start from the repository.

@@ -6,7 +6,7 @@ using LitJson;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using System;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Loads skybox categories into the dropdown, then lists every skybox from the asset service.

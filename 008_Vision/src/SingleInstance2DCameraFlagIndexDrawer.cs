@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using VAEditor;
+using static VAEditor;
 using VAEditor.RuntimeEditor_BT;
 
 public partial class SingleInstance2DCameraFlagIndexDrawer : MonoBehaviour

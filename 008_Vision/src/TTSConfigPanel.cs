@@ -6,7 +6,7 @@ using Evravel.TTS.Data.Task;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 public class TTSConfigPanel : MonoBehaviour {
     #region

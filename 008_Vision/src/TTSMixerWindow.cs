@@ -1,5 +1,5 @@
 using Battlehub.RTSaveLoad2.Interface;
-using Global;
+using static Global;
 using TalbevikCor.Unity.Common;
 using TalbevikCor.Unity.SelectableScrollViewer;
 using Evravel.TTS.Data;
@@ -9,7 +9,7 @@ using Evravel.TTS.Data.Task;
 using TriLibCore.SFB;
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 public class TTSMixerWindow : MonoBehaviour
 {

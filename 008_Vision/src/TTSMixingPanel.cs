@@ -4,7 +4,7 @@ using Evravel.TTS.Data.Task;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 public class TTSMixingPanel : RectMonoBehaviour
 {

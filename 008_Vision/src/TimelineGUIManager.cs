@@ -11,7 +11,7 @@ using UnityEngine.UI;
 using Vision;
 using Vision.Animation.Data;
 using Vision.MovieDirector;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using Vision.MovieDirector.Editor.StaticResource;
 using Vision.Util;
 using static Timeline_SARFrame;

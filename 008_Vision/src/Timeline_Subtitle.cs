@@ -4,12 +4,12 @@ using SRT;
 using System;
 using TalbevikCor.MVC.Interfaces;
 using TalbevikCor.MVC.Patterns;
-using VisionEditor;
+using static VisionEditor;
 using System.Collections.Generic;
 using TalbevikCor.MVC.Core;
 using TalbevikCor.Unity;
 using Game_Editor;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using System.Linq;
 
 /// <summary>

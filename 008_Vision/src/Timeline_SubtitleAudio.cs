@@ -6,7 +6,7 @@ using TalbevikCor.MVC.Patterns;
 using TalbevikCor.Unity;
 using UnityEngine;
 using Vision.MovieDirector;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using LitJson;
 using TalbevikCor.Win32;
 using TalbevikCor.Network;

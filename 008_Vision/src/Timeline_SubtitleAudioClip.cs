@@ -6,7 +6,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 
 public class Timeline_SubtitleAudioClip : TimelineEditorable_Clip, IRecyclable

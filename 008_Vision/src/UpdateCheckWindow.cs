@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using ZenFulcrum.EmbeddedBrowser;
 
 public class UpdateCheckWindow : IVisionWindow

@@ -7,7 +7,7 @@ using TalbevikCor.Unity.Common;
 using TMPro;
 using UnityEngine;
 using UnityEngine.TextCore.LowLevel;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Scans the bundled fonts, and the installed ones when enabled, once after start-up and builds TMP

@@ -9,7 +9,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using VisionWindow;
+using static VisionWindow;
 /// <summary>
 /// display the vidoe capture window for render the video in the scene
 /// </summary>

@@ -1,7 +1,7 @@
 using System.IO;
 using System.Collections.Generic;
 using Vision.MovieDirector;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using Vision.MovieDirectorConfig;
 using UnityEngine;
 using UnityEngine.UI;

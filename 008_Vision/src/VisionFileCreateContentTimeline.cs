@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Hraphic3D;
 using Vision.MovieDirector;
 using Vision.MovieDirectorSingle;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using Vision.MovieDirectorConfig;
 using UnityEngine;
 using UnityEngine.UI;

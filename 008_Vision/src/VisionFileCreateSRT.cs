@@ -1,6 +1,6 @@
 using System;
 using Vision.MovieDirector;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using Vision.MovieDirectorConfig;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
 using Vision.MovieDirector;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using Vision.MovieDirectorConfig;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using TriLibCore;
 using Vision.MovieDirector;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using TalbevikCor.Unity;
 using UnityEngine;
 using TalbevikCor.Win32;

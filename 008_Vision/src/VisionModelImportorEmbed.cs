@@ -2,7 +2,7 @@ using System;
 using MovieDirector.Editor;
 using UnityEngine;
 using Vision;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 public partial class VisionModelImportor : IVisionWindow
 {

@@ -3,7 +3,7 @@ using System;
 using System.Linq;
 using TMPro;
 using Vision;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using Vision.Tween;
 using Vision.Tween.Editor;
 using Vision.Tween._internal;

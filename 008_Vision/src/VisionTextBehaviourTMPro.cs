@@ -5,7 +5,7 @@ using System.Linq;
 using TMPro;
 using Vision;
 using Vision.AvatarEditor;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using Vision.Tween;
 using Vision.Tween._internal;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using TalbevikCor.Unity;
 using System.Collections;
 using Vision.MovieDirector;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Collapsing bar that shows playback time and opens the background-music panels; registers itself

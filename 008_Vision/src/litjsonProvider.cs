@@ -1,5 +1,5 @@
 using LitJson;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using TalbevikCor.Unity;
 using UnityEngine;
 using Evravel;

@@ -6,7 +6,7 @@ using System.Diagnostics;
 using System.Text;
 using UnityEngine;
 using System.Threading.Tasks;
-using Vision.MovieDirector.Editor;
+using static Vision.MovieDirector.Editor;
 using MediaInfoLib;
 using LitJson;
 using Vision.MovieDirector.Texts;
