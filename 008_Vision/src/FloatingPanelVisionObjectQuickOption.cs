@@ -126,7 +126,7 @@ public class FloatingPanelVisionObjectQuickOption : FloatingMenuPopupVision<Scen
     }
     private void tryFlipObject()
     {
-        TalbevikCor.Unity.TalbevikDebug.NotImplementedException();
+        TalbevikDebug.NotImplementedException();
     }
     /// <summary>
     /// Only characters show this button, so the cast is expected to succeed.
@@ -150,7 +150,7 @@ public class FloatingPanelVisionObjectQuickOption : FloatingMenuPopupVision<Scen
     }
     private void tryEnablePathEditor()
     {
-        TalbevikCor.Unity.TalbevikDebug.LogEditor("try enable patheditor called");
+        TalbevikDebug.LogEditor("try enable patheditor called");
         (activeObject as CharacterBehaviour).ReferenceTimeline.EnablePathEdit();
     }
     public void Seek(float time)

@@ -118,7 +118,7 @@ public class VAEditor : MonoBehaviour, IMediator
         Vision.MovieDirector.Editor.Main();
         Vision.MovieDirector.Editor.RestoreProj();
         Vision.MovieDirector.Editor.History.Clear();
-        TalbevikCor.TalbevikDebug.LogObsoleteMsg("Battlehub.GlobalSetting.onRuntimeAxisSelected = runtimeAxisChanged;");
+        TalbevikDebug.LogObsoleteMsg("Battlehub.GlobalSetting.onRuntimeAxisSelected = runtimeAxisChanged;");
         Vision.MovieDirector.Editor.PropertyListener.CreateInstance();
     }
 
@@ -126,7 +126,7 @@ public class VAEditor : MonoBehaviour, IMediator
     {
         CoroutineHelper.PushCoroutine(WaitForCheckDrawerInstance());
         CreateHotkeyhandler();
-        TalbevikCor.TalbevikDebug.LogObsoleteMsg("RuntimeGrid.RuntimeGridEnable = () => Actived;");
+        TalbevikDebug.LogObsoleteMsg("RuntimeGrid.RuntimeGridEnable = () => Actived;");
         mainEditor = new RuntimeEditor();
         m_EditorState = EditorState.initialized;
         Debug.Log("Editor started");

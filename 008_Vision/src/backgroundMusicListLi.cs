@@ -83,7 +83,7 @@ public class backgroundMusicListLi : DataStructClip, IPointerEnterHandler, IPoin
 
     private void editThisAudioClip()
     {
-        TalbevikCor.TalbevikDebug.NotImplementedException();
+        TalbevikDebug.NotImplementedException();
     }
 
     private void pauseAudioPlay()

@@ -102,7 +102,7 @@ public class backgroundMusicUtility
         string shortName = Path.GetFileNameWithoutExtension(file);
         // A random 6-character suffix keeps conversions of same-named files from overwriting each
         // other in Temp.
-        string outputFile = "Temp/" + Path.GetFileNameWithoutExtension(file) + "_" + TalbevikCor.UidGenerator.GetRamString(6) + "." + VisionHelper.GetExtension(preffer);
+        string outputFile = "Temp/" + Path.GetFileNameWithoutExtension(file) + "_" + UidGenerator.GetRamString(6) + "." + VisionHelper.GetExtension(preffer);
         FileInfo fi = new FileInfo(outputFile);
         if (!fi.Directory.Exists)
         {
