@@ -1,0 +1,128 @@
+// Stand-in for Unity's engine (UnityEngine): EngineLoop is the stand-in's own entry point, not a Unity API.
+// The start program and the tests call EngineLoop.RunFrame() (or RunFrame(deltaTime)) to run ONE frame, in
+// Unity's order: Time moves on; Start for the scripts that haven't started; FixedUpdate for each fixed step;
+// Update; Invoke calls and the coroutines that are due; LateUpdate; coroutines waiting for the end of the frame;
+// then the objects given to Destroy go. EngineLoop.Quit() raises Application's quitting as a player does on exit.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class EngineLoop
+    {
+        static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
+        static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+        static readonly List<MonoBehaviour.PendingInvoke> s_Invokes = new List<MonoBehaviour.PendingInvoke>();
+        static double s_LastRealtime = -1;
+        static float s_FixedAccumulator;
+
+        // runs one frame, its length the real time since the last one (at most Time.maximumDeltaTime)
+        public static void RunFrame()
+        {
+            double now = Time.realtimeSinceStartupAsDouble;
+            float dt = s_LastRealtime < 0 ? Time.fixedDeltaTime : (float)(now - s_LastRealtime);
+            RunFrame(Math.Min(dt, Time.maximumDeltaTime));
+        }
+
+        // runs one frame of the given (unscaled) length in seconds
+        public static void RunFrame(float deltaTime)
+        {
+            s_LastRealtime = Time.realtimeSinceStartupAsDouble;
+            Time.Advance(Math.Max(0f, deltaTime));
+
+            foreach (var mb in Snapshot())
+                if (!mb.m_Started && Runs(mb))
+                {
+                    mb.m_Started = true;
+                    mb.CallMessage("Start");
+                }
+
+            s_FixedAccumulator += Time.deltaTime;
+            int steps = 0;
+            while (s_FixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f && steps++ < 8)
+            {
+                s_FixedAccumulator -= Time.fixedDeltaTime;
+                Time.fixedTime += Time.fixedDeltaTime;
+                Time.inFixedTimeStep = true;
+                foreach (var mb in Snapshot())
+                    if (mb.m_Started && Runs(mb)) mb.CallMessage("FixedUpdate");
+                Time.inFixedTimeStep = false;
+            }
+            if (steps >= 8) s_FixedAccumulator = 0f;
+
+            foreach (var mb in Snapshot())
+                if (mb.m_Started && Runs(mb)) mb.CallMessage("Update");
+
+            RunInvokes();
+            foreach (var co in s_Coroutines.ToArray())
+                if (co.Ready(false)) co.Step();
+
+            foreach (var mb in Snapshot())
+                if (mb.m_Started && Runs(mb)) mb.CallMessage("LateUpdate");
+
+            foreach (var co in s_Coroutines.ToArray())
+                if (co.Ready(true)) co.Step();
+            s_Coroutines.RemoveAll(c => c.m_Done);
+
+            Object.ProcessPendingDestroys();
+        }
+
+        // runs frames of the given length until the condition holds or the count runs out; true when it held
+        public static bool RunUntil(Func<bool> condition, int maxFrames = 1000, float deltaTime = 1f / 60f)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (condition()) return true;
+                RunFrame(deltaTime);
+            }
+            return condition();
+        }
+
+        // what a player does when it closes: OnApplicationQuit to the scripts, then Application.quitting
+        public static void Quit()
+        {
+            foreach (var mb in Snapshot())
+                if (Object.IsAlive(mb)) mb.CallMessage("OnApplicationQuit");
+            Application.RaiseQuitting();
+        }
+
+        static bool Runs(MonoBehaviour mb) => Object.IsAlive(mb) && mb.enabled && mb.gameObject.activeInHierarchy;
+
+        static MonoBehaviour[] Snapshot() => s_Behaviours.ToArray();
+
+        internal static void Register(MonoBehaviour mb)
+        {
+            if (!s_Behaviours.Contains(mb)) s_Behaviours.Add(mb);
+        }
+
+        internal static void Unregister(MonoBehaviour mb) => s_Behaviours.Remove(mb);
+
+        internal static void AddCoroutine(Coroutine co) => s_Coroutines.Add(co);
+
+        internal static void AddInvoke(MonoBehaviour.PendingInvoke invoke) => s_Invokes.Add(invoke);
+
+        internal static void CancelInvokes(MonoBehaviour target, string method)
+        {
+            foreach (var i in s_Invokes)
+                if (i.Target == (object)target && (method == null || i.Method == method)) i.Cancelled = true;
+            s_Invokes.RemoveAll(i => i.Cancelled);
+        }
+
+        internal static bool IsInvoking(MonoBehaviour target, string method)
+            => s_Invokes.Any(i => !i.Cancelled && i.Target == (object)target && (method == null || i.Method == method));
+
+        static void RunInvokes()
+        {
+            foreach (var i in s_Invokes.OrderBy(x => x.Due).ToArray())
+            {
+                if (i.Cancelled || i.Due > Time.time) continue;
+                if (!Object.IsAlive(i.Target)) { i.Cancelled = true; continue; }
+                if (i.Rate > 0f) i.Due += i.Rate;
+                else i.Cancelled = true;
+                if (i.Target.gameObject.activeInHierarchy) i.Target.CallMessage(i.Method);
+            }
+            s_Invokes.RemoveAll(i => i.Cancelled);
+        }
+    }
+}

@@ -1,0 +1,406 @@
+// Stand-in for Unity's engine (UnityEngine): GameObject, holding components, a Transform, a tag and an active state.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        // the object a component being made belongs to, read by Component's constructor
+        [ThreadStatic] internal static GameObject s_Constructing;
+
+        internal readonly List<Component> m_Components = new List<Component>();
+        bool m_ActiveSelf = true;
+        string m_Tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name) : this(name, Type.EmptyTypes) { }
+
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            bool rect = components != null && components.Contains(typeof(RectTransform));
+            CreateComponent(rect ? typeof(RectTransform) : typeof(Transform));
+            Transform.s_Roots.Add(m_Components[0] as Transform);
+            if (components != null)
+                foreach (var t in components)
+                    if (t != typeof(Transform) && t != typeof(RectTransform))
+                        AddComponent(t);
+        }
+
+        public Transform transform { get { ThrowIfDestroyed(); return (Transform)m_Components[0]; } }
+
+        public GameObject gameObject => this;
+
+        public int layer { get; set; }
+
+        public bool isStatic { get; set; }
+
+        public string tag
+        {
+            get { ThrowIfDestroyed(); return m_Tag; }
+            set { ThrowIfDestroyed(); m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
+        }
+
+        public bool CompareTag(string tag) => m_Tag == tag;
+
+        public bool activeSelf => m_ActiveSelf;
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (m_Destroyed || !m_ActiveSelf) return false;
+                var p = ((Transform)m_Components[0]).parent;
+                return p == null || p.gameObject.activeInHierarchy;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            ThrowIfDestroyed();
+            if (m_ActiveSelf == value) return;
+            bool was = activeInHierarchy;
+            m_ActiveSelf = value;
+            if (was != activeInHierarchy) HierarchyActiveChanged(!was);
+        }
+
+        // the object's active state in the hierarchy flipped: tells its scripts and those of its active children
+        internal void HierarchyActiveChanged(bool nowActive)
+        {
+            if (nowActive) ActivateTree();
+            else DeactivateTree();
+        }
+
+        // Awake and OnEnable for every script of the active part of this tree that hasn't had them
+        internal void ActivateTree()
+        {
+            if (!activeInHierarchy) return;
+            foreach (var c in m_Components.ToArray())
+                ActivateComponent(c);
+            foreach (var child in transform.m_Children.ToArray())
+                if (child.gameObject.m_ActiveSelf) child.gameObject.ActivateTree();
+        }
+
+        void DeactivateTree()
+        {
+            foreach (var c in m_Components.ToArray())
+            {
+                if (c is MonoBehaviour mb)
+                {
+                    mb.CallDisable();
+                    mb.StopAllCoroutines();
+                }
+                else if (c is Behaviour b && b.enabled) b.OnEnabledChanged(false);
+            }
+            foreach (var child in transform.m_Children.ToArray())
+                if (child.gameObject.m_ActiveSelf) child.gameObject.DeactivateTree();
+        }
+
+        static void ActivateComponent(Component c)
+        {
+            if (!IsAlive(c) || !c.gameObject.activeInHierarchy) return;
+            if (c is MonoBehaviour mb)
+            {
+                mb.CallAwake();
+                if (IsAlive(mb) && mb.enabled && mb.gameObject.activeInHierarchy) mb.CallEnable();
+            }
+            else if (c is Behaviour b && b.enabled) b.OnEnabledChanged(true);
+        }
+
+        // ---------------- components ----------------
+
+        Component CreateComponent(Type type)
+        {
+            var saved = s_Constructing;
+            s_Constructing = this;
+            Component c;
+            try
+            {
+                c = (Component)Activator.CreateInstance(type, true);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException ?? e;
+            }
+            finally
+            {
+                s_Constructing = saved;
+            }
+            c.m_GameObject = this;
+            c.name = name;
+            m_Components.Add(c);
+            return c;
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type componentType)
+        {
+            ThrowIfDestroyed();
+            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
+            {
+                Debug.LogError($"AddComponent asking for invalid type {componentType}");
+                return null;
+            }
+            if (componentType == typeof(RectTransform))
+                return transform is RectTransform rt ? rt : ReplaceTransformWithRect();
+            if (componentType == typeof(Transform))
+                return transform;
+            if (componentType.IsDefined(typeof(DisallowMultipleComponent), true) && m_Components.Any(componentType.IsInstanceOfType))
+            {
+                Debug.LogWarning($"Can't add component '{componentType.Name}' to {name} because such a component is already added to the game object!");
+                return null;
+            }
+            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                    if (t != null && GetComponent(t) == null) AddComponent(t);
+            var c = CreateComponent(componentType);
+            if (c is MonoBehaviour mb) EngineLoop.Register(mb);
+            ActivateComponent(c);
+            return c;
+        }
+
+        RectTransform ReplaceTransformWithRect()
+        {
+            var old = transform;
+            var rect = (RectTransform)CreateComponent(typeof(RectTransform));
+            m_Components.Remove(rect);
+            m_Components[0] = rect;
+            old.HandOverTo(rect);
+            old.m_Destroyed = true;
+            s_Live.Remove(old);
+            return rect;
+        }
+
+        internal void DestroyComponent(Component c)
+        {
+            if (c is MonoBehaviour mb)
+            {
+                if (activeInHierarchy) mb.CallDisable();
+                mb.CallDestroy();
+            }
+            else if (c is Behaviour b && b.enabled && activeInHierarchy) b.OnEnabledChanged(false);
+            m_Components.Remove(c);
+        }
+
+        public Component GetComponent(Type type)
+        {
+            ThrowIfDestroyed();
+            return m_Components.FirstOrDefault(c => type.IsInstanceOfType(c) && IsAlive(c));
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+
+        public Component GetComponent(string type) => m_Components.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type);
+
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = GetComponent<T>();
+            return component != null;
+        }
+
+        public Component[] GetComponents(Type type) => m_Components.Where(c => type.IsInstanceOfType(c) && IsAlive(c)).ToArray();
+
+        public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
+
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponents<T>());
+        }
+
+        // this object and its children, depth first, the inactive ones left out unless asked for
+        IEnumerable<GameObject> Tree(bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) yield break;
+            yield return this;
+            foreach (var child in transform.m_Children.ToArray())
+                foreach (var go in child.gameObject.Tree(includeInactive))
+                    yield return go;
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            // the object asked is searched even when inactive, as Unity does for the first level
+            var list = new List<Component>();
+            list.AddRange(GetComponents(type));
+            foreach (var child in transform.m_Children.ToArray())
+                list.AddRange(child.gameObject.Tree(includeInactive).SelectMany(g => g.GetComponents(type)));
+            if (!includeInactive) list.RemoveAll(c => !c.gameObject.activeInHierarchy && c.gameObject != this);
+            return list.ToArray();
+        }
+
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+
+        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponentsInChildren<T>(includeInactive));
+        }
+
+        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
+
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            if (includeInactive || activeInHierarchy)
+            {
+                var own = GetComponent(type);
+                if (own != null) return own;
+            }
+            return GetComponentsInChildren(type, includeInactive).FirstOrDefault(c => includeInactive || c.gameObject.activeInHierarchy);
+        }
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+
+        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+
+        public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
+        {
+            var list = new List<Component>();
+            for (var t = transform; t != null; t = t.parent)
+                if (includeInactive || t.gameObject.activeInHierarchy)
+                    list.AddRange(t.gameObject.GetComponents(type));
+            return list.ToArray();
+        }
+
+        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
+
+        public T[] GetComponentsInParent<T>(bool includeInactive) => GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
+
+        public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
+
+        public Component GetComponentInParent(Type type, bool includeInactive) => GetComponentsInParent(type, includeInactive).FirstOrDefault();
+
+        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
+
+        public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
+
+        // ---------------- messages ----------------
+
+        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (var mb in m_Components.OfType<MonoBehaviour>().ToArray())
+                received |= mb.ReceiveMessage(methodName, value);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError($"SendMessage {methodName} has no receiver!");
+        }
+
+        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
+
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (var go in Tree(false).ToArray())
+                foreach (var mb in go.m_Components.OfType<MonoBehaviour>().ToArray())
+                    received |= mb.ReceiveMessage(methodName, parameter);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError($"BroadcastMessage {methodName} has no receiver!");
+        }
+
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool received = false;
+            for (var t = transform; t != null; t = t.parent)
+                foreach (var mb in t.gameObject.m_Components.OfType<MonoBehaviour>().ToArray())
+                    received |= mb.ReceiveMessage(methodName, value);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError($"SendMessageUpwards {methodName} has no receiver!");
+        }
+
+        // ---------------- finding ----------------
+
+        // Find: an active object by name, or by a path of names ("a/b/c"; a leading '/' asks for a root)
+        public static GameObject Find(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            bool rootOnly = name.StartsWith("/");
+            var parts = name.Trim('/').Split('/');
+            foreach (var root in Transform.s_Roots.ToArray())
+            {
+                if (!IsAlive(root)) continue;
+                var candidates = rootOnly ? new[] { root } : root.gameObject.Tree(false).Select(g => g.transform).ToArray();
+                foreach (var start in candidates)
+                {
+                    if (start.name != parts[0] || !start.gameObject.activeInHierarchy) continue;
+                    var hit = parts.Length == 1 ? start : start.Find(string.Join("/", parts.Skip(1)));
+                    if (hit != null && hit.gameObject.activeInHierarchy) return hit.gameObject;
+                }
+            }
+            return null;
+        }
+
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+
+        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            if (tag == null) throw new ArgumentNullException(nameof(tag));
+            return LiveObjects().OfType<GameObject>().Where(g => g.m_Tag == tag && g.activeInHierarchy).ToArray();
+        }
+
+        // ---------------- copying and destroying ----------------
+
+        // the bare copy of an object for Instantiate: same state, its own Transform, no other component yet
+        internal GameObject(GameObject source, bool rect)
+        {
+            m_Name = source.m_Name;
+            m_ActiveSelf = source.m_ActiveSelf;
+            m_Tag = source.m_Tag;
+            layer = source.layer;
+            isStatic = source.isStatic;
+            hideFlags = source.hideFlags;
+            CreateComponent(rect ? typeof(RectTransform) : typeof(Transform));
+            Transform.s_Roots.Add(m_Components[0] as Transform);
+        }
+
+        internal override void DestroyCore()
+        {
+            foreach (var child in transform.m_Children.ToArray())
+                DestroyNow(child.gameObject);
+            bool active = activeInHierarchy;
+            foreach (var c in m_Components.ToArray().Reverse())
+            {
+                if (c is MonoBehaviour mb)
+                {
+                    if (active) mb.CallDisable();
+                    mb.CallDestroy();
+                }
+                else if (c is Behaviour b && b.enabled && active) b.OnEnabledChanged(false);
+            }
+            var t = transform;
+            t.Detach();
+            Transform.s_Roots.Remove(t);
+            foreach (var c in m_Components.ToArray())
+            {
+                c.m_Destroyed = true;
+                s_Live.Remove(c);
+            }
+            base.DestroyCore();
+        }
+    }
+
+    public enum PrimitiveType
+    {
+        Sphere = 0,
+        Capsule = 1,
+        Cylinder = 2,
+        Cube = 3,
+        Plane = 4,
+        Quad = 5
+    }
+}

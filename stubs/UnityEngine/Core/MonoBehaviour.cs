@@ -1,0 +1,197 @@
+// Stand-in for Unity's engine (UnityEngine): MonoBehaviour, a script whose messages (Awake, OnEnable, Start,
+// Update, LateUpdate, OnDisable, OnDestroy, ...) are found by reflection at any access level and called as Unity
+// calls them, driven by EngineLoop; an exception in one is logged with Debug.LogException and the rest goes on.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool m_Awoken;
+        internal bool m_Started;
+        internal bool m_OnEnableCalled;
+        internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
+
+        public bool useGUILayout { get; set; } = true;
+
+        public static void print(object message) => Debug.Log(message);
+
+        // ---------------- messages ----------------
+
+        static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
+
+        // the message method of that name taking no argument (or one, when an argument is given), in the type or a base
+        internal static MethodInfo FindMessage(Type type, string name, bool withArgument = false)
+        {
+            var key = (type, withArgument ? name + "(1)" : name);
+            if (s_Messages.TryGetValue(key, out var found)) return found;
+            for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == name && !m.IsGenericMethodDefinition
+                                         && (withArgument ? m.GetParameters().Length == 1 : m.GetParameters().Length == 0));
+                if (found != null) break;
+            }
+            s_Messages[key] = found;
+            return found;
+        }
+
+        internal bool HasMessage(string name) => FindMessage(GetType(), name) != null;
+
+        // calls a message if the script has it; an IEnumerator one starts as a coroutine
+        internal void CallMessage(string name, params object[] args)
+        {
+            var m = FindMessage(GetType(), name, args.Length == 1);
+            if (m == null) return;
+            try
+            {
+                var result = m.Invoke(this, m.GetParameters().Length == 0 ? null : args);
+                if (result is IEnumerator routine && IsAlive(this)) StartCoroutine(routine);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e, this);
+            }
+        }
+
+        // SendMessage and friends: true when the script had the method
+        internal bool ReceiveMessage(string name, object value)
+        {
+            var m = (value != null ? FindMessage(GetType(), name, true) : null) ?? FindMessage(GetType(), name)
+                    ?? FindMessage(GetType(), name, true);
+            if (m == null) return false;
+            try
+            {
+                m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e, this);
+            }
+            return true;
+        }
+
+        internal void CallAwake()
+        {
+            if (m_Awoken) return;
+            m_Awoken = true;
+            CallMessage("Awake");
+        }
+
+        internal void CallEnable()
+        {
+            if (m_OnEnableCalled) return;
+            m_OnEnableCalled = true;
+            CallMessage("OnEnable");
+        }
+
+        internal void CallDisable()
+        {
+            if (!m_OnEnableCalled) return;
+            m_OnEnableCalled = false;
+            CallMessage("OnDisable");
+        }
+
+        internal void CallDestroy()
+        {
+            StopAllCoroutines();
+            CancelInvoke();
+            EngineLoop.Unregister(this);
+            if (m_Awoken) CallMessage("OnDestroy");
+        }
+
+        // ---------------- coroutines ----------------
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (!IsAlive(this) || !gameObject.activeInHierarchy)
+            {
+                Debug.LogError($"Coroutine couldn't be started because the the game object '{m_Name}' is inactive!", this);
+                return null;
+            }
+            var co = new Coroutine(this, routine);
+            m_Coroutines.Add(co);
+            EngineLoop.AddCoroutine(co);
+            co.Step();
+            return co;
+        }
+
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = (value != null ? FindMessage(GetType(), methodName, true) : null) ?? FindMessage(GetType(), methodName);
+            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
+            {
+                Debug.LogError($"Coroutine '{methodName}' couldn't be started!", this);
+                return null;
+            }
+            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
+            var co = StartCoroutine(routine);
+            if (co != null) co.m_MethodName = methodName;
+            return co;
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine == null) return;
+            routine.Stop();
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (var co in m_Coroutines.ToArray())
+                if (co.m_Routine == routine) co.Stop();
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            foreach (var co in m_Coroutines.ToArray())
+                if (co.m_MethodName == methodName) co.Stop();
+        }
+
+        public void StopAllCoroutines()
+        {
+            foreach (var co in m_Coroutines.ToArray()) co.Stop();
+        }
+
+        // ---------------- Invoke ----------------
+
+        internal sealed class PendingInvoke
+        {
+            internal MonoBehaviour Target;
+            internal string Method;
+            internal float Due;
+            internal float Rate;
+            internal bool Cancelled;
+        }
+
+        public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(new PendingInvoke { Target = this, Method = methodName, Due = Time.time + time, Rate = -1f });
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            if (repeatRate <= 0f) throw new UnityException("Invoke repeat rate has to be larger than 0.00001F)");
+            EngineLoop.AddInvoke(new PendingInvoke { Target = this, Method = methodName, Due = Time.time + time, Rate = repeatRate });
+        }
+
+        public void CancelInvoke() => EngineLoop.CancelInvokes(this, null);
+
+        public void CancelInvoke(string methodName) => EngineLoop.CancelInvokes(this, methodName);
+
+        public bool IsInvoking() => EngineLoop.IsInvoking(this, null);
+
+        public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException() { }
+        public UnityException(string message) : base(message) { }
+        public UnityException(string message, Exception innerException) : base(message, innerException) { }
+    }
+}

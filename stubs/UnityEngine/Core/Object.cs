@@ -1,0 +1,225 @@
+// Stand-in for Unity's engine (UnityEngine): Object, the base of every engine object.
+// Keeps the live objects, copies them on Instantiate and destroys them at the end of the frame, as Unity does.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSaveInEditor = 4,
+        NotEditable = 8,
+        DontSaveInBuild = 16,
+        DontUnloadUnusedAsset = 32,
+        DontSave = 52,
+        HideAndDontSave = 61
+    }
+
+    public class Object
+    {
+        static int s_NextId;
+        // every live object, in the order it was made
+        internal static readonly List<Object> s_Live = new List<Object>();
+        // objects whose Destroy waits for the end of the frame, with the frame time when they go
+        static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
+
+        internal int m_InstanceId;
+        internal bool m_Destroyed;
+        internal bool m_DontDestroyOnLoad;
+        internal string m_Name = "";
+
+        internal static int NextId() => ++s_NextId;
+
+        public Object()
+        {
+            m_InstanceId = ++s_NextId;
+            s_Live.Add(this);
+        }
+
+        public string name
+        {
+            get { ThrowIfDestroyed(); return m_Name; }
+            set { ThrowIfDestroyed(); m_Name = value ?? ""; }
+        }
+
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID() => m_InstanceId;
+
+        public override int GetHashCode() => m_InstanceId;
+
+        public override bool Equals(object other) => other is Object o ? this == o : (other == null && !IsAlive(this));
+
+        public override string ToString() => IsAlive(this) ? $"{m_Name} ({GetType().FullName})" : "null";
+
+        internal static bool IsAlive(Object o) => (object)o != null && !o.m_Destroyed;
+
+        internal void ThrowIfDestroyed()
+        {
+            if (m_Destroyed)
+                throw new MissingReferenceException($"The object of type '{GetType().Name}' has been destroyed but you are still trying to access it.");
+        }
+
+        public static implicit operator bool(Object exists) => IsAlive(exists);
+
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xAlive = IsAlive(x), yAlive = IsAlive(y);
+            if (!xAlive || !yAlive) return !xAlive && !yAlive;
+            return ReferenceEquals(x, y);
+        }
+
+        public static bool operator !=(Object x, Object y) => !(x == y);
+
+        // ---------------- Instantiate ----------------
+
+        public static Object Instantiate(Object original) => CloneObject(original, null, false);
+
+        public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
+
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+            => CloneObject(original, parent, instantiateInWorldSpace);
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+            => Instantiate(original, position, rotation, null);
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        {
+            var clone = CloneObject(original, parent, true, true, position, rotation);
+            return clone;
+        }
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+            => (T)Instantiate((Object)original, parent, worldPositionStays);
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+            => (T)Instantiate((Object)original, position, rotation);
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+            => (T)Instantiate((Object)original, position, rotation, parent);
+
+        static Object CloneObject(Object original, Transform parent, bool worldStays,
+            bool place = false, Vector3 position = default, Quaternion rotation = default)
+        {
+            if (!IsAlive(original))
+                throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject sourceGo = original is Component c ? c.gameObject : original as GameObject;
+            var map = new Dictionary<Object, Object>();
+            if (sourceGo == null)
+            {
+                // a plain object (ScriptableObject, Material, ...): a copy of its fields
+                var copy = Cloner.NewLike(original, null);
+                map[original] = copy;
+                Cloner.CopyFields(original, copy, map);
+                copy.m_Name = original.m_Name + "(Clone)";
+                return copy;
+            }
+            var cloneGo = Cloner.CloneTree(sourceGo, map);
+            cloneGo.m_Name = sourceGo.m_Name + "(Clone)";
+            var t = cloneGo.transform;
+            if (place)
+            {
+                if (parent != null) t.SetParent(parent, true);
+                t.position = position;
+                t.rotation = rotation;
+            }
+            else if (parent != null)
+            {
+                t.SetParent(parent, worldStays);
+            }
+            cloneGo.ActivateTree();
+            return map[original];
+        }
+
+        // ---------------- Destroy ----------------
+
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+
+        public static void Destroy(Object obj, float t)
+        {
+            if (!IsAlive(obj)) return;
+            s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, t)));
+        }
+
+        public static void DestroyImmediate(Object obj) => DestroyNow(obj);
+
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyNow(obj);
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (!IsAlive(obj)) return;
+            obj.DestroyCore();
+        }
+
+        // the own part of destroying: subclasses detach and call the messages first
+        internal virtual void DestroyCore()
+        {
+            m_Destroyed = true;
+            s_Live.Remove(this);
+        }
+
+        // at the end of the frame: destroys what is due
+        internal static void ProcessPendingDestroys()
+        {
+            if (s_PendingDestroy.Count == 0) return;
+            var due = s_PendingDestroy.Where(p => p.Value <= Time.time).ToList();
+            s_PendingDestroy.RemoveAll(p => p.Value <= Time.time);
+            foreach (var p in due) DestroyNow(p.Key);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            if (!IsAlive(target)) return;
+            var go = target is Component c ? c.gameObject : target as GameObject;
+            if (go != null) go.transform.root.gameObject.m_DontDestroyOnLoad = true;
+            else target.m_DontDestroyOnLoad = true;
+        }
+
+        // ---------------- Find ----------------
+
+        internal static IEnumerable<Object> LiveObjects() => s_Live.Where(IsAlive).ToList();
+
+        static bool Findable(Object o, bool includeInactive)
+        {
+            if (includeInactive) return true;
+            if (o is GameObject go) return go.activeInHierarchy;
+            if (o is Component c) return c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
+            return true;
+        }
+
+        public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
+
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
+            => LiveObjects().Where(o => type.IsInstanceOfType(o) && Findable(o, includeInactive)).ToArray();
+
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T), false).Cast<T>().ToArray();
+
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+            => FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
+
+        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
+
+        public static Object FindObjectOfType(Type type, bool includeInactive)
+            => LiveObjects().FirstOrDefault(o => type.IsInstanceOfType(o) && Findable(o, includeInactive));
+
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
+
+        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+}
