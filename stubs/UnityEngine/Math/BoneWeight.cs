@@ -1,0 +1,19 @@
+// Stand-in for Unity's engine (UnityEngine.BoneWeight): the skinning weights of one vertex. The project
+// only copies arrays of it from mesh to mesh, so it carries the four bone indices and weights and nothing more.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct BoneWeight
+    {
+        public int boneIndex0;
+        public int boneIndex1;
+        public int boneIndex2;
+        public int boneIndex3;
+        public float weight0;
+        public float weight1;
+        public float weight2;
+        public float weight3;
+    }
+}
