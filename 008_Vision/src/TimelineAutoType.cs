@@ -2,6 +2,7 @@ using TalbevikCor;
 using TalbevikCor.MVC.Core;
 using TalbevikCor.MVC.Interfaces;
 using TalbevikCor.MVC.Patterns;
+using Notification = TalbevikCor.MVC.Patterns.Notification;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,5 @@
 using TalbevikCor.MVC.Patterns;
+using Notification = TalbevikCor.MVC.Patterns.Notification;
 using System;
 using System.Collections.Generic;
 using TalbevikCor.MVC.Core;

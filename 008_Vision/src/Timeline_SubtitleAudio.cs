@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using TalbevikCor.MVC.Core;
 using TalbevikCor.MVC.Interfaces;
 using TalbevikCor.MVC.Patterns;
+using Notification = TalbevikCor.MVC.Patterns.Notification;
 using TalbevikCor.Unity;
 using UnityEngine;
 using Vision.MovieDirector;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 
-namespace CalraRio
+namespace TalbevikCor
 {
     /// <summary>
     /// Abstract base class for all property drawers.
