@@ -1,5 +1,4 @@
 using UnityEngine;
-using TalbevikCor.Unity.UI;
 
 public class CanvasTopMostPixelPrefect : MonoBehaviour
 {

@@ -1,5 +1,3 @@
-using TalbevikCor.Unity.CGUI;
-using TalbevikCor.Unity.UIWindow;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

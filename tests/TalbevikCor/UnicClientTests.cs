@@ -8,7 +8,7 @@ using Xunit;
 public class UnicClientTests
 {
     [Fact]
-    public void ADatagramSentToTheFreePortReachesTheHandlerUntilDisposed()
+    public void ADatagramSentToTheFreePortReachesTheHandler()
     {
         int port = NetworkEnv.GetAvailableUdpPort();
         string received = null;
