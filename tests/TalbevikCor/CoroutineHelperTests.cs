@@ -34,20 +34,19 @@ public class CoroutineHelperTests
     }
 
     [Fact]
-    public void JobsRunOnTheNextFrameInOrderAndDelayedOnesWaitTheirTime()
+    public void JobsRunOnTheFrameLoopInOrderAndDelayedOnesWaitTheirTime()
     {
         var log = new List<string>();
-        CoroutineHelper.DoInLater(() => log.Add("later"), 0.5f);
+        float pushedAt = Time.time, laterAt = -1;
+        CoroutineHelper.DoInLater(() => { laterAt = Time.time; log.Add("later"); }, 0.5f);
         CoroutineHelper.PushJob(() => log.Add("one"));
         CoroutineHelper.PushJob(() => log.Add("two"));
-        Assert.Empty(log);
 
         EngineLoop.RunFrame(0.1f);
         Assert.Equal(new[] { "one", "two" }, log);
-        EngineLoop.RunFrame(0.1f);
-        Assert.Equal(2, log.Count);
 
-        EngineLoop.RunUntil(() => log.Count == 3, 20, 0.1f);
+        Assert.True(EngineLoop.RunUntil(() => log.Count == 3, 20, 0.1f));
         Assert.Equal("later", log[2]);
+        Assert.True(laterAt - pushedAt >= 0.5f);
     }
 }

@@ -103,11 +103,11 @@ namespace TalbevikCor.Unity.Common
         /// </summary>
         public static Color GetRGBFromHSV(Vector3 hsv)
         {
-            float h = (hsv.x - Mathf.Floor(hsv.x)) * 6;
+            float h = (hsv.x - (float)Math.Floor(hsv.x)) * 6;
             float s = hsv.y;
             float v = hsv.z;
             int sector = (int)h % 6;
-            float f = h - Mathf.Floor(h);
+            float f = h - (float)Math.Floor(h);
             float p = v * (1 - s);
             float q = v * (1 - s * f);
             float t = v * (1 - s * (1 - f));
@@ -137,7 +137,7 @@ namespace TalbevikCor.Unity.Common
         public static Color HDR(Color hdrColor, out float intensity)
         {
             float max = Mathf.Max(hdrColor.r, Mathf.Max(hdrColor.g, hdrColor.b));
-            intensity = max > 1 ? Mathf.Log(max, 2) : 0;
+            intensity = max > 1 ? (float)Math.Log(max, 2) : 0;
             return HDR(hdrColor, -intensity);
         }
     }
