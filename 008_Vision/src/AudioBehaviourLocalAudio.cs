@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TalbevikCor.VA.Civil;
 using Vision.MovieDirector;
 /// <summary>
 /// Plays one local audio clip in sync with the player's playhead, starting and stopping it as the

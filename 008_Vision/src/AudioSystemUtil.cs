@@ -7,7 +7,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
 using Vision.MovieDirector.Editor;
-using TalbevikCor.Serialize;
 using TalbevikCor.Unity.Common;
 
 /// <summary>

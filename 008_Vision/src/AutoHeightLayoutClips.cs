@@ -1,4 +1,3 @@
-using TalbevikCor.MonoBehaviours;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using TalbevikCor.Net;
 using TalbevikCor.Unity;
 using System;
 using System.Collections.Generic;

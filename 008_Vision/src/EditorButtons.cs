@@ -1,4 +1,3 @@
-using TalbevikCor.Localization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;

@@ -1,4 +1,3 @@
-using TalbevikCor.Audio;
 using TalbevikCor.Unity;
 using Evravel.TTS.Data;
 using Evravel.TTS.Data.Response;

@@ -1,6 +1,5 @@
 using System;
 using System.Text.RegularExpressions;
-using TalbevikCor.Presets.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using TalbevikCor.Presets.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision.MovieDirector;

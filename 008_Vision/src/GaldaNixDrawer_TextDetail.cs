@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TalbevikCor.Presets.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision.MovieDirector;
@@ -8,8 +7,6 @@ using TMPro;
 using TalbevikCor.Unity.Common;
 using System.Linq;
 using Vision.I2.Loc;
-using TalbevikCor.Debuging;
-using TalbevikCor.Unity.External.ODIN;
 /// <summary>
 /// Text style row: a font button with a live sample, plus face, outline, shadow and glow modules
 /// bound to the text's font material.

@@ -1,4 +1,3 @@
-using TalbevikCor.Unity.Optimization.GridList;
 using System;
 using UnityEngine;
 

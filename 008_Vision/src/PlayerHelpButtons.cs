@@ -6,7 +6,6 @@ using static TalbevikCor.Windows;
 using System.IO;
 using System;
 using Vision.MovieDirector;
-using TalbevikCor.SVG;
 
 /// <summary>
 /// Snapshot and recording buttons; the record icon blinks while a video renders.

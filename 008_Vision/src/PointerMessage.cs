@@ -3,7 +3,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using TalbevikCor.Unity;
-using static TalbevikCor.Unity.Event.PointerEvent;
 /// <summary>
 /// A message with a flag that a receiver can set once the message has been handled.
 /// </summary>

@@ -64,7 +64,7 @@ public static class SvgUtil
         if (SVGAssets.TryCreateSurface(texWidth, texHeight, out var surface) == false)
         {
             Debug.LogWarning("create svg surface fall, turn hinxcor svg creation.");
-            var bytes = TalbevikCor.SVG.SVGUtil.SVG2Png(svgXml);
+            var bytes = CalraRio.SVG.SVGUtil.SVG2Png(svgXml);
             tex.LoadImage(bytes);
             return tex;
         }

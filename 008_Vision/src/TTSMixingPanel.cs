@@ -1,5 +1,4 @@
 using TalbevikCor.Unity.Common;
-using TalbevikCor.Unity.LoadingSpriteSubroutine;
 using Evravel.TTS.Data.Task;
 using System;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using TalbevikCor;
-using TalbevikCor.Input;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision.MovieDirector;

@@ -1,5 +1,4 @@
 using Hinxcor.UI;
-using TalbevikCor.Core.UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using Battlehub.RTCommon;
 using Battlehub.RTEditor;
-using TalbevikCor.Udpunicast;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -9,7 +9,6 @@ using Debug = UnityEngine.Debug;
 using System.IO;
 using TalbevikCor.Win32;
 using System.Diagnostics;
-using Player = TalbevikCor.Unity.Common.Player;
 using Task = System.Threading.Tasks.Task;
 
 /// <summary>

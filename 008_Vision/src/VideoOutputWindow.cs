@@ -1,4 +1,3 @@
-using TalbevikCor.Data.Media;
 using TalbevikCor.Unity;
 using TalbevikCor.Unity.Common;
 using TalbevikCor.Win32;

@@ -1,5 +1,4 @@
 using System;
-using TalbevikCor.Unity3D;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
