@@ -1,6 +1,3 @@
-using TalbevikCor.Extention;
-using TalbevikCor.Unity.Extension;
-using TalbevikCor.Unity.Utils;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;

@@ -131,7 +131,7 @@ public class AudioClipUtil
     {
         if (type == AudioType.UNKNOWN)
         {
-            MessageBox.ShowTopMost("不能转换音频为未知格式");
+            TalbevikCor.Win32.MessageBox.ShowTopMost("不能转换音频为未知格式");
             onError("不能转换音频为未知格式");
             yield break;
         }
@@ -190,7 +190,7 @@ public class AudioClipUtil
         }
         if (timeout < 0)
         {
-            MessageBox.ShowTopMost("转换音频超时");
+            TalbevikCor.Win32.MessageBox.ShowTopMost("转换音频超时");
             onError("ConvertFileAsync timeout");
         }
         Vision.MovieDirector.Editor.Utility.ClearProgressBar();
@@ -204,7 +204,7 @@ public class AudioClipUtil
     {
         if (destinateType == AudioType.UNKNOWN)
         {
-            MessageBox.ShowTopMost("不能转换音频为未知格式");
+            TalbevikCor.Win32.MessageBox.ShowTopMost("不能转换音频为未知格式");
             return false;
         }
 
@@ -245,7 +245,7 @@ public class AudioClipUtil
         }
         if (time < 0)
         {
-            MessageBox.ShowTopMost("转换音频超时");
+            TalbevikCor.Win32.MessageBox.ShowTopMost("转换音频超时");
             return false;
         }
         return true;

@@ -1,4 +1,3 @@
-using TalbevikCorHCF;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -5,7 +5,6 @@ using TalbevikCor.MVC;
 using TalbevikCor.MVC.Core;
 using TalbevikCor.MVC.Interfaces;
 using TalbevikCor.MVC.Patterns;
-using TalbevikCor.VA.Civil;
 
 using System;
 using System.Collections.Generic;

@@ -148,7 +148,7 @@ public class EvravelLoginWindow : IVisionWindow {
 
             return false;
         } catch (Exception e) {
-            MessageBox.ShowTopMost(e.Message, "无法自动登录");
+            TalbevikCor.Win32.MessageBox.ShowTopMost(e.Message, "无法自动登录");
             return false;
         }
     }

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
 using Vision.MovieDirector;
-using TalbevikCor.Presets.UI;
-using TalbevikCor.Unity.External.ODIN;
 
 /// <summary>
 /// Row that lists the built-in dialog bubble styles and applies the chosen one to the character.

@@ -1,4 +1,3 @@
-using TalbevikCor.Unity.Extension;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

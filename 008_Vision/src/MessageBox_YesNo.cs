@@ -1,10 +1,8 @@
-using TalbevikCor.Unity.CGUI;
 using PlanningCinema;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static TalbevikCor.Unity.CGUI.MessageBox;
 
 /// <summary>
 /// Yes/no dialog: reports true for confirm and false for cancel through one callback set per Show

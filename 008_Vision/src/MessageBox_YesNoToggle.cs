@@ -1,10 +1,8 @@
-using TalbevikCor.Unity.CGUI;
 using PlanningCinema;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static TalbevikCor.Unity.CGUI.MessageBox;
 
 /// <summary>
 /// Adds a checkbox to the yes/no dialog and also reports its state to the callback.

@@ -59,7 +59,7 @@ public class RemoteResourcePanelStageClip : EvravelAssetPanelClip
                 VisionEditor.Editor.Get<Editor3D_3DSceneEditor>().ImportStaticScene(localFile, loadedAssetInfo.name, SceneSourceType.Vscene);
                 break;
             default:
-                MessageBox.ShowTopMost("无法加载的数据类型'" + extentionName + "' (" + loadedAssetInfo.name + ")");
+                TalbevikCor.Win32.MessageBox.ShowTopMost("无法加载的数据类型'" + extentionName + "' (" + loadedAssetInfo.name + ")");
                 Debug.LogError("格式 '" + extentionName + "' 无法正常加载");
                 break;
         }

@@ -1,7 +1,6 @@
 using Battlehub.RTSaveLoad2.Interface;
 using Global;
 using TalbevikCor.Unity.Common;
-using TalbevikCor.Unity.SelectableScrollViewer;
 using Evravel.TTS.Data;
 using Evravel.TTS.Data.Response;
 using Evravel.TTS.Data.Role;

@@ -11,7 +11,6 @@ using Vision.MovieDirector.Editor;
 using LitJson;
 using TalbevikCor.Win32;
 using TalbevikCor.Network;
-using TalbevikCor.Network.Extensions;
 using Com.Evravel.Server.Request;
 using Com.Evravel.Server.Packet;
 using Evravel.TTS.Data.Response;
@@ -176,7 +175,7 @@ public class Timeline_SubtitleAudio : TimeLineGUISampleunknow, IVisionAudioSourc
         var link = AssetDatabase.CurrentScene.GetLink(file.sourceMD5);
         if (link == null)
         {
-            MessageBox.ShowTopMost("丢失素材:tts,audio@" + file?.sourceMD5 + "\n"
+            TalbevikCor.Win32.MessageBox.ShowTopMost("丢失素材:tts,audio@" + file?.sourceMD5 + "\n"
                 + string.Format("从{0}到{1}, 文本({2})", file?.clip?.start, file?.clip?.end, file?.clip?.content));
             // A missing asset link is reported, then the lane deletes itself three seconds later
             // through TryFix.

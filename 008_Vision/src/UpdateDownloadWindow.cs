@@ -51,11 +51,11 @@ public class UpdateDownloadWindow : MonoBehaviour
 
         if (!string.IsNullOrEmpty(req.error))
         {
-            MessageBox.ShowTopMost("下载出错:" + req.error);
+            TalbevikCor.Win32.MessageBox.ShowTopMost("下载出错:" + req.error);
             yield break;
         }
 
-        if (MessageBox.ShowTopMost("即将退出软件, 进行安装", "更新软件" , TalbevikCor.Win32.DefaultButtons.YesNo) == DialogResult.Yes)
+        if (TalbevikCor.Win32.MessageBox.ShowTopMost("即将退出软件, 进行安装", "更新软件" , TalbevikCor.Win32.DefaultButtons.YesNo) == DialogResult.Yes)
         {
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo { FileName = saveFile });
             System.Diagnostics.Process.GetCurrentProcess().Kill();

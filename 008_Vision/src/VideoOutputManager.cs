@@ -152,7 +152,7 @@ public class VideoOutputManager : IDisposable
 
         if (!progresswindow)
         {
-            MessageBox.ShowTopMost("无法实例化渲染窗口, 内容输出失败");
+            TalbevikCor.Win32.MessageBox.ShowTopMost("无法实例化渲染窗口, 内容输出失败");
             yield break;
         }
 
@@ -202,7 +202,7 @@ public class VideoOutputManager : IDisposable
             {
                 StopCapturing(editor2dEnabled);
                 File.Delete(capture.LastFilePath);
-                MessageBox.ShowTopMost("用户取消");
+                TalbevikCor.Win32.MessageBox.ShowTopMost("用户取消");
                 VideoOutputProgressWindow.instance?.Deactive();
 
                 yield break;
@@ -443,7 +443,7 @@ public class VideoOutputManager : IDisposable
             }
         } catch
         {
-            MessageBox.ShowTopMost("创建输出位置失败,文件内容暂存到" + tmpMp4 + ",如有需要请妥善管理");
+            TalbevikCor.Win32.MessageBox.ShowTopMost("创建输出位置失败,文件内容暂存到" + tmpMp4 + ",如有需要请妥善管理");
         }
 
         System.IO.File.Move(tmpMp4, videooutput);

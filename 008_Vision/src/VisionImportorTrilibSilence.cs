@@ -3,7 +3,6 @@ using System.IO;
 using Assimp;
 using Talbevik.Graphic3D;
 using Talbevik.Graphic3D.IntermediateData;
-using Talbevik.Graphic3D.Utility;
 using TriLibCore;
 using TriLibCore.General;
 using TriLibCore.Interfaces;

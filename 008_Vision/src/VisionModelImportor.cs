@@ -5,7 +5,6 @@ using System.IO;
 using Assimp;
 using Talbevik.Graphic3D;
 using Talbevik.Graphic3D.IntermediateData;
-using Talbevik.Graphic3D.Utility;
 using TalbevikCor.Unity;
 using UnityEngine;
 using UnityEngine.UI;

@@ -74,7 +74,7 @@ public class backgroundMusicUtility
             // conversion is tried.
             if (type == AudioType.UNKNOWN)
             {
-                MessageBox.ShowTopMost("无法将" + shortName + "加载为bgm,错误代码=未知音频格式");
+                TalbevikCor.Win32.MessageBox.ShowTopMost("无法将" + shortName + "加载为bgm,错误代码=未知音频格式");
                 return;
             }
             AudioType prefferedType = Vision.MovieDirector.Editor.Setting.CustomEditorAudioType;
@@ -91,7 +91,7 @@ public class backgroundMusicUtility
         }
         else
         {
-            MessageBox.ShowTopMost("无法将" + shortName + "加载为bgm,错误代码=文件不存在");
+            TalbevikCor.Win32.MessageBox.ShowTopMost("无法将" + shortName + "加载为bgm,错误代码=文件不存在");
             return;
         }
     }
@@ -284,7 +284,7 @@ public class backgroundMusicUtility
     {
         if (contentClip == null || !loadedAudios.ContainsKey(contentClip))
         {
-            MessageBox.ShowTopMost("无法试听背景音乐(未加载)");
+            TalbevikCor.Win32.MessageBox.ShowTopMost("无法试听背景音乐(未加载)");
             return;
         }
         AudioClipUtil.PreviewAudio(loadedAudios[contentClip]);
@@ -300,7 +300,7 @@ public class backgroundMusicUtility
         string storedFile = ProjectSaver.md52LocalFile(md5);
         if (string.IsNullOrEmpty(storedFile) || !File.Exists(storedFile))
         {
-            MessageBox.ShowTopMost("不可导出,限制导出(或未找到源文件),无法导出", clip?.bgmName);
+            TalbevikCor.Win32.MessageBox.ShowTopMost("不可导出,限制导出(或未找到源文件),无法导出", clip?.bgmName);
             return;
         }
         string ext = VisionHelper.GetExtension(clip.type);
@@ -309,7 +309,7 @@ public class backgroundMusicUtility
 
             if (string.IsNullOrEmpty(file))
             {
-                MessageBox.ShowTopMost("用户取消");
+                TalbevikCor.Win32.MessageBox.ShowTopMost("用户取消");
                 return;
             }
             FileInfo fi = new FileInfo(file);
@@ -338,11 +338,11 @@ public class backgroundMusicUtility
                 try
                 {
                     Storage.Copy(storedFile, file, true);
-                    MessageBox.ShowTopMost("导出成功");
+                    TalbevikCor.Win32.MessageBox.ShowTopMost("导出成功");
                 }
                 catch (Exception e)
                 {
-                    MessageBox.ShowTopMost("导出失败," + e.Message);
+                    TalbevikCor.Win32.MessageBox.ShowTopMost("导出失败," + e.Message);
                 }
             }
             else
@@ -350,11 +350,11 @@ public class backgroundMusicUtility
                 bool succ = AudioClipUtil.ConverterFileTo(storedFile, file, type);
                 if (succ)
                 {
-                    MessageBox.ShowTopMost("导出成功");
+                    TalbevikCor.Win32.MessageBox.ShowTopMost("导出成功");
                 }
                 else
                 {
-                    MessageBox.ShowTopMost("导出失败");
+                    TalbevikCor.Win32.MessageBox.ShowTopMost("导出失败");
                 }
             }
 

@@ -1,4 +1,3 @@
-using TalbevikCor.IO.Vision;
 using TMPro;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using UnityEngine;
-using TalbeVik.UnityToolKits;
 using System.Threading.Tasks;
 public class ISQableAssets
 {

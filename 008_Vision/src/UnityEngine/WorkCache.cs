@@ -278,7 +278,7 @@ namespace UnityEngine
             // Returns null after the message box when path names an existing file.
             if (File.Exists(path))
             {
-                Win32.MessageBox.ShowTopMost("该路劲是个文件, 不能创建工作区");
+                TalbevikCor.Win32.MessageBox.ShowTopMost("该路劲是个文件, 不能创建工作区");
                 return null;
             }
             // By default an existing workspace is deleted with everything in it.

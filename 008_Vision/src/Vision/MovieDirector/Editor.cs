@@ -3,11 +3,7 @@ using Battlehub.RTHandles;
 using Battlehub.RTTransform;
 using com.unity.localize;
 using TalbevikCor;
-using TalbevikCor.Animation;
-using TalbevikCor.ByteResolver;
-using TalbevikCor.Debug;
 using TalbevikCor.Security;
-using TalbevikCor.Thumbnail;
 using TalbevikCor.Unity;
 using TalbevikCor.Utility;
 using TalbevikCor.Win32;
@@ -179,7 +175,7 @@ namespace Vision.MovieDirector
             }
 			else
 			{
-                MessageBox.ShowTopMost("保存失败");
+                TalbevikCor.Win32.MessageBox.ShowTopMost("保存失败");
             }
 		}
 
@@ -2953,7 +2949,7 @@ namespace Vision.MovieDirector
 
                 if (!isEmptyScene)
                 {
-                    DialogResult res = MessageBox.ShowTopMost("未保存的内容将会丢失, 是否保存?", "退出", DefaultButtons.YESNOCANCEL);
+                    DialogResult res = TalbevikCor.Win32.MessageBox.ShowTopMost("未保存的内容将会丢失, 是否保存?", "退出", DefaultButtons.YESNOCANCEL);
                     switch (res)
                     {
                         case DialogResult.Cancel:
@@ -2983,7 +2979,7 @@ namespace Vision.MovieDirector
                 }
 				else
 				{
-                    MessageBox.ShowTopMost("保存失败");
+                    TalbevikCor.Win32.MessageBox.ShowTopMost("保存失败");
                 }
             }
 
@@ -3029,7 +3025,7 @@ namespace Vision.MovieDirector
 
                     if (requestsSave)
                     {
-                        DialogResult ret = MessageBox.ShowTopMost("有内容尚未保存, 是否保存?", "退出程序", DefaultButtons.YESNOCANCEL);
+                        DialogResult ret = TalbevikCor.Win32.MessageBox.ShowTopMost("有内容尚未保存, 是否保存?", "退出程序", DefaultButtons.YESNOCANCEL);
                         switch (ret)
                         {
                             case DialogResult.Cancel:
