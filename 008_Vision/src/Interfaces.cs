@@ -166,7 +166,7 @@ public interface IFontSorceInfoProvider
 public interface ITalbevikPresetPropertyHandler
 {
     Type typeHandled { get; }
-    TalbevikPresetProperty CreateProperty(object input);
+    UnityEngine.TalbevikPresetProperty CreateProperty(object input);
 }
 
 public interface IHotkeyHandler

@@ -1,4 +1,3 @@
-using Assets.TalbevikCor.ScriptHelper;
 using System;
 using UnityEngine;
 using UnityEngine.Audio;
