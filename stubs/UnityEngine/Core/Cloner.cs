@@ -66,7 +66,6 @@ namespace UnityEngine
             {
                 var cc = (Component)NewLike(c, copy);
                 cc.m_GameObject = copy;
-                cc.m_Name = copy.m_Name;
                 copy.m_Components.Add(cc);
                 map[c] = cc;
                 pairs.Add(new KeyValuePair<Component, Component>(c, cc));

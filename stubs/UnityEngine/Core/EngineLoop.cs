@@ -30,6 +30,7 @@ namespace UnityEngine
         {
             s_LastRealtime = Time.realtimeSinceStartupAsDouble;
             Time.Advance(Math.Max(0f, deltaTime));
+            Input.BeginFrame();
 
             foreach (var mb in Snapshot())
                 if (!mb.m_Started && Runs(mb))
@@ -89,7 +90,20 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour mb) => Object.IsAlive(mb) && mb.enabled && mb.gameObject.activeInHierarchy;
 
-        static MonoBehaviour[] Snapshot() => s_Behaviours.ToArray();
+        // the scripts in the order Unity runs them: by DefaultExecutionOrder, then as they were added
+        static MonoBehaviour[] Snapshot() => s_Behaviours.OrderBy(mb => Order(mb.GetType())).ToArray();
+
+        static readonly Dictionary<Type, int> s_Order = new Dictionary<Type, int>();
+
+        static int Order(Type type)
+        {
+            if (!s_Order.TryGetValue(type, out var order))
+            {
+                var attr = (DefaultExecutionOrder)Attribute.GetCustomAttribute(type, typeof(DefaultExecutionOrder), true);
+                s_Order[type] = order = attr?.order ?? 0;
+            }
+            return order;
+        }
 
         internal static void Register(MonoBehaviour mb)
         {

@@ -131,7 +131,6 @@ namespace UnityEngine
                 s_Constructing = saved;
             }
             c.m_GameObject = this;
-            c.name = name;
             m_Components.Add(c);
             return c;
         }

@@ -29,7 +29,7 @@ namespace UnityEngine
         {
             var key = (type, withArgument ? name + "(1)" : name);
             if (s_Messages.TryGetValue(key, out var found)) return found;
-            for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
             {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(m => m.Name == name && !m.IsGenericMethodDefinition

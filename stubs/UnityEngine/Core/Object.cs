@@ -43,10 +43,20 @@ namespace UnityEngine
             s_Live.Add(this);
         }
 
+        // a component's name is its GameObject's
         public string name
         {
-            get { ThrowIfDestroyed(); return m_Name; }
-            set { ThrowIfDestroyed(); m_Name = value ?? ""; }
+            get
+            {
+                ThrowIfDestroyed();
+                return this is Component c && c.m_GameObject != null ? c.m_GameObject.name : m_Name;
+            }
+            set
+            {
+                ThrowIfDestroyed();
+                if (this is Component c && c.m_GameObject != null) c.m_GameObject.name = value;
+                else m_Name = value ?? "";
+            }
         }
 
         public HideFlags hideFlags { get; set; }
@@ -57,7 +67,7 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && !IsAlive(this));
 
-        public override string ToString() => IsAlive(this) ? $"{m_Name} ({GetType().FullName})" : "null";
+        public override string ToString() => IsAlive(this) ? $"{name} ({GetType().FullName})" : "null";
 
         internal static bool IsAlive(Object o) => (object)o != null && !o.m_Destroyed;
 

@@ -200,6 +200,15 @@ namespace UnityEngine
             set => rotation = Quaternion.Euler(value);
         }
 
+        public Matrix4x4 localToWorldMatrix
+        {
+            get
+            {
+                var local = Matrix4x4.TRS(localPosition, m_LocalRotation, m_LocalScale);
+                return m_Parent != null ? m_Parent.localToWorldMatrix * local : local;
+            }
+        }
+
         public Vector3 lossyScale => m_Parent != null ? Vector3.Scale(m_Parent.lossyScale, m_LocalScale) : m_LocalScale;
 
         public Vector3 forward

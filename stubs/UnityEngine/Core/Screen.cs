@@ -1,0 +1,20 @@
+// Stand-in for Unity's engine (UnityEngine): Screen, the size of the player's window (1920x1080 until
+// SetResolution changes it); nothing is shown.
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+
+        public static int height { get; private set; } = 1080;
+
+        public static bool fullScreen { get; set; }
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
+    }
+}
