@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine): EngineLoop is the stand-in's own entry point, not a Unity API.
 // The start program and the tests call EngineLoop.RunFrame() (or RunFrame(deltaTime)) to run ONE frame, in
 // Unity's order: Time moves on; Start for the scripts that haven't started; FixedUpdate for each fixed step;
-// Update; Invoke calls and the coroutines that are due; LateUpdate; coroutines waiting for the end of the frame;
+// Update; the coroutines that are due; LateUpdate; coroutines waiting for the end of the frame;
 // then the objects given to Destroy go. EngineLoop.Quit() raises Application's quitting as a player does on exit.
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<MonoBehaviour.PendingInvoke> s_Invokes = new List<MonoBehaviour.PendingInvoke>();
         static double s_LastRealtime = -1;
         static float s_FixedAccumulator;
 
@@ -55,7 +54,6 @@ namespace UnityEngine
             foreach (var mb in Snapshot())
                 if (mb.m_Started && Runs(mb)) mb.CallMessage("Update");
 
-            RunInvokes();
             foreach (var co in s_Coroutines.ToArray())
                 if (co.Ready(false)) co.Step();
 
@@ -113,30 +111,5 @@ namespace UnityEngine
         internal static void Unregister(MonoBehaviour mb) => s_Behaviours.Remove(mb);
 
         internal static void AddCoroutine(Coroutine co) => s_Coroutines.Add(co);
-
-        internal static void AddInvoke(MonoBehaviour.PendingInvoke invoke) => s_Invokes.Add(invoke);
-
-        internal static void CancelInvokes(MonoBehaviour target, string method)
-        {
-            foreach (var i in s_Invokes)
-                if (i.Target == (object)target && (method == null || i.Method == method)) i.Cancelled = true;
-            s_Invokes.RemoveAll(i => i.Cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-            => s_Invokes.Any(i => !i.Cancelled && i.Target == (object)target && (method == null || i.Method == method));
-
-        static void RunInvokes()
-        {
-            foreach (var i in s_Invokes.OrderBy(x => x.Due).ToArray())
-            {
-                if (i.Cancelled || i.Due > Time.time) continue;
-                if (!Object.IsAlive(i.Target)) { i.Cancelled = true; continue; }
-                if (i.Rate > 0f) i.Due += i.Rate;
-                else i.Cancelled = true;
-                if (i.Target.gameObject.activeInHierarchy) i.Target.CallMessage(i.Method);
-            }
-            s_Invokes.RemoveAll(i => i.Cancelled);
-        }
     }
 }

@@ -37,15 +37,11 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public string tag
         {
             get { ThrowIfDestroyed(); return m_Tag; }
             set { ThrowIfDestroyed(); m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
         }
-
-        public bool CompareTag(string tag) => m_Tag == tag;
 
         public bool activeSelf => m_ActiveSelf;
 
@@ -194,23 +190,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
-        public Component GetComponent(string type) => m_Components.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type);
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public Component[] GetComponents(Type type) => m_Components.Where(c => type.IsInstanceOfType(c) && IsAlive(c)).ToArray();
 
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
 
         // this object and its children, depth first, the inactive ones left out unless asked for
         IEnumerable<GameObject> Tree(bool includeInactive)
@@ -237,16 +219,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
 
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (includeInactive || activeInHierarchy)
@@ -261,7 +233,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
+        Component[] GetComponentsInParent(Type type, bool includeInactive)
         {
             var list = new List<Component>();
             for (var t = transform; t != null; t = t.parent)
@@ -270,55 +242,7 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-
-        public T[] GetComponentsInParent<T>(bool includeInactive) => GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
-
-        public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
-
-        public Component GetComponentInParent(Type type, bool includeInactive) => GetComponentsInParent(type, includeInactive).FirstOrDefault();
-
-        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
-
-        public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
-
-        // ---------------- messages ----------------
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (var mb in m_Components.OfType<MonoBehaviour>().ToArray())
-                received |= mb.ReceiveMessage(methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError($"SendMessage {methodName} has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (var go in Tree(false).ToArray())
-                foreach (var mb in go.m_Components.OfType<MonoBehaviour>().ToArray())
-                    received |= mb.ReceiveMessage(methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError($"BroadcastMessage {methodName} has no receiver!");
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            for (var t = transform; t != null; t = t.parent)
-                foreach (var mb in t.gameObject.m_Components.OfType<MonoBehaviour>().ToArray())
-                    received |= mb.ReceiveMessage(methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError($"SendMessageUpwards {methodName} has no receiver!");
-        }
+        public T GetComponentInParent<T>() => (T)(object)GetComponentsInParent(typeof(T), false).FirstOrDefault();
 
         // ---------------- finding ----------------
 
@@ -342,14 +266,10 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
+        public static GameObject FindGameObjectWithTag(string tag)
         {
             if (tag == null) throw new ArgumentNullException(nameof(tag));
-            return LiveObjects().OfType<GameObject>().Where(g => g.m_Tag == tag && g.activeInHierarchy).ToArray();
+            return LiveObjects().OfType<GameObject>().FirstOrDefault(g => g.m_Tag == tag && g.activeInHierarchy);
         }
 
         // ---------------- copying and destroying ----------------
@@ -361,7 +281,6 @@ namespace UnityEngine
             m_ActiveSelf = source.m_ActiveSelf;
             m_Tag = source.m_Tag;
             layer = source.layer;
-            isStatic = source.isStatic;
             hideFlags = source.hideFlags;
             CreateComponent(rect ? typeof(RectTransform) : typeof(Transform));
             Transform.s_Roots.Add(m_Components[0] as Transform);

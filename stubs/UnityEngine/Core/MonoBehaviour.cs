@@ -16,8 +16,6 @@ namespace UnityEngine
         internal bool m_OnEnableCalled;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; } = true;
-
         public static void print(object message) => Debug.Log(message);
 
         // ---------------- messages ----------------
@@ -40,8 +38,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal bool HasMessage(string name) => FindMessage(GetType(), name) != null;
-
         // calls a message if the script has it; an IEnumerator one starts as a coroutine
         internal void CallMessage(string name, params object[] args)
         {
@@ -56,23 +52,6 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException ?? e, this);
             }
-        }
-
-        // SendMessage and friends: true when the script had the method
-        internal bool ReceiveMessage(string name, object value)
-        {
-            var m = (value != null ? FindMessage(GetType(), name, true) : null) ?? FindMessage(GetType(), name)
-                    ?? FindMessage(GetType(), name, true);
-            if (m == null) return false;
-            try
-            {
-                m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e, this);
-            }
-            return true;
         }
 
         internal void CallAwake()
@@ -99,7 +78,6 @@ namespace UnityEngine
         internal void CallDestroy()
         {
             StopAllCoroutines();
-            CancelInvoke();
             EngineLoop.Unregister(this);
             if (m_Awoken) CallMessage("OnDestroy");
         }
@@ -121,71 +99,16 @@ namespace UnityEngine
             return co;
         }
 
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = (value != null ? FindMessage(GetType(), methodName, true) : null) ?? FindMessage(GetType(), methodName);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-            {
-                Debug.LogError($"Coroutine '{methodName}' couldn't be started!", this);
-                return null;
-            }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            var co = StartCoroutine(routine);
-            if (co != null) co.m_MethodName = methodName;
-            return co;
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             if (routine == null) return;
             routine.Stop();
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in m_Coroutines.ToArray())
-                if (co.m_Routine == routine) co.Stop();
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var co in m_Coroutines.ToArray())
-                if (co.m_MethodName == methodName) co.Stop();
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in m_Coroutines.ToArray()) co.Stop();
         }
-
-        // ---------------- Invoke ----------------
-
-        internal sealed class PendingInvoke
-        {
-            internal MonoBehaviour Target;
-            internal string Method;
-            internal float Due;
-            internal float Rate;
-            internal bool Cancelled;
-        }
-
-        public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(new PendingInvoke { Target = this, Method = methodName, Due = Time.time + time, Rate = -1f });
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            if (repeatRate <= 0f) throw new UnityException("Invoke repeat rate has to be larger than 0.00001F)");
-            EngineLoop.AddInvoke(new PendingInvoke { Target = this, Method = methodName, Due = Time.time + time, Rate = repeatRate });
-        }
-
-        public void CancelInvoke() => EngineLoop.CancelInvokes(this, null);
-
-        public void CancelInvoke(string methodName) => EngineLoop.CancelInvokes(this, methodName);
-
-        public bool IsInvoking() => EngineLoop.IsInvoking(this, null);
-
-        public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
     }
 
     public class UnityException : Exception

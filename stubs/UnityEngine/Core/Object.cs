@@ -61,8 +61,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => m_InstanceId;
-
         public override int GetHashCode() => m_InstanceId;
 
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && !IsAlive(this));
@@ -90,37 +88,16 @@ namespace UnityEngine
 
         // ---------------- Instantiate ----------------
 
-        public static Object Instantiate(Object original) => CloneObject(original, null, false);
+        public static Object Instantiate(Object original) => CloneObject(original, null);
 
-        public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-            => CloneObject(original, parent, instantiateInWorldSpace);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-            => Instantiate(original, position, rotation, null);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            var clone = CloneObject(original, parent, true, true, position, rotation);
-            return clone;
-        }
+        // the copy is made a child of the parent, keeping its local position
+        public static Object Instantiate(Object original, Transform parent) => CloneObject(original, parent);
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-            => (T)Instantiate((Object)original, parent, worldPositionStays);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Instantiate((Object)original, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Instantiate((Object)original, position, rotation, parent);
-
-        static Object CloneObject(Object original, Transform parent, bool worldStays,
-            bool place = false, Vector3 position = default, Quaternion rotation = default)
+        static Object CloneObject(Object original, Transform parent)
         {
             if (!IsAlive(original))
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -137,17 +114,7 @@ namespace UnityEngine
             }
             var cloneGo = Cloner.CloneTree(sourceGo, map);
             cloneGo.m_Name = sourceGo.m_Name + "(Clone)";
-            var t = cloneGo.transform;
-            if (place)
-            {
-                if (parent != null) t.SetParent(parent, true);
-                t.position = position;
-                t.rotation = rotation;
-            }
-            else if (parent != null)
-            {
-                t.SetParent(parent, worldStays);
-            }
+            if (parent != null) cloneGo.transform.SetParent(parent, false);
             cloneGo.ActivateTree();
             return map[original];
         }
@@ -200,32 +167,17 @@ namespace UnityEngine
 
         internal static IEnumerable<Object> LiveObjects() => s_Live.Where(IsAlive).ToList();
 
-        static bool Findable(Object o, bool includeInactive)
+        // the objects of a scene count when active; assets always
+        static bool Findable(Object o)
         {
-            if (includeInactive) return true;
             if (o is GameObject go) return go.activeInHierarchy;
             if (o is Component c) return c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
             return true;
         }
 
-        public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
+        public static T[] FindObjectsOfType<T>() where T : Object => LiveObjects().OfType<T>().Where(o => Findable(o)).ToArray();
 
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
-            => LiveObjects().Where(o => type.IsInstanceOfType(o) && Findable(o, includeInactive)).ToArray();
-
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T), false).Cast<T>().ToArray();
-
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
-            => FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
-
-        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
-
-        public static Object FindObjectOfType(Type type, bool includeInactive)
-            => LiveObjects().FirstOrDefault(o => type.IsInstanceOfType(o) && Findable(o, includeInactive));
-
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
-
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
+        public static T FindObjectOfType<T>() where T : Object => LiveObjects().OfType<T>().FirstOrDefault(o => Findable(o));
     }
 
     public class MissingReferenceException : Exception

@@ -16,19 +16,19 @@ namespace UnityEngine
         public Vector2 anchorMin
         {
             get => m_AnchorMin;
-            set { m_AnchorMin = value; hasChanged = true; }
+            set { m_AnchorMin = value; }
         }
 
         public Vector2 anchorMax
         {
             get => m_AnchorMax;
-            set { m_AnchorMax = value; hasChanged = true; }
+            set { m_AnchorMax = value; }
         }
 
         public Vector2 anchoredPosition
         {
             get => m_AnchoredPosition;
-            set { m_AnchoredPosition = value; hasChanged = true; }
+            set { m_AnchoredPosition = value; }
         }
 
         public Vector3 anchoredPosition3D
@@ -38,20 +38,19 @@ namespace UnityEngine
             {
                 m_AnchoredPosition = new Vector2(value.x, value.y);
                 m_LocalZ = value.z;
-                hasChanged = true;
             }
         }
 
         public Vector2 sizeDelta
         {
             get => m_SizeDelta;
-            set { m_SizeDelta = value; hasChanged = true; }
+            set { m_SizeDelta = value; }
         }
 
         public Vector2 pivot
         {
             get => m_Pivot;
-            set { m_Pivot = value; hasChanged = true; }
+            set { m_Pivot = value; }
         }
 
         // the lower left corner relative to the anchors
@@ -63,7 +62,6 @@ namespace UnityEngine
                 var change = value - offsetMin;
                 m_SizeDelta -= change;
                 m_AnchoredPosition += Vector2.Scale(change, Vector2.one - m_Pivot);
-                hasChanged = true;
             }
         }
 
@@ -76,7 +74,6 @@ namespace UnityEngine
                 var change = value - offsetMax;
                 m_SizeDelta += change;
                 m_AnchoredPosition += Vector2.Scale(change, m_Pivot);
-                hasChanged = true;
             }
         }
 

@@ -20,8 +20,6 @@ namespace UnityEngine
 
         protected Transform() { }
 
-        public bool hasChanged { get; set; } = true;
-
         // ---------------- hierarchy ----------------
 
         public Transform parent
@@ -74,7 +72,6 @@ namespace UnityEngine
                 rotation = rot;
                 position = pos;
             }
-            hasChanged = true;
             OnParentChanged();
             if (go.activeInHierarchy != wasActive) go.HierarchyActiveChanged(!wasActive);
         }
@@ -142,17 +139,12 @@ namespace UnityEngine
             return t;
         }
 
-        public void DetachChildren()
-        {
-            foreach (var c in m_Children.ToArray()) c.SetParent(null, true);
-        }
-
         // ---------------- local ----------------
 
         public Vector3 localPosition
         {
             get => LocalPositionCore;
-            set { LocalPositionCore = value; hasChanged = true; }
+            set { LocalPositionCore = value; }
         }
 
         // RectTransform keeps its position as anchoredPosition and answers here from it
@@ -165,7 +157,7 @@ namespace UnityEngine
         public Quaternion localRotation
         {
             get => m_LocalRotation;
-            set { m_LocalRotation = value.normalized; hasChanged = true; }
+            set { m_LocalRotation = value.normalized; }
         }
 
         public Vector3 localEulerAngles
@@ -177,7 +169,7 @@ namespace UnityEngine
         public Vector3 localScale
         {
             get => m_LocalScale;
-            set { m_LocalScale = value; hasChanged = true; }
+            set { m_LocalScale = value; }
         }
 
         // ---------------- world ----------------
@@ -232,12 +224,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetPositionAndRotation(Vector3 p, Quaternion r)
-        {
-            rotation = r;
-            position = p;
-        }
-
         // ---------------- between local and world ----------------
 
         Vector3 LocalToParent(Vector3 p) => m_LocalRotation * Vector3.Scale(m_LocalScale, p) + localPosition;
@@ -254,75 +240,25 @@ namespace UnityEngine
             return p;
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (m_Parent != null) p = m_Parent.InverseTransformPoint(p);
             return ParentToLocal(p);
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
-
         // a direction turns with the rotation only
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
-        public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
-
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-
-        // a vector turns and scales
-        public Vector3 TransformVector(Vector3 v)
-        {
-            for (var t = this; t != null; t = t.m_Parent) v = t.m_LocalRotation * Vector3.Scale(t.m_LocalScale, v);
-            return v;
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            if (m_Parent != null) v = m_Parent.InverseTransformVector(v);
-            v = Quaternion.Inverse(m_LocalRotation) * v;
-            return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
-        }
 
         // ---------------- moving ----------------
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
+        public void Translate(Vector3 translation) => position += TransformDirection(translation);
 
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
+        public void Rotate(Vector3 eulers) => localRotation = m_LocalRotation * Quaternion.Euler(eulers);
 
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
-        }
-
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            var r = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = m_LocalRotation * r;
-            else rotation = r * rotation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) axis = TransformDirection(axis);
-            rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
+        // turns about an axis given in its own space
+        public void Rotate(Vector3 axis, float angle) => rotation = Quaternion.AngleAxis(angle, TransformDirection(axis)) * rotation;
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -331,17 +267,13 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
+        public void LookAt(Transform target) => LookAt(target.position);
 
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        public void LookAt(Vector3 worldPosition)
         {
             var dir = worldPosition - position;
             if (dir.sqrMagnitude < 1e-12f) return;
-            rotation = Quaternion.LookRotation(dir, worldUp);
+            rotation = Quaternion.LookRotation(dir, Vector3.up);
         }
 
         // ---------------- copying ----------------
@@ -373,11 +305,5 @@ namespace UnityEngine
             m_Children = new List<Transform>();
             rect.localPosition = m_LocalPosition;
         }
-    }
-
-    public enum Space
-    {
-        World = 0,
-        Self = 1
     }
 }
