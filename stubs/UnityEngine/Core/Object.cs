@@ -184,4 +184,10 @@ namespace UnityEngine
     {
         public MissingReferenceException(string message) : base(message) { }
     }
+
+    // Unity throws it for a script's field never given an object; a script here can't be set up in an editor
+    public class UnassignedReferenceException : Exception
+    {
+        public UnassignedReferenceException(string message) : base(message) { }
+    }
 }
