@@ -1,0 +1,251 @@
+// Stand-in for Unity's engine (UnityEngine.Renderer and its kinds): materials, visibility and world
+// bounds taken from the mesh and the transform. Nothing is drawn.
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        Material[] m_Materials = new Material[0];
+        bool m_Instanced;
+
+        public bool enabled { get; set; } = true;
+        public bool isVisible => enabled && gameObject.activeInHierarchy;
+
+        public Material sharedMaterial
+        {
+            get => m_Materials.Length > 0 ? m_Materials[0] : null;
+            set
+            {
+                if (m_Materials.Length == 0) m_Materials = new Material[1];
+                m_Materials[0] = value;
+            }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get => (Material[])m_Materials.Clone();
+            set => m_Materials = (Material[])(value ?? new Material[0]).Clone();
+        }
+
+        /// <summary>The renderer's own copies of its materials, made on first use as in Unity.</summary>
+        public Material[] materials
+        {
+            get
+            {
+                if (!m_Instanced)
+                {
+                    m_Materials = m_Materials.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
+                    m_Instanced = true;
+                }
+                return (Material[])m_Materials.Clone();
+            }
+            set
+            {
+                sharedMaterials = value;
+                m_Instanced = true;
+            }
+        }
+
+        public Material material
+        {
+            get => materials.FirstOrDefault();
+            set
+            {
+                sharedMaterial = value;
+                m_Instanced = true;
+            }
+        }
+
+        /// <summary>The local bounds of what is drawn; none for a renderer without a mesh.</summary>
+        protected virtual Bounds? LocalBounds => null;
+
+        /// <summary>World-space box around the drawn mesh (at the position when there is none).</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                if (!LocalBounds.HasValue) return new Bounds(transform.position, Vector3.zero);
+                return InWorldSpace ? LocalBounds.Value : TransformBounds(transform, LocalBounds.Value);
+            }
+        }
+
+        /// <summary>True when what is drawn is given in world space already.</summary>
+        protected virtual bool InWorldSpace => false;
+
+        internal static Bounds TransformBounds(Transform t, Bounds local)
+        {
+            Vector3 c = local.center, e = local.extents;
+            var world = new BoundsBuilder();
+            for (int i = 0; i < 8; i++)
+                world.Add(t.TransformPoint(c + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+            return world.Bounds;
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+        protected override Bounds? LocalBounds
+        {
+            get
+            {
+                var mesh = GetComponent<MeshFilter>()?.sharedMesh;
+                return mesh != null ? mesh.bounds : (Bounds?)null;
+            }
+        }
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh { get; set; }
+        public Transform[] bones { get; set; } = new Transform[0];
+        public Transform rootBone { get; set; }
+
+        protected override Bounds? LocalBounds => sharedMesh != null ? sharedMesh.bounds : (Bounds?)null;
+
+        /// <summary>
+        /// Writes the mesh as posed now into <paramref name="mesh"/>: each vertex moved by its weighted
+        /// bones (bone matrix times bind pose), in this renderer's local space.
+        /// </summary>
+        public void BakeMesh(Mesh mesh)
+        {
+            if (mesh == null)
+                throw new System.ArgumentNullException(nameof(mesh));
+            mesh.Clear();
+            if (sharedMesh == null)
+                return;
+            sharedMesh.CopyInto(mesh);
+            var verts = sharedMesh.vertices;
+            var norms = sharedMesh.normals;
+            var weights = sharedMesh.boneWeights;
+            var binds = sharedMesh.bindposes;
+            if (weights.Length == verts.Length && bones.Length > 0 && binds.Length == bones.Length)
+            {
+                var toLocal = transform.localToWorldMatrix.inverse;
+                var skin = bones.Select((b, i) => b == null ? Matrix4x4.identity : toLocal * b.localToWorldMatrix * binds[i]).ToArray();
+                for (int v = 0; v < verts.Length; v++)
+                {
+                    var w = weights[v];
+                    var m = Blend(skin, w);
+                    verts[v] = m.MultiplyPoint3x4(verts[v]);
+                    if (v < norms.Length)
+                        norms[v] = m.MultiplyVector(norms[v]).normalized;
+                }
+            }
+            mesh.vertices = verts;
+            mesh.normals = norms;
+            mesh.RecalculateBounds();
+        }
+
+        static Matrix4x4 Blend(Matrix4x4[] skin, BoneWeight w)
+        {
+            var m = new Matrix4x4();
+            void Add(int bone, float weight)
+            {
+                if (weight == 0f || bone < 0 || bone >= skin.Length) return;
+                for (int i = 0; i < 16; i++) m[i] += skin[bone][i] * weight;
+            }
+            Add(w.boneIndex0, w.weight0);
+            Add(w.boneIndex1, w.weight1);
+            Add(w.boneIndex2, w.weight2);
+            Add(w.boneIndex3, w.weight3);
+            return m;
+        }
+    }
+
+    /// <summary>A line through points; with useWorldSpace off they are in the transform's space.</summary>
+    public class LineRenderer : Renderer
+    {
+        Vector3[] m_Positions = new Vector3[2] { Vector3.zero, new Vector3(0f, 0f, 1f) };
+
+        public bool useWorldSpace { get; set; } = true;
+        public bool loop { get; set; }
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public float widthMultiplier { get; set; } = 1f;
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        public Gradient colorGradient { get; set; } = new Gradient();
+
+        public int positionCount
+        {
+            get => m_Positions.Length;
+            set
+            {
+                var p = m_Positions;
+                System.Array.Resize(ref p, Mathf.Max(0, value));
+                m_Positions = p;
+            }
+        }
+
+        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
+        public Vector3 GetPosition(int index) => m_Positions[index];
+
+        /// <summary>Sets the first positions from the array, as many as positionCount allows.</summary>
+        public void SetPositions(Vector3[] positions)
+        {
+            System.Array.Copy(positions, m_Positions, Mathf.Min(positions.Length, m_Positions.Length));
+        }
+
+        public int GetPositions(Vector3[] positions)
+        {
+            int n = Mathf.Min(positions.Length, m_Positions.Length);
+            System.Array.Copy(m_Positions, positions, n);
+            return n;
+        }
+
+        protected override bool InWorldSpace => useWorldSpace;
+
+        protected override Bounds? LocalBounds
+        {
+            get
+            {
+                if (m_Positions.Length == 0) return null;
+                var b = new BoundsBuilder();
+                foreach (var p in m_Positions) b.Add(p);
+                return b.Bounds;
+            }
+        }
+    }
+
+    public sealed class MeshFilter : Component
+    {
+        Mesh m_Mesh;
+        bool m_Instanced;
+
+        public Mesh sharedMesh
+        {
+            get => m_Mesh;
+            set
+            {
+                m_Mesh = value;
+                m_Instanced = false;
+            }
+        }
+
+        /// <summary>The filter's own copy of its mesh, made on first use as in Unity.</summary>
+        public Mesh mesh
+        {
+            get
+            {
+                if (!m_Instanced)
+                {
+                    var copy = new Mesh();
+                    if (m_Mesh != null)
+                    {
+                        m_Mesh.CopyInto(copy);
+                        copy.name = m_Mesh.name + " Instance";
+                    }
+                    m_Mesh = copy;
+                    m_Instanced = true;
+                }
+                return m_Mesh;
+            }
+            set
+            {
+                m_Mesh = value;
+                m_Instanced = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,182 @@
+// Stand-in for Unity's engine (UnityEngine.Texture2D): keeps its pixels as 8-bit channels, rows from the
+// bottom up as in Unity. Nothing is uploaded; Apply only ends readability when asked.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public sealed class Texture2D : Texture
+    {
+        Color32[] m_Pixels;
+        int m_Width, m_Height;
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            format = textureFormat;
+            Allocate(width, height);
+        }
+
+        public TextureFormat format { get; private set; }
+        public bool isReadable { get; private set; } = true;
+        public override int width { get => m_Width; set => throw new InvalidOperationException("Texture2D.width is read only; use Reinitialize."); }
+        public override int height { get => m_Height; set => throw new InvalidOperationException("Texture2D.height is read only; use Reinitialize."); }
+
+        void Allocate(int w, int h)
+        {
+            if (w < 0 || h < 0)
+                throw new ArgumentException("Texture size can't be negative.");
+            m_Width = w;
+            m_Height = h;
+            // A new texture in Unity is not cleared; here it starts transparent black.
+            m_Pixels = new Color32[w * h];
+        }
+
+        void CheckReadable()
+        {
+            if (!isReadable)
+                throw new InvalidOperationException("Texture '" + name + "' is not readable.");
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            CheckReadable();
+            if (m_Width == 0 || m_Height == 0)
+                return default(Color);
+            // Unity clamps coordinates outside the texture (the default wrap mode repeats).
+            if (wrapMode == TextureWrapMode.Repeat)
+            {
+                x = ((x % m_Width) + m_Width) % m_Width;
+                y = ((y % m_Height) + m_Height) % m_Height;
+            }
+            else
+            {
+                x = Mathf.Clamp(x, 0, m_Width - 1);
+                y = Mathf.Clamp(y, 0, m_Height - 1);
+            }
+            return m_Pixels[y * m_Width + x];
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            CheckReadable();
+            if (x < 0 || y < 0 || x >= m_Width || y >= m_Height)
+                return;
+            m_Pixels[y * m_Width + x] = Stored(color);
+        }
+
+        /// <summary>What the format keeps of a colour: RGB24 has no alpha.</summary>
+        Color32 Stored(Color32 c)
+        {
+            if (format == TextureFormat.RGB24)
+                c.a = 255;
+            return c;
+        }
+
+        public Color[] GetPixels()
+        {
+            CheckReadable();
+            return m_Pixels.Select(c => (Color)c).ToArray();
+        }
+
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            CheckReadable();
+            CheckBlock(x, y, blockWidth, blockHeight);
+            var block = new Color[blockWidth * blockHeight];
+            for (int row = 0; row < blockHeight; row++)
+                for (int col = 0; col < blockWidth; col++)
+                    block[row * blockWidth + col] = m_Pixels[(y + row) * m_Width + x + col];
+            return block;
+        }
+
+        public void SetPixels(Color[] colors)
+        {
+            CheckReadable();
+            if (colors == null || colors.Length != m_Pixels.Length)
+                throw new ArgumentException("SetPixels needs width * height colors.");
+            m_Pixels = colors.Select(c => Stored(c)).ToArray();
+        }
+
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            CheckReadable();
+            CheckBlock(x, y, blockWidth, blockHeight);
+            if (colors == null || colors.Length < blockWidth * blockHeight)
+                throw new ArgumentException("SetPixels needs blockWidth * blockHeight colors.");
+            for (int row = 0; row < blockHeight; row++)
+                for (int col = 0; col < blockWidth; col++)
+                    m_Pixels[(y + row) * m_Width + x + col] = Stored(colors[row * blockWidth + col]);
+        }
+
+        void CheckBlock(int x, int y, int w, int h)
+        {
+            if (x < 0 || y < 0 || w < 0 || h < 0 || x + w > m_Width || y + h > m_Height)
+                throw new ArgumentException("The block is outside the texture.");
+        }
+
+        public Color32[] GetPixels32()
+        {
+            CheckReadable();
+            return (Color32[])m_Pixels.Clone();
+        }
+
+        public void SetPixels32(Color32[] colors)
+        {
+            CheckReadable();
+            if (colors == null || colors.Length != m_Pixels.Length)
+                throw new ArgumentException("SetPixels32 needs width * height colors.");
+            m_Pixels = colors.Select(Stored).ToArray();
+        }
+
+        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
+        {
+            if (makeNoLongerReadable)
+                isReadable = false;
+        }
+
+        /// <summary>New size and format; the pixels are lost, as in Unity.</summary>
+        public bool Reinitialize(int width, int height, TextureFormat format, bool hasMipMap)
+        {
+            if (!isReadable)
+                return false;
+            this.format = format;
+            Allocate(width, height);
+            return true;
+        }
+
+        public bool Reinitialize(int width, int height) => Reinitialize(width, height, format, false);
+
+        public bool Resize(int width, int height) => Reinitialize(width, height);
+
+        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) => Reinitialize(width, height, format, hasMipMap);
+
+        /// <summary>Copies a block of the active RenderTexture (its bottom-left origin) to (destX, destY).</summary>
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+        {
+            CheckReadable();
+            var rt = RenderTexture.active;
+            int sx = (int)source.x, sy = (int)source.y, w = (int)source.width, h = (int)source.height;
+            int rtW = rt != null ? rt.width : Screen.width, rtH = rt != null ? rt.height : Screen.height;
+            for (int row = 0; row < h; row++)
+                for (int col = 0; col < w; col++)
+                {
+                    int x = sx + col, y = sy + row;
+                    if (x < 0 || y < 0 || x >= rtW || y >= rtH)
+                        continue;
+                    // The screen is drawn by nobody here, so without a target it reads black.
+                    SetPixel(destX + col, destY + row, rt != null ? rt.GetPixel(x, y) : Color.black);
+                }
+        }
+
+        internal Color32[] RawPixels => m_Pixels;
+
+        internal void SetRaw(int w, int h, Color32[] pixels)
+        {
+            m_Width = w;
+            m_Height = h;
+            m_Pixels = pixels.Select(Stored).ToArray();
+        }
+    }
+}
