@@ -30,25 +30,26 @@ namespace UnityEngine
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
-            var t = transform;
-            var origin = t.InverseTransformPoint(ray.origin);
+            var toLocal = transform.localToWorldMatrix.inverse;
+            var origin = toLocal.MultiplyPoint3x4(ray.origin);
             // The direction is scaled with the shape, so the ray parameter stays the world distance.
-            var direction = t.InverseTransformVector(ray.direction);
-            if (!RaycastLocal(origin, direction, out float distance, out Vector3 localNormal) || distance > maxDistance)
+            var direction = toLocal.MultiplyVector(ray.direction);
+            if (!RaycastLocal(origin, direction, out float distance, out Vector3 n) || distance > maxDistance)
                 return false;
-            var scale = t.lossyScale;
-            var n = new Vector3(Div(localNormal.x, scale.x), Div(localNormal.y, scale.y), Div(localNormal.z, scale.z));
+            // Normals go back with the inverse transpose.
+            var normal = new Vector3(
+                toLocal[0, 0] * n.x + toLocal[1, 0] * n.y + toLocal[2, 0] * n.z,
+                toLocal[0, 1] * n.x + toLocal[1, 1] * n.y + toLocal[2, 1] * n.z,
+                toLocal[0, 2] * n.x + toLocal[1, 2] * n.y + toLocal[2, 2] * n.z);
             hitInfo = new RaycastHit
             {
                 point = ray.GetPoint(distance),
-                normal = t.TransformDirection(n).normalized,
+                normal = normal.normalized,
                 distance = distance,
                 collider = this
             };
             return true;
         }
-
-        static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
         /// <summary>Slab test: the entry point of a ray starting outside, or the exit when it starts inside.</summary>
         internal static bool RayBox(Bounds box, Vector3 origin, Vector3 dir, out float t, out Vector3 normal)

@@ -55,7 +55,7 @@ namespace UnityEngine
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
-            => FindObjectsOfType<Camera>().Where(c => c.isActiveAndEnabled && c.CompareTag("MainCamera")).OrderBy(c => c.depth).FirstOrDefault();
+            => FindObjectsOfType<Camera>().Where(c => c.isActiveAndEnabled && c.gameObject.tag == "MainCamera").OrderBy(c => c.depth).FirstOrDefault();
 
         /// <summary>The camera being rendered, during its Render.</summary>
         public static Camera current { get; private set; }

@@ -76,9 +76,10 @@ namespace UnityEngine
         internal static Bounds TransformBounds(Transform t, Bounds local)
         {
             Vector3 c = local.center, e = local.extents;
+            var m = t.localToWorldMatrix;
             var world = new BoundsBuilder();
             for (int i = 0; i < 8; i++)
-                world.Add(t.TransformPoint(c + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+                world.Add(m.MultiplyPoint3x4(c + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
             return world.Bounds;
         }
     }
