@@ -131,6 +131,7 @@ namespace UnityEngine.Networking
                 inFlight.Add(this);
             }
             transfer.Start();
+            FrameDriver.Ensure();
             return operation;
         }
 
