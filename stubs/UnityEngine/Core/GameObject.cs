@@ -310,15 +310,45 @@ namespace UnityEngine
             }
             base.DestroyCore();
         }
+
+        // a unit cube centred on the origin, as Unity's: a mesh of 24 vertices (4 a face, each face its own
+        // normal and uv), a MeshRenderer and a BoxCollider
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString());
+            var vertices = new List<Vector3>();
+            var normals = new List<Vector3>();
+            var uv = new List<Vector2>();
+            var triangles = new List<int>();
+            foreach (var n in new[] { Vector3.forward, Vector3.back, Vector3.up, Vector3.down, Vector3.right, Vector3.left })
+            {
+                // two axes across the face, so that u x v points out along the normal
+                var u = n.y != 0f ? Vector3.right : Vector3.Cross(Vector3.up, n);
+                var v = Vector3.Cross(n, u);
+                int first = vertices.Count;
+                foreach (var c in new[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(1f, 1f), new Vector2(0f, 1f) })
+                {
+                    vertices.Add(n * 0.5f + u * (c.x - 0.5f) + v * (c.y - 0.5f));
+                    normals.Add(n);
+                    uv.Add(c);
+                }
+                // wound so that Cross(b - a, c - a) points out, Unity's front face
+                triangles.AddRange(new[] { first, first + 1, first + 2, first, first + 2, first + 3 });
+            }
+            var mesh = new Mesh { name = type.ToString() };
+            mesh.vertices = vertices.ToArray();
+            mesh.normals = normals.ToArray();
+            mesh.uv = uv.ToArray();
+            mesh.triangles = triangles.ToArray();
+            go.AddComponent<MeshFilter>().sharedMesh = mesh;
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<BoxCollider>();
+            return go;
+        }
     }
 
     public enum PrimitiveType
     {
-        Sphere = 0,
-        Capsule = 1,
-        Cylinder = 2,
-        Cube = 3,
-        Plane = 4,
-        Quad = 5
+        Cube = 3
     }
 }

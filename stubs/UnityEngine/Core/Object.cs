@@ -61,6 +61,8 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
+        public int GetInstanceID() => m_InstanceId;
+
         public override int GetHashCode() => m_InstanceId;
 
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && !IsAlive(this));
