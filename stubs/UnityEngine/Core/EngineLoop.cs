@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine): EngineLoop is the stand-in's own entry point, not a Unity API.
 // The start program and the tests call EngineLoop.RunFrame() (or RunFrame(deltaTime)) to run ONE frame, in
 // Unity's order: Time moves on; Start for the scripts that haven't started; FixedUpdate for each fixed step;
-// Update; the coroutines that are due; LateUpdate; coroutines waiting for the end of the frame;
+// Update; the coroutines that are due; LateUpdate; OnGUI; coroutines waiting for the end of the frame;
 // then the objects given to Destroy go. EngineLoop.Quit() raises Application's quitting as a player does on exit.
 using System;
 using System.Collections.Generic;
@@ -14,7 +14,6 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static double s_LastRealtime = -1;
-        static float s_FixedAccumulator;
 
         // runs one frame, its length the real time since the last one (at most Time.maximumDeltaTime)
         public static void RunFrame()
@@ -38,18 +37,14 @@ namespace UnityEngine
                     mb.CallMessage("Start");
                 }
 
-            s_FixedAccumulator += Time.deltaTime;
-            int steps = 0;
-            while (s_FixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f && steps++ < 8)
+            // as many fixed steps as fit in the time gone by, at most 8 a frame (then the fixed clock catches up)
+            for (int steps = 0; Time.NextFixedStep(); steps++)
             {
-                s_FixedAccumulator -= Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
-                Time.inFixedTimeStep = true;
-                foreach (var mb in Snapshot())
-                    if (mb.m_Started && Runs(mb)) mb.CallMessage("FixedUpdate");
-                Time.inFixedTimeStep = false;
+                if (steps < 8)
+                    foreach (var mb in Snapshot())
+                        if (mb.m_Started && Runs(mb)) mb.CallMessage("FixedUpdate");
+                Time.EndFixedStep();
             }
-            if (steps >= 8) s_FixedAccumulator = 0f;
 
             foreach (var mb in Snapshot())
                 if (mb.m_Started && Runs(mb)) mb.CallMessage("Update");
@@ -59,6 +54,14 @@ namespace UnityEngine
 
             foreach (var mb in Snapshot())
                 if (mb.m_Started && Runs(mb)) mb.CallMessage("LateUpdate");
+
+            // the GUI pass (nothing is drawn), then the end of the frame
+            foreach (var mb in Snapshot())
+                if (mb.m_Started && Runs(mb) && MonoBehaviour.FindMessage(mb.GetType(), "OnGUI") != null)
+                {
+                    GUILayout.BeginPass();
+                    mb.CallMessage("OnGUI");
+                }
 
             foreach (var co in s_Coroutines.ToArray())
                 if (co.Ready(true)) co.Step();
@@ -78,13 +81,8 @@ namespace UnityEngine
             return condition();
         }
 
-        // what a player does when it closes: OnApplicationQuit to the scripts, then Application.quitting
-        public static void Quit()
-        {
-            foreach (var mb in Snapshot())
-                if (Object.IsAlive(mb)) mb.CallMessage("OnApplicationQuit");
-            Application.RaiseQuitting();
-        }
+        // what a player does when it closes: Application.quitting
+        public static void Quit() => Application.RaiseQuitting();
 
         static bool Runs(MonoBehaviour mb) => Object.IsAlive(mb) && mb.enabled && mb.gameObject.activeInHierarchy;
 

@@ -33,6 +33,9 @@ namespace UnityEngine
         // the areas begun and not yet ended
         static readonly Stack<Rect> s_Areas = new Stack<Rect>();
 
+        // each GUI pass starts with no area open, whatever the last one left
+        internal static void BeginPass() => s_Areas.Clear();
+
         public static void BeginArea(Rect screenRect) => s_Areas.Push(screenRect);
 
         public static void BeginArea(Rect screenRect, Texture image) => s_Areas.Push(screenRect);

@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): Time, moved on by EngineLoop.RunFrame.
+// Stand-in for Unity's engine (UnityEngine): Time, moved on by EngineLoop.RunFrame. Inside FixedUpdate,
+// time and deltaTime answer the fixed step's, as in Unity.
 using System.Diagnostics;
 
 namespace UnityEngine
@@ -7,30 +8,31 @@ namespace UnityEngine
     {
         static readonly Stopwatch s_Clock = Stopwatch.StartNew();
         static float s_TimeScale = 1f;
+        static float s_Time;
+        static float s_DeltaTime;
 
-        public static float time { get; private set; }
-        public static double timeAsDouble => time;
-        public static float deltaTime { get; private set; }
+        public static float time => inFixedTimeStep ? fixedTime : s_Time;
+
+        public static float deltaTime => inFixedTimeStep ? fixedDeltaTime : s_DeltaTime;
+
         public static float unscaledTime { get; private set; }
-        public static double unscaledTimeAsDouble => unscaledTime;
+
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime { get; private set; }
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        internal static float levelLoadTime { get; set; }
+
         public static int frameCount { get; private set; }
+
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float fixedTime { get; internal set; }
-        public static bool inFixedTimeStep { get; internal set; }
+
+        public static float fixedTime { get; private set; }
+
+        internal static bool inFixedTimeStep { get; private set; }
+
+        // a frame longer than this (a stall) counts as this long
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
-        public static float captureDeltaTime { get; set; }
-        public static int captureFramerate
-        {
-            get => captureDeltaTime > 0f ? (int)System.Math.Round(1f / captureDeltaTime) : 0;
-            set => captureDeltaTime = value > 0 ? 1f / value : 0f;
-        }
+
         public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
-        public static double realtimeSinceStartupAsDouble => s_Clock.Elapsed.TotalSeconds;
+
+        internal static double realtimeSinceStartupAsDouble => s_Clock.Elapsed.TotalSeconds;
 
         public static float timeScale
         {
@@ -44,13 +46,22 @@ namespace UnityEngine
 
         internal static void Advance(float unscaled)
         {
-            if (captureDeltaTime > 0f) unscaled = captureDeltaTime;
             frameCount++;
             unscaledDeltaTime = unscaled;
             unscaledTime += unscaled;
-            deltaTime = unscaled * s_TimeScale;
-            time += deltaTime;
-            smoothDeltaTime = frameCount == 1 ? deltaTime : smoothDeltaTime + (deltaTime - smoothDeltaTime) * 0.2f;
+            s_DeltaTime = unscaled * s_TimeScale;
+            s_Time += s_DeltaTime;
         }
+
+        // the fixed steps due by this frame's time; EngineLoop calls FixedUpdate once for each
+        internal static bool NextFixedStep()
+        {
+            if (fixedDeltaTime <= 0f || fixedTime + fixedDeltaTime > s_Time) return false;
+            fixedTime += fixedDeltaTime;
+            inFixedTimeStep = true;
+            return true;
+        }
+
+        internal static void EndFixedStep() => inFixedTimeStep = false;
     }
 }
