@@ -179,16 +179,16 @@ namespace UnityEngine.SceneManagement
         private static void AssignNewRoots()
         {
             List<GameObject> roots = Roots();
-            HashSet<int> alive = new HashSet<int>(roots.Select(go => go.GetInstanceID()));
+            HashSet<int> alive = new HashSet<int>(roots.Select(go => go.m_InstanceId));
             foreach (int gone in s_SceneOfRoot.Keys.Where(id => !alive.Contains(id)).ToList())
             {
                 s_SceneOfRoot.Remove(gone);
             }
             foreach (GameObject go in roots)
             {
-                if (!s_SceneOfRoot.ContainsKey(go.GetInstanceID()))
+                if (!s_SceneOfRoot.ContainsKey(go.m_InstanceId))
                 {
-                    s_SceneOfRoot[go.GetInstanceID()] = s_Active.m_Handle;
+                    s_SceneOfRoot[go.m_InstanceId] = s_Active.m_Handle;
                 }
             }
         }
@@ -197,9 +197,9 @@ namespace UnityEngine.SceneManagement
         {
             foreach (GameObject go in Roots())
             {
-                if (!go.m_DontDestroyOnLoad && s_SceneOfRoot.TryGetValue(go.GetInstanceID(), out int handle) && handle == scene.m_Handle)
+                if (!go.m_DontDestroyOnLoad && s_SceneOfRoot.TryGetValue(go.m_InstanceId, out int handle) && handle == scene.m_Handle)
                 {
-                    s_SceneOfRoot.Remove(go.GetInstanceID());
+                    s_SceneOfRoot.Remove(go.m_InstanceId);
                     Object.Destroy(go);
                 }
             }

@@ -1,0 +1,54 @@
+// Stand-in for UnityEngine.Networking.DownloadHandlerTexture (UnityEngine.UnityWebRequestModule): keeps the body
+// and decodes it (PNG/JPG, through ImageConversion) into a Texture2D once the request is done.
+using System.IO;
+
+namespace UnityEngine.Networking
+{
+    public sealed class DownloadHandlerTexture : DownloadHandler
+    {
+        private readonly MemoryStream buffer = new MemoryStream();
+        private Texture2D m_Texture;
+        private bool decoded;
+
+        public Texture2D texture
+        {
+            get
+            {
+                if (!isDone)
+                {
+                    return null;
+                }
+                if (!decoded)
+                {
+                    decoded = true;
+                    Texture2D tex = new Texture2D(2, 2);
+                    if (tex.LoadImage(buffer.ToArray()))
+                    {
+                        m_Texture = tex;
+                    }
+                    else
+                    {
+                        Object.Destroy(tex);
+                    }
+                }
+                return m_Texture;
+            }
+        }
+
+        protected internal override bool ReceiveData(byte[] data, int dataLength)
+        {
+            buffer.Write(data, 0, dataLength);
+            return true;
+        }
+
+        protected internal override byte[] GetData()
+        {
+            return buffer.ToArray();
+        }
+
+        public static Texture2D GetContent(UnityWebRequest www)
+        {
+            return GetCheckedDownloader<DownloadHandlerTexture>(www).texture;
+        }
+    }
+}
