@@ -1,0 +1,26 @@
+// Stand-in for Unity's UnityEngine.UI layout interfaces: what a layout element reports and what a layout controller sets.
+namespace UnityEngine.UI
+{
+    public interface ILayoutElement
+    {
+        void CalculateLayoutInputHorizontal();
+        void CalculateLayoutInputVertical();
+        float minWidth { get; }
+        float preferredWidth { get; }
+        float flexibleWidth { get; }
+        float minHeight { get; }
+        float preferredHeight { get; }
+        float flexibleHeight { get; }
+        int layoutPriority { get; }
+    }
+
+    public interface ILayoutController
+    {
+        void SetLayoutHorizontal();
+        void SetLayoutVertical();
+    }
+
+    public interface ILayoutGroup : ILayoutController { }
+
+    public interface ILayoutSelfController : ILayoutController { }
+}

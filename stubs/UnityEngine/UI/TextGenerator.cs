@@ -1,0 +1,46 @@
+// Stand-in for Unity's UnityEngine.TextGenerator, TextGenerationSettings and the wrap modes, as UnityEngine.UI.Text uses them: text is measured (see TextMeasure), not rasterised.
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public enum HorizontalWrapMode
+    {
+        Wrap = 0,
+        Overflow = 1
+    }
+
+    public enum VerticalWrapMode
+    {
+        Truncate = 0,
+        Overflow = 1
+    }
+
+    public struct TextGenerationSettings
+    {
+        public Font font;
+        public int fontSize;
+        public FontStyle fontStyle;
+        public TextAnchor textAnchor;
+        public bool richText;
+        public float lineSpacing;
+        public HorizontalWrapMode horizontalOverflow;
+        public VerticalWrapMode verticalOverflow;
+        public Vector2 generationExtents;
+        public float scaleFactor;
+    }
+
+    public sealed class TextGenerator
+    {
+        public float GetPreferredWidth(string str, TextGenerationSettings settings)
+        {
+            return TextMeasure.PreferredWidth(TextMeasure.Visible(str, settings.richText), settings.fontSize, 0f);
+        }
+
+        // Wrapped at the extents' width unless the text overflows horizontally.
+        public float GetPreferredHeight(string str, TextGenerationSettings settings)
+        {
+            float wrapAt = settings.horizontalOverflow == HorizontalWrapMode.Wrap ? settings.generationExtents.x : 0f;
+            return TextMeasure.PreferredHeight(TextMeasure.Visible(str, settings.richText), settings.fontSize, 0f, settings.lineSpacing, wrapAt);
+        }
+    }
+}
