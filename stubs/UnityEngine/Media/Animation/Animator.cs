@@ -88,7 +88,6 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         internal string playing { get; private set; }
 

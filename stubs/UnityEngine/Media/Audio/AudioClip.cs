@@ -14,7 +14,6 @@ namespace UnityEngine
         public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length => frequency == 0 ? 0f : (float)samples / frequency;
-        public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
 
         /// <param name="lengthSamples">Samples per channel.</param>
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
@@ -53,16 +52,6 @@ namespace UnityEngine
         }
 
         static int Mod(int a, int n) => ((a % n) + n) % n;
-
-        public bool LoadAudioData() => true;
-    }
-
-    public enum AudioDataLoadState
-    {
-        Unloaded = 0,
-        Loading = 1,
-        Loaded = 2,
-        Failed = 3
     }
 
     public enum AudioType

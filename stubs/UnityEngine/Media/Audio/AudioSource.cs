@@ -89,13 +89,6 @@ namespace UnityEngine
             m_Playing = false;
         }
 
-        public void UnPause()
-        {
-            if (m_Playing || m_Clip == null) return;
-            m_StartedAt = Time.unscaledTime;
-            m_Playing = true;
-        }
-
         public void Stop()
         {
             m_Playing = false;

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
 
         /// <summary>The shape's box in its own space; none when it has no shape.</summary>
         internal virtual Bounds? LocalBounds => null;
@@ -99,7 +98,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
 
         internal override Bounds? LocalBounds => sharedMesh != null ? sharedMesh.bounds : (Bounds?)null;
 

@@ -6,9 +6,8 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
+        /// <summary>Every layer but "Ignore Raycast" (2).</summary>
+        public const int DefaultRaycastLayers = ~(1 << 2);
 
         /// <summary>Every hit along the ray, in no particular order (as in Unity).</summary>
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)

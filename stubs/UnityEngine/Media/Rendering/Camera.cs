@@ -11,7 +11,6 @@ namespace UnityEngine
 
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
@@ -22,7 +21,6 @@ namespace UnityEngine
         public CameraType cameraType { get; set; } = CameraType.Game;
         public int targetDisplay { get; set; }
         public bool forceIntoRenderTexture { get; set; }
-        public bool allowHDR { get; set; } = true;
         public RenderTexture targetTexture { get; set; }
 
         /// <summary>The viewport rectangle, 0-1 of the target.</summary>
@@ -41,9 +39,6 @@ namespace UnityEngine
             set => rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight);
         }
 
-        public int pixelWidth => (int)pixelRect.width;
-        public int pixelHeight => (int)pixelRect.height;
-
         /// <summary>Width over height of the pixel rect, unless set.</summary>
         public float aspect
         {
@@ -51,16 +46,12 @@ namespace UnityEngine
             set => m_Aspect = value;
         }
 
-        public void ResetAspect() => m_Aspect = null;
-
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
             => FindObjectsOfType<Camera>().Where(c => c.isActiveAndEnabled && c.gameObject.tag == "MainCamera").OrderBy(c => c.depth).FirstOrDefault();
 
         /// <summary>The camera being rendered, during its Render.</summary>
         public static Camera current { get; private set; }
-
-        public static Camera[] allCameras => FindObjectsOfType<Camera>().Where(c => c.isActiveAndEnabled).ToArray();
 
         public void Render()
         {

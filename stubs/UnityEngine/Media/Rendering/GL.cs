@@ -8,8 +8,6 @@ namespace UnityEngine
     public static class GL
     {
         public const int LINES = 1;
-        public const int TRIANGLES = 4;
-        public const int QUADS = 7;
 
         static readonly Stack<Matrix4x4> s_Stack = new Stack<Matrix4x4>();
         static readonly List<Vector3> s_Vertices = new List<Vector3>();

@@ -57,8 +57,6 @@ namespace UnityEngine
 
     public struct LightBakingOutput
     {
-        public int probeOcclusionLightIndex;
-        public int occlusionMaskChannel;
         public LightmapBakeType lightmapBakeType;
         public bool isBaked;
     }

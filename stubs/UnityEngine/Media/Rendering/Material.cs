@@ -24,13 +24,11 @@ namespace UnityEngine
             name = source.name;
             shader = source.shader;
             enableInstancing = source.enableInstancing;
-            renderQueue = source.renderQueue;
             CopyPropertiesFromMaterial(source);
         }
 
         public Shader shader { get; set; }
         public bool enableInstancing { get; set; }
-        public int renderQueue { get; set; } = 2000;
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
@@ -40,16 +38,6 @@ namespace UnityEngine
             get => m_Keywords.ToArray();
             set => m_Keywords = (value ?? new string[0]).Distinct().ToList();
         }
-
-        public void EnableKeyword(string keyword)
-        {
-            if (!m_Keywords.Contains(keyword))
-                m_Keywords.Add(keyword);
-        }
-
-        public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
-
-        public bool IsKeywordEnabled(string keyword) => m_Keywords.Contains(keyword);
 
         /// <summary>True once the property has been given a value on this material (or the one it was copied from).</summary>
         public bool HasProperty(string name)

@@ -17,7 +17,6 @@ namespace UnityEngine
         public float time { get; set; }
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }
-        public bool isStopped => !isPlaying && !isPaused;
 
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
@@ -99,11 +98,6 @@ namespace UnityEngine
 
             public int burstCount => m_System.m_Bursts.Count;
             public Burst GetBurst(int index) => m_System.m_Bursts[index];
-            public void SetBursts(Burst[] bursts)
-            {
-                m_System.m_Bursts.Clear();
-                m_System.m_Bursts.AddRange(bursts);
-            }
         }
 
         public struct Burst

@@ -27,7 +27,6 @@ namespace UnityEngine
         /// <summary>The target that ReadPixels reads and a camera without targetTexture stands for.</summary>
         public static RenderTexture active { get; set; }
 
-        public RenderTextureDescriptor descriptor => m_Desc;
         public override int width { get => m_Desc.width; set { m_Desc.width = value; Release(); } }
         public override int height { get => m_Desc.height; set { m_Desc.height = value; Release(); } }
         public int depth { get => m_Desc.depthBufferBits; set => m_Desc.depthBufferBits = value; }
@@ -45,8 +44,6 @@ namespace UnityEngine
                 m_Pixels = new Color[Math.Max(0, width) * Math.Max(0, height)];
             return true;
         }
-
-        public bool IsCreated() => m_Pixels != null;
 
         public void Release()
         {
@@ -145,7 +142,6 @@ namespace UnityEngine
             this.colorFormat = colorFormat;
             this.depthBufferBits = depthBufferBits;
             msaaSamples = 1;
-            volumeDepth = 1;
             dimension = Rendering.TextureDimension.Tex2D;
             autoGenerateMips = true;
         }
@@ -153,7 +149,6 @@ namespace UnityEngine
         public int width { get; set; }
         public int height { get; set; }
         public int msaaSamples { get; set; }
-        public int volumeDepth { get; set; }
         public RenderTextureFormat colorFormat { get; set; }
         public int depthBufferBits { get; set; }
         public Rendering.TextureDimension dimension { get; set; }
