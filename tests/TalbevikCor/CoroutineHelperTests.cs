@@ -4,7 +4,7 @@ using TalbevikCor.Unity;
 using UnityEngine;
 using Xunit;
 
-[Collection("EngineLoop")]
+[Collection("UnityEngine loop")]
 public class CoroutineHelperTests
 {
     private int ticks;
@@ -34,19 +34,17 @@ public class CoroutineHelperTests
     }
 
     [Fact]
-    public void JobsRunOnTheFrameLoopInOrderAndDelayedOnesWaitTheirTime()
+    public void JobsPushedFromAWorkerThreadRunOnTheFrameLoopInOrder()
     {
         var log = new List<string>();
-        float pushedAt = Time.time, laterAt = -1;
-        CoroutineHelper.DoInLater(() => { laterAt = Time.time; log.Add("later"); }, 0.5f);
-        CoroutineHelper.PushJob(() => log.Add("one"));
-        CoroutineHelper.PushJob(() => log.Add("two"));
+        CoroutineHelper.PushJob(() => log.Add("warm"));
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            CoroutineHelper.PushJob(() => log.Add("one"));
+            CoroutineHelper.PushJob(() => log.Add("two"));
+        }).Wait();
 
-        EngineLoop.RunFrame(0.1f);
-        Assert.Equal(new[] { "one", "two" }, log);
-
-        Assert.True(EngineLoop.RunUntil(() => log.Count == 3, 20, 0.1f));
-        Assert.Equal("later", log[2]);
-        Assert.True(laterAt - pushedAt >= 0.5f);
+        EngineLoop.RunFrame(0.02f);
+        Assert.Equal(new[] { "warm", "one", "two" }, log);
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-[Collection("EngineLoop")]
+[Collection("UnityEngine loop")]
 public class UserSwitchTextTests
 {
     [Fact]
