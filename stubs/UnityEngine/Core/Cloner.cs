@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine): the copying behind Object.Instantiate.
 // A copy is made fresh (its constructor and field initializers run), then gets the serialized fields of the
-// original: the public and [SerializeField] fields of scripts, every field of the engine's own types;
+// original: the public and [SerializeField] fields of scripts, the fields of the engine's own types (but for
+// [NonSerialized] ones and delegates);
 // references to objects of the copied tree point to their copies, serializable classes, arrays and lists are copied.
 using System;
 using System.Collections;
@@ -85,17 +86,29 @@ namespace UnityEngine
                 bool engine = type.Assembly == Engine;
                 foreach (var f in type.GetFields(Fields))
                 {
-                    if (!engine && !IsSerialized(f)) continue;
+                    if (!IsSerialized(f, engine)) continue;
                     f.SetValue(to, CloneValue(f.GetValue(from), map, depth, engine));
                 }
             }
         }
 
-        static bool IsSerialized(FieldInfo f)
+        // the engine's own types keep their state in fields of any kind; scripts in public or [SerializeField] ones;
+        // [NonSerialized] fields and delegates (listeners added at run time) are never copied
+        static bool IsSerialized(FieldInfo f, bool engine)
         {
-            if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
-            if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+            if (f.IsLiteral || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
+            if (engine) return true;
+            return !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && CanSerialize(f.FieldType);
+        }
+
+        // the field types Unity serializes: simple values, objects, the engine's types, [Serializable] classes and
+        // structs, and arrays and lists of these
+        static bool CanSerialize(Type t)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.Assembly == Engine) return true;
+            if (t.IsArray) return t.GetArrayRank() == 1 && CanSerialize(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return CanSerialize(t.GetGenericArguments()[0]);
+            return t.IsSerializable && !t.IsAbstract && !t.IsInterface && !t.IsGenericTypeDefinition && t.Assembly != typeof(object).Assembly;
         }
 
         static object CloneValue(object value, Dictionary<Object, Object> map, int depth, bool engine)

@@ -74,15 +74,17 @@ namespace UnityEngine
         // Awake and OnEnable for every script of the active part of this tree that hasn't had them
         internal void ActivateTree()
         {
-            if (!activeInHierarchy) return;
+            if (m_Destroyed || !activeInHierarchy) return;
             foreach (var c in m_Components.ToArray())
                 ActivateComponent(c);
+            if (m_Destroyed) return;
             foreach (var child in transform.m_Children.ToArray())
                 if (child.gameObject.m_ActiveSelf) child.gameObject.ActivateTree();
         }
 
         void DeactivateTree()
         {
+            if (m_Destroyed) return;
             foreach (var c in m_Components.ToArray())
             {
                 if (c is MonoBehaviour mb)
@@ -92,6 +94,7 @@ namespace UnityEngine
                 }
                 else if (c is Behaviour b && b.enabled) b.OnEnabledChanged(false);
             }
+            if (m_Destroyed) return;
             foreach (var child in transform.m_Children.ToArray())
                 if (child.gameObject.m_ActiveSelf) child.gameObject.DeactivateTree();
         }
@@ -152,7 +155,7 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
             var c = CreateComponent(componentType);
             if (c is MonoBehaviour mb) EngineLoop.Register(mb);
             ActivateComponent(c);
@@ -204,30 +207,16 @@ namespace UnityEngine
                     yield return go;
         }
 
+        // this object and its children, depth first, only the active ones unless asked for the inactive too
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            // the object asked is searched even when inactive, as Unity does for the first level
-            var list = new List<Component>();
-            list.AddRange(GetComponents(type));
-            foreach (var child in transform.m_Children.ToArray())
-                list.AddRange(child.gameObject.Tree(includeInactive).SelectMany(g => g.GetComponents(type)));
-            if (!includeInactive) list.RemoveAll(c => !c.gameObject.activeInHierarchy && c.gameObject != this);
-            return list.ToArray();
-        }
+            => Tree(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            if (includeInactive || activeInHierarchy)
-            {
-                var own = GetComponent(type);
-                if (own != null) return own;
-            }
-            return GetComponentsInChildren(type, includeInactive).FirstOrDefault(c => includeInactive || c.gameObject.activeInHierarchy);
-        }
+            => Tree(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
