@@ -114,4 +114,29 @@ public class EngineLoopJobsTests
 
         Assert.Equal("unknow error while loading broken", error);
     }
+
+    [Fact]
+    public void VisionRuntimePreviewShowsACopyOfThePrefabUnderItsRootOnLayer10AndDropsTheLastOne()
+    {
+        var prefab = new GameObject("model");
+        new GameObject("body", typeof(MeshRenderer)).transform.SetParent(prefab.transform, false);
+        prefab.SetActive(false);
+        var root = new GameObject("root").transform;
+        var preview = new GameObject("preview").AddComponent<VisionRuntimePreview>();
+        var fields = typeof(VisionRuntimePreview).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        System.Array.Find(fields, f => f.Name == "prefabRoot").SetValue(preview, root);
+        System.Array.Find(fields, f => f.Name == "renderCamera").SetValue(preview, new GameObject("cam").AddComponent<Camera>());
+
+        GameObject first = null, second = null;
+        preview.SetOn(prefab, 64, 64, ref first);
+        preview.SetOn(prefab, 64, 64, ref second);
+        EngineLoop.RunFrame(0.02f);
+
+        Assert.True(first == null);
+        Assert.Same(root, second.transform.parent);
+        Assert.True(second.activeSelf && !prefab.activeSelf);
+        Assert.Equal(new Vector3(5f, 5f, 5f), second.transform.localScale);
+        Assert.Equal(10, second.transform.GetChild(0).gameObject.layer);
+        Assert.Equal(0, prefab.transform.GetChild(0).gameObject.layer);
+    }
 }
