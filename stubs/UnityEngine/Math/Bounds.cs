@@ -21,12 +21,6 @@ namespace UnityEngine
         public Vector3 min => m_Center - m_Extents;
         public Vector3 max => m_Center + m_Extents;
 
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
-
         // Slab test: true when the ray meets the box; distance is where it enters (0 when it starts inside).
         public bool IntersectRay(Ray ray, out float distance)
         {

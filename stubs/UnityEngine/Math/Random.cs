@@ -13,14 +13,5 @@ namespace UnityEngine
                 return maxExclusive > minInclusive ? source.Next(minInclusive, maxExclusive) : minInclusive;
             }
         }
-
-        // Both ends inclusive.
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            lock (source)
-            {
-                return minInclusive + (float)source.NextDouble() * (maxInclusive - minInclusive);
-            }
-        }
     }
 }
