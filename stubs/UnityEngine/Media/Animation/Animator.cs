@@ -7,9 +7,9 @@ namespace UnityEngine
 {
     public sealed class Animator : Behaviour
     {
-        // The parameters met so far (a controller asset would declare them), with their values.
-        readonly Dictionary<string, AnimatorControllerParameter> m_Parameters = new Dictionary<string, AnimatorControllerParameter>();
-        readonly Dictionary<string, float> m_Values = new Dictionary<string, float>();
+        // The parameters met so far (a controller asset would declare them), each with its value.
+        // A list of plain objects, so that Instantiate gives the copy parameters of its own.
+        List<AnimatorControllerParameter> m_Parameters = new List<AnimatorControllerParameter>();
 
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
@@ -18,21 +18,22 @@ namespace UnityEngine
         internal string currentState { get; private set; }
         internal float normalizedTime { get; private set; }
 
-        public AnimatorControllerParameter[] parameters => m_Parameters.Values.ToArray();
+        public AnimatorControllerParameter[] parameters => m_Parameters.ToArray();
 
         void Set(string name, AnimatorControllerParameterType type, float value)
         {
-            if (!m_Parameters.TryGetValue(name, out var p))
-                m_Parameters[name] = p = new AnimatorControllerParameter { name = name, type = type };
+            var p = m_Parameters.Find(x => x.name == name);
+            if (p == null)
+                m_Parameters.Add(p = new AnimatorControllerParameter { name = name, type = type });
             else if (p.type != type)
             {
                 Debug.LogWarning("Parameter '" + name + "' is a " + p.type + ", not a " + type + ".");
                 return;
             }
-            m_Values[name] = value;
+            p.value = value;
         }
 
-        float Get(string name) => m_Values.TryGetValue(name, out var v) ? v : 0f;
+        float Get(string name) => m_Parameters.Find(x => x.name == name)?.value ?? 0f;
 
         public void SetFloat(string name, float value) => Set(name, AnimatorControllerParameterType.Float, value);
         public float GetFloat(string name) => Get(name);
@@ -47,8 +48,8 @@ namespace UnityEngine
         /// <summary>Back to the parameters' default values and no state.</summary>
         public void Rebind()
         {
-            foreach (var p in m_Parameters.Values)
-                m_Values[p.name] = p.type == AnimatorControllerParameterType.Float ? p.defaultFloat
+            foreach (var p in m_Parameters)
+                p.value = p.type == AnimatorControllerParameterType.Float ? p.defaultFloat
                     : p.type == AnimatorControllerParameterType.Int ? p.defaultInt
                     : p.defaultBool ? 1f : 0f;
             currentState = null;
@@ -65,6 +66,7 @@ namespace UnityEngine
             => Play(stateName, layer, normalizedTimeOffset);
     }
 
+    [System.Serializable]
     public class AnimatorControllerParameter
     {
         public string name { get; set; }
@@ -72,6 +74,7 @@ namespace UnityEngine
         public float defaultFloat { get; set; }
         public int defaultInt { get; set; }
         public bool defaultBool { get; set; }
+        internal float value;
     }
 
     public enum AnimatorControllerParameterType
@@ -85,25 +88,24 @@ namespace UnityEngine
     /// <summary>The legacy animation component: named clips and the one playing.</summary>
     public sealed class Animation : Behaviour
     {
-        readonly Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
+        // Name and clip pairs in a list, so that Instantiate gives the copy a list of its own.
+        List<KeyValuePair<string, AnimationClip>> m_Clips = new List<KeyValuePair<string, AnimationClip>>();
 
         public AnimationClip clip { get; set; }
-        public WrapMode wrapMode { get; set; }
         internal string playing { get; private set; }
 
         public bool isPlaying => playing != null;
 
         public void AddClip(AnimationClip clip, string newName)
         {
-            m_Clips[newName] = clip;
+            m_Clips.RemoveAll(c => c.Key == newName);
+            m_Clips.Add(new KeyValuePair<string, AnimationClip>(newName, clip));
             if (this.clip == null) this.clip = clip;
         }
 
-        public bool Play() => clip != null && Play(m_Clips.FirstOrDefault(c => c.Value == clip).Key ?? clip.name);
-
         public bool Play(string animation)
         {
-            if (!m_Clips.ContainsKey(animation) && (clip == null || clip.name != animation))
+            if (!m_Clips.Exists(c => c.Key == animation) && (clip == null || clip.name != animation))
             {
                 Debug.LogError("The animation state " + animation + " could not be played because it couldn't be found!");
                 return false;
@@ -113,7 +115,5 @@ namespace UnityEngine
         }
 
         public void CrossFade(string animation, float fadeLength = 0.3f) => Play(animation);
-
-        public void Stop() => playing = null;
     }
 }
