@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.EventSystems.PointerEventData: where a pointer is, which button and what it touches.
-using System.Collections.Generic;
-
 namespace UnityEngine.EventSystems
 {
     public class PointerEventData : BaseEventData
@@ -20,7 +18,5 @@ namespace UnityEngine.EventSystems
         public InputButton button { get; set; }
         public bool dragging { get; set; }
         public bool useDragThreshold { get; set; } = true;
-        public GameObject pointerEnter { get; set; }
-        public List<GameObject> hovered = new List<GameObject>();
     }
 }

@@ -7,8 +7,5 @@ namespace UnityEngine.EventSystems
         public BaseRaycaster module;
         public float distance;
         public int depth;
-        public Vector2 screenPosition;
-
-        public bool isValid => module != null && gameObject != null;
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine.UI
 {
     [Serializable]
-    public struct ColorBlock : IEquatable<ColorBlock>
+    public struct ColorBlock
     {
         public Color normalColor { get; set; }
         public Color highlightedColor { get; set; }
@@ -24,14 +24,5 @@ namespace UnityEngine.UI
             colorMultiplier = 1f,
             fadeDuration = 0.1f
         };
-
-        public bool Equals(ColorBlock other) =>
-            normalColor == other.normalColor && highlightedColor == other.highlightedColor && pressedColor == other.pressedColor &&
-            selectedColor == other.selectedColor && disabledColor == other.disabledColor &&
-            colorMultiplier == other.colorMultiplier && fadeDuration == other.fadeDuration;
-
-        public override bool Equals(object obj) => obj is ColorBlock other && Equals(other);
-
-        public override int GetHashCode() => normalColor.GetHashCode() ^ pressedColor.GetHashCode();
     }
 }

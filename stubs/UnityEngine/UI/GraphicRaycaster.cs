@@ -58,8 +58,7 @@ namespace UnityEngine.UI
                     gameObject = hit.graphic.gameObject,
                     module = this,
                     distance = distance,
-                    depth = hit.depth,
-                    screenPosition = eventData.position
+                    depth = hit.depth
                 });
             }
         }

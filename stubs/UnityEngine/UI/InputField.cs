@@ -90,11 +90,6 @@ namespace UnityEngine.UI
             set => m_CaretPosition = Mathf.Clamp(value, 0, m_Text.Length);
         }
 
-        public void SetTextWithoutNotify(string input)
-        {
-            SetText(input, false);
-        }
-
         // As Unity: no NULs, no line breaks or tabs on one line, every character through the validation, then the limit.
         void SetText(string value, bool sendCallback)
         {

@@ -3,19 +3,6 @@ namespace UnityEngine.UI
 {
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get => m_Maskable;
-            set
-            {
-                if (m_Maskable == value) return;
-                m_Maskable = value;
-                SetMaterialDirty();
-            }
-        }
-
         public virtual void RecalculateMasking()
         {
             SetMaterialDirty();

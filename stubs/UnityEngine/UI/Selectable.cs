@@ -50,11 +50,7 @@ namespace UnityEngine.UI
             set { m_TargetGraphic = value; OnSetProperty(); }
         }
 
-        public Image image
-        {
-            get => m_TargetGraphic as Image;
-            set => targetGraphic = value;
-        }
+        public Image image => m_TargetGraphic as Image;
 
         public bool interactable
         {
