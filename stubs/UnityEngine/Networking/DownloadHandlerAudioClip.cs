@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine.Networking.DownloadHandlerAudioClip (UnityEngine.UnityWebRequestModule): keeps the
-// body and decodes it into an AudioClip once the request is done. WAV (PCM 8/16/24/32-bit, float 32-bit)
-// is read here; a body that is no such file gives no clip.
+// body and decodes it into an AudioClip once the request is done, by what the bytes are (the AudioType given
+// is not trusted): WAV (PCM 8/16/24/32-bit, float 32-bit) is read here and MPEG audio is handed on to NLayer.
+// A body in another format (Ogg Vorbis among them) gives no clip.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
@@ -28,7 +30,7 @@ namespace UnityEngine.Networking
                 if (!decoded)
                 {
                     decoded = true;
-                    m_Clip = ReadWav(buffer.ToArray());
+                    m_Clip = Decode(buffer.ToArray());
                     if (m_Clip == null)
                     {
                         Debug.LogError("Cannot create an AudioClip: unsupported file or audio format");
@@ -52,6 +54,66 @@ namespace UnityEngine.Networking
         public static AudioClip GetContent(UnityWebRequest www)
         {
             return GetCheckedDownloader<DownloadHandlerAudioClip>(www).audioClip;
+        }
+
+        private static AudioClip Decode(byte[] bytes)
+        {
+            if (bytes.Length >= 4 && Encoding.ASCII.GetString(bytes, 0, 4) == "RIFF")
+            {
+                return ReadWav(bytes);
+            }
+            try
+            {
+                if (IsMpeg(bytes))
+                {
+                    using (NLayer.MpegFile reader = new NLayer.MpegFile(new MemoryStream(bytes)))
+                    {
+                        return ToClip(reader.Channels, reader.SampleRate, (buf, n) => reader.ReadSamples(buf, 0, n));
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                // A damaged file gives no clip, as an unreadable one does.
+            }
+            return null;
+        }
+
+        // An ID3 tag or an MPEG audio frame header at the start.
+        private static bool IsMpeg(byte[] bytes)
+        {
+            if (bytes.Length >= 3 && bytes[0] == 'I' && bytes[1] == 'D' && bytes[2] == '3')
+            {
+                return true;
+            }
+            return bytes.Length >= 2 && bytes[0] == 0xFF && (bytes[1] & 0xE0) == 0xE0;
+        }
+
+        // Reads interleaved float samples to the end through read(buffer, count).
+        private static AudioClip ToClip(int channels, int rate, Func<float[], int, int> read)
+        {
+            if (channels <= 0 || rate <= 0)
+            {
+                return null;
+            }
+            List<float> all = new List<float>();
+            float[] chunk = new float[4096 * channels];
+            int got;
+            while ((got = read(chunk, chunk.Length)) > 0)
+            {
+                for (int i = 0; i < got; i++)
+                {
+                    all.Add(chunk[i]);
+                }
+            }
+            int frames = all.Count / channels;
+            if (frames <= 0)
+            {
+                return null;
+            }
+            AudioClip clip = AudioClip.Create("", frames, channels, rate, false);
+            clip.SetData(all.GetRange(0, frames * channels).ToArray(), 0);
+            return clip;
         }
 
         // A RIFF/WAVE file into a clip; null when the bytes are no WAV this reads.
