@@ -105,19 +105,17 @@ namespace UnityEngine.Networking
             Post(new Event { kind = Kind.Done, error = error });
         }
 
-        // The file a url names: a file:// url, or a path given without a scheme.
+        // The file a url names: a file:// url, or a path given without a scheme (taken as it is, so that
+        // '#', '%' or '+' in a file name stay part of it). Null for http and https.
         internal static string LocalFile(string url)
         {
-            if (Uri.TryCreate(url, UriKind.Absolute, out Uri uri))
+            if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
-                if (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps)
-                {
-                    return null;
-                }
-                if (uri.IsFile)
-                {
-                    return uri.LocalPath;
-                }
+                return null;
+            }
+            if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) && Uri.TryCreate(url, UriKind.Absolute, out Uri uri))
+            {
+                return uri.LocalPath;
             }
             return url;
         }
@@ -147,6 +145,11 @@ namespace UnityEngine.Networking
             http.MaximumAutomaticRedirections = 32;
             http.Timeout = Timeout.Infinite;
             http.ReadWriteTimeout = Timeout.Infinite;
+            if (http.RequestUri.IsLoopback)
+            {
+                // A server on this machine is reached directly, whatever proxy the environment names.
+                http.Proxy = null;
+            }
             if (aborted)
             {
                 throw new WebException("Request aborted", WebExceptionStatus.RequestCanceled);
