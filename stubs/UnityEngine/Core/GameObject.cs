@@ -74,15 +74,17 @@ namespace UnityEngine
         // Awake and OnEnable for every script of the active part of this tree that hasn't had them
         internal void ActivateTree()
         {
-            if (!activeInHierarchy) return;
+            if (m_Destroyed || !activeInHierarchy) return;
             foreach (var c in m_Components.ToArray())
                 ActivateComponent(c);
+            if (m_Destroyed) return;
             foreach (var child in transform.m_Children.ToArray())
                 if (child.gameObject.m_ActiveSelf) child.gameObject.ActivateTree();
         }
 
         void DeactivateTree()
         {
+            if (m_Destroyed) return;
             foreach (var c in m_Components.ToArray())
             {
                 if (c is MonoBehaviour mb)
@@ -92,6 +94,7 @@ namespace UnityEngine
                 }
                 else if (c is Behaviour b && b.enabled) b.OnEnabledChanged(false);
             }
+            if (m_Destroyed) return;
             foreach (var child in transform.m_Children.ToArray())
                 if (child.gameObject.m_ActiveSelf) child.gameObject.DeactivateTree();
         }
@@ -152,7 +155,7 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
             var c = CreateComponent(componentType);
             if (c is MonoBehaviour mb) EngineLoop.Register(mb);
             ActivateComponent(c);
@@ -204,30 +207,16 @@ namespace UnityEngine
                     yield return go;
         }
 
+        // this object and its children, depth first, only the active ones unless asked for the inactive too
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            // the object asked is searched even when inactive, as Unity does for the first level
-            var list = new List<Component>();
-            list.AddRange(GetComponents(type));
-            foreach (var child in transform.m_Children.ToArray())
-                list.AddRange(child.gameObject.Tree(includeInactive).SelectMany(g => g.GetComponents(type)));
-            if (!includeInactive) list.RemoveAll(c => !c.gameObject.activeInHierarchy && c.gameObject != this);
-            return list.ToArray();
-        }
+            => Tree(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            if (includeInactive || activeInHierarchy)
-            {
-                var own = GetComponent(type);
-                if (own != null) return own;
-            }
-            return GetComponentsInChildren(type, includeInactive).FirstOrDefault(c => includeInactive || c.gameObject.activeInHierarchy);
-        }
+            => Tree(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
@@ -310,15 +299,45 @@ namespace UnityEngine
             }
             base.DestroyCore();
         }
+
+        // a unit cube centred on the origin, as Unity's: a mesh of 24 vertices (4 a face, each face its own
+        // normal and uv), a MeshRenderer and a BoxCollider
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString());
+            var vertices = new List<Vector3>();
+            var normals = new List<Vector3>();
+            var uv = new List<Vector2>();
+            var triangles = new List<int>();
+            foreach (var n in new[] { Vector3.forward, Vector3.back, Vector3.up, Vector3.down, Vector3.right, Vector3.left })
+            {
+                // two axes across the face, so that u x v points out along the normal
+                var u = n.y != 0f ? Vector3.right : Vector3.Cross(Vector3.up, n);
+                var v = Vector3.Cross(n, u);
+                int first = vertices.Count;
+                foreach (var c in new[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(1f, 1f), new Vector2(0f, 1f) })
+                {
+                    vertices.Add(n * 0.5f + u * (c.x - 0.5f) + v * (c.y - 0.5f));
+                    normals.Add(n);
+                    uv.Add(c);
+                }
+                // wound so that Cross(b - a, c - a) points out, Unity's front face
+                triangles.AddRange(new[] { first, first + 1, first + 2, first, first + 2, first + 3 });
+            }
+            var mesh = new Mesh { name = type.ToString() };
+            mesh.vertices = vertices.ToArray();
+            mesh.normals = normals.ToArray();
+            mesh.uv = uv.ToArray();
+            mesh.triangles = triangles.ToArray();
+            go.AddComponent<MeshFilter>().sharedMesh = mesh;
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<BoxCollider>();
+            return go;
+        }
     }
 
     public enum PrimitiveType
     {
-        Sphere = 0,
-        Capsule = 1,
-        Cylinder = 2,
-        Cube = 3,
-        Plane = 4,
-        Quad = 5
+        Cube = 3
     }
 }

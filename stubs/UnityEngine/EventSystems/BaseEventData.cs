@@ -1,0 +1,13 @@
+// Stand-in for Unity's UnityEngine.EventSystems.BaseEventData: the event data that goes with an EventSystem.
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData
+    {
+        readonly EventSystem m_EventSystem;
+
+        public BaseEventData(EventSystem eventSystem)
+        {
+            m_EventSystem = eventSystem;
+        }
+    }
+}
