@@ -1,23 +1,11 @@
 // Stand-in for Unity's engine (UnityEngine): Application. Its folders lie under the folder named by the
 // environment variable VISION_DATA_DIR (by default "VisionData" in the system's temp folder), so a run or a
-// test can use a folder of its own; Quit raises quitting (the start program ends its loop on it) and OpenURL
-// opens nothing, it only records the address.
+// test can use a folder of its own; Quit raises quitting (the start program ends its loop on it).
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
-    }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -26,17 +14,9 @@ namespace UnityEngine
 
         public static event Action quitting;
 
-        // the addresses OpenURL was asked to open, oldest first
-        public static readonly List<string> openedURLs = new List<string>();
-
         static bool s_InLog;
 
-        public static string productName { get; set; } = "Vision";
-
-        public static bool isPlaying => true;
-
-        public static RuntimePlatform platform => Environment.OSVersion.Platform == PlatformID.Win32NT
-            ? RuntimePlatform.WindowsPlayer : RuntimePlatform.LinuxPlayer;
+        public static string productName => "Vision";
 
         // the folder all the others lie in, made when first asked for
         internal static string Root
@@ -57,13 +37,7 @@ namespace UnityEngine
 
         public static string dataPath => Folder(Path.Combine(Root, "Data"));
 
-        public static string streamingAssetsPath => Folder(Path.Combine(Root, "Data", "StreamingAssets"));
-
         public static string persistentDataPath => Folder(Path.Combine(Root, "Persistent"));
-
-        public static string temporaryCachePath => Folder(Path.Combine(Root, "Temp"));
-
-        public static void OpenURL(string url) => openedURLs.Add(url);
 
         public static void Quit() => EngineLoop.Quit();
 

@@ -8,7 +8,8 @@ namespace UnityEngine
 
         public static int height { get; private set; } = 1080;
 
-        public static bool fullScreen { get; set; }
+        // whether the last SetResolution asked for the full screen
+        public static bool fullScreen { get; private set; }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
