@@ -169,8 +169,7 @@ namespace UnityEngine
             m_Components.Remove(rect);
             m_Components[0] = rect;
             old.HandOverTo(rect);
-            old.m_Destroyed = true;
-            s_Live.Remove(old);
+            Unlist(old);
             return rect;
         }
 
@@ -293,10 +292,7 @@ namespace UnityEngine
             t.Detach();
             Transform.s_Roots.Remove(t);
             foreach (var c in m_Components.ToArray())
-            {
-                c.m_Destroyed = true;
-                s_Live.Remove(c);
-            }
+                Unlist(c);
             base.DestroyCore();
         }
 

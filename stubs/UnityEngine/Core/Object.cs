@@ -1,10 +1,8 @@
 // Stand-in for Unity's engine (UnityEngine): Object, the base of every engine object.
 // Keeps the live objects, copies them on Instantiate and destroys them at the end of the frame, as Unity does.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -142,10 +140,14 @@ namespace UnityEngine
         }
 
         // the own part of destroying: subclasses detach and call the messages first
-        internal virtual void DestroyCore()
+        internal virtual void DestroyCore() => Unlist(this);
+
+        // marks an object destroyed and lets go of it (found by reference: Unity's == makes all destroyed objects equal)
+        internal static void Unlist(Object o)
         {
-            m_Destroyed = true;
-            s_Live.Remove(this);
+            o.m_Destroyed = true;
+            int i = s_Live.FindIndex(x => ReferenceEquals(x, o));
+            if (i >= 0) s_Live.RemoveAt(i);
         }
 
         // at the end of the frame: destroys what is due

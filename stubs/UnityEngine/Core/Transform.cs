@@ -72,14 +72,10 @@ namespace UnityEngine
                 rotation = rot;
                 position = pos;
             }
-            OnParentChanged();
             if (go.activeInHierarchy != wasActive) go.HierarchyActiveChanged(!wasActive);
         }
 
         static float Div(float a, float b) => b == 0f ? a : a / b;
-
-        // for RectTransform: told after the parent changed
-        internal virtual void OnParentChanged() { }
 
         internal void Detach()
         {
