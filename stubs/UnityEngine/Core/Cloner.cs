@@ -29,9 +29,8 @@ namespace UnityEngine
                 if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                     return (Object)Activator.CreateInstance(type, true);
                 var copy = (Object)FormatterServices.GetUninitializedObject(type);
-                copy.m_InstanceId = Object.NextId();
                 copy.m_Name = "";
-                Object.s_Live.Add(copy);
+                Object.Register(copy);
                 if (copy is Component c) c.m_GameObject = owner;
                 return copy;
             }

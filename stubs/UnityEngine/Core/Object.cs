@@ -33,12 +33,23 @@ namespace UnityEngine
         internal bool m_DontDestroyOnLoad;
         internal string m_Name = "";
 
-        internal static int NextId() => ++s_NextId;
+        internal static void Register(Object o)
+        {
+            lock (s_Live)
+            {
+                o.m_InstanceId = ++s_NextId;
+                s_Live.Add(o);
+            }
+        }
 
+        // objects may be made on other threads (a loader's textures, tests side by side): the list is locked
         public Object()
         {
-            m_InstanceId = ++s_NextId;
-            s_Live.Add(this);
+            lock (s_Live)
+            {
+                m_InstanceId = ++s_NextId;
+                s_Live.Add(this);
+            }
         }
 
         // a component's name is its GameObject's
@@ -146,8 +157,11 @@ namespace UnityEngine
         internal static void Unlist(Object o)
         {
             o.m_Destroyed = true;
-            int i = s_Live.FindIndex(x => ReferenceEquals(x, o));
-            if (i >= 0) s_Live.RemoveAt(i);
+            lock (s_Live)
+            {
+                int i = s_Live.FindIndex(x => ReferenceEquals(x, o));
+                if (i >= 0) s_Live.RemoveAt(i);
+            }
         }
 
         // at the end of the frame: destroys what is due
@@ -169,7 +183,10 @@ namespace UnityEngine
 
         // ---------------- Find ----------------
 
-        internal static IEnumerable<Object> LiveObjects() => s_Live.Where(IsAlive).ToList();
+        internal static IEnumerable<Object> LiveObjects()
+        {
+            lock (s_Live) return s_Live.Where(IsAlive).ToList();
+        }
 
         // the objects of a scene count when active; assets always
         static bool Findable(Object o)
