@@ -138,9 +138,6 @@ namespace UnityEngine
             return r;
         }
 
-        public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs) => lhs.Equals(rhs);
-        public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) => !lhs.Equals(rhs);
-
         public bool Equals(Matrix4x4 other)
         {
             for (int i = 0; i < 16; i++) if (!this[i].Equals(other[i])) return false;

@@ -15,9 +15,6 @@ namespace UnityEngine
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
 
-        public Vector3 normal { get => m_Normal; set => m_Normal = value; }
-        public float distance { get => m_Distance; set => m_Distance = value; }
-
         // enter is the distance along the ray to the plane; false when parallel or behind the origin
         // (then enter is 0 when parallel and negative when behind, as in Unity).
         public bool Raycast(Ray ray, out float enter)
