@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.Camera): keeps its settings and computes the screen, viewport
 // and world conversions from its transform, field of view and the screen (or target texture) size.
-// It draws nothing: Render only clears a target texture to the background colour when asked to.
+// It draws nothing: Render clears a target texture to the background colour when asked to and sends
+// OnRenderObject to the scripts.
 using System.Linq;
 
 namespace UnityEngine
@@ -61,6 +62,10 @@ namespace UnityEngine
             {
                 if (targetTexture != null && clearFlags == CameraClearFlags.SolidColor)
                     targetTexture.Fill(backgroundColor);
+                // After the scene, each active script gets OnRenderObject, as in Unity.
+                foreach (var mb in FindObjectsOfType<MonoBehaviour>())
+                    if (mb.isActiveAndEnabled)
+                        mb.CallMessage("OnRenderObject");
             }
             finally
             {

@@ -1,0 +1,34 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class PreviewTests
+{
+    [Fact]
+    public void APreviewPutsACopyOfTheModelOnItsLayerAndRendersToANewTexture()
+    {
+        var preview = new GameObject("preview").AddComponent<VisionRuntimePreview>();
+        var root = new GameObject("root").transform;
+        var camera = new GameObject("camera").AddComponent<Camera>();
+        Set(preview, "prefabRoot", root);
+        Set(preview, "renderCamera", camera);
+        var model = new GameObject("model");
+        new GameObject("body").transform.SetParent(model.transform);
+        model.transform.Find("body").gameObject.AddComponent<MeshRenderer>();
+        GameObject created = null;
+
+        var texture = preview.SetOn(model, 64, 32, ref created);
+
+        Assert.NotSame(model, created);
+        Assert.Same(root, created.transform.parent);
+        Assert.Equal(10, created.layer);
+        Assert.Equal(10, created.transform.Find("body").gameObject.layer);
+        Assert.Equal(0, model.transform.Find("body").gameObject.layer);
+        Assert.Same(texture, camera.targetTexture);
+        Assert.Equal(64, texture.width);
+        Assert.Equal(32, texture.height);
+    }
+
+    static void Set(object target, string field, object value)
+        => target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+}
