@@ -44,7 +44,7 @@ namespace UnityEngine
             CheckReadable();
             if (m_Width == 0 || m_Height == 0)
                 return default(Color);
-            // Unity clamps coordinates outside the texture (the default wrap mode repeats).
+            // Coordinates outside the texture wrap round or clamp by the wrap mode, as in Unity.
             if (wrapMode == TextureWrapMode.Repeat)
             {
                 x = ((x % m_Width) + m_Width) % m_Width;
@@ -52,8 +52,8 @@ namespace UnityEngine
             }
             else
             {
-                x = Mathf.Clamp(x, 0, m_Width - 1);
-                y = Mathf.Clamp(y, 0, m_Height - 1);
+                x = Math.Min(Math.Max(x, 0), m_Width - 1);
+                y = Math.Min(Math.Max(y, 0), m_Height - 1);
             }
             return m_Pixels[y * m_Width + x];
         }
