@@ -107,10 +107,10 @@ public class UiJobsTests
         var image = colour.GetComponent<Image>();
         try
         {
-            EngineLoop.RunFrame(0.02f);
+            EngineLoop.RunFrame(0.03125f);
             Assert.Equal(colour.OffColor, image.color);
             toggle.isOn = true;
-            EngineLoop.RunFrame(0.02f);
+            EngineLoop.RunFrame(0.03125f);
             Assert.Equal(colour.OnColor, image.color);
         }
         finally
@@ -126,7 +126,7 @@ public class UiJobsTests
         var go = colour.gameObject;
         try
         {
-            EngineLoop.RunFrame(0.02f);
+            EngineLoop.RunFrame(0.03125f);
             Assert.Null(go.GetComponent<UserToggleColor>());
         }
         finally
