@@ -1,0 +1,138 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Panels of the project driven through their buttons, sliders and frames.
+[Collection("UnityEngine loop")]
+public class UiPanelFlowTests
+{
+    [Fact]
+    public void CircleTimerFillsOverItsDurationThenHidesAndCallsBackOnce()
+    {
+        var timer = UiKit.Add<Image>("timer").gameObject.AddComponent<CircleTimerGraphic>();
+        UiKit.Set(timer, "graphic", timer.GetComponent<Image>());
+        timer.gameObject.SetActive(false);
+        int calls = 0;
+        try
+        {
+            timer.SetOn(0.5f, () => calls++);
+            EngineLoop.RunFrame(0.25f);
+            Assert.Equal(0.5f, timer.GetComponent<Image>().fillAmount, 3);
+            EngineLoop.RunFrame(0.25f);
+            Assert.False(timer.gameObject.activeSelf);
+            timer.gameObject.SetActive(true);
+            timer.gameObject.SetActive(false);
+            Assert.Equal(1, calls);
+        }
+        finally
+        {
+            Object.DestroyImmediate(timer.gameObject);
+        }
+    }
+
+    [Fact]
+    public void TTSMixingTaskPanelOffersRetryOnAnErrorAndReportsTheChoice()
+    {
+        var panel = new GameObject("panel");
+        panel.SetActive(false);
+        var task = panel.AddComponent<TTSMixingTaskPanel>();
+        var retry = UiKit.Add<Button>("retry", panel);
+        var cancel = UiKit.Add<Button>("cancel", panel);
+        var logger = panel.AddComponent<uguiTextLogger>();
+        var text = UiKit.Add<Text>("log", panel);
+        UiKit.Set(logger, "text", text);
+        UiKit.Set(task, "retry", retry);
+        UiKit.Set(task, "cancel", cancel);
+        UiKit.Set(task, "loger", logger);
+        bool? choice = null;
+        try
+        {
+            panel.SetActive(true);
+            EngineLoop.RunFrame(0.03125f);
+            Assert.False(retry.gameObject.activeSelf);
+
+            task.Error("timeout", ok => choice = ok);
+            Assert.Equal("timeout", text.text);
+            Assert.True(retry.gameObject.activeSelf && cancel.gameObject.activeSelf);
+            retry.OnPointerClick(UiKit.Pointer());
+            Assert.True(choice);
+            Assert.False(panel.activeSelf);
+        }
+        finally
+        {
+            Object.DestroyImmediate(panel);
+        }
+    }
+
+    [Fact]
+    public void DownloadedItemShowsCancelOnHoverClampsProgressAndRaisesCancel()
+    {
+        var item = new GameObject("download");
+        item.SetActive(false);
+        var gui = item.AddComponent<DownloadedItemGUI>();
+        var slider = UiKit.Add<Slider>("progress", item);
+        var cancel = UiKit.Add<Button>("cancel", item);
+        var icon = UiKit.Add<Image>("icon", item);
+        UiKit.Set(gui, "progressSlider", slider);
+        UiKit.Set(gui, "CancelBtn", cancel);
+        UiKit.Set(gui, "downloadIcon", icon);
+        int cancels = 0;
+        gui.onCancelDownloadClicked.AddListener(() => cancels++);
+        try
+        {
+            item.SetActive(true);
+            EngineLoop.RunFrame(0.03125f);
+            Assert.False(cancel.gameObject.activeSelf);
+            gui.UpdateProgress(1.7f);
+            Assert.Equal(1f, slider.value);
+
+            gui.OnPointerEnter(UiKit.Pointer());
+            Assert.True(cancel.gameObject.activeSelf);
+            Assert.False(icon.gameObject.activeSelf);
+            cancel.OnPointerClick(UiKit.Pointer());
+            Assert.Equal(1, cancels);
+        }
+        finally
+        {
+            Object.DestroyImmediate(item);
+        }
+    }
+
+    [Fact]
+    public void PropertiesPanelSwapShowsTheChosenPanelAndSlidesItsMarkerThere()
+    {
+        var root = new GameObject("swap");
+        root.SetActive(false);
+        var swap = root.AddComponent<VisionPropertiesPanelSwap>();
+        var properties = new GameObject("properties");
+        var hierarchy = new GameObject("hierarchy");
+        properties.transform.SetParent(root.transform);
+        hierarchy.transform.SetParent(root.transform);
+        var propertiesBtn = UiKit.Add<Text>("pbtn", root).gameObject.AddComponent<Button>();
+        var hierarchyBtn = UiKit.Add<Text>("hbtn", root).gameObject.AddComponent<Button>();
+        var marker = UiKit.Add<RectTransform>("marker", root);
+        UiKit.Set(swap, "properties", properties.transform);
+        UiKit.Set(swap, "hierarchy", hierarchy.transform);
+        UiKit.Set(swap, "propertiesBtn", propertiesBtn);
+        UiKit.Set(swap, "hierarchyBtn", hierarchyBtn);
+        UiKit.Set(swap, "guiTargetGraphic", marker);
+        try
+        {
+            root.SetActive(true);
+            EngineLoop.RunFrame(0.03125f);
+            Assert.True(properties.activeSelf);
+            Assert.False(hierarchy.activeSelf);
+
+            hierarchyBtn.OnPointerClick(UiKit.Pointer());
+            Assert.True(hierarchy.activeSelf);
+            Assert.Equal(Color.yellow, hierarchyBtn.GetComponent<Text>().color);
+            Assert.Equal(Color.gray, propertiesBtn.GetComponent<Text>().color);
+            for (int i = 0; i < 30; i++) EngineLoop.RunFrame(0.03125f);
+            Assert.Equal(56f, marker.anchoredPosition.x);
+        }
+        finally
+        {
+            Object.DestroyImmediate(root);
+        }
+    }
+}
