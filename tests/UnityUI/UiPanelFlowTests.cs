@@ -135,4 +135,41 @@ public class UiPanelFlowTests
             Object.DestroyImmediate(root);
         }
     }
+
+    [Fact]
+    public void AudioClipDetailsShowTheRangeAndSubmitItWithTheSubmitButton()
+    {
+        var window = new GameObject("clip window");
+        window.SetActive(false);
+        var details = window.AddComponent<AudioClipDetailsEditorWindow>();
+        var texts = new Text[3];
+        foreach (var (field, i) in new[] { ("startTimeText", 0), ("endTimeText", 1), ("durationTimeText", 2) })
+            UiKit.Set(details, field, texts[i] = UiKit.Add<Text>(field, window));
+        var submit = UiKit.Add<Button>("submit", window);
+        foreach (var field in new[] { "PlayButton", "PuaseButton", "CancelButton", "CloseButton" })
+            UiKit.Set(details, field, UiKit.Add<Button>(field, window));
+        UiKit.Set(details, "SubmitButton", submit);
+        float from = -1f, to = -1f;
+        details.OnSubmitClipRange.AddListener((a, b) => { from = a; to = b; });
+        try
+        {
+            window.SetActive(true);
+            EngineLoop.RunFrame(0.03125f);
+            Assert.False(window.activeSelf);
+
+            window.SetActive(true);
+            details.SetStartTime(65.5f, 10f);
+            details.EditAudioClip(null);
+            Assert.Equal("起点 ：01:05:500", texts[0].text);
+            Assert.Equal("终点 ：01:15:500", texts[1].text);
+            Assert.Equal("时长 ：00:10", texts[2].text);
+            submit.OnPointerClick(UiKit.Pointer());
+            Assert.Equal((65.5f, 75.5f), (from, to));
+            Assert.False(window.activeSelf);
+        }
+        finally
+        {
+            Object.DestroyImmediate(window);
+        }
+    }
 }
