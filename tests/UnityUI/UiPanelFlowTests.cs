@@ -172,4 +172,72 @@ public class UiPanelFlowTests
             Object.DestroyImmediate(window);
         }
     }
+
+    [Fact]
+    public void TransformFlagMesurerShowsTheSpanLabelsWideEnoughAndHidesAfterASecond()
+    {
+        var root = new GameObject("mesurer");
+        root.SetActive(false);
+        var mesurer = root.AddComponent<SingleInstanceTransformFlagMesurer>();
+        var main = UiKit.Add<RectTransform>("main", root);
+        var from = UiKit.Add<Text>("from", main.gameObject);
+        var to = UiKit.Add<Text>("to", main.gameObject);
+        UiKit.Set(mesurer, "main", main);
+        UiKit.Set(mesurer, "fieldFrom", from);
+        UiKit.Set(mesurer, "fieldTo", to);
+        UiKit.Set(mesurer, "fieldFromRect", from.rectTransform);
+        UiKit.Set(mesurer, "fieldToRect", to.rectTransform);
+        var track = UiKit.Add<RectTransform>("track");
+        try
+        {
+            root.SetActive(true);
+            EngineLoop.RunFrame(0.03125f);
+            Assert.False(main.gameObject.activeSelf);
+
+            SingleInstanceTransformFlagMesurer.GetInstance().UpdateInfo(track, 40f, 60f, 20f, 200f, "1.0s", "3.0s");
+            Assert.Same(track, main.parent);
+            Assert.Equal(new Vector2(200f, 16f), main.sizeDelta);
+            Assert.Equal(new Vector2(190f, 0f), to.rectTransform.anchoredPosition);
+            Assert.True(from.gameObject.activeSelf);
+            Assert.False(to.gameObject.activeSelf);
+            Assert.Equal("1.0s", from.text);
+            EngineLoop.RunFrame(0.5f);
+            Assert.True(main.gameObject.activeSelf);
+            EngineLoop.RunFrame(0.625f);
+            Assert.False(main.gameObject.activeSelf);
+        }
+        finally
+        {
+            Object.DestroyImmediate(root);
+            Object.DestroyImmediate(track.gameObject);
+        }
+    }
+
+    [Fact]
+    public void ContentEditorHandleUnderThePointerIsTheFlagAndHighlighted()
+    {
+        var left = UiKit.Add<Image>("left").gameObject.AddComponent<ContentEditorGUIHandles>();
+        var right = UiKit.Add<Image>("right").gameObject.AddComponent<ContentEditorGUIHandles>();
+        left.flag = ContentEditorGUIHandles.ContentEditorGUIHandle.Left;
+        right.flag = ContentEditorGUIHandles.ContentEditorGUIHandle.Right;
+        left.Normal = right.Normal = Color.white;
+        left.Hightlight = right.Hightlight = Color.green;
+        try
+        {
+            left.OnPointerEnter(UiKit.Pointer());
+            right.OnPointerEnter(UiKit.Pointer());
+            Assert.Equal(ContentEditorGUIHandles.ContentEditorGUIHandle.Right, ContentEditorGUIHandles.Flag);
+            Assert.Equal(Color.white, left.GetComponent<Image>().color);
+            Assert.Equal(Color.green, right.GetComponent<Image>().color);
+            left.OnPointerExit(UiKit.Pointer());
+            Assert.Equal(ContentEditorGUIHandles.ContentEditorGUIHandle.Right, ContentEditorGUIHandles.Flag);
+            right.OnPointerExit(UiKit.Pointer());
+            Assert.Equal(ContentEditorGUIHandles.ContentEditorGUIHandle.None, ContentEditorGUIHandles.Flag);
+        }
+        finally
+        {
+            Object.DestroyImmediate(left.gameObject);
+            Object.DestroyImmediate(right.gameObject);
+        }
+    }
 }
