@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using UnityEngine;
-using UnityEngine.Serialization;
 using Debug = UnityEngine.Debug;
 /// <summary>
 /// Editor component that snapshots every TextMeshPro font asset and legacy Unity font found under
