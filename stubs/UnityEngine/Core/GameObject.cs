@@ -37,15 +37,11 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public string tag
         {
             get { ThrowIfDestroyed(); return m_Tag; }
             set { ThrowIfDestroyed(); m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
         }
-
-        public bool CompareTag(string tag) => m_Tag == tag;
 
         public bool activeSelf => m_ActiveSelf;
 
@@ -78,15 +74,17 @@ namespace UnityEngine
         // Awake and OnEnable for every script of the active part of this tree that hasn't had them
         internal void ActivateTree()
         {
-            if (!activeInHierarchy) return;
+            if (m_Destroyed || !activeInHierarchy) return;
             foreach (var c in m_Components.ToArray())
                 ActivateComponent(c);
+            if (m_Destroyed) return;
             foreach (var child in transform.m_Children.ToArray())
                 if (child.gameObject.m_ActiveSelf) child.gameObject.ActivateTree();
         }
 
         void DeactivateTree()
         {
+            if (m_Destroyed) return;
             foreach (var c in m_Components.ToArray())
             {
                 if (c is MonoBehaviour mb)
@@ -96,6 +94,7 @@ namespace UnityEngine
                 }
                 else if (c is Behaviour b && b.enabled) b.OnEnabledChanged(false);
             }
+            if (m_Destroyed) return;
             foreach (var child in transform.m_Children.ToArray())
                 if (child.gameObject.m_ActiveSelf) child.gameObject.DeactivateTree();
         }
@@ -131,7 +130,6 @@ namespace UnityEngine
                 s_Constructing = saved;
             }
             c.m_GameObject = this;
-            c.name = name;
             m_Components.Add(c);
             return c;
         }
@@ -157,7 +155,7 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
             var c = CreateComponent(componentType);
             if (c is MonoBehaviour mb) EngineLoop.Register(mb);
             ActivateComponent(c);
@@ -195,23 +193,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
-        public Component GetComponent(string type) => m_Components.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type);
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public Component[] GetComponents(Type type) => m_Components.Where(c => type.IsInstanceOfType(c) && IsAlive(c)).ToArray();
 
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
 
         // this object and its children, depth first, the inactive ones left out unless asked for
         IEnumerable<GameObject> Tree(bool includeInactive)
@@ -223,46 +207,22 @@ namespace UnityEngine
                     yield return go;
         }
 
+        // this object and its children, depth first, only the active ones unless asked for the inactive too
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            // the object asked is searched even when inactive, as Unity does for the first level
-            var list = new List<Component>();
-            list.AddRange(GetComponents(type));
-            foreach (var child in transform.m_Children.ToArray())
-                list.AddRange(child.gameObject.Tree(includeInactive).SelectMany(g => g.GetComponents(type)));
-            if (!includeInactive) list.RemoveAll(c => !c.gameObject.activeInHierarchy && c.gameObject != this);
-            return list.ToArray();
-        }
+            => Tree(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
 
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-
         public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            if (includeInactive || activeInHierarchy)
-            {
-                var own = GetComponent(type);
-                if (own != null) return own;
-            }
-            return GetComponentsInChildren(type, includeInactive).FirstOrDefault(c => includeInactive || c.gameObject.activeInHierarchy);
-        }
+            => Tree(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
+        Component[] GetComponentsInParent(Type type, bool includeInactive)
         {
             var list = new List<Component>();
             for (var t = transform; t != null; t = t.parent)
@@ -271,55 +231,7 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-
-        public T[] GetComponentsInParent<T>(bool includeInactive) => GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
-
-        public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
-
-        public Component GetComponentInParent(Type type, bool includeInactive) => GetComponentsInParent(type, includeInactive).FirstOrDefault();
-
-        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
-
-        public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
-
-        // ---------------- messages ----------------
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (var mb in m_Components.OfType<MonoBehaviour>().ToArray())
-                received |= mb.ReceiveMessage(methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError($"SendMessage {methodName} has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (var go in Tree(false).ToArray())
-                foreach (var mb in go.m_Components.OfType<MonoBehaviour>().ToArray())
-                    received |= mb.ReceiveMessage(methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError($"BroadcastMessage {methodName} has no receiver!");
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            for (var t = transform; t != null; t = t.parent)
-                foreach (var mb in t.gameObject.m_Components.OfType<MonoBehaviour>().ToArray())
-                    received |= mb.ReceiveMessage(methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError($"SendMessageUpwards {methodName} has no receiver!");
-        }
+        public T GetComponentInParent<T>() => (T)(object)GetComponentsInParent(typeof(T), false).FirstOrDefault();
 
         // ---------------- finding ----------------
 
@@ -343,14 +255,10 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
+        public static GameObject FindGameObjectWithTag(string tag)
         {
             if (tag == null) throw new ArgumentNullException(nameof(tag));
-            return LiveObjects().OfType<GameObject>().Where(g => g.m_Tag == tag && g.activeInHierarchy).ToArray();
+            return LiveObjects().OfType<GameObject>().FirstOrDefault(g => g.m_Tag == tag && g.activeInHierarchy);
         }
 
         // ---------------- copying and destroying ----------------
@@ -362,7 +270,6 @@ namespace UnityEngine
             m_ActiveSelf = source.m_ActiveSelf;
             m_Tag = source.m_Tag;
             layer = source.layer;
-            isStatic = source.isStatic;
             hideFlags = source.hideFlags;
             CreateComponent(rect ? typeof(RectTransform) : typeof(Transform));
             Transform.s_Roots.Add(m_Components[0] as Transform);
@@ -392,15 +299,45 @@ namespace UnityEngine
             }
             base.DestroyCore();
         }
+
+        // a unit cube centred on the origin, as Unity's: a mesh of 24 vertices (4 a face, each face its own
+        // normal and uv), a MeshRenderer and a BoxCollider
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString());
+            var vertices = new List<Vector3>();
+            var normals = new List<Vector3>();
+            var uv = new List<Vector2>();
+            var triangles = new List<int>();
+            foreach (var n in new[] { Vector3.forward, Vector3.back, Vector3.up, Vector3.down, Vector3.right, Vector3.left })
+            {
+                // two axes across the face, so that u x v points out along the normal
+                var u = n.y != 0f ? Vector3.right : Vector3.Cross(Vector3.up, n);
+                var v = Vector3.Cross(n, u);
+                int first = vertices.Count;
+                foreach (var c in new[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(1f, 1f), new Vector2(0f, 1f) })
+                {
+                    vertices.Add(n * 0.5f + u * (c.x - 0.5f) + v * (c.y - 0.5f));
+                    normals.Add(n);
+                    uv.Add(c);
+                }
+                // wound so that Cross(b - a, c - a) points out, Unity's front face
+                triangles.AddRange(new[] { first, first + 1, first + 2, first, first + 2, first + 3 });
+            }
+            var mesh = new Mesh { name = type.ToString() };
+            mesh.vertices = vertices.ToArray();
+            mesh.normals = normals.ToArray();
+            mesh.uv = uv.ToArray();
+            mesh.triangles = triangles.ToArray();
+            go.AddComponent<MeshFilter>().sharedMesh = mesh;
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<BoxCollider>();
+            return go;
+        }
     }
 
     public enum PrimitiveType
     {
-        Sphere = 0,
-        Capsule = 1,
-        Cylinder = 2,
-        Cube = 3,
-        Plane = 4,
-        Quad = 5
+        Cube = 3
     }
 }
