@@ -154,8 +154,7 @@ namespace UnityEngine
                 return null;
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
+                if (!req.m_Type.IsAbstract && GetComponent(req.m_Type) == null) AddComponent(req.m_Type);
             var c = CreateComponent(componentType);
             if (c is MonoBehaviour mb) EngineLoop.Register(mb);
             ActivateComponent(c);
@@ -169,8 +168,7 @@ namespace UnityEngine
             m_Components.Remove(rect);
             m_Components[0] = rect;
             old.HandOverTo(rect);
-            old.m_Destroyed = true;
-            s_Live.Remove(old);
+            Unlist(old);
             return rect;
         }
 
@@ -293,10 +291,7 @@ namespace UnityEngine
             t.Detach();
             Transform.s_Roots.Remove(t);
             foreach (var c in m_Components.ToArray())
-            {
-                c.m_Destroyed = true;
-                s_Live.Remove(c);
-            }
+                Unlist(c);
             base.DestroyCore();
         }
 

@@ -1,10 +1,8 @@
 // Stand-in for Unity's engine (UnityEngine): Object, the base of every engine object.
 // Keeps the live objects, copies them on Instantiate and destroys them at the end of the frame, as Unity does.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -35,12 +33,23 @@ namespace UnityEngine
         internal bool m_DontDestroyOnLoad;
         internal string m_Name = "";
 
-        internal static int NextId() => ++s_NextId;
+        internal static void Register(Object o)
+        {
+            lock (s_Live)
+            {
+                o.m_InstanceId = ++s_NextId;
+                s_Live.Add(o);
+            }
+        }
 
+        // objects may be made on other threads (a loader's textures, tests side by side): the list is locked
         public Object()
         {
-            m_InstanceId = ++s_NextId;
-            s_Live.Add(this);
+            lock (s_Live)
+            {
+                m_InstanceId = ++s_NextId;
+                s_Live.Add(this);
+            }
         }
 
         // a component's name is its GameObject's
@@ -142,10 +151,17 @@ namespace UnityEngine
         }
 
         // the own part of destroying: subclasses detach and call the messages first
-        internal virtual void DestroyCore()
+        internal virtual void DestroyCore() => Unlist(this);
+
+        // marks an object destroyed and lets go of it (found by reference: Unity's == makes all destroyed objects equal)
+        internal static void Unlist(Object o)
         {
-            m_Destroyed = true;
-            s_Live.Remove(this);
+            o.m_Destroyed = true;
+            lock (s_Live)
+            {
+                int i = s_Live.FindIndex(x => ReferenceEquals(x, o));
+                if (i >= 0) s_Live.RemoveAt(i);
+            }
         }
 
         // at the end of the frame: destroys what is due
@@ -167,7 +183,10 @@ namespace UnityEngine
 
         // ---------------- Find ----------------
 
-        internal static IEnumerable<Object> LiveObjects() => s_Live.Where(IsAlive).ToList();
+        internal static IEnumerable<Object> LiveObjects()
+        {
+            lock (s_Live) return s_Live.Where(IsAlive).ToList();
+        }
 
         // the objects of a scene count when active; assets always
         static bool Findable(Object o)
