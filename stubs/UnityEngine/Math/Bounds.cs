@@ -21,8 +21,8 @@ namespace UnityEngine
         public Vector3 min => m_Center - m_Extents;
         public Vector3 max => m_Center + m_Extents;
 
-        // Slab test: true when the ray meets the box; distance is where it enters (0 when it starts inside).
-        public bool IntersectRay(Ray ray, out float distance)
+        // Slab test: true when the ray meets the box ahead of its origin, or starts inside it.
+        public bool IntersectRay(Ray ray)
         {
             float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
             Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
@@ -30,28 +30,15 @@ namespace UnityEngine
             {
                 if (Math.Abs(d[i]) < 1e-12f)
                 {
-                    if (o[i] < lo[i] || o[i] > hi[i])
-                    {
-                        distance = 0f;
-                        return false;
-                    }
+                    if (o[i] < lo[i] || o[i] > hi[i]) return false;
                     continue;
                 }
                 float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-                if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-                tMin = Math.Max(tMin, t1);
-                tMax = Math.Min(tMax, t2);
+                tMin = Math.Max(tMin, Math.Min(t1, t2));
+                tMax = Math.Min(tMax, Math.Max(t1, t2));
             }
-            if (tMax < 0f || tMin > tMax)
-            {
-                distance = 0f;
-                return false;
-            }
-            distance = Math.Max(tMin, 0f);
-            return true;
+            return tMax >= 0f && tMin <= tMax;
         }
-
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
 
         public static bool operator ==(Bounds lhs, Bounds rhs) => lhs.m_Center == rhs.m_Center && lhs.m_Extents == rhs.m_Extents;
         public static bool operator !=(Bounds lhs, Bounds rhs) => !(lhs == rhs);

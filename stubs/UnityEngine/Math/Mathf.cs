@@ -63,7 +63,7 @@ namespace UnityEngine
         public static bool Approximately(float a, float b) =>
             Abs(b - a) < Max(0.000001f * Max(Abs(a), Abs(b)), Epsilon * 8f);
 
-        // The exact sRGB transfer curves.
+        // The exact sRGB transfer curve.
         public static float LinearToGammaSpace(float value)
         {
             if (value <= 0f) return 0f;
@@ -72,11 +72,5 @@ namespace UnityEngine
             return Pow(value, 1f / 2.2f);
         }
 
-        public static float GammaToLinearSpace(float value)
-        {
-            if (value <= 0.04045f) return value / 12.92f;
-            if (value < 1f) return Pow((value + 0.055f) / 1.055f, 2.4f);
-            return Pow(value, 2.2f);
-        }
     }
 }

@@ -5,12 +5,14 @@ namespace UnityEngine
     {
         static readonly System.Random source = new System.Random();
 
-        // min inclusive, max exclusive; when max is not above min, min.
+        // min inclusive, max exclusive; equal ends give min, and reversed ends a value in (max, min], as in Unity.
         public static int Range(int minInclusive, int maxExclusive)
         {
             lock (source)
             {
-                return maxExclusive > minInclusive ? source.Next(minInclusive, maxExclusive) : minInclusive;
+                if (maxExclusive > minInclusive) return source.Next(minInclusive, maxExclusive);
+                if (maxExclusive == minInclusive) return minInclusive;
+                return source.Next(maxExclusive + 1, minInclusive + 1);
             }
         }
     }
