@@ -71,6 +71,5 @@ namespace UnityEngine
             if (value < 1f) return 1.055f * Pow(value, 1f / 2.4f) - 0.055f;
             return Pow(value, 1f / 2.2f);
         }
-
     }
 }
