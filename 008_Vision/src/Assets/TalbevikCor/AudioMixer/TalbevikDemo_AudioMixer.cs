@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Audio;
 using Debug = UnityEngine.Debug;
 
 namespace Assets.TalbevikCor.AudioMixer
