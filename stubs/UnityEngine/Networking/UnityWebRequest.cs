@@ -17,8 +17,8 @@ namespace UnityEngine.Networking
             DataProcessingError = 4,
         }
 
-        public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
+        internal const string kHttpVerbGET = "GET";
+        internal const string kHttpVerbHEAD = "HEAD";
 
         // The requests sent and not yet finished, which the frame loop advances.
         private static readonly List<UnityWebRequest> inFlight = new List<UnityWebRequest>();
@@ -235,10 +235,6 @@ namespace UnityEngine.Networking
             this.error = error;
             isDone = true;
             downloadHandler?.Close();
-            if (downloadHandler != null)
-            {
-                downloadHandler.error = error;
-            }
         }
 
         private static string ReasonPhrase(long code)
