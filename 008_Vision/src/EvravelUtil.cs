@@ -1,4 +1,6 @@
 using System;
+using System.Xml;
+using Evravel.Account;
 using Evravel.TTS;
 using Evravel.TTS.Data;
 using Evravel.TTS.Data.Response;
@@ -6,10 +8,18 @@ using Evravel.TTS.Data.Role;
 using Evravel.TTS.Data.token;
 
 /// <summary>
-/// 语音合成服务的令牌、服务列表和发音人列表。
+/// 账户数据的读取, 以及语音合成服务的令牌、服务列表和发音人列表。
 /// </summary>
 public static class EvravelUtil
 {
+    /// <summary>
+    /// 将登录回复的 Xml 数据生成 User。
+    /// </summary>
+    public static User XmlToUser(XmlNode xmlNode)
+    {
+        return Evravel.EvravelUtil.XmlToUser(xmlNode);
+    }
+
     /// <summary>
     /// 为已登录的用户 uid 取合成令牌; 取到时 onToken 收到令牌。服务器不认识的用户得不到令牌。
     /// </summary>

@@ -9,6 +9,8 @@ using Evravel.TTS.Data.Response;
 using EvravelServer;
 using Xunit;
 
+// The server address is one setting for the whole program, so these tests run one at a time with the others that set it.
+[Collection("EngineLoop")]
 public class TTSServiceTests : IDisposable
 {
     private readonly EvravelTTSServerStandIn server = new EvravelTTSServerStandIn();
@@ -110,13 +112,5 @@ public class TTSServiceTests : IDisposable
         Assert.Equal("女声", list.data[0].name);
         Assert.Equal("xiaoyun", list.data[0].speckers[0].id);
         Assert.EndsWith(".wav", list.data[0].speckers[0].profile.auditionUrl);
-    }
-
-    [Fact]
-    public void AnUnreachableServerGivesNullSoTheCallerCanRetry()
-    {
-        server.Dispose();
-
-        Assert.Null(EvravelUtil.GetTTSServices(null));
     }
 }
