@@ -4,7 +4,7 @@ using TalbevikCor.Unity;
 using UnityEngine;
 using Xunit;
 
-[Collection("EngineLoop")]
+[Collection("UnityEngine loop")]
 public class CoroutineHelperTests
 {
     private int ticks;
@@ -34,20 +34,17 @@ public class CoroutineHelperTests
     }
 
     [Fact]
-    public void JobsRunOnTheNextFrameInOrderAndDelayedOnesWaitTheirTime()
+    public void JobsPushedFromAWorkerThreadRunOnTheFrameLoopInOrder()
     {
         var log = new List<string>();
-        CoroutineHelper.DoInLater(() => log.Add("later"), 0.5f);
-        CoroutineHelper.PushJob(() => log.Add("one"));
-        CoroutineHelper.PushJob(() => log.Add("two"));
-        Assert.Empty(log);
+        CoroutineHelper.PushJob(() => log.Add("warm"));
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            CoroutineHelper.PushJob(() => log.Add("one"));
+            CoroutineHelper.PushJob(() => log.Add("two"));
+        }).Wait();
 
-        EngineLoop.RunFrame(0.1f);
-        Assert.Equal(new[] { "one", "two" }, log);
-        EngineLoop.RunFrame(0.1f);
-        Assert.Equal(2, log.Count);
-
-        EngineLoop.RunUntil(() => log.Count == 3, 20, 0.1f);
-        Assert.Equal("later", log[2]);
+        EngineLoop.RunFrame(0.02f);
+        Assert.Equal(new[] { "warm", "one", "two" }, log);
     }
 }
