@@ -1,7 +1,5 @@
-using Assets.TalbevikCor.ScriptHelper;
 using System;
 using UnityEngine;
-using UnityEngine.Audio;
 using Debug = UnityEngine.Debug;
 
 namespace Assets.TalbevikCor.AudioMixer
