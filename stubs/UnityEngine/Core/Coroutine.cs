@@ -61,7 +61,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Debug.LogException(e, m_Owner);
+                Debug.LogException(e);
                 Stop();
                 return true;
             }
@@ -81,7 +81,7 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    Debug.LogException(e, m_Owner);
+                    Debug.LogException(e);
                     Stop();
                     return;
                 }

@@ -12,9 +12,9 @@ namespace UnityEngine
         public static bool visible { get; set; } = true;
 
         // the image, hotspot and mode last set
-        public static Texture2D texture { get; private set; }
-        public static Vector2 hotspot { get; private set; }
-        public static CursorMode mode { get; private set; }
+        internal static Texture2D texture { get; private set; }
+        internal static Vector2 hotspot { get; private set; }
+        internal static CursorMode mode { get; private set; }
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {

@@ -15,29 +15,24 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Write(LogType.Log, message, null);
-        public static void Log(object message, Object context) => Write(LogType.Log, message, context);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), null);
-        public static void LogWarning(object message) => Write(LogType.Warning, message, null);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), null);
-        public static void LogError(object message) => Write(LogType.Error, message, null);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), null);
+        public static void Log(object message) => Write(LogType.Log, message);
+        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
+        public static void LogWarning(object message) => Write(LogType.Warning, message);
+        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
+        public static void LogError(object message) => Write(LogType.Error, message);
+        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
 
-        public static void LogException(Exception exception) => LogException(exception, null);
-
-        public static void LogException(Exception exception, Object context)
+        public static void LogException(Exception exception)
         {
             if (exception == null) return;
-            Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, context, exception.StackTrace);
+            Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, exception.StackTrace);
         }
 
         // lines are drawn in Unity's scene view only; a player draws nothing
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 
-        static void Write(LogType type, object message, Object context, string stackTrace = null)
+        static void Write(LogType type, object message, string stackTrace = null)
         {
             string text = message is Object o && !Object.IsAlive(o) ? "null" : message?.ToString() ?? "Null";
             string line = type == LogType.Log ? text : $"{type}: {text}";

@@ -50,7 +50,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e, this);
+                Debug.LogException(e.InnerException ?? e);
             }
         }
 
@@ -89,7 +89,7 @@ namespace UnityEngine
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!IsAlive(this) || !gameObject.activeInHierarchy)
             {
-                Debug.LogError($"Coroutine couldn't be started because the the game object '{m_Name}' is inactive!", this);
+                Debug.LogError($"Coroutine couldn't be started because the the game object '{(IsAlive(this) ? name : "")}' is inactive!");
                 return null;
             }
             var co = new Coroutine(this, routine);

@@ -30,7 +30,7 @@ namespace UnityEngine
             }
             catch (System.Reflection.TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e, this);
+                Debug.LogException(e.InnerException ?? e);
             }
         }
 
