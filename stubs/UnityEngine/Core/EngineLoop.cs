@@ -11,6 +11,8 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
+        // one frame at a time, and no script list changed by another thread in the middle of one
+        static readonly object s_Lock = new object();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static double s_LastRealtime = -1;
@@ -25,6 +27,11 @@ namespace UnityEngine
 
         // runs one frame of the given (unscaled) length in seconds
         public static void RunFrame(float deltaTime)
+        {
+            lock (s_Lock) Frame(deltaTime);
+        }
+
+        static void Frame(float deltaTime)
         {
             s_LastRealtime = Time.realtimeSinceStartupAsDouble;
             Time.Advance(Math.Max(0f, deltaTime));
@@ -87,7 +94,10 @@ namespace UnityEngine
         static bool Runs(MonoBehaviour mb) => Object.IsAlive(mb) && mb.enabled && mb.gameObject.activeInHierarchy;
 
         // the scripts in the order Unity runs them: by DefaultExecutionOrder, then as they were added
-        static MonoBehaviour[] Snapshot() => s_Behaviours.OrderBy(mb => Order(mb.GetType())).ToArray();
+        static MonoBehaviour[] Snapshot()
+        {
+            lock (s_Lock) return s_Behaviours.OrderBy(mb => Order(mb.GetType())).ToArray();
+        }
 
         static readonly Dictionary<Type, int> s_Order = new Dictionary<Type, int>();
 
@@ -103,11 +113,18 @@ namespace UnityEngine
 
         internal static void Register(MonoBehaviour mb)
         {
-            if (!s_Behaviours.Contains(mb)) s_Behaviours.Add(mb);
+            lock (s_Lock)
+                if (!s_Behaviours.Contains(mb)) s_Behaviours.Add(mb);
         }
 
-        internal static void Unregister(MonoBehaviour mb) => s_Behaviours.Remove(mb);
+        internal static void Unregister(MonoBehaviour mb)
+        {
+            lock (s_Lock) s_Behaviours.Remove(mb);
+        }
 
-        internal static void AddCoroutine(Coroutine co) => s_Coroutines.Add(co);
+        internal static void AddCoroutine(Coroutine co)
+        {
+            lock (s_Lock) s_Coroutines.Add(co);
+        }
     }
 }

@@ -130,7 +130,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t)
         {
             if (!IsAlive(obj)) return;
-            s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, t)));
+            lock (s_PendingDestroy) s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, t)));
         }
 
         public static void DestroyImmediate(Object obj) => DestroyNow(obj);
@@ -160,9 +160,12 @@ namespace UnityEngine
         // at the end of the frame: destroys what is due
         internal static void ProcessPendingDestroys()
         {
-            if (s_PendingDestroy.Count == 0) return;
-            var due = s_PendingDestroy.Where(p => p.Value <= Time.time).ToList();
-            s_PendingDestroy.RemoveAll(p => p.Value <= Time.time);
+            List<KeyValuePair<Object, float>> due;
+            lock (s_PendingDestroy)
+            {
+                due = s_PendingDestroy.Where(p => p.Value <= Time.time).ToList();
+                s_PendingDestroy.RemoveAll(p => p.Value <= Time.time);
+            }
             foreach (var p in due) DestroyNow(p.Key);
         }
 
