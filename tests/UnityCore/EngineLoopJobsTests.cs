@@ -29,6 +29,24 @@ public class EngineLoopJobsTests
     }
 
     [Fact]
+    public void KeyboardTranslateStaysWhenNotEnabled()
+    {
+        var go = new GameObject("still");
+        go.AddComponent<KeyboardTranslate>().enable = false;
+        Input.SetAxis("Horizontal", 1f);
+        try
+        {
+            EngineLoop.RunFrame(0.5f);
+            Assert.Equal(Vector3.zero, go.transform.position);
+        }
+        finally
+        {
+            Input.SetAxis("Horizontal", 0f);
+            Object.DestroyImmediate(go);
+        }
+    }
+
+    [Fact]
     public void TransformScaleZoomInGrowsToMaximalSizeThenRemovesItself()
     {
         var go = new GameObject("zoom");
