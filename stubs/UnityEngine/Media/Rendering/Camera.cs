@@ -73,6 +73,20 @@ namespace UnityEngine
             }
         }
 
+        readonly System.Collections.Generic.List<(Rendering.CameraEvent evt, Rendering.CommandBuffer buffer)> m_CommandBuffers
+            = new System.Collections.Generic.List<(Rendering.CameraEvent, Rendering.CommandBuffer)>();
+
+        /// <summary>Attaches the buffer at the point of rendering; it is kept, not run, as nothing is drawn.</summary>
+        public void AddCommandBuffer(Rendering.CameraEvent evt, Rendering.CommandBuffer buffer)
+        {
+            if (buffer == null)
+                throw new System.NullReferenceException("buffer is null");
+            m_CommandBuffers.Add((evt, buffer));
+        }
+
+        public void RemoveCommandBuffer(Rendering.CameraEvent evt, Rendering.CommandBuffer buffer)
+            => m_CommandBuffers.Remove((evt, buffer));
+
         // Half extents of the view at distance 1 (perspective) or in world units (orthographic).
         Vector2 HalfExtent(float distance)
         {
