@@ -21,6 +21,8 @@ public class AudioTests
         Assert.Equal(1.5f, to.pitch);
         Assert.Equal(0.75f, to.spatialBlend);
         Assert.Equal(7, to.priority);
+        Object.DestroyImmediate(from.gameObject);
+        Object.DestroyImmediate(to.gameObject);
     }
 
     [Fact]
@@ -28,7 +30,7 @@ public class AudioTests
     {
         var source = new GameObject("gone").AddComponent<AudioSource>();
         source.volume = 0.5f;
-        Object.DestroyImmediate(source);
+        Object.DestroyImmediate(source.gameObject);
 
         var config = new AudioSourceConfig(source);
 

@@ -16,17 +16,24 @@ public class PreviewTests
         new GameObject("body").transform.SetParent(model.transform);
         model.transform.Find("body").gameObject.AddComponent<MeshRenderer>();
         GameObject created = null;
+        try
+        {
+            var texture = preview.SetOn(model, 64, 32, ref created);
 
-        var texture = preview.SetOn(model, 64, 32, ref created);
-
-        Assert.NotSame(model, created);
-        Assert.Same(root, created.transform.parent);
-        Assert.Equal(10, created.layer);
-        Assert.Equal(10, created.transform.Find("body").gameObject.layer);
-        Assert.Equal(0, model.transform.Find("body").gameObject.layer);
-        Assert.Same(texture, camera.targetTexture);
-        Assert.Equal(64, texture.width);
-        Assert.Equal(32, texture.height);
+            Assert.NotSame(model, created);
+            Assert.Same(root, created.transform.parent);
+            Assert.Equal(10, created.layer);
+            Assert.Equal(10, created.transform.Find("body").gameObject.layer);
+            Assert.Equal(0, model.transform.Find("body").gameObject.layer);
+            Assert.Same(texture, camera.targetTexture);
+            Assert.Equal(64, texture.width);
+            Assert.Equal(32, texture.height);
+        }
+        finally
+        {
+            foreach (var go in new[] { preview.gameObject, root.gameObject, camera.gameObject, model })
+                Object.DestroyImmediate(go);
+        }
     }
 
     static void Set(object target, string field, object value)

@@ -25,40 +25,80 @@ namespace UnityEngine
 
         public int vertexCount => m_Vertices.Length;
 
+        /// <summary>
+        /// The positions. A new count resizes the other per-vertex data; an array too small for the
+        /// triangles is refused with an error, as in Unity.
+        /// </summary>
         public Vector3[] vertices
         {
             get => (Vector3[])m_Vertices.Clone();
-            set => m_Vertices = (Vector3[])(value ?? new Vector3[0]).Clone();
+            set
+            {
+                var v = (Vector3[])(value ?? new Vector3[0]).Clone();
+                if (m_SubMeshes.Any(t => t.Any(i => i >= v.Length)))
+                {
+                    Debug.LogError("Mesh.vertices is too small. The supplied vertex array has less vertices than are referenced by the triangles array.");
+                    return;
+                }
+                if (v.Length != m_Vertices.Length)
+                {
+                    Fit(ref m_Normals, v.Length);
+                    Fit(ref m_Tangents, v.Length);
+                    Fit(ref m_Colors, v.Length);
+                    Fit(ref m_BoneWeights, v.Length);
+                    for (int i = 0; i < m_UVs.Length; i++) Fit(ref m_UVs[i], v.Length);
+                }
+                m_Vertices = v;
+            }
+        }
+
+        static void Fit<T>(ref T[] data, int count)
+        {
+            if (data.Length > 0) Array.Resize(ref data, count);
+        }
+
+        /// <summary>Per-vertex data must come one per vertex (or not at all); else Unity logs an error and keeps the old.</summary>
+        bool Fits(int length, string name)
+        {
+            if (length == 0 || length == m_Vertices.Length) return true;
+            Debug.LogError("Mesh." + name + " is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
+            return false;
+        }
+
+        T[] Checked<T>(T[] value, T[] old, string name)
+        {
+            value = value ?? new T[0];
+            return Fits(value.Length, name) ? (T[])value.Clone() : old;
         }
 
         public Vector3[] normals
         {
             get => (Vector3[])m_Normals.Clone();
-            set => m_Normals = (Vector3[])(value ?? new Vector3[0]).Clone();
+            set => m_Normals = Checked(value, m_Normals, "normals");
         }
 
         public Vector4[] tangents
         {
             get => (Vector4[])m_Tangents.Clone();
-            set => m_Tangents = (Vector4[])(value ?? new Vector4[0]).Clone();
+            set => m_Tangents = Checked(value, m_Tangents, "tangents");
         }
 
         public Color[] colors
         {
             get => (Color[])m_Colors.Clone();
-            set => m_Colors = (Color[])(value ?? new Color[0]).Clone();
+            set => m_Colors = Checked(value, m_Colors, "colors");
         }
 
         public Color32[] colors32
         {
             get => m_Colors.Select(c => (Color32)c).ToArray();
-            set => m_Colors = (value ?? new Color32[0]).Select(c => (Color)c).ToArray();
+            set => colors = (value ?? new Color32[0]).Select(c => (Color)c).ToArray();
         }
 
         public BoneWeight[] boneWeights
         {
             get => (BoneWeight[])m_BoneWeights.Clone();
-            set => m_BoneWeights = (BoneWeight[])(value ?? new BoneWeight[0]).Clone();
+            set => m_BoneWeights = Checked(value, m_BoneWeights, "boneWeights");
         }
 
         public Matrix4x4[] bindposes
@@ -82,7 +122,7 @@ namespace UnityEngine
         {
             if (channel < 0 || channel >= m_UVs.Length)
                 throw new ArgumentOutOfRangeException(nameof(channel), "UV channel must be 0-7.");
-            m_UVs[channel] = (value ?? new Vector2[0]).ToArray();
+            m_UVs[channel] = Checked((value ?? new Vector2[0]).ToArray(), m_UVs[channel], channel == 0 ? "uv" : "uv" + (channel + 1));
         }
 
         /// <summary>All submeshes' indices, one after another; setting it leaves one submesh.</summary>
