@@ -44,4 +44,29 @@ public class MeshImportTests
             File.Delete(file);
         }
     }
+
+    [Fact]
+    public void AnObjModelLoadsAsARootWithItsFirstMeshAndTheDefaultMaterial()
+    {
+        var file = Path.Combine(Path.GetTempPath(), "quad" + Path.GetRandomFileName() + ".obj");
+        File.WriteAllText(file, "o quad\nv 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nvn 0 0 -1\nvn 0 0 -1\nvn 0 0 -1\nvn 0 0 -1\nf 1//1 2//2 3//3 4//4\n");
+        var material = new UnityEngine.Material(Shader.Find("Standard"));
+        try
+        {
+            var root = Obsolute.AssimpUtil.LoadMeshFrom(file, material);
+
+            Assert.Equal("root_" + Path.GetFileNameWithoutExtension(file), root.name);
+            var node = root.transform.GetChild(0);
+            var mesh = node.GetComponent<MeshFilter>().sharedMesh;
+            Assert.Equal(4, mesh.vertexCount);
+            Assert.Equal(6, mesh.triangles.Length);
+            Assert.Equal(4, mesh.normals.Length);
+            Assert.Same(material, node.GetComponent<MeshRenderer>().sharedMaterial);
+            UnityEngine.Object.DestroyImmediate(root);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
 }
