@@ -19,6 +19,7 @@ public class UiPanelTests
         try
         {
             EngineLoop.RunFrame(0.03125f);
+            EngineLoop.RunFrame(0.03125f);
             // three Latin letters of 0.55 em; one line of 1.15 em
             Assert.Equal(33f, text.rectTransform.sizeDelta.x, 3);
             Assert.Equal(23f, text.rectTransform.sizeDelta.y, 3);

@@ -102,7 +102,10 @@ public class UiSystemTests
 
             speechField.ActivateInputField();
             speechField.text = "-25000";
-            speechField.DeactivateInputField();
+            Input.SetKey(KeyCode.Return, true);
+            EngineLoop.RunFrame(0.03125f);
+            Input.SetKey(KeyCode.Return, false);
+            Assert.False(speechField.isFocused);
             Assert.Equal(-250, tone.SpeechRate);
             Assert.Equal(3, changes);
         }
@@ -141,6 +144,54 @@ public class UiSystemTests
         finally
         {
             Object.DestroyImmediate(tips);
+        }
+    }
+
+    static void Mouse(float x, float y, bool? press = null)
+    {
+        Input.mousePosition = new Vector3(x, y, 0f);
+        if (press.HasValue) Input.SetMouseButton(0, press.Value);
+        EngineLoop.RunFrame(0.03125f);
+    }
+
+    [Fact]
+    public void MouseInputThroughTheEventSystemClicksASwitchTextAndDragsContent()
+    {
+        var canvas = UiKit.Add<Canvas>("canvas");
+        canvas.gameObject.AddComponent<GraphicRaycaster>();
+        var system = new GameObject("events").AddComponent<EventSystem>();
+        system.gameObject.AddComponent<StandaloneInputModule>();
+        var text = UiKit.Add<Text>("switch", canvas.gameObject);
+        var sw = text.gameObject.AddComponent<UserSwitchText>();
+        sw.TrueStateMonoTxt = "on";
+        sw.FalseStateMonoTxt = "off";
+        var item = UiKit.Add<Image>("item", canvas.gameObject).gameObject.AddComponent<ContentUGUI>();
+        item.Rect.anchoredPosition = new Vector2(300f, 0f);
+        try
+        {
+            Mouse(10f, 10f);
+            Mouse(10f, 10f, true);
+            Mouse(10f, 10f, false);
+            Mouse(10f, 10f);
+            Assert.Equal("on", text.text);
+            Mouse(120f, 10f, true);
+            Mouse(120f, 10f, false);
+            Mouse(120f, 10f);
+            Assert.Equal("on", text.text);
+
+            Mouse(300f, 0f, true);
+            Mouse(304f, 2f);
+            Assert.Equal(new Vector2(300f, 0f), item.Rect.anchoredPosition);
+            Mouse(340f, 5f);
+            Assert.Equal(new Vector2(340f, 5f), item.Rect.anchoredPosition);
+            Mouse(340f, 5f, false);
+            Assert.False(ContentUGUI.IsDraging);
+        }
+        finally
+        {
+            Input.SetMouseButton(0, false);
+            Object.DestroyImmediate(canvas.gameObject);
+            Object.DestroyImmediate(system.gameObject);
         }
     }
 }

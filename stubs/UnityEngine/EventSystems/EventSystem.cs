@@ -59,6 +59,14 @@ namespace UnityEngine.EventSystems
             raycastResults.AddRange(sorted);
         }
 
+        // Unity runs the input module of the current event system once a frame.
+        protected virtual void Update()
+        {
+            if (current != this) return;
+            var module = GetComponent<BaseInputModule>();
+            if (module != null && module.isActiveAndEnabled) module.Process();
+        }
+
         protected override void OnEnable()
         {
             base.OnEnable();

@@ -41,5 +41,32 @@ namespace UnityEngine.EventSystems
             }
             return handlers.Count > 0;
         }
+
+        static bool CanHandle<T>(GameObject go)
+        {
+            if (!go.activeInHierarchy) return false;
+            foreach (var c in go.GetComponents<Component>())
+            {
+                if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)) return true;
+            }
+            return false;
+        }
+
+        // The object itself or its nearest parent that handles T.
+        internal static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (var t = root != null ? root.transform : null; t != null; t = t.parent)
+            {
+                if (CanHandle<T>(t.gameObject)) return t.gameObject;
+            }
+            return null;
+        }
+
+        // Executes on the first object up from root that handles T; that object, or null.
+        internal static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            var handler = GetEventHandler<T>(root);
+            return handler != null && Execute(handler, eventData, functor) ? handler : null;
+        }
     }
 }

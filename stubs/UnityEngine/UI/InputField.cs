@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.UI.InputField: text checked by content type and character limit, focus and caret;
-// onValueChanged when the text changes, onEndEdit when editing ends. No keyboard is read.
+// onValueChanged when the text changes, onEndEdit when editing ends (Return, read through Input, ends it).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -128,6 +128,12 @@ namespace UnityEngine.UI
             if (!m_AllowInput) return;
             m_AllowInput = false;
             m_OnEndEdit.Invoke(m_Text);
+        }
+
+        // Return or Enter on the focused one-line field ends editing.
+        protected virtual void LateUpdate()
+        {
+            if (m_AllowInput && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))) DeactivateInputField();
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
