@@ -15,6 +15,9 @@ namespace TMPro
 
         public List<TMP_FontAsset> fallbackFontAssetTable { get; set; } = new List<TMP_FontAsset>();
 
+        // The Font the asset was made from.
+        public Font sourceFontFile { get; private set; }
+
         public static TMP_FontAsset CreateFontAsset(Font font)
         {
             return CreateFontAsset(font, 90, 9, GlyphRenderMode.SDFAA, 1024, 1024, AtlasPopulationMode.Dynamic, true);
@@ -25,6 +28,7 @@ namespace TMPro
         {
             var asset = CreateInstance<TMP_FontAsset>();
             asset.name = font != null ? font.name + " SDF" : "SDF";
+            asset.sourceFontFile = font;
             var texture = new Texture2D(atlasWidth, atlasHeight, TextureFormat.Alpha8, false) { name = asset.name + " Atlas" };
             asset.atlasTextures = new[] { texture };
             asset.atlas = texture;
