@@ -10,10 +10,6 @@ namespace UnityEngine.UI
         readonly List<Vector2> m_Uv0 = new List<Vector2>();
         readonly List<int> m_Indices = new List<int>();
 
-        public int currentVertCount => m_Positions.Count;
-
-        public int currentIndexCount => m_Indices.Count;
-
         public void Clear()
         {
             m_Positions.Clear();
