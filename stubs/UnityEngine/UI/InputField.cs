@@ -55,11 +55,8 @@ namespace UnityEngine.UI
         public int characterLimit
         {
             get => m_CharacterLimit;
-            set
-            {
-                m_CharacterLimit = Math.Max(0, value);
-                if (m_CharacterLimit > 0 && m_Text.Length > m_CharacterLimit) SetText(m_Text.Substring(0, m_CharacterLimit), true);
-            }
+            // As in Unity, the limit holds for the text set from now on; the current text stays.
+            set => m_CharacterLimit = Math.Max(0, value);
         }
 
         public SubmitEvent onEndEdit
