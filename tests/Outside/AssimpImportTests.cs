@@ -26,5 +26,4 @@ public class AssimpImportTests
             File.Delete(file);
         }
     }
-
 }
