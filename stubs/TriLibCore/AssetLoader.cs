@@ -1,8 +1,9 @@
 // Stand-in for TriLibCore's AssetLoader, a model importer no registry serves. It reads Wavefront OBJ only
 // (through the Assimp stand-in's OBJ reader) and says so for any other format through onError. The load
 // runs at once on the calling thread: onLoad, then onProgress(1), then onMaterialsLoad; or onError.
-// The model becomes a root object named after the file, with a child (MeshFilter + MeshRenderer) per
-// mesh; X is mirrored and the winding reversed, as Unity's own OBJ import does.
+// The model becomes a root object named after the file, holding an AssetUnloader with what the load
+// made and a child (MeshFilter + MeshRenderer) per mesh; X is mirrored and the winding reversed, as
+// Unity's own OBJ import does.
 using System;
 using System.IO;
 using System.Linq;
@@ -56,10 +57,12 @@ namespace TriLibCore
         {
             var root = new GameObject(name);
             if (wrapper != null) root.transform.SetParent(wrapper.transform, false);
+            var unloader = root.AddComponent<AssetUnloader>();
             var materials = scene.Materials.Select(m =>
             {
                 var material = new Material(Shader.Find("Standard")) { name = m.Name };
                 if (m.HasColorDiffuse) material.color = new Color(m.ColorDiffuse.R, m.ColorDiffuse.G, m.ColorDiffuse.B, m.ColorDiffuse.A);
+                unloader.Allocations.Add(material);
                 return material;
             }).ToArray();
             for (int i = 0; i < scene.MeshCount; i++)
@@ -67,7 +70,9 @@ namespace TriLibCore
                 var source = scene.Meshes[i];
                 var child = new GameObject(string.IsNullOrEmpty(source.Name) ? name + "_" + i : source.Name);
                 child.transform.SetParent(root.transform, false);
-                child.AddComponent<MeshFilter>().sharedMesh = ToMesh(source, child.name);
+                var mesh = ToMesh(source, child.name);
+                unloader.Allocations.Add(mesh);
+                child.AddComponent<MeshFilter>().sharedMesh = mesh;
                 child.AddComponent<MeshRenderer>().sharedMaterial = materials[source.MaterialIndex];
             }
             return root;
