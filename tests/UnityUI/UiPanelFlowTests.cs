@@ -135,4 +135,109 @@ public class UiPanelFlowTests
             Object.DestroyImmediate(root);
         }
     }
+
+    [Fact]
+    public void AudioClipDetailsShowTheRangeAndSubmitItWithTheSubmitButton()
+    {
+        var window = new GameObject("clip window");
+        window.SetActive(false);
+        var details = window.AddComponent<AudioClipDetailsEditorWindow>();
+        var texts = new Text[3];
+        foreach (var (field, i) in new[] { ("startTimeText", 0), ("endTimeText", 1), ("durationTimeText", 2) })
+            UiKit.Set(details, field, texts[i] = UiKit.Add<Text>(field, window));
+        var submit = UiKit.Add<Button>("submit", window);
+        foreach (var field in new[] { "PlayButton", "PuaseButton", "CancelButton", "CloseButton" })
+            UiKit.Set(details, field, UiKit.Add<Button>(field, window));
+        UiKit.Set(details, "SubmitButton", submit);
+        float from = -1f, to = -1f;
+        details.OnSubmitClipRange.AddListener((a, b) => { from = a; to = b; });
+        try
+        {
+            window.SetActive(true);
+            EngineLoop.RunFrame(0.03125f);
+            Assert.False(window.activeSelf);
+
+            window.SetActive(true);
+            details.SetStartTime(65.5f, 10f);
+            details.EditAudioClip(null);
+            Assert.Equal("起点 ：01:05:500", texts[0].text);
+            Assert.Equal("终点 ：01:15:500", texts[1].text);
+            Assert.Equal("时长 ：00:10", texts[2].text);
+            submit.OnPointerClick(UiKit.Pointer());
+            Assert.Equal((65.5f, 75.5f), (from, to));
+            Assert.False(window.activeSelf);
+        }
+        finally
+        {
+            Object.DestroyImmediate(window);
+        }
+    }
+
+    [Fact]
+    public void TransformFlagMesurerShowsTheSpanLabelsWideEnoughAndHidesAfterASecond()
+    {
+        var root = new GameObject("mesurer");
+        root.SetActive(false);
+        var mesurer = root.AddComponent<SingleInstanceTransformFlagMesurer>();
+        var main = UiKit.Add<RectTransform>("main", root);
+        var from = UiKit.Add<Text>("from", main.gameObject);
+        var to = UiKit.Add<Text>("to", main.gameObject);
+        UiKit.Set(mesurer, "main", main);
+        UiKit.Set(mesurer, "fieldFrom", from);
+        UiKit.Set(mesurer, "fieldTo", to);
+        UiKit.Set(mesurer, "fieldFromRect", from.rectTransform);
+        UiKit.Set(mesurer, "fieldToRect", to.rectTransform);
+        var track = UiKit.Add<RectTransform>("track");
+        try
+        {
+            root.SetActive(true);
+            EngineLoop.RunFrame(0.03125f);
+            Assert.False(main.gameObject.activeSelf);
+
+            SingleInstanceTransformFlagMesurer.GetInstance().UpdateInfo(track, 40f, 60f, 20f, 200f, "1.0s", "3.0s");
+            Assert.Same(track, main.parent);
+            Assert.Equal(new Vector2(200f, 16f), main.sizeDelta);
+            Assert.Equal(new Vector2(190f, 0f), to.rectTransform.anchoredPosition);
+            Assert.True(from.gameObject.activeSelf);
+            Assert.False(to.gameObject.activeSelf);
+            Assert.Equal("1.0s", from.text);
+            EngineLoop.RunFrame(0.5f);
+            Assert.True(main.gameObject.activeSelf);
+            EngineLoop.RunFrame(0.625f);
+            Assert.False(main.gameObject.activeSelf);
+        }
+        finally
+        {
+            Object.DestroyImmediate(root);
+            Object.DestroyImmediate(track.gameObject);
+        }
+    }
+
+    [Fact]
+    public void ContentEditorHandleUnderThePointerIsTheFlagAndHighlighted()
+    {
+        var left = UiKit.Add<Image>("left").gameObject.AddComponent<ContentEditorGUIHandles>();
+        var right = UiKit.Add<Image>("right").gameObject.AddComponent<ContentEditorGUIHandles>();
+        left.flag = ContentEditorGUIHandles.ContentEditorGUIHandle.Left;
+        right.flag = ContentEditorGUIHandles.ContentEditorGUIHandle.Right;
+        left.Normal = right.Normal = Color.white;
+        left.Hightlight = right.Hightlight = Color.green;
+        try
+        {
+            left.OnPointerEnter(UiKit.Pointer());
+            right.OnPointerEnter(UiKit.Pointer());
+            Assert.Equal(ContentEditorGUIHandles.ContentEditorGUIHandle.Right, ContentEditorGUIHandles.Flag);
+            Assert.Equal(Color.white, left.GetComponent<Image>().color);
+            Assert.Equal(Color.green, right.GetComponent<Image>().color);
+            left.OnPointerExit(UiKit.Pointer());
+            Assert.Equal(ContentEditorGUIHandles.ContentEditorGUIHandle.Right, ContentEditorGUIHandles.Flag);
+            right.OnPointerExit(UiKit.Pointer());
+            Assert.Equal(ContentEditorGUIHandles.ContentEditorGUIHandle.None, ContentEditorGUIHandles.Flag);
+        }
+        finally
+        {
+            Object.DestroyImmediate(left.gameObject);
+            Object.DestroyImmediate(right.gameObject);
+        }
+    }
 }
