@@ -47,6 +47,8 @@ public class TTSConfigSourceTests
             Assert.Equal(new[] { "alitts", "baitts" }, shown.Select(t => t.GetComponentInChildren<Text>().text));
             Assert.True(shown[0].isOn);
             Assert.Equal("alitts", chosen.code);
+            Object.Destroy(row);
+            Object.Destroy(source.gameObject);
         }
     }
 
@@ -67,6 +69,8 @@ public class TTSConfigSourceTests
             EngineLoop.RunFrame(4.9f);
             Assert.DoesNotContain(row.GetComponentsInChildren<Toggle>(), t => t.gameObject.activeSelf);
             Assert.True(EngineLoop.RunUntil(() => row.GetComponentsInChildren<Toggle>().Any(t => t.gameObject.activeSelf), 10, 0.1f));
+            Object.Destroy(row);
+            Object.Destroy(source.gameObject);
         }
     }
 }
