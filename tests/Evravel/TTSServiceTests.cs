@@ -20,7 +20,9 @@ public class TTSServiceTests : IDisposable
     {
         server.AddAccount("7", 20);
         server.AddSpecker("local", "女声", "xiaoyun", "小云");
-        TTSServer.BaseAddress = server.Address;
+        // The setting a run uses to point the program at this machine.
+        Environment.SetEnvironmentVariable("EVRAVEL_TTS_SERVER", server.Address.TrimEnd('/'));
+        TTSServer.BaseAddress = null;
     }
 
     public void Dispose() => server.Dispose();
