@@ -1,6 +1,6 @@
 // Stand-in for LitJson's JsonMapper (the Unity fork the project was written with: [Ignore], ToPrettyJson,
 // RegisterCreator). JSON text is read and written by Newtonsoft.Json; the mapping follows LitJson's rules:
-// public instance fields and public read/write properties by exact name, members the JSON lacks keep their
+// public instance fields and public properties with a setter, by exact name, members the JSON lacks keep their
 // value, JSON members the type lacks are skipped, enums as their numbers, custom exporters/importers/creators
 // first. Properties without a setter are not written (they could not be read back; a Unity value type's
 // computed properties such as Vector3.normalized would otherwise never end).
@@ -161,12 +161,11 @@ namespace LitJson
             }
         }
 
-        /// <summary>The members LitJson maps: read/write properties, then fields; none marked [Ignore].</summary>
+        /// <summary>The members LitJson maps: public properties with a setter, then public fields; none marked [Ignore].</summary>
         private static IEnumerable<MemberInfo> Members(Type type)
         {
             var props = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0
-                    && p.GetGetMethod() != null && p.GetSetMethod() != null);
+                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetGetMethod() != null);
             var fields = type.GetFields(BindingFlags.Public | BindingFlags.Instance);
             return props.Cast<MemberInfo>().Concat(fields).Where(m => !m.IsDefined(typeof(IgnoreAttribute), true));
         }
@@ -322,7 +321,7 @@ namespace LitJson
                 else
                 {
                     var f = (FieldInfo)member;
-                    if (!f.IsInitOnly && !f.IsLiteral) f.SetValue(instance, Import(data.obj[key], f.FieldType));
+                    f.SetValue(instance, Import(data.obj[key], f.FieldType));
                 }
             }
             return instance;
