@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using New;
 /// <summary>
 /// Timeline track holding non-overlapping clips along x; overrides hover tinting with no-ops.
 /// </summary>

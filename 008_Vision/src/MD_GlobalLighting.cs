@@ -33,7 +33,7 @@ public class MD_GlobalLighting : MonoBehaviour
         if (light == null)
             light = MainLight;
         if (light != null)
-            ClassesHelperForLocalize.FromData(light.transform, data);
+            data.WriteToTransform(light.transform);
         else
             throw new Exception("can not draw transform data from empty light.");
     }

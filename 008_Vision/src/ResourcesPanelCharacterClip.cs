@@ -7,6 +7,7 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 
 using v3dCharacter;
+using Character = v3dCharacter.Character;
 
 using Vision.Assets.Character;
 

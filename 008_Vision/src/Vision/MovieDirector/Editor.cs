@@ -1862,7 +1862,7 @@ namespace Vision.MovieDirector
                 var _s = VAEditor.Scene.Root;
                 GameObject go = new GameObject(content.DisplayName + "_" + index++);
                 go.transform.SetParent(_s.Root.transform);
-                go.transform.FromData(locate);
+                locate.WriteToTransform(go.transform);
                 go.transform.localScale = Vector3.one;
 
                 SFXBehaviourParticleSystem s = go.AddComponent<SFXBehaviourParticleSystem>();

@@ -1,0 +1,8 @@
+/// <summary>
+/// 按种类取出和放回屏幕对象的工厂。
+/// </summary>
+public interface Iw2sResourcesFactory
+{
+    Iw2sScreenObject GetPrefab(string type);
+    void PushBack(Iw2sScreenObject obj, string type);
+}

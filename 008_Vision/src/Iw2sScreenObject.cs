@@ -1,0 +1,15 @@
+/// <summary>
+/// 屏幕上显示某个世界物体的对象，可被工厂回收再用。
+/// </summary>
+public interface Iw2sScreenObject
+{
+    Iw2sWorldObject Reference { get; set; }
+    string type { get; set; }
+    bool SameReference(Iw2sWorldObject source);
+    void Update(Iw2sWorldObject source);
+    bool markAsClear();
+    bool markAsDirty();
+    void UpdateDirt();
+    void Enable();
+    void Disable();
+}
