@@ -14,7 +14,6 @@ using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;
 using Vision.MovieDirector.Editor.StaticResource;
 using Vision.Util;
-using static Timeline_SARFrame;
 using static VisionHelper;
 
 /// <summary>

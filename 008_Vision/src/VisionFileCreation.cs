@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using Vision.Animation;
 using static ATokenResponse;
 using TalbevikCor.Unity;
-using MC;
 
 /// <summary>
 /// Casts the incoming file to T; a file of another type reaches handle as null.
