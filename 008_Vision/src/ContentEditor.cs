@@ -633,12 +633,12 @@ public class ContentEditor : MonoBehaviour, IMediator, IObserver, INotifier, ICu
 
     public void EnableTextLabel()
     {
-        CursorDescriptionHelper.DrawBlowCursor(this);
+        CursorDescription.Draw(this);
     }
 
     public void DisableTextLabel()
     {
-        CursorDescriptionHelper.DrawBlowCursor(null);
+        CursorDescription.Draw(null);
     }
 
     public bool Delete()
