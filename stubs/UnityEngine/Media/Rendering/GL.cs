@@ -28,10 +28,9 @@ namespace UnityEngine
 
         public static void MultMatrix(Matrix4x4 m) => modelview = modelview * m;
 
+        /// <summary>Starts a primitive; one left open (say by an exception before End) is dropped.</summary>
         public static void Begin(int mode)
         {
-            if (s_Mode != -1)
-                throw new InvalidOperationException("GL.Begin while a primitive is open; call GL.End first.");
             s_Mode = mode;
             s_Vertices.Clear();
         }
