@@ -10,13 +10,6 @@ namespace UnityEngine
     public enum HideFlags
     {
         None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
         HideAndDontSave = 61
     }
 
@@ -137,7 +130,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t)
         {
             if (!IsAlive(obj)) return;
-            s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, t)));
+            lock (s_PendingDestroy) s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, t)));
         }
 
         public static void DestroyImmediate(Object obj) => DestroyNow(obj);
@@ -167,9 +160,12 @@ namespace UnityEngine
         // at the end of the frame: destroys what is due
         internal static void ProcessPendingDestroys()
         {
-            if (s_PendingDestroy.Count == 0) return;
-            var due = s_PendingDestroy.Where(p => p.Value <= Time.time).ToList();
-            s_PendingDestroy.RemoveAll(p => p.Value <= Time.time);
+            List<KeyValuePair<Object, float>> due;
+            lock (s_PendingDestroy)
+            {
+                due = s_PendingDestroy.Where(p => p.Value <= Time.time).ToList();
+                s_PendingDestroy.RemoveAll(p => p.Value <= Time.time);
+            }
             foreach (var p in due) DestroyNow(p.Key);
         }
 
