@@ -1,4 +1,3 @@
-using Battlehub.RTCommon;
 using TalbevikCor.Unity;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using UnityEngine.SceneManagement;
 using LitJson;
 using Vision.MovieDirector;
 using Battlehub.RTCommon;
-using TalbevikCor.Unity;
 using Battlehub.RTHandles;
 using Battlehub.RTEditor;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Security.Policy;
-using Battlehub.RTTerrain;
 using TalbevikCor.Unity;
 using UnityEngine;
 using VisionResources;

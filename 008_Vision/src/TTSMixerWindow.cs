@@ -1,4 +1,3 @@
-using Battlehub.RTSaveLoad2.Interface;
 using static Global;
 using TalbevikCor.Unity.Common;
 using Evravel.TTS.Data;

@@ -5,7 +5,6 @@ using TalbevikCor;
 using TalbevikCor.MVC.Interfaces;
 using TalbevikCor.Unity;
 using Evravel;
-using RTEditor;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System;
-using Battlehub.RTSaveLoad2;
 using UnityEngine;
 
 /// <summary>

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Tooltip = Battlehub.RTEditor.Tooltip;
 
 /* 摄像机视口输出控制器 */
 [AddComponentMenu("_Hide_/编辑器主摄像机采集组件")]

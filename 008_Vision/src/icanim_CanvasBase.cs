@@ -1,4 +1,3 @@
-using RTEditor;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using Battlehub.RTCommon;
 using Battlehub.RTHandles;
-using Battlehub.RTTransform;
 using com.unity.localize;
 using TalbevikCor;
 using TalbevikCor.Security;
