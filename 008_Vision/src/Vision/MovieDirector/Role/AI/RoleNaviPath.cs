@@ -1,4 +1,3 @@
-using Battlehub.RTCommon;
 using LitJson;
 using System;
 using System.Collections.Generic;
