@@ -1,6 +1,6 @@
 // Stand-in for the runtime-editor asset (Battlehub.RTCommon): ExposeToEditor, the component that makes an object
 // editable in the runtime editor: it is told when the selection picks it, can be marked destroyed (hidden, so an
-// undo can bring it back) and measures its bounds for picking and focusing.
+// undo can bring it back), can be renamed, and measures its bounds for picking and focusing.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -24,11 +24,18 @@ namespace Battlehub.RTCommon
     {
         public static event ExposeToEditorChangeEvent _MarkAsDestroyedChanging;
         public static event ExposeToEditorChangeEvent _MarkAsDestroyedChanged;
+        public static event ExposeToEditorChangeEvent _NameChanged;
 
         private bool m_markAsDestroyed;
 
         /// <summary>Invoked by the runtime selection when this object becomes selected.</summary>
         public ExposeToEditorUnityEvent Selected = new ExposeToEditorUnityEvent();
+
+        /// <summary>When false the runtime editor's Delete leaves the object alone.</summary>
+        public bool CanDelete = true;
+
+        /// <summary>When false the runtime editor's Duplicate leaves the object alone.</summary>
+        public bool CanDuplicate = true;
 
         public bool CanSnap = true;
 
@@ -54,6 +61,16 @@ namespace Battlehub.RTCommon
                 m_markAsDestroyed = value;
                 gameObject.SetActive(!value);
                 _MarkAsDestroyedChanged?.Invoke(this);
+            }
+        }
+
+        /// <summary>Renames the object, telling _NameChanged unless raiseEvent is false.</summary>
+        public void SetName(string name, bool raiseEvent = true)
+        {
+            gameObject.name = name;
+            if (raiseEvent)
+            {
+                _NameChanged?.Invoke(this);
             }
         }
 

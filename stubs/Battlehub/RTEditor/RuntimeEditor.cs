@@ -25,14 +25,17 @@ namespace Battlehub.RTEditor
             IOC.Unregister<IRTE>(this);
         }
 
-        /// <summary>Copies the objects beside the originals and selects the copies; undo removes them.</summary>
+        /// <summary>
+        /// Copies the objects (but those that may not be duplicated) beside the originals and selects the copies;
+        /// undo removes them.
+        /// </summary>
         public void Duplicate(GameObject[] gameObjects)
         {
             if (gameObjects == null || gameObjects.Length == 0)
             {
                 return;
             }
-            GameObject[] copies = gameObjects.Where(go => go != null)
+            GameObject[] copies = gameObjects.Where(go => go != null && Allows(go, e => e.CanDuplicate))
                 .Select(go => Instantiate(go, go.transform.parent)).ToArray();
             Undo.BeginRecord();
             foreach (GameObject copy in copies)
@@ -44,14 +47,17 @@ namespace Battlehub.RTEditor
             Selection.objects = copies;
         }
 
-        /// <summary>Marks the objects destroyed (hidden) and unselects them; undo brings them back.</summary>
+        /// <summary>
+        /// Marks the objects (but those that may not be deleted) destroyed, hiding them, and unselects them; undo
+        /// brings them back.
+        /// </summary>
         public void Delete(GameObject[] gameObjects)
         {
             if (gameObjects == null || gameObjects.Length == 0)
             {
                 return;
             }
-            GameObject[] targets = gameObjects.Where(go => go != null).ToArray();
+            GameObject[] targets = gameObjects.Where(go => go != null && Allows(go, e => e.CanDelete)).ToArray();
             Undo.BeginRecord();
             foreach (GameObject go in targets)
             {
@@ -61,6 +67,12 @@ namespace Battlehub.RTEditor
             }
             Undo.EndRecord();
             Selection.objects = Selection.objects.Where(o => !targets.Contains(o as GameObject)).ToArray();
+        }
+
+        private static bool Allows(GameObject go, System.Func<ExposeToEditor, bool> rule)
+        {
+            ExposeToEditor exposed = go.GetComponent<ExposeToEditor>();
+            return exposed == null || rule(exposed);
         }
 
         private static bool SetDeleted(GameObject go, bool deleted)
