@@ -17,8 +17,6 @@ namespace Battlehub.RTCommon
 
         GameObject activeGameObject { get; set; }
 
-        Transform activeTransform { get; }
-
         Object[] objects { get; set; }
 
         GameObject[] gameObjects { get; }
@@ -44,11 +42,6 @@ namespace Battlehub.RTCommon
         {
             get { return m_activeObject as GameObject; }
             set { activeObject = value; }
-        }
-
-        public Transform activeTransform
-        {
-            get { return activeGameObject != null ? activeGameObject.transform : null; }
         }
 
         /// <summary>

@@ -11,10 +11,6 @@ namespace Battlehub.RTHandles
         X,
         Y,
         Z,
-        XY,
-        XZ,
-        YZ,
-        Screen,
     }
 
     [System.Serializable]
