@@ -1,5 +1,6 @@
 // Stand-in for the runtime-editor asset (Battlehub.RTCommon): the editor's selection, as plain state that
-// raises SelectionChanged (with the objects that were selected before) whenever it changes.
+// raises SelectionChanged (with the objects that were selected before) whenever it changes, and tells each newly
+// selected object's ExposeToEditor through its Selected event.
 using System.Linq;
 using UnityEngine;
 
@@ -78,6 +79,14 @@ namespace Battlehub.RTCommon
             m_activeObject = active;
             m_objects = selected;
             SelectionChanged?.Invoke(unselected);
+            foreach (GameObject go in selected.Except(unselected).OfType<GameObject>())
+            {
+                ExposeToEditor exposed = go.GetComponent<ExposeToEditor>();
+                if (exposed != null && exposed.Selected != null)
+                {
+                    exposed.Selected.Invoke(exposed);
+                }
+            }
         }
     }
 }
