@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// 标记无参实例方法: 属性面板不再显示该对象时调用.
+/// </summary>
+[AttributeUsage(AttributeTargets.Method)]
+public class DynamicPropertiesPanelDeActiveCallbackAttribute : Attribute
+{
+}

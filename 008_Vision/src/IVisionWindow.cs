@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 编辑器窗口的基类. 窗口显示期间 AnyWindowActived 为 true, 编辑器此时不处理场景输入.
+/// </summary>
+public class IVisionWindow : MonoBehaviour
+{
+    private static readonly HashSet<IVisionWindow> actived = new HashSet<IVisionWindow>();
+
+    /// <summary>
+    /// 是否有窗口正在显示.
+    /// </summary>
+    public static bool AnyWindowActived
+    {
+        get
+        {
+            actived.RemoveWhere(w => !w);
+            return actived.Count > 0;
+        }
+    }
+
+    /// <summary>
+    /// 子类在此绑定按钮等, 需调用 base.Start().
+    /// </summary>
+    protected virtual void Start()
+    {
+    }
+
+    protected virtual void OnEnable()
+    {
+        actived.Add(this);
+    }
+
+    protected virtual void OnDisable()
+    {
+        actived.Remove(this);
+    }
+
+    /// <summary>
+    /// 显示窗口并放到同级最上层.
+    /// </summary>
+    public virtual void Active()
+    {
+        gameObject.SetActive(true);
+        transform.SetAsLastSibling();
+    }
+
+    /// <summary>
+    /// 隐藏窗口.
+    /// </summary>
+    public virtual void Deactive()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// A float range; Min equal to Max means no limit to the number boxes.
+/// </summary>
+[System.Serializable]
+public struct RangeF
+{
+    public float Min;
+    public float Max;
+}
