@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static HierarchyWindowContents;
 
 /// <summary>
 /// Button with fade color.
