@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.IO;
-using Battlehub.RTEditor;
 using Battlehub.RTCommon;
 
 public class testdjkkkkkkkkkkkkkk : EvravelAssetPanelClip

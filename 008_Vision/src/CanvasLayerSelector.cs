@@ -1,4 +1,3 @@
-using Battlehub.RTHandles;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

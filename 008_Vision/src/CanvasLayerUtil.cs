@@ -1,4 +1,3 @@
-using Battlehub.RTCommon;
 using System.Collections.Generic;
 using UnityEngine;
 using Vision.MovieDirector.PlaceTimeline;

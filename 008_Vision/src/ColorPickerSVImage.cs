@@ -1,4 +1,3 @@
-using Battlehub.RTEditor;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Serialization;

@@ -7,8 +7,6 @@ using UnityEngine.SceneManagement;
 using LitJson;
 using Vision.MovieDirector;
 using Battlehub.RTCommon;
-using Battlehub.RTHandles;
-using Battlehub.RTEditor;
 
 public class Setting
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Battlehub.RTCommon;
 using Ionic.Zip;
 using UnityEngine;
 using static Vision.MovieDirector.Editor;

@@ -1,5 +1,4 @@
 using Battlehub.RTCommon;
-using Battlehub.RTHandles;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

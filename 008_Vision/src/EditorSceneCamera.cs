@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 
 using UnityEngine.Rendering;
 using Battlehub.RTCommon;
-using Battlehub.RTHandles;
 
 /// <summary>
 /// 放在3DSceneCamera上获得他的Camera,根据Scene上的一个矩形来渲染,放在MainCanvas上

@@ -1,4 +1,3 @@
-using Battlehub.RTCommon;
 using UnityEngine;
 using UnityEngine.Rendering;
 

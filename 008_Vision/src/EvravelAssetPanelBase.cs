@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Battlehub.RTCommon;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = System.Random;

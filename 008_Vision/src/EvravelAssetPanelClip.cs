@@ -1,5 +1,3 @@
-using Battlehub.RTCommon;
-using Battlehub.RTEditor;
 using DevelopersHub.RealtimeNetworking.Common;
 using TalbevikCor.Network;
 using TalbevikCor.Unity.Common;

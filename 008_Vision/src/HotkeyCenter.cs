@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Vision.Animation;
 using LitJson;
-using Battlehub.RTCommon;
 
 using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;

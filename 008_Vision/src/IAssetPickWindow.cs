@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Battlehub.RTHandles;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

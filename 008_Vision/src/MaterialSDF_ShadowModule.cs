@@ -1,4 +1,3 @@
-using Battlehub.RTHandles;
 using UnityEngine;
 using UnityEngine.UI;
 

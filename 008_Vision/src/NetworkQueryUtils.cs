@@ -4,7 +4,6 @@ using UnityEngine.Profiling;
 using UnityEngine.UI;
 using TalbevikCor;
 using Vision.MovieDirector;
-using Battlehub.RTCommon;
 
 public class NetworkQueryUtils
 {

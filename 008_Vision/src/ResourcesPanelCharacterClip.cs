@@ -1,4 +1,3 @@
-using Battlehub.RTEditor;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Battlehub.RTEditor;
 using TalbevikCor.Unity;
 using System;
 using UnityEngine;

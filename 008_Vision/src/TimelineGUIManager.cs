@@ -1,5 +1,3 @@
-using Battlehub.RTCommon;
-using Battlehub.RTEditor;
 using TalbevikCor.FIO;
 using TalbevikCor.Unity;
 using System;

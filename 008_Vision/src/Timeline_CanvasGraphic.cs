@@ -1,4 +1,3 @@
-using Battlehub.RTHandles;
 using Hraphic;
 using Hraphic3D;
 using CalleRexUtils;

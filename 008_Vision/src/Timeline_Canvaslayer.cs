@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision.UIElement;
-using Battlehub.RTEditor;
 using Vision;
 using Vision.MovieDirector;
 using TalbevikCor.MVC.Interfaces;

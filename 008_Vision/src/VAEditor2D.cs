@@ -8,7 +8,6 @@ using Vision;
 using Battlehub.RTCommon;
 using System;
 using UnityEngine.SceneManagement;
-using Battlehub.RTHandles;
 using UnityEngine.Events;
 using System.Linq;
 

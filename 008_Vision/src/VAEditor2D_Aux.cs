@@ -1,5 +1,3 @@
-using Battlehub.RTCommon;
-using Battlehub.RTEditor;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

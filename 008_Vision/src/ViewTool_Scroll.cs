@@ -1,5 +1,4 @@
 using System;
-using Battlehub.RTEditor;
 using UnityEngine;
 
 public class ViewTool_Scroll : IViewTool

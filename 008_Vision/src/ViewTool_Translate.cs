@@ -1,5 +1,4 @@
 using Battlehub.RTCommon;
-using Battlehub.RTEditor;
 using UnityEngine;
 
 public class ViewTool_Translate : ViewTool_Base

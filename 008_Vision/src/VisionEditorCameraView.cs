@@ -1,4 +1,3 @@
-using Battlehub.RTEditor;
 using TalbevikCor;
 using TalbevikCor.Unity;
 using Vision.MovieDirector;

@@ -1,5 +1,3 @@
-using Battlehub.RTCommon;
-using Battlehub.RTHandles;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -49,7 +49,6 @@ using VisionPlayer;
 using Vision10.MovieDirector;
 using Vision_RRRP;
 using YamlDotNet.Serialization;
-using static Battlehub.RTEditor.RuntimeEditor;
 using static Timeline_Light;
 using Application = UnityEngine.Application;
 using AsyncOperation = UnityEngine.AsyncOperation;
