@@ -26,7 +26,7 @@ namespace Battlehub.RTEditor
         }
 
         /// <summary>
-        /// Copies the objects (but those that may not be duplicated) beside the originals and selects the copies;
+        /// Copies the objects (but those that may not be duplicated) under their parents and selects the copies;
         /// undo removes them.
         /// </summary>
         public void Duplicate(GameObject[] gameObjects)
