@@ -1,4 +1,3 @@
-using Battlehub.RTEditor;
 using TalbevikCor;
 using TalbevikCor.Unity;
 using Vision.MovieDirector;
@@ -7,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Tooltip = Battlehub.RTEditor.Tooltip;
 
 /* 摄像机视口输出控制器 */
 [AddComponentMenu("_Hide_/编辑器主摄像机采集组件")]

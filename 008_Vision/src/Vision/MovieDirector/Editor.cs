@@ -1,6 +1,5 @@
 using Battlehub.RTCommon;
 using Battlehub.RTHandles;
-using Battlehub.RTTransform;
 using com.unity.localize;
 using TalbevikCor;
 using TalbevikCor.Security;
@@ -50,7 +49,6 @@ using VisionPlayer;
 using Vision10.MovieDirector;
 using Vision_RRRP;
 using YamlDotNet.Serialization;
-using static Battlehub.RTEditor.RuntimeEditor;
 using static Timeline_Light;
 using Application = UnityEngine.Application;
 using AsyncOperation = UnityEngine.AsyncOperation;
