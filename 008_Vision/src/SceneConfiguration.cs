@@ -4,7 +4,7 @@ using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
 using Vision.MovieDirector;
-using WorkCache;
+using static UnityEngine.WorkCache;
 
 /// <summary>
 /// 关卡的配置信息

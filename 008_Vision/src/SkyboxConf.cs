@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Vision.MovieDirector;
-using WorkCache;
+using static UnityEngine.WorkCache;
 using LitJson;
 using UnityEngine.Networking;
 

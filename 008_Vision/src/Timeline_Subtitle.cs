@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SRT;
+using static SRT;
 using System;
 using TalbevikCor.MVC.Interfaces;
 using TalbevikCor.MVC.Patterns;

@@ -4,7 +4,6 @@ using Vision.MovieDirectorConfig;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision.Animation;
-using static ATokenResponse;
 using TalbevikCor.Unity;
 
 /// <summary>

@@ -32,7 +32,7 @@ public class VisionFileSrt : VisionCollectionFile<Subtitle> {
     /// Saving sorts captions by start, drops those with null or empty text, and renumbers from 1,
     /// so indexes always follow time order in the saved file.
     /// </summary>
-    public override void Flush(WorkCache.SaveWorkCacheAsync swca = null) {
+    public override void Flush(UnityEngine.WorkCache.SaveWorkCacheAsync swca = null) {
         list.Sort((a, b) => {
             return a.start.CompareTo(b.start);
         });
