@@ -1,4 +1,3 @@
-using NumericVector2;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

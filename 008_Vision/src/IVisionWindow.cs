@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// 编辑器窗口的基类. 窗口显示期间 AnyWindowActived 为 true, 编辑器此时不处理场景输入.
@@ -7,6 +8,14 @@ using UnityEngine;
 public class IVisionWindow : MonoBehaviour
 {
     private static readonly HashSet<IVisionWindow> actived = new HashSet<IVisionWindow>();
+
+    [SerializeField]
+    private Text titleText;
+
+    /// <summary>
+    /// 窗口标题.
+    /// </summary>
+    public string Title { get; private set; }
 
     /// <summary>
     /// 是否有窗口正在显示.
@@ -35,6 +44,15 @@ public class IVisionWindow : MonoBehaviour
     protected virtual void OnDisable()
     {
         actived.Remove(this);
+    }
+
+    /// <summary>
+    /// 设置窗口标题, 有标题栏文字时一并显示.
+    /// </summary>
+    public void SetTitle(string title)
+    {
+        Title = title;
+        if (titleText) titleText.text = title;
     }
 
     /// <summary>

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// 有确定大小的二维界面对象.
+/// </summary>
+public interface ISizeExistObject2D
+{
+    Vector2 Size { get; }
+}
