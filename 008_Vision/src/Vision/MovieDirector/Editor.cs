@@ -49,7 +49,6 @@ using VisionPlayer;
 using Vision10.MovieDirector;
 using Vision_RRRP;
 using YamlDotNet.Serialization;
-using static Timeline_Light;
 using Application = UnityEngine.Application;
 using AsyncOperation = UnityEngine.AsyncOperation;
 using Image = UnityEngine.UI.Image;
@@ -1860,7 +1859,7 @@ namespace Vision.MovieDirector
                 var _s = VAEditor.Scene.Root;
                 GameObject go = new GameObject(content.DisplayName + "_" + index++);
                 go.transform.SetParent(_s.Root.transform);
-                go.transform.FromData(locate);
+                locate.WriteToTransform(go.transform);
                 go.transform.localScale = Vector3.one;
 
                 SFXBehaviourParticleSystem s = go.AddComponent<SFXBehaviourParticleSystem>();
