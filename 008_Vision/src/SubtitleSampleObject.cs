@@ -1,4 +1,5 @@
 using UnityEngine.UI;
+using Vision.MovieDirector;
 
 /// <summary>
 /// 屏幕上显示当前字幕的对象。单击选中，双击进入编辑；编辑时 IsBlocked 为真，拖动区域被禁止。
