@@ -1,5 +1,5 @@
 using Talbevik.Graphic3D;
-using Talbevik.Graphic3D.IntermediateData;
+using MaterialProperty = Talbevik.Graphic3D.IntermediateData.MaterialProperty;
 using System;
 using System.Collections;
 using System.Collections.Generic;
