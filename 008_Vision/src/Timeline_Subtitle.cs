@@ -8,6 +8,8 @@ using static VisionEditor;
 using System.Collections.Generic;
 using TalbevikCor.MVC.Core;
 using TalbevikCor.Unity;
+using Record = TalbevikCor.Unity.Record;
+using UndoRedoCallback = TalbevikCor.Unity.UndoRedoCallback;
 using Game_Editor;
 using static Vision.MovieDirector.Editor;
 using System.Linq;
