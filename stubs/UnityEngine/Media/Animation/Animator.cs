@@ -38,9 +38,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => Set(name, AnimatorControllerParameterType.Float, value);
         public float GetFloat(string name) => Get(name);
         public void SetInteger(string name, int value) => Set(name, AnimatorControllerParameterType.Int, value);
-        public int GetInteger(string name) => (int)Get(name);
         public void SetBool(string name, bool value) => Set(name, AnimatorControllerParameterType.Bool, value ? 1f : 0f);
-        public bool GetBool(string name) => Get(name) != 0f;
         /// <summary>Stays set until reset, as no transition here uses it up.</summary>
         public void SetTrigger(string name) => Set(name, AnimatorControllerParameterType.Trigger, 1f);
         public void ResetTrigger(string name) => Set(name, AnimatorControllerParameterType.Trigger, 0f);
@@ -85,27 +83,17 @@ namespace UnityEngine
         Trigger = 9
     }
 
-    /// <summary>The legacy animation component: named clips and the one playing.</summary>
+    /// <summary>The legacy animation component: its clip and the one playing.</summary>
     public sealed class Animation : Behaviour
     {
-        // Name and clip pairs in a list, so that Instantiate gives the copy a list of its own.
-        List<KeyValuePair<string, AnimationClip>> m_Clips = new List<KeyValuePair<string, AnimationClip>>();
-
         public AnimationClip clip { get; set; }
         internal string playing { get; private set; }
 
         public bool isPlaying => playing != null;
 
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            m_Clips.RemoveAll(c => c.Key == newName);
-            m_Clips.Add(new KeyValuePair<string, AnimationClip>(newName, clip));
-            if (this.clip == null) this.clip = clip;
-        }
-
         public bool Play(string animation)
         {
-            if (!m_Clips.Exists(c => c.Key == animation) && (clip == null || clip.name != animation))
+            if (clip == null || clip.name != animation)
             {
                 Debug.LogError("The animation state " + animation + " could not be played because it couldn't be found!");
                 return false;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine.Font): a font named by family or by font file, and the
-// operating system's fonts, read through System.Drawing and the usual font folders.
+// operating system's fonts, from System.Drawing and the usual font folders.
 using System;
 using System.Collections.Generic;
 using System.Drawing.Text;
@@ -19,32 +19,11 @@ namespace UnityEngine
         {
             this.name = name;
             if (!string.IsNullOrEmpty(name) && File.Exists(name))
-            {
                 sourcePath = name;
-                using (var collection = new PrivateFontCollection())
-                {
-                    try
-                    {
-                        collection.AddFontFile(name);
-                        fontNames = collection.Families.Select(f => f.Name).ToArray();
-                    }
-                    catch (Exception e) when (e is FileNotFoundException || e is ArgumentException || e is System.Runtime.InteropServices.ExternalException)
-                    {
-                        fontNames = new string[0];
-                    }
-                }
-            }
-            else
-            {
-                fontNames = string.IsNullOrEmpty(name) ? new string[0] : new[] { name };
-            }
         }
 
         /// <summary>The font file this font was made from, if any.</summary>
         internal string sourcePath { get; }
-
-        public string[] fontNames { get; set; } = new string[0];
-        public bool dynamic => true;
 
         public static string[] GetOSInstalledFontNames()
         {

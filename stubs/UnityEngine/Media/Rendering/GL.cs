@@ -14,8 +14,8 @@ namespace UnityEngine
         static int s_Mode = -1;
         static UnityEngine.Color s_Color = UnityEngine.Color.white;
 
-        /// <summary>The model-view matrix vertices are multiplied by.</summary>
-        public static Matrix4x4 modelview { get; set; } = Matrix4x4.identity;
+        // The model-view matrix vertices are multiplied by.
+        static Matrix4x4 modelview = Matrix4x4.identity;
 
         public static void PushMatrix() => s_Stack.Push(modelview);
 
