@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.Renderer and its kinds): materials, visibility and world
+// Stand-in for Unity's engine (UnityEngine.Renderer and its kinds, MeshFilter): materials, meshes and world
 // bounds taken from the mesh and the transform. Nothing is drawn.
 using System.Linq;
 
