@@ -1,4 +1,3 @@
-using loosFramework;
 
 /// <summary>
 /// Audio clip range with playback defaults: full volume, normal pitch, 0.2 fade in and out, and

@@ -1,4 +1,3 @@
-using loosFramework;
 using Vision.MovieDirector;
 using System.Collections.Generic;
 using System.IO;

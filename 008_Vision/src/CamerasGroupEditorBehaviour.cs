@@ -1,7 +1,4 @@
 using System;
-using Hx.Json_Form.CameraState;
-using Hx.Json_Form.CameraState.CameraConfigs;
-using Hx.Json_Form.CameraState.CameraConfigs.CameraProperties;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Battlehub.RTCommon;
 using TalbevikCor.Unity.Common;
-using Hraphic3D.Nav_Util.Dynamic_Obstacle;
 using Evravel.Data.Character;
 using UnityEngine;
 using UnityEngine.Events;

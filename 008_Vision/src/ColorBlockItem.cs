@@ -1,8 +1,6 @@
-using Hraphic3D.Event;
 using TalbevikCor.Unity.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using BroadcastNotificationCenter = Hraphic3D.Event.BroadcastNotificationCenter;
 
 public class ColorBlockItem : MonoBehaviour, IRecyclable
 {

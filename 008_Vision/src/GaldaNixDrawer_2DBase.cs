@@ -1,4 +1,3 @@
-using Hinxcor.MovieDirector.Creator;
 using UnityEngine;
 using UnityEngine.UI;
 

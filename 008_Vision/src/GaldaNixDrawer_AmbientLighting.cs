@@ -1,4 +1,3 @@
-using Hinxcor.MovieDirector.Creator;
 using UnityEngine;
 
 public class GaldaNixDrawer_AmbientLighting : TalbevikCor.PropertyDrawer<GaldaNix_AmbientTriHDR>

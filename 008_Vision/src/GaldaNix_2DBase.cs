@@ -1,7 +1,5 @@
 using UnityEngine;
 using TalbevikCor;
-using Hinxcor.MovieDirector.Creator;
-using Hinxcor.MovieDirector.Persistence;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using TalbevikCor;
-using Hinxcor.MovieDirector.Persistence;
-using Hinxcor.MovieDirector.Creator;
 
 /// <summary>
 /// Marker property. The data lives in RenderSettings, not in the property value.

@@ -1,4 +1,3 @@
-using Hraphic3D.TextLocalization;
 using Evravel.TTS.Data.Response;
 using Evravel.TTS.Data.Source;
 using Evravel.TTS.Data.Task;

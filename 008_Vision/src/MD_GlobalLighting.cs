@@ -2,7 +2,6 @@ using System;
 using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;
 using UnityEngine;
-using com.unity.localize;
 
 public class MD_GlobalLighting : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using PlanningCinema;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

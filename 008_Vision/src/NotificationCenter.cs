@@ -1,7 +1,6 @@
 using TalbevikCor.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using V3D.WaittingPanel;
 
 public class NotificationCenter
 {

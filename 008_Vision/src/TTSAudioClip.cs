@@ -1,4 +1,3 @@
-using loosFramework;
 
 /// <summary>
 /// Timeline clip for spoken text: content is the text, and config holds the TTS task settings it

@@ -3,7 +3,6 @@ using Evravel.TTS.Data;
 using Evravel.TTS.Data.Task;
 using UnityEngine;
 using UnityEngine.UI;
-using VideoPhoto.Http;
 using Evravel;
 using TalbevikCor.Unity;
 using TalbevikCor.Unity.Common;

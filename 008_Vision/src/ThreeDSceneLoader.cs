@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using TalbevikCor.Unity.Common;
-using Hx.Json_Form.CameraState;
-using Hx.Json_Form.CameraState.CameraConfigs;
-using Hx.Json_Form.CameraState.CameraConfigs.CameraProperties;
 using UnityEngine;
 
 public abstract class ThreeDSceneLoader

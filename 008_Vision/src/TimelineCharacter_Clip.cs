@@ -1,4 +1,3 @@
-using CalleRexUtils;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision.MovieDirector;

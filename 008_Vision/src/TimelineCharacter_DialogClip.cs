@@ -1,4 +1,3 @@
-using CalleRexUtils;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using UnityEngine;
-using CalleRexUtils;
 using Vision.MovieDirector;
 using Vision;
 

@@ -1,4 +1,3 @@
-using Internal;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Vision.MovieDirector;
-using ObleLor.Tool;
 
 /// <summary>
 /// A marker with a preview tracer that shows a thumbnail. The marker is selected when the runtime

@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
 using Vision.MovieDirector;
-using ObleLor.Tool;
 
 /// <summary>
 /// The thumbnail card for a Timeline_CameraFlag2. It forwards pointer and drag input to its

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObleLor.Tool;
 
 /// <summary>
 /// Camera input that is passed through only while the pointer stays over main. Otherwise buttons

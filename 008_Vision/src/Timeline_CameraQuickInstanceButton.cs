@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ObleLor.Tool;
 
 /// <summary>
 /// A marker that follows the mouse over the ruler. Clicking creates a camera keyframe at the time

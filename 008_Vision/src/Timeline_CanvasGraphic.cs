@@ -1,6 +1,3 @@
-using Hraphic;
-using Hraphic3D;
-using CalleRexUtils;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using CalleRexUtils;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

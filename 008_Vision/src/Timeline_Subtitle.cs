@@ -8,7 +8,6 @@ using static VisionEditor;
 using System.Collections.Generic;
 using TalbevikCor.MVC.Core;
 using TalbevikCor.Unity;
-using Game_Editor;
 using static Vision.MovieDirector.Editor;
 using System.Linq;
 

@@ -1,4 +1,3 @@
-using Hinxcor.UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

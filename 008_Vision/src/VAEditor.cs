@@ -1,6 +1,5 @@
 using Battlehub.RTCommon;
 using Battlehub.RTHandles;
-using Hinxcor.Core;
 using TalbevikCor;
 using TalbevikCor.MVC.Interfaces;
 using TalbevikCor.Unity;

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using Hraphic3D;
 using Vision.MovieDirector;
 using Vision.MovieDirectorSingle;
 using static Vision.MovieDirector.Editor;
