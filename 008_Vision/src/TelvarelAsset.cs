@@ -19,6 +19,14 @@ public class TelvarelAsset
     }
 
     /// <summary>
+    /// 这个素材库的分类表的地址.
+    /// </summary>
+    public string GetCategoryUrl()
+    {
+        return Server + Code + "/taxonomy";
+    }
+
+    /// <summary>
     /// 根分类 "全部": 用它查询时不限分类.
     /// </summary>
     public CategoryInfo GetRootCategory()
