@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using Vision.RRRP;
+using Vision.Assets;
 /// <summary>
 /// Local asset sqlite manager
 /// </summary>
