@@ -1,0 +1,127 @@
+using System;
+using System.Linq;
+using System.Xml;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The property panel, menus and shapes of the editor, driven through the project's own classes.
+public class GlobalUiTests
+{
+    private class Provider : IPropertiesProvider
+    {
+        public IProperty[] Properties;
+        public int Actived, Deactived;
+        public string PannelIdentity => "test provider";
+        public IProperty[] GetProperties() => Properties;
+        public void OnPropertiesPanelActive() => Actived++;
+        public void OnPropertiesPanelDeactive() => Deactived++;
+    }
+
+    [Fact]
+    public void ColourPropertyStartsWhiteAndReportsEachNewColour()
+    {
+        var colour = new GaldaNix_Color();
+        int changed = 0;
+        colour.OnValueChanged = () => changed++;
+
+        Assert.Equal(Color.white, colour.Value);
+        colour.Value = Color.red;
+
+        Assert.Equal(Color.red, colour.Value);
+        Assert.Equal(1, changed);
+    }
+
+    [Fact]
+    public void ButtonPropertyTakesANewActionThroughItsValueAndRefusesOtherValues()
+    {
+        int first = 0, second = 0;
+        var button = new GaldaNix_Button(() => first++) { FieldName = "run" };
+
+        button.Value = "not an action";
+        button.Action();
+        button.Value = (Action)(() => second++);
+        button.Action();
+
+        Assert.Equal(1, first);
+        Assert.Equal(1, second);
+        Assert.Null(button.Value);
+    }
+
+    [Fact]
+    public void PanelDrawsEachPropertyWithItsRegisteredDrawerAndTheDrawerRunsTheButton()
+    {
+        var prefab = UiKit.Add<GaldaNixDrawer_Button>("button drawer");
+        var btn = UiKit.Add<Button>("btn", prefab.gameObject);
+        var label = UiKit.Add<Text>("label", prefab.gameObject);
+        var caption = UiKit.Add<Text>("caption", prefab.gameObject);
+        UiKit.Set(prefab, "btn", btn);
+        UiKit.Set(prefab, "btnText", caption);
+        UiKit.Set(prefab, "FieldText", label);
+        var panel = UiKit.Add<DynamicPropertiesDrawer>("properties");
+        panel.AddPropertiesPrefab(new[] { new DynamicPropertiesDrawer.Pair { Type = "method", Drawer = prefab } });
+        int clicked = 0;
+        var property = new GaldaNix_Button(() => clicked++) { FieldName = "重置", ButtonText = "确定" };
+        var provider = new Provider { Properties = new IProperty[] { property, new GaldaNix_Time() } };
+
+        panel.SetOn(provider);
+        EngineLoop.RunFrame();
+        var drawn = panel.GetComponentsInChildren<GaldaNixDrawer_Button>().Single();
+        drawn.GetComponentsInChildren<Button>().Single().onClick.Invoke();
+
+        Assert.Equal("重置", drawn.GetComponentsInChildren<Text>().First(t => t.name == "label").text);
+        Assert.Equal("确定", drawn.GetComponentsInChildren<Text>().First(t => t.name == "caption").text);
+        Assert.Equal(1, clicked);
+        Assert.Equal(1, provider.Actived);
+        Assert.Equal("test provider", DynamicPropertiesDrawer.LastActiveIdentity);
+
+        panel.SetOn(null);
+        Assert.Equal(1, provider.Deactived);
+    }
+
+    [Fact]
+    public void TriAxisArrowKeepsItsConfigAndAPartThatDoesNotParseKeepsItsOldValue()
+    {
+        var arrow = new SvgShape_TriAxisArrow(100, 100, new StrokeStyle());
+
+        arrow.SetConfig("5 6 7");
+        arrow.SetConfig("x 8 9");
+
+        Assert.Equal("5 8 9", arrow.GetConfig());
+    }
+
+    [Fact]
+    public void DownArrowIsAWellFormedSvgWhoseTipReachesItsHeight()
+    {
+        var arrow = new SvgShape_DownArrow(100, 200, new StrokeStyle { Width = 2 });
+
+        var doc = new XmlDocument();
+        doc.LoadXml(arrow.ToString());
+        var points = doc.GetElementsByTagName("polygon")[0].Attributes["points"].Value
+            .Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
+            .Select(p => float.Parse(p.Split(',')[1])).ToArray();
+
+        Assert.Equal("102", doc.DocumentElement.GetAttribute("width"));
+        Assert.Equal(7, points.Length);
+        Assert.Equal(200f, points.Max());
+    }
+
+    [Fact]
+    public void AlignmentIsTheFirstToggleOnAndSettingItInCodeRaisesNoEvent()
+    {
+        var setting = UiKit.Add<ScreenAreaTextAlignSetting>("align");
+        var toggles = new[] { UiKit.Add<Toggle>("left"), UiKit.Add<Toggle>("center"), UiKit.Add<Toggle>("right") };
+        UiKit.Set(setting, "toggles", toggles);
+        EngineLoop.RunFrame();
+        int raised = 0;
+        setting.OnValueWasSet.AddListener(() => raised++);
+
+        toggles[2].isOn = true;
+        Assert.Equal(VisionTextAlignment.Right, setting.Alignment);
+        setting.SetAlignment(VisionTextAlignment.Center);
+
+        Assert.Equal(VisionTextAlignment.Center, setting.Alignment);
+        Assert.False(toggles[2].isOn);
+        Assert.Equal(1, raised);
+    }
+}
