@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.Renderer and its kinds): materials, visibility and world
+// Stand-in for Unity's engine (UnityEngine.Renderer and its kinds, MeshFilter): materials, meshes and world
 // bounds taken from the mesh and the transform. Nothing is drawn.
 using System.Linq;
 
@@ -10,7 +10,6 @@ namespace UnityEngine
         bool m_Instanced;
 
         public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
 
         public Material sharedMaterial
         {
