@@ -8,7 +8,6 @@ using Vision;
 using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;
 using Vision.MovieDirector.Properties;
-using Vision.MovieDirector.View;
 using Vision.SandBox.Components;
 using TreeViewElement = com.hinxcor.unity.gui.TreeViewElement;
 
