@@ -22,7 +22,7 @@ public class GaldaNixDrawer_NumberField : MonoBehaviour, IDragHandler
     public float DragSensetive { get; set; } = 1f;
 
     /// <summary>
-    /// When set, values are wrapped into -180..180, e.g. 270 becomes -90.
+    /// When set, values are folded into (-180, 180], e.g. 270 becomes -90 and -180 becomes 180.
     /// </summary>
     public bool ClampAngle180 { get; set; }
 
@@ -39,7 +39,7 @@ public class GaldaNixDrawer_NumberField : MonoBehaviour, IDragHandler
         {
             if (ClampAngle180)
             {
-                value = Mathf.Repeat(value + 180f, 360f) - 180f;
+                value = 180f - Mathf.Repeat(180f - value, 360f);
             }
             bool changed = m_Value != value;
             m_Value = value;
