@@ -25,6 +25,6 @@ public class ResourceCanvasTabTests
         tabs[1].isOn = false;
 
         Assert.Equal(new[] { false, true, false }, System.Array.ConvertAll(pages, p => p.gameObject.activeSelf));
-        Assert.Equal(1, anim.GetInteger("TabIndex"));
+        Assert.Equal(1f, anim.GetFloat("TabIndex"));
     }
 }
