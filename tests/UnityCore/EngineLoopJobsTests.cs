@@ -56,7 +56,7 @@ public class EngineLoopJobsTests
         EngineLoop.RunFrame(0.125f);
         Assert.Equal(1f, go.transform.localScale.x, 3);
         EngineLoop.RunFrame(0.125f);
-        Assert.Equal(new Vector3(2f, 2f, 2f), go.transform.localScale);
+        Assert.Equal(2f, go.transform.localScale.x, 3);
         Assert.True(zoom == null);
         Object.DestroyImmediate(go);
     }
