@@ -1,5 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.BoneWeight): the skinning weights of one vertex. The project
-// only copies arrays of it from mesh to mesh, so it carries the four bone indices and weights and nothing more.
+// Stand-in for Unity's engine (UnityEngine.BoneWeight): the skinning of one vertex, four bone indices and their weights.
 using System;
 
 namespace UnityEngine
