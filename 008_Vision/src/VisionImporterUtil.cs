@@ -7,6 +7,9 @@ using System.IO;
 using UnityEngine;
 using Material = UnityEngine.Material;
 using Mesh = UnityEngine.Mesh;
+using Scene = Assimp.Scene;
+using EmbeddedTexture = Assimp.EmbeddedTexture;
+using Color = UnityEngine.Color;
 
 public static class VisionImporterUtil
 {

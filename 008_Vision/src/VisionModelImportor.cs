@@ -13,6 +13,11 @@ using Vision.Assets;
 using Material = UnityEngine.Material;
 using Matrix4x4 = UnityEngine.Matrix4x4;
 using Texture = UnityEngine.Texture;
+using Scene = Assimp.Scene;
+using Vector3 = UnityEngine.Vector3;
+using Mesh = UnityEngine.Mesh;
+using EmbeddedTexture = Assimp.EmbeddedTexture;
+using MaterialProperty = Talbevik.Graphic3D.IntermediateData.MaterialProperty;
 
 #pragma warning disable CS0618 // Type or member is obsolete
 

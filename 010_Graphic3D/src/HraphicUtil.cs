@@ -4,6 +4,8 @@ using Talbevik.Graphic3D.Tools;
 using System;
 using System.Threading;
 using UnityEngine;
+using Mesh = UnityEngine.Mesh;
+using Material = UnityEngine.Material;
 
 public static class HraphicUtil
 {

@@ -13,7 +13,7 @@ namespace TalbevikCor.Unity.Common
         /// <summary>
         /// 取物体上的组件, 没有时添加一个.
         /// </summary>
-        public static T RawComponent<T>(GameObject gameObject) where T : Component
+        public static T RawComponent<T>(this GameObject gameObject) where T : Component
         {
             T component = gameObject.GetComponent<T>();
             if (component == null)
