@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+[Collection("UnityEngine loop")]
 public class ResourceCanvasTabTests
 {
     [Fact]
