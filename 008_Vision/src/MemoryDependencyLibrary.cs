@@ -1,17 +1,25 @@
-using System.Collections.Generic;
+using System.IO;
 
 /// <summary>
-/// 编辑器内存里的依赖库: 每个 md5 记住最近登记的原始数据链接.
+/// 编辑器内存里的依赖库: 没有目录, 只有登记过的文件和原始数据链接; 同一 md5 以最近登记的为准.
 /// </summary>
-public class MemoryDependencyLibrary
+public class MemoryDependencyLibrary : Md5FileLibrary
 {
-    Dictionary<string, VisionRawDataLink> links = new Dictionary<string, VisionRawDataLink>();
+    public MemoryDependencyLibrary()
+        : base(null)
+    {
+    }
 
     /// <summary>
-    /// 登记链接; 同一 md5 的旧链接被新的替换.
+    /// 按文件内容的 md5 登记文件.
     /// </summary>
+    public void Record(string filePath)
+    {
+        md5ToFile[GetMD5(filePath)] = Path.GetFullPath(filePath);
+    }
+
     internal void UpdateNew(VisionRawDataLink link)
     {
-        links[link.md5 ?? string.Empty] = link;
+        md5ToFile[link.md5 ?? string.Empty] = link.originFileName;
     }
 }
