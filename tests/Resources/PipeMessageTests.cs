@@ -40,4 +40,23 @@ public class PipeMessageTests
             Assert.Equal("s2c-rev:ping", reply);
         }
     }
+
+    [Fact]
+    public void ARequestToTheOtherProcessHandsItsReplyToTheCallback()
+    {
+        using (var other = new ResponseSocket("@tcp://localhost:5774"))
+        {
+            var client = new SZMQ_S2C();
+            client.StartClient();
+            string reply = null;
+            client.SendString("ping", r => reply = r);
+
+            Assert.True(other.TryReceiveFrameString(System.TimeSpan.FromSeconds(5), out string request));
+            Assert.Equal("ping", request);
+            other.SendFrame("pong");
+            var until = System.DateTime.Now.AddSeconds(5);
+            while (reply == null && System.DateTime.Now < until) System.Threading.Thread.Sleep(10);
+            Assert.Equal("pong", reply);
+        }
+    }
 }
