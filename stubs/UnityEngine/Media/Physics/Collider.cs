@@ -88,6 +88,17 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
+        /// <summary>Added to an object with a mesh, it fits the mesh's box, as in Unity.</summary>
+        public BoxCollider()
+        {
+            var mesh = m_GameObject != null ? m_GameObject.GetComponent<MeshFilter>()?.sharedMesh : null;
+            if (mesh != null)
+            {
+                center = mesh.bounds.center;
+                size = mesh.bounds.size;
+            }
+        }
+
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
@@ -97,6 +108,12 @@ namespace UnityEngine
     /// <summary>Tests a ray against the mesh's triangles (both faces).</summary>
     public class MeshCollider : Collider
     {
+        /// <summary>Added to an object with a mesh, it takes that mesh, as in Unity.</summary>
+        public MeshCollider()
+        {
+            sharedMesh = m_GameObject != null ? m_GameObject.GetComponent<MeshFilter>()?.sharedMesh : null;
+        }
+
         public Mesh sharedMesh { get; set; }
 
         internal override Bounds? LocalBounds => sharedMesh != null ? sharedMesh.bounds : (Bounds?)null;
