@@ -124,4 +124,22 @@ public class GlobalUiTests
         Assert.False(toggles[2].isOn);
         Assert.Equal(1, raised);
     }
+
+    [Fact]
+    public void ToggleGroupKeepsOneOnAndReportsTheToggleEvenWhenSwitchingOffIsUndone()
+    {
+        var root = new GameObject("group", typeof(RectTransform));
+        var a = UiKit.Add<Toggle>("a", root);
+        var b = UiKit.Add<Toggle>("b", root);
+        var group = root.AddComponent<CustomToggleGroup>();
+        var reported = new System.Collections.Generic.List<string>();
+        group.OnToggleChanged.AddListener(t => reported.Add(t.name));
+
+        b.isOn = true;
+        b.isOn = false;
+
+        Assert.False(a.isOn);
+        Assert.True(b.isOn);
+        Assert.Equal(new[] { "b", "b" }, reported);
+    }
 }
