@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // The property panel, menus and shapes of the editor, driven through the project's own classes.
+[Collection("UnityEngine loop")]
 public class GlobalUiTests
 {
     private class Provider : IPropertiesProvider
