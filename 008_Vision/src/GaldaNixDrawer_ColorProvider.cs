@@ -25,8 +25,6 @@ public class GaldaNixDrawer_ColorProvider : MonoBehaviour, IPointerClickHandler
     private Color m_Color = Color.white;
     private bool picking;
 
-    public Color Color => m_Color;
-
     public void OnPointerClick(PointerEventData eventData)
     {
         picking = true;

@@ -8,14 +8,4 @@ public class GaldaNix_float : Property<float>
     public float MinValue { get; set; } = float.MinValue;
 
     public float MaxValue { get; set; } = float.MaxValue;
-
-    /// <summary>
-    /// Clamps v to MinValue..MaxValue.
-    /// </summary>
-    public float Clamp(float v)
-    {
-        if (v < MinValue) return MinValue;
-        if (v > MaxValue) return MaxValue;
-        return v;
-    }
 }

@@ -15,17 +15,6 @@ public class StrokeStyle
 
     public Color Fill { get; set; } = Color.black;
 
-    public StrokeStyle()
-    {
-    }
-
-    public StrokeStyle(Color fill, Color stroke, float width)
-    {
-        Fill = fill;
-        Stroke = stroke;
-        Width = width;
-    }
-
     /// <summary>
     /// 例: fill="#FF0000" fill-opacity="1" stroke="#000000" stroke-opacity="1" stroke-width="2".
     /// </summary>
