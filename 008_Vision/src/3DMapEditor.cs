@@ -7,8 +7,6 @@ using static VAEditor;
 using Vision;
 using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;
-using Vision.MovieDirector.Properties;
-using Vision.SandBox.Components;
 using TreeViewElement = com.hinxcor.unity.gui.TreeViewElement;
 
 public class TabSwap : MonoBehaviour

@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using TalbevikCor.FIO;
 using TalbevikCor.Win32;
 using UnityEngine;
+using Vision.RRRP.ResourcesModel;
 
 /// <summary>
 /// 独立进程合成声音

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Vision.Editor;
 
 /// <summary>
 /// 有一些关于系统类型的便捷的类方法

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Vision.Tools;
 
 /// <summary>
 /// Hover highlighting and click selection of graphics on the canvas layer being edited.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Vision.Tools;
 
 /// <summary>
 /// Frame drawn around the selected graphics. It owns the GUI instance it creates.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Vision.MovieDirector.PlaceTimeline;
 
 public static class CanvasLayerUtil
 {

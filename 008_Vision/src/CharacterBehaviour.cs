@@ -9,8 +9,6 @@ using UnityEngine.Events;
 using Vision.MovieDirector;
 using static VisionEditor;
 using v3dCharacter.Character;
-using VisionTimeline;
-using VisionTimeline.AssetDragDrop;
 using CharAnimation = Evravel.Data.Character.AnimationClipInfo;
 /// <summary>
 /// A scene character made of modules, each keyed by the clip-range type it edits. Prepare, Seek and

@@ -1,4 +1,3 @@
-using MovieDirector.Framework.UI;
 using System;
 
 public abstract class ClipRange

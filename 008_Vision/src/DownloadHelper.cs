@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Video;
-using Vision.Animation;
 using Vision.RRRP;
 using Debug = UnityEngine.Debug;
 using File = System.IO.File;

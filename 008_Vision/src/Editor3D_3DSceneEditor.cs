@@ -6,9 +6,6 @@ using System.Linq;
 using Ionic.Zip;
 using UnityEngine;
 using static Vision.MovieDirector.Editor;
-using Vision.MovieDirector.Editor.functional;
-using Vision.Unity;
-using Vision.Unity.WinApi;
 using Object = UnityEngine.Object;
 using Utility = Vision.MovieDirector.Editor.Utility;
 
@@ -49,7 +46,7 @@ public class Editor3D_3DSceneEditor : editorbase
             var rays = VisionRaycastHelper.RayCastAll<ExposedTransform>(UserInputUtility.mainCameraToScreenPointRay, children);
             if(rays.Count >0)
             {
-                TalbevikDebug.LogEditor(string.Format("hits {0}",rays.Count),Vision.Unity .TalbevikDebugLogType .Normal );
+                TalbevikDebug.LogEditor(string.Format("hits {0}",rays.Count),TalbevikDebugLogType.Normal_5);
                 // The first hit is taken as the selection; the order of hits comes from
                 // RayCastAll.
                 var found = rays[0];

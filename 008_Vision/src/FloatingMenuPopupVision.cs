@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.Runnning;
 
 /// <summary>
 /// One shared popup per object type that follows the selected object and hides itself once the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.Runnning;
 
 public class FloatingPanelVisionCanvasLayerOption : FloatingMenuPopupVision<CanvasLayerBehaviour>
 {

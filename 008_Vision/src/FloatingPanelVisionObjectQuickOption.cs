@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision.MovieDirector;
-using Vision.Runnning;
 
 public class FloatingPanelVisionObjectQuickOption : FloatingMenuPopupVision<SceneObjectMono>, IPlayableObject
 {

@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision.MovieDirector;
-using Vision.TMPro;
 using TMPro;
 using TalbevikCor.Unity.Common;
 using System.Linq;
-using Vision.I2.Loc;
 /// <summary>
 /// Text style row: a font button with a live sample, plus face, outline, shadow and glow modules
 /// bound to the text's font material.

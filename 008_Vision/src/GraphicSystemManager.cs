@@ -1,6 +1,5 @@
 using UnityEngine;
 using MonoBehaviour;
-using VisionW;
 using Newtonsoft.Json.Linq;
 using System.IO;
 using Object = UnityEngine.Object;
@@ -14,7 +13,7 @@ public class GraphicSystemManager
 {
     public static VisionTextBehaviour CreateText()
     {
-        var target = VisionW.Global.Data.Get<VisionTextBehaviour>("VisionText");
+        var target = Global.Data.Get<VisionTextBehaviour>("VisionText");
         if(target == null)
         {
             throw new Exception("Prefab not found 'VisionText'");
@@ -23,7 +22,7 @@ public class GraphicSystemManager
     }
     public static VisionTextBehaviour CreateTextToActiveCanvas()
     {
-        var target = VisionW.Global.Data.Get<VisionTextBehaviour>("VisionText");
+        var target = Global.Data.Get<VisionTextBehaviour>("VisionText");
         if (target == null)
         {
             throw new Exception("Prefab not found 'VisionText'");
@@ -38,7 +37,7 @@ public class GraphicSystemManager
 
     public static VisionImageBehaviour CreateImage()
     {
-        var target = VisionW.Global.Data.Get<VisionImageBehaviour>("VisionImage");
+        var target = Global.Data.Get<VisionImageBehaviour>("VisionImage");
         if(target == null)
         {
             return null;
@@ -48,7 +47,7 @@ public class GraphicSystemManager
     
     public static VisionImageBehaviour CreateImageToActiveCanvas()
     {
-        var target = VisionW.Global.Data.Get<VisionImageBehaviour>("VisionImage");
+        var target = Global.Data.Get<VisionImageBehaviour>("VisionImage");
         if (target == null)
         {
             return null;
@@ -164,7 +163,7 @@ public class GraphicSystemManager
     static void TryLoad(VisionImageData data)
     {
         string imageID = data.ImageID;
-        string fileName = VisionW.Global.Environment.GetDownloadedFullName(data.ImageID);
+        string fileName = Global.Environment.GetDownloadedFullName(data.ImageID);
         if (string.IsNullOrEmpty(fileName))
         {
             return;

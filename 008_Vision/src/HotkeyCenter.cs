@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Vision.Animation;
 using LitJson;
 
 using Vision.MovieDirector;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Vision.Assets;
-using Vision.Editor;
 
 /// <summary>
 /// 动画类型一级分类

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using DataReferenceIdentify = System.RuntimeFieldHandle;
-using Vision.Animation;
 
 /// <summary>
 /// 灯光截图，每一个灯光的截图只能算是他捕捉时的状态。

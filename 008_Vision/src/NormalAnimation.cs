@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vision.MovieDirector.Animation;
 /// <inheritdoc/>
 public class NormalAnimation : INormalAnimate
 {

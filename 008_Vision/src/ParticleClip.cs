@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using VisionW;
 
 /// <summary>
 /// A timeline range that shows a particle effect; the range label is the particle name.

@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using static Vision.MovieDirector.Editor;
-using Vision.Repo;
 
 public class ResPanel_Particles : ResourcesPanelBasic
 {

@@ -9,7 +9,6 @@ using Newtonsoft.Json.Linq;
 using TMPro;
 using System.IO;
 using static Vision.MovieDirector.Editor;
-using Vision.MovieDirector.Editor.CLI;
 using UnityEngine.Networking;
 
 /// <summary>

@@ -8,7 +8,6 @@ using UnityEngine.UI;
 using v3dCharacter;
 using Character = v3dCharacter.Character;
 
-using Vision.Assets.Character;
 
 /// <summary>
 /// Panel tile for one character variant: shows a cached or freshly rendered thumbnail, hides itself

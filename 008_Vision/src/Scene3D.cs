@@ -9,7 +9,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Vision.MovieDirector;
 using Vision.RRRP;
-using VisionWPF.Extend;
 
 /// <summary>
 /// Owns the 3D and 2D scene roots and the hierarchy tree built from the 3D root. Construction

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Vision.MovieDirector;
 using Vision.RRRP;
-using Vision.Vision2DTo3DTools;
 
 /// <summary>
 /// Logical scene node that mirrors SceneObjectMono components.

@@ -2,7 +2,6 @@ using System;
 using System.Security.Policy;
 using TalbevikCor.Unity;
 using UnityEngine;
-using VisionResources;
 
 public abstract class SceneObjectBehaviour : SceneObjectMono, IPlayableObject, IEditable
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TalbevikCor;
 using LitJson;
 using UnityEngine;
-using UnityMovieDirector;
 using Vision.MovieDirector;
 
 //保持相应shader的相关原型文件。以便在 布局中使用快捷 风格

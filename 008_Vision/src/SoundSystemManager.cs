@@ -1,5 +1,4 @@
 using UnityEngine;
-using VisionW;
 using System.Collections.Generic;
 
 public static class SoundSystemManager

@@ -6,9 +6,7 @@ using UnityEngine.UI;
 using Evravel;
 using TalbevikCor.Unity;
 using TalbevikCor.Unity.Common;
-using Vision.Utility;
 using System.Threading.Tasks;
-using Vision.Utility.Unity;
 
 public class TTSUsagePanel : RectMonoBehaviour
 {

@@ -7,7 +7,6 @@ using UnityEngine;
 using TalbevikCor.MVC.Interfaces;
 using System.Linq;
 using UnityEngine.UI;
-using Vision.MovieDirector.CharacterInControl;
 using Vision.MovieDirector;
 using Vision.MovieDirector.Role.AI;
 using Vision.MovieDirector.Role;

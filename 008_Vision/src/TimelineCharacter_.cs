@@ -1,4 +1,3 @@
-using MovieDirector.Framework.UI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

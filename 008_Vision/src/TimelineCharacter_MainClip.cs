@@ -1,4 +1,3 @@
-using Vision.Animation;
 
 using UnityEngine.EventSystems;
 

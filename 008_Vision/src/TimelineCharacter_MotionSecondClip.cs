@@ -2,7 +2,6 @@ using UnityEngine;
 using Vision.MovieDirector.Role.AI;
 using UnityEngine.EventSystems;
 
-using Vision.Animation;
 using Vision.MovieDirector;
 using UnityEngine.UI;
 

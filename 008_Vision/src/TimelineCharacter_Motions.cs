@@ -3,7 +3,6 @@ using UnityEngine;
 using Vision.MovieDirector.Role.AI;
 using UnityEngine.EventSystems;
 
-using Vision.Animation;
 using Vision.MovieDirector;
 using System.Linq;
 using UnityEngine.UI;

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Vision.MovieDirector.Role.AI;
-using Vision.MovieDirector.UI;
 
 /// <summary>
 /// 动作

@@ -7,11 +7,8 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision;
-using Vision.Animation.Data;
 using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;
-using Vision.MovieDirector.Editor.StaticResource;
-using Vision.Util;
 using static VisionHelper;
 
 /// <summary>

@@ -225,9 +225,9 @@ public class Timeline_CameraFlag : RectMonoBehaviour, IRecyclable,
     private void itemLeftClick()
     {
         Player.ManualSeek(Detail.time);
-        Vision.MovieDirector.CamerasGroupEditor.Rev_On();
-        Vision.MovieDirector.CamerasGroupEditor.Bind(visibleCam);
-        Vision.MovieDirector.CamerasGroupEditor.UIRoot.UpdateTexture(Detail);
+        CamerasGroupEditor.Rev_On();
+        CamerasGroupEditor.Bind(visibleCam);
+        CamerasGroupEditor.UIRoot.UpdateTexture(Detail);
 
         Timeline_Camera.SetActiveFlag(this);
         var t = ViewController.ViewControlBall;

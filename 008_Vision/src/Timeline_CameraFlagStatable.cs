@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Vision.MovieDirector;
-using Vision.Tool;
 
 /// <summary>
 /// A hover highlight. At most one instance is highlighted at a time, tracked by the static

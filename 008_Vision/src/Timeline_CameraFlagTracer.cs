@@ -124,7 +124,7 @@ public class Timeline_CameraFlagTracer : RectMonoBehaviour,
             img.texture = m_RT;
         }
 
-        Vision.MovieDirector.CamerasGroupEditor.UpdateTemproryTex(m_RT, partner.Detail);
+        CamerasGroupEditor.UpdateTemproryTex(m_RT, partner.Detail);
         UpdateGUIInfo();
     }
 

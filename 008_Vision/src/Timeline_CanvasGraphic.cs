@@ -5,11 +5,9 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Vision;
-using Vision.Animation;
 using Vision.Assets;
 using Vision.MovieDirector;
 using Vision.RRRP;
-using Vision.UIElement;
 
 /// <summary>
 /// Timeline row for one canvas graphic. Playback seeks redraw it from the graphic's show and hide

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.UIElement;
 using Vision;
 using Vision.MovieDirector;
 using TalbevikCor.MVC.Interfaces;

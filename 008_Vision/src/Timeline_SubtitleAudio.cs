@@ -16,7 +16,6 @@ using Com.Evravel.Server.Packet;
 using Evravel.TTS.Data.Response;
 using Evravel.TTS.Data.Task;
 using Evravel.TTS.Data.Request;
-using Vision.Behavior;
 
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Data.SQLite;
 
 using UnityEngine;
 
-using Vision.Animation;
 using Object = UnityEngine.Object;
 
 

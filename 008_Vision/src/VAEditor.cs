@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.Animation;
 using Vision.MovieDirector;
 using Object = UnityEngine.Object;
 

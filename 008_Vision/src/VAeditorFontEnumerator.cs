@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Vision.Assets.Fonts;
 using TalbevikCor.Unity;
 using TalbevikCor.Unity.Common;
 using TMPro;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.Attributes;
-using Vision.Inputs;
 
 public class VisionClipTimeField : MonoBehaviour
 {

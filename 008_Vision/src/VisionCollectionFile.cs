@@ -2,10 +2,8 @@ using System.IO;
 using System.Collections.Generic;
 using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;
-using Vision.MovieDirectorConfig;
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.Animation;
 using LitJson;
 
 public   class VisionCollectionFile<T> : VisionFile  

@@ -4,8 +4,6 @@ using System.Security.Cryptography;
 using UnityEngine;
 using Vision.Assets;
 using Vision.Manager.Compile;
-using Vision.Resource.Manager;
-using Vision.v3d;
 using Debug = UnityEngine.Debug;
 using VImage = UnityEngine.UI.Image;
 /// <summary>

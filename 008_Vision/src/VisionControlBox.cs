@@ -2,7 +2,7 @@ using TalbevikCor.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 
-using VisionMovieDirector;
+using static VisionMovieDirector;
 /// <summary>
 /// Minimise, restore, maximise and close buttons for the application window.
 /// </summary>

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Vision.Tools;
+using UnityEngine;
 
 /// <summary>
 /// Holds two sets of editors. Normal editors run only while active, sorted by EditorIndex. Selected

@@ -1,10 +1,8 @@
 using System;
 using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;
-using Vision.MovieDirectorConfig;
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.Animation;
 
 /// <summary>
 /// Marked obsolete as an error, so any code that uses this class fails to compile.

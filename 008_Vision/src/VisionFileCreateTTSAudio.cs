@@ -1,6 +1,5 @@
 using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;
-using Vision.MovieDirectorConfig;
 using UnityEngine;
 using UnityEngine.UI;
 

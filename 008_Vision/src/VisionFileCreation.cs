@@ -1,9 +1,7 @@
 using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;
-using Vision.MovieDirectorConfig;
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.Animation;
 using TalbevikCor.Unity;
 
 /// <summary>

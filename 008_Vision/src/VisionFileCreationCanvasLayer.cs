@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;
-using Vision.MovieDirectorConfig;
 using UnityEngine;
 using UnityEngine.UI;
-using Vision.Animation;
 using TalbevikCor.Unity;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using LitJson;
 using UnityEngine;
-using UnityMovieDirector;
 using Vision.MovieDirector;
 
 // srt 设置文件

@@ -1,5 +1,4 @@
 using System;
-using MovieDirector.Editor;
 using UnityEngine;
 using Vision;
 using static Vision.MovieDirector.Editor;

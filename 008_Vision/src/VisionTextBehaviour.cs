@@ -4,9 +4,6 @@ using System.Linq;
 using TMPro;
 using Vision;
 using static Vision.MovieDirector.Editor;
-using Vision.Tween;
-using Vision.Tween.Editor;
-using Vision.Tween._internal;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using TalbevikCor.Unity;
 using UnityEngine;
 using Vision;
-using Vision.Runnning;
 
 public class WaterMark : MonoBehaviour
 {

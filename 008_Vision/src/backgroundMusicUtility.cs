@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Vision.MovieDirector;
-using Vision.MovieDirector.Resources;
 
 /// <summary>
 /// Static hub linking the four bgm panels with the project; each panel registers itself through
@@ -25,7 +24,7 @@ public class backgroundMusicUtility
     /// </summary>
     private static IDictionary<BackgroundMusicClip, AudioClip> loadedAudios =
         new Dictionary<BackgroundMusicClip, AudioClip>();
-    public static Vision.MovieDirector.MDProject ProjectInstance
+    public static MDProject ProjectInstance
     {
         get
         {
@@ -147,7 +146,7 @@ public class backgroundMusicUtility
                 // The source is registered with the project saver and its returned md5 links the
                 // bgm entry to that stored file.
                 string md5 = ProjectSaver.AppendSourceByFileName(file);
-                Vision.MovieDirector.BackgroundMusicClip bgm = new Vision.MovieDirector.BackgroundMusicClip()
+                BackgroundMusicClip bgm = new BackgroundMusicClip()
                 {
                     bgmName = fileName,
                     length = clip.length,
@@ -183,7 +182,7 @@ public class backgroundMusicUtility
     /// </summary>
     internal static IEnumerator CheckOrReloadBackgroundMusicsAsync()
     {
-        Vision.MovieDirector.MDProject proj = Vision.MovieDirector.Editor.Project;
+        MDProject proj = Vision.MovieDirector.Editor.Project;
         if (proj != null)
         {
             List<BackgroundMusicClip> bgms = proj.bgmAudios;

@@ -5,9 +5,6 @@ namespace UnityEngine
     using System.Collections.Generic;
     using System.Linq;
     using System.Reflection;
-    using Vision.Handle;
-    using VisionAnimation;
-    using VisionAssets.Modifier;
 
     /// <summary>
     /// Creates one instance of every concrete handler when constructed. Collect uses them to build

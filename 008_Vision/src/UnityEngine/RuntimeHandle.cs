@@ -1,7 +1,6 @@
 namespace UnityEngine 
 {
     using Battlehub.RTHandles;
-    using Vision.Handle;
     using Vision.MovieDirector;
 
     /// <summary>

@@ -78,7 +78,7 @@ namespace Vision.Assets
                 {
                     // Thumbnail bytes are read off the main thread; the texture itself is built
                     // back on the main thread.
-                    return Vision.Assets.SQLDAO.GetThumbnailData(this);
+                    return SQLDAO.GetThumbnailData(this);
                 });
                 while (!getdat.IsCompleted)
                 {

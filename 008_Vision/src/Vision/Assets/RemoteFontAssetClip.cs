@@ -1,7 +1,6 @@
 using System.IO;
 using TMPro;
 
-using Vision.Assets.Fonts;
 
 namespace Vision.Assets
 {

@@ -4,7 +4,6 @@ using UnityEngine;
 using System;
 using TMPro;
 using UnityEngine.UI;
-using Vision.Tools;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Text;

@@ -1,4 +1,3 @@
-using Vision.ResManager;
 using UnityEngine;
 using LitJson;
 using System.IO;

@@ -1,5 +1,4 @@
 using VisionManager.Assets.Image;
-using Vision.ResManager;
 using UnityEngine;
 
 namespace Vision.Manager.TempFileSys

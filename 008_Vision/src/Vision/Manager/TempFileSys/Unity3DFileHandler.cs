@@ -1,4 +1,3 @@
-using Vision.ResManager;
 using UnityEngine;
 
 namespace Vision.Manager.TempFileSys

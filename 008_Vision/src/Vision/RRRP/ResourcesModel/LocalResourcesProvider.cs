@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using static Vision.MovieDirector.Editor;
 using MediaInfoLib;
 using LitJson;
-using Vision.MovieDirector.Texts;
 using System.Linq;
 namespace Vision.RRRP.ResourcesModel
 {
