@@ -173,17 +173,17 @@ internal static class Global
     /// </summary>
     public const string FilePathNotLeagelCharsSan = "<>|\"*?";
 
-    private static EditorConfig m_EditorConf;
+    private static Vision.Config.EditorConfig m_EditorConf;
 
     /// <summary>
     /// Loaded lazily from Resources on first access; if the asset is missing this stays null and is
     /// retried on each call.
     /// </summary>
-    public static EditorConfig Data
+    public static Vision.Config.EditorConfig Data
     {
         get
         {
-            if (m_EditorConf == null) m_EditorConf = Resources.Load<EditorConfig>("Data/Data");
+            if (m_EditorConf == null) m_EditorConf = Resources.Load<Vision.Config.EditorConfig>("Data/Data");
             return m_EditorConf;
         }
     }

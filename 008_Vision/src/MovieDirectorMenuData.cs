@@ -123,8 +123,8 @@ public class MovieDirectorMenuData {
 					new VisionMenuItem("导入场景-(VMAP)",VisionEditor.Editor.Get<Editor3D_3DSceneEditor>().ImportStaticScene),
 				}, new VisionMenuItem[] {
 					//退出
-					new VisionMenuItem("返回主页",App.BackHomepage),
-					new VisionMenuItem("退出",App.QuitProgram)
+					new VisionMenuItem("返回主页",BackHomepage),
+					new VisionMenuItem("退出",QuitProgram)
 				}
 			}
 		};

@@ -8,6 +8,7 @@ using UnityEngine.UI;
 using v3dCharacter;
 using Character = v3dCharacter.Character;
 
+using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Panel tile for one character variant: shows a cached or freshly rendered thumbnail, hides itself

@@ -201,7 +201,7 @@ public class TimelineGUIManager : MonoBehaviour
     {
         TIMELINE_INSTANTIATE_ING = true;
 
-        var files = Vision.MovieDirector.Editor.cache.Root.GetFiles();
+        var files = Vision.MovieDirector.Editor.cache.Root.GetFiles(false);
         foreach (var item in files)
         {
             if (item == null)

@@ -46,7 +46,7 @@ public class VisionFileSrtSetting : VisionFileJsonSerialized
 
         // Only one settings object is kept per project; if one is already cached, nothing is read
         // or created.
-        string path = Path.Combine(Editor.cache.Root.Path, configName);
+        string path = System.IO.Path.Combine(Editor.cache.Root.Path, configName);
         if (File.Exists(path))
         {
             // Loading from disk goes through the deserializer, which runs the constructor and so

@@ -49,7 +49,7 @@ using Vector3 = UnityEngine.Vector3;
 
 namespace Vision.MovieDirector
 {
-    public static class Editor
+    public static partial class Editor
     {
         private class RequiredByNativeCodeAttribute : Attribute { }
 
