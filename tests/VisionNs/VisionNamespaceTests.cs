@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using System.Reflection;
+using TalbevikCor.Tools;
+using UnityEngine;
+using Xunit;
+
+public class VisionNamespaceTests
+{
+    // Unity's serializer fills the asset's private lists; the test sets them the same way.
+    static void SetField(object target, string name, object value)
+    {
+        target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+    }
+
+    [Fact]
+    public void TranslateSplitsAnUnknownKeyAndRemembersTheUntranslatedPart()
+    {
+        var config = ScriptableObject.CreateInstance<Vision.Config.EditorConfig>();
+        var words = new List<WordsTranslate> { new WordsTranslate { Key = "move", Words = "移动" } };
+        SetField(config, "Chinese", words);
+
+        Assert.Equal("移动 left", config.GetTranslateCH("move_left"));
+        Assert.Contains(words, w => w.Key == "left" && w.Words == "left");
+        config.ClearTranslateUnUsed();
+        Assert.Single(words);
+    }
+
+    [Fact]
+    public void AnUnknownErrorTextureTagFallsBackToTheFirst()
+    {
+        var config = ScriptableObject.CreateInstance<Vision.Config.EditorConfig>();
+        var first = new Texture2D(1, 1);
+        var missing = new Texture2D(2, 2);
+        SetField(config, "GlobalErrorTextures", new[]
+        {
+            new Vision.Config.TextureReference { TextureTag = "default", Texture = first },
+            new Vision.Config.TextureReference { TextureTag = "missing", Texture = missing },
+        });
+
+        Assert.Same(missing, config.GetErrorT("missing"));
+        Assert.Same(first, config.GetErrorT("no-such-tag"));
+    }
+
+    class Range : ClipRange { }
+
+    [Fact]
+    public void ClipRangesThatOnlyTouchDoNotCross()
+    {
+        var a = new Range { start = 0f, end = 2f };
+        var touching = new Range { start = 2f, end = 4f };
+        var overlapping = new Range { start = 1f, end = 3f };
+
+        Assert.False(a.Cross(touching));
+        Assert.True(a.Cross(overlapping));
+        Assert.True(a.Cross(-1f, 5f));
+    }
+
+    [Fact]
+    public void ALightSnapshotKeepsTheValuesOfItsMoment()
+    {
+        var light = new GameObject("lamp").AddComponent<Light>();
+        light.intensity = 2f;
+        light.color = Color.red;
+
+        var shot = LightSnapshot.TakeShot(light);
+        light.intensity = 5f;
+        light.color = Color.blue;
+
+        Assert.Equal(2f, shot.intensity);
+        Assert.Equal(Color.red, shot.color);
+    }
+}
