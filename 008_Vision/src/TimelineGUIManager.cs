@@ -7,11 +7,8 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision;
-using Vision.Animation.Data;
 using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;
-using Vision.MovieDirector.Editor.StaticResource;
-using Vision.Util;
 using static VisionHelper;
 
 /// <summary>
@@ -204,7 +201,7 @@ public class TimelineGUIManager : MonoBehaviour
     {
         TIMELINE_INSTANTIATE_ING = true;
 
-        var files = Vision.MovieDirector.Editor.cache.Root.GetFiles();
+        var files = Vision.MovieDirector.Editor.cache.Root.GetFiles(false);
         foreach (var item in files)
         {
             if (item == null)

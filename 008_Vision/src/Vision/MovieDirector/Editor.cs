@@ -8,7 +8,6 @@ using TalbevikCor.Win32;
 using ICSharpCode.SharpZipLib.Zip;
 using LitJson;
 using Evravel.TTS.Data;
-using MovieDirector;
 using Newtonsoft.Json;
 using RestSharp;
 using SFB;
@@ -35,16 +34,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using v3dCharacter;
-using VAImporter;
 using static VisionAsset;
-using VisionAssetModule;
 using static VisionEditor;
-using VisionEditor.EditorRuntime;
-using VisionEditor.EditorRuntime.Localize;
-using VisionEditor.UI;
-using VisionPlayer;
-using Vision10.MovieDirector;
-using Vision_RRRP;
+using Vision.RRRP.ResourcesModel;
 using YamlDotNet.Serialization;
 using Application = UnityEngine.Application;
 using AsyncOperation = UnityEngine.AsyncOperation;
@@ -57,7 +49,7 @@ using Vector3 = UnityEngine.Vector3;
 
 namespace Vision.MovieDirector
 {
-    public static class Editor
+    public static partial class Editor
     {
         private class RequiredByNativeCodeAttribute : Attribute { }
 
