@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // The property panel, menus and shapes of the editor, driven through the project's own classes.
+[Collection("UnityEngine loop")]
 public class GlobalUiTests
 {
     private class Provider : IPropertiesProvider
@@ -123,5 +124,23 @@ public class GlobalUiTests
         Assert.Equal(VisionTextAlignment.Center, setting.Alignment);
         Assert.False(toggles[2].isOn);
         Assert.Equal(1, raised);
+    }
+
+    [Fact]
+    public void ToggleGroupKeepsOneOnAndReportsTheToggleEvenWhenSwitchingOffIsUndone()
+    {
+        var root = new GameObject("group", typeof(RectTransform));
+        var a = UiKit.Add<Toggle>("a", root);
+        var b = UiKit.Add<Toggle>("b", root);
+        var group = root.AddComponent<CustomToggleGroup>();
+        var reported = new System.Collections.Generic.List<string>();
+        group.OnToggleChanged.AddListener(t => reported.Add(t.name));
+
+        b.isOn = true;
+        b.isOn = false;
+
+        Assert.False(a.isOn);
+        Assert.True(b.isOn);
+        Assert.Equal(new[] { "b", "b" }, reported);
     }
 }
