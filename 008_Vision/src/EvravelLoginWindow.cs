@@ -68,7 +68,7 @@ public class EvravelLoginWindow : IVisionWindow {
         browser.WhenLoaded(RegisterEvents);
     }
     internal IEnumerator CheckAutoLoginAsync() {
-        if (Setting.Autologin) {
+        if (Vision.MovieDirector.Editor.Setting.Autologin) {
             Active();
             VisionGlobalCanvas.ActiveMask();
             yield return new WaitForEndOfFrame();
@@ -141,7 +141,7 @@ public class EvravelLoginWindow : IVisionWindow {
     private bool TryGetAutologinAuthStr(out string token) {
         token = "";
         try {
-            if (Setting.Autologin) {
+            if (Vision.MovieDirector.Editor.Setting.Autologin) {
                 token = Config.GetAutoLoginToken();
                 return true;
             }

@@ -39,7 +39,7 @@ public class GaldaNixDrawer_NumberField : MonoBehaviour, IDragHandler
         {
             if (ClampAngle180)
             {
-                value = 180f - Mathf.Repeat(180f - value, 360f);
+                value = 180f - ((180f - value) % 360f + 360f) % 360f;
             }
             bool changed = m_Value != value;
             m_Value = value;

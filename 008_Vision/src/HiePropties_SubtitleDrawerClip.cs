@@ -148,7 +148,7 @@ public class HiePropertties_SubtitleDrawerClip : GridLayoutChildCustom,IRecyclab
 
     private void toSplitTTSByContentParagraph()
     {
-        if (Setting.AutoConfigSubtitleWhileTTSGen)
+        if (Vision.MovieDirector.Editor.Setting.AutoConfigSubtitleWhileTTSGen)
         {
             VisionGlobalCanvas.TTSMixingPanel.CheckVoice((bool comfirm) =>
             {
@@ -348,7 +348,7 @@ public class HiePropertties_SubtitleDrawerClip : GridLayoutChildCustom,IRecyclab
 
             // The line is resized to the audio length before the audio clip is placed on the
             // timeline.
-            if (Setting.AutoConfigSubtitleWhileTTSGen)
+            if (Vision.MovieDirector.Editor.Setting.AutoConfigSubtitleWhileTTSGen)
             {
                 AutoResizeByAudioLenth();
             }

@@ -65,7 +65,7 @@ public class PathPreviewInstance : MonoBehaviour,IRecyclable
             UpdatePositions(points.ToArray());
         }
         // When this setting is on, index flags are built whatever the point count.
-        if (Setting.PathPreviewAgentIndexVisible)
+        if (Vision.MovieDirector.Editor.Setting.PathPreviewAgentIndexVisible)
         {
             PathPreviewIndexor.Create(points, ref indexDs);
             Debug.LogError("Preview Index");
@@ -78,7 +78,7 @@ public class PathPreviewInstance : MonoBehaviour,IRecyclable
         clear();
         line.positionCount = points.Length;
         line.SetPositions(points);
-        if (Setting.PathPreviewAgentVisible)
+        if (Vision.MovieDirector.Editor.Setting.PathPreviewAgentVisible)
         {
             foreach (var p in points)
             {

@@ -96,7 +96,8 @@ public class SingleInstance2DEditorEditorRect : RectMonoBehaviour
         if (dragType == EdgeHandleType.rotate)
         {
             Vector2 center = RectTransformUtility.WorldToScreenPoint(null, Target.position);
-            float angle = Vector2.SignedAngle(eventData.pressPosition - center, eventData.position - center);
+            Vector2 from = eventData.pressPosition - center, to = eventData.position - center;
+            float angle = (float)System.Math.Atan2(from.x * to.y - from.y * to.x, from.x * to.x + from.y * to.y) * Mathf.Rad2Deg;
             var euler = Target.localEulerAngles;
             euler.z = beginAngle + angle;
             Target.localEulerAngles = euler;
@@ -108,7 +109,8 @@ public class SingleInstance2DEditorEditorRect : RectMonoBehaviour
             var rotation = Quaternion.Euler(0, 0, beginAngle);
             Vector2 local = Quaternion.Inverse(rotation) * (eventData.position - eventData.pressPosition);
             var grow = new Vector2(dir.x * local.x, dir.y * local.y);
-            var size = Vector2.Max(Vector2.zero, beginSize + grow);
+            var size = beginSize + grow;
+            size = new Vector2(Mathf.Max(0f, size.x), Mathf.Max(0f, size.y));
             grow = size - beginSize;
             var pivot = Target.pivot;
             var shift = new Vector2(

@@ -73,7 +73,7 @@ public class TTSConfigPanel : MonoBehaviour {
 
 
     internal TTSTaskConfiguration CreateConfig(string text) {
-        var format = Setting.DefaultTTSConfigFormat;
+        var format = Vision.MovieDirector.Editor.Setting.DefaultTTSConfigFormat;
         return EvravelTTSUtil.CreateTaskConfigutation(activedSpecker.id, text, activedTTSService, Tougure.Volume, format , Tougure.SpeechRate);
     }
 

@@ -128,7 +128,7 @@ public class TTSMixerWindow : MonoBehaviour
         TTSSpecker Specker = window.ConfigPanel.GetActivedSpecker();
           
         conf = EvravelTTSUtil.CreateTaskConfigutation(Specker.id, txt, window.ConfigPanel.GetActiveService(),
-            GetVolume() ,Setting.DefaultTTSConfigFormat , GetSpeechRate(), false);
+            GetVolume() ,Vision.MovieDirector.Editor.Setting.DefaultTTSConfigFormat , GetSpeechRate(), false);
         var uid = EvravelLoginWindow.SigninedUser.ID.ToString();
 
         TTSHelper.BeginTTSMix(uid, conf, tsk => {
@@ -215,7 +215,7 @@ public class TTSMixerWindow : MonoBehaviour
         var Specker = window.ConfigPanel.GetActivedSpecker();
         conf = EvravelTTSUtil.CreateTaskConfigutation(Specker.id, txtField.text,
             window.ConfigPanel.GetActiveService(), GetVolume(),
-            Setting.DefaultTTSConfigFormat,
+            Vision.MovieDirector.Editor.Setting.DefaultTTSConfigFormat,
             GetSpeechRate(),false);
     }
 

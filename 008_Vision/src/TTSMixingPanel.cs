@@ -14,7 +14,7 @@ public class TTSMixingPanel : RectMonoBehaviour
 
     protected override void Start()
     {
-        toggle.isOn = Setting.AutoConfigSubtitleWhileTTSGen;
+        toggle.isOn = Vision.MovieDirector.Editor.Setting.AutoConfigSubtitleWhileTTSGen;
         toggle.onValueChanged.AddListener(toggleValueChanged);
         conf.onPanelClosed.AddListener(panelConfClose);
     }
@@ -26,7 +26,7 @@ public class TTSMixingPanel : RectMonoBehaviour
 
     private void toggleValueChanged(bool arg0)
     {
-        Setting.AutoConfigSubtitleWhileTTSGen = arg0;
+        Vision.MovieDirector.Editor.Setting.AutoConfigSubtitleWhileTTSGen = arg0;
     }
 
     public void SetActive(bool visible)

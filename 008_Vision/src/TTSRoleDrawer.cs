@@ -66,7 +66,7 @@ public class TTSRoleDrawer : DataStructClipToggle
 
         string ext = url.Substring(url.LastIndexOf('.')).ToLower();
 
-        AudioType audioType = Setting.DefaultTTSConfigFormatUnity;
+        AudioType audioType = Vision.MovieDirector.Editor.Setting.DefaultTTSConfigFormatUnity;
         switch (ext)
         {
             case ".mp3": audioType = AudioType.MPEG; break;

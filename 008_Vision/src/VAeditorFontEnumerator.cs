@@ -45,7 +45,7 @@ public class VAeditorFontEnumerator : MonoBehaviour
         yield return new WaitForEndOfFrame();
         SystemPreviews = new List<TMProPreviewFontInfo>();
 
-        if (Setting.UsingSystemFontOs)
+        if (Vision.MovieDirector.Editor.Setting.UsingSystemFontOs)
         {
             this.System = UnityFontCollectionInstalled.GetCurrent();
             yield return new WaitForEndOfFrame();
