@@ -143,4 +143,27 @@ public class GlobalUiTests
         Assert.True(b.isOn);
         Assert.Equal(new[] { "b", "b" }, reported);
     }
+
+    [Fact]
+    public void ToggleButtonsTintTheClickedButtonAndReportItsName()
+    {
+        var root = new GameObject("buttons", typeof(RectTransform));
+        var buttons = new[] { UiKit.Add<Button>("move", root), UiKit.Add<Button>("rotate", root) };
+        foreach (var b in buttons) b.targetGraphic = b.gameObject.AddComponent<Image>();
+        root.SetActive(false);
+        var group = root.AddComponent<ToggleButtons>();
+        UiKit.Set(group, "Buttons", buttons);
+        UiKit.Set(group, "Actived", Color.green);
+        UiKit.Set(group, "Disabled", Color.grey);
+        var reported = new System.Collections.Generic.List<string>();
+        group.OnValueChanged.AddListener(reported.Add);
+        root.SetActive(true);
+
+        buttons[1].onClick.Invoke();
+
+        Assert.Same(buttons[1], group.Current);
+        Assert.Equal(Color.grey, buttons[0].image.color);
+        Assert.Equal(Color.green, buttons[1].image.color);
+        Assert.Equal(new[] { "move", "rotate" }, reported);
+    }
 }
