@@ -25,7 +25,7 @@ namespace Vision.Reporter
             }
 
             // Before loading finishes, messages are also forwarded to Global.Log.
-            if (VisionApp.AppState == AppState.BEFORE_LOAD)
+            if (VisionApp.AppState == ApplicationState.Nil)
             {
                 Global.Log.Normal(condition);
             }
