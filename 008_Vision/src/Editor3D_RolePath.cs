@@ -94,7 +94,7 @@ public class Editor3D_RolePath : editorbase, ICursorDescriptionDriver
 
         if(!Renderer)
         {
-            TalbevikDebug.LogEditor("无法找到渲染器,无法绘制agent path",TalbevikDebugLogType.Error);
+            TalbevikDebug.LogEditor("无法找到渲染器,无法绘制agent path",TalbevikDebugLogType.Error_1);
         }
 
         GameObject view = Resources.Load<GameObject>("Prefabs/navipointArrow");

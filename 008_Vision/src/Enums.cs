@@ -169,6 +169,12 @@ public enum EditorHandle
     Scale = 3,
     RectangleSelection = 4,
     TextInput = 5,
+    TextMask = 6,
+    TextMaskP = 7,
+    None = -1,
+    Select = Handle,
+    Move = Position,
+    Rotate = Rotation,
 }
 
 public enum EditorState

@@ -15,7 +15,7 @@ public class UserButtonStyle : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        ApplyNewButtonState(_btn.interactable ? ButtonStates.normal : ButtonStates.disabled);
+        ApplyNewButtonState(_btn.interactable ? ButtonStates.Normal : ButtonStates.Disabled);
     }
 
     /// <summary>
@@ -24,7 +24,7 @@ public class UserButtonStyle : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        ApplyNewButtonState(_btn.interactable ? ButtonStates.normal : ButtonStates.disabled);
+        ApplyNewButtonState(_btn.interactable ? ButtonStates.Normal : ButtonStates.Disabled);
     }
 
     // Update is called once per frame
@@ -65,6 +65,6 @@ public class UserButtonStyle : MonoBehaviour
 
     void OnInteractChange()
     {
-        ApplyNewButtonState(interact ? ButtonStates.normal : ButtonStates.disabled);
+        ApplyNewButtonState(interact ? ButtonStates.Normal : ButtonStates.Disabled);
     }
 }
