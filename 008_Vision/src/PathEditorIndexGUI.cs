@@ -35,7 +35,7 @@ public class PathEditorIndexGUI : RectMonoBehaviour
         /// </summary>
         void Update()
         {
-            var items = PathEditorStatic.GetActivedAgents();
+            var items = Editor3D_RolePath.GetActivedAgents();
 
             var removables = new List<w2sRoleNavPointAgent>(map.Keys);
             var dyremovables = removables.FindAll(obj => !items.Contains(obj));
@@ -116,7 +116,7 @@ public class PathEditorIndexGUI : RectMonoBehaviour
 
     internal static int GetIndexOf(w2sRoleNavPointAgent obj)
     {
-        return PathEditorStatic.IndexOf(obj);
+        return Editor3D_RolePath.IndexOf(obj);
     }
 
     [System.Serializable]

@@ -66,7 +66,7 @@ public class PlayerButton : MonoBehaviour
         {
             return false;
         }
-        if (PathEditorStatic.Editing)
+        if (Editor3D_RolePath.Singleton?.Editing == true)
         {
             return false;
         }

@@ -302,13 +302,13 @@ public class RoleNavDrawer : MonoBehaviour, Iw2sWorldObjectProvider, IEditor
 			if (navRole.Keys.Count == 0)
 			{
 				//done
-				PathEditorStatic.OnDeleteLastAgent();
+				Editor3D_RolePath.Singleton?.OnDeleteLastAgent();
 				return true;
 			}
 
 			Update(navRole);
 			print("remove an agent..");
-			PathEditorStatic.UpdateGrey();
+			Editor3D_RolePath.UpdateGrey();
 
 			ContentEditor.Singleton.Selection.CurrentActive?.SetDirty();
 

@@ -158,7 +158,7 @@ public class RoleNaviPathLineRenderer : RoleNaviPathRenderer, IEditor, IHotkeyRe
         Role.TransCtrl.Remove(Path);
         ContentEditor.Singleton.ShutdownAndClear();
         Role.ReferenceTimeline.Refresh();
-        PathEditorStatic.Disable();
+        Editor3D_RolePath.Singleton?.DisablePathEditor();
         CoroutineHelper.DoInLater(() =>
         { 
             Player.Seek(Player.Time.time); 
@@ -233,7 +233,7 @@ public class RoleNaviPathLineRenderer : RoleNaviPathRenderer, IEditor, IHotkeyRe
             wayPointView.positionCount = 0;
             linePhysica?.Clear();
             wayPointView.enabled = false;
-            PathEditorStatic.Disable();
+            Editor3D_RolePath.Singleton?.DisablePathEditor();
             return;
         }
         drawThingsFrame = Time.frameCount + 10;

@@ -41,7 +41,7 @@ public class RoleNaviPathPhysics : MonoBehaviour
                     CursorGraphic.instance.SetActive("addagent");
                     if (UserInputUtility.GetDown(0))
                     {
-                        PathEditorStatic.RoleRenderer.Insert(item.StartIndex, item.EndIndex, hit);
+                        Editor3D_RolePath.RoleRenderer.Insert(item.StartIndex, item.EndIndex, hit);
 
                     }
                 }

@@ -5,6 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Vision.Assets;
 using static TimelineEditorable_Clip;
+using PathEditorStatic = Editor3D_RolePath;
 
 /// <summary>
 /// 用于表示角色动作的单位. 
@@ -159,7 +160,7 @@ public class TimelineCharacter_Transforms : TimelineCharacter<CharacterMotivate>
     protected override void AddButtonClick()
     {
         // Only one path edit session at a time; a second request is ignored.
-        if (PathEditorStatic.Editing)
+        if (PathEditorStatic.Singleton?.Editing == true)
         {
             Debug.LogWarning("PathEditor Working");
             return;

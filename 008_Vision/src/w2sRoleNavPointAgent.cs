@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Vision.MovieDirector;
 using Vision.MovieDirector.Role.AI;
+using PathEditorStatic = Editor3D_RolePath;
 
 /// <summary>
 /// agent instance
