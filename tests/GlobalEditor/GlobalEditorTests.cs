@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -40,5 +41,36 @@ public class GlobalEditorTests
 
         Assert.Equal(new Vector2(30, -10), input.MouseSpeed);
         Assert.Equal(new Vector2(130, 90), input.MousePositionv2);
+    }
+
+    [Fact]
+    public void HelpButtonShowsWhileAltAndHAreHeldTogether()
+    {
+        var go = new GameObject("help");
+        go.AddComponent<UserHoveredObject>();
+        var anim = go.AddComponent<Animator>();
+        var button = go.AddComponent<EditorHelpButton>();
+        const BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
+        typeof(EditorHelpButton).GetField("anim", field).SetValue(button, anim);
+        typeof(EditorHelpButton).GetField("animParam", field).SetValue(button, "hide");
+        try
+        {
+            Input.SetKey(KeyCode.H, true);
+            Input.SetKey(KeyCode.LeftAlt, true);
+            EngineLoop.RunFrame();
+            Assert.Contains(anim.parameters, p => p.name == "hide");
+            Assert.Equal(0f, anim.GetFloat("hide"));
+
+            Input.SetKey(KeyCode.LeftAlt, false);
+            EngineLoop.RunFrame();
+            Assert.Equal(1f, anim.GetFloat("hide"));
+        }
+        finally
+        {
+            Input.SetKey(KeyCode.H, false);
+            Input.SetKey(KeyCode.LeftAlt, false);
+            Object.Destroy(go);
+            EngineLoop.RunFrame();
+        }
     }
 }
