@@ -200,7 +200,7 @@ public class Editor3D_StaticFunctions
         MessageBox.Show("导入成功");
     }
     
-    private static IEnumerator loadAdditveStaticSceneAsync(string file, VisionStaticObject root)
+    internal static IEnumerator loadAdditveStaticSceneAsync(string file, VisionStaticObject root)
     {
 
         {

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -71,6 +72,36 @@ public class GlobalEditorTests
             Input.SetKey(KeyCode.LeftAlt, false);
             Object.Destroy(go);
             EngineLoop.RunFrame();
+        }
+    }
+
+    [Fact]
+    public void SceneAndProjectFilesGetTheLoaderTheirMetaNames()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "ge-meta-" + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        try
+        {
+            string scene = Path.Combine(dir, "stage.vscene");
+            using (var zip = new Ionic.Zip.ZipFile())
+            {
+                zip.AddEntry("StaticScene.json", "{}");
+                zip.Save(scene);
+            }
+            string project = Path.Combine(dir, "movie.vproj");
+            File.WriteAllText(project, "{}");
+            string notAZip = Path.Combine(dir, "broken.vscene");
+            File.WriteAllText(notAZip, "plain text");
+
+            var sceneMeta = SaveAndLoad.GetMetas(scene);
+            Assert.Equal("vscene", sceneMeta.Format);
+            Assert.IsType<VisionSceneLoader>(SaveAndLoad.GetCustomLoader(sceneMeta));
+            Assert.IsType<VisionProjLoader>(SaveAndLoad.GetCustomLoader(SaveAndLoad.GetMetas(project)));
+            Assert.Null(SaveAndLoad.GetCustomLoader(SaveAndLoad.GetMetas(notAZip)));
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
         }
     }
 }
