@@ -11,6 +11,7 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
 
+        /// <summary>The material as given, shared with whoever else uses it; the next read of material copies it again.</summary>
         public Material sharedMaterial
         {
             get => m_Materials.Length > 0 ? m_Materials[0] : null;
@@ -18,13 +19,18 @@ namespace UnityEngine
             {
                 if (m_Materials.Length == 0) m_Materials = new Material[1];
                 m_Materials[0] = value;
+                m_Instanced = false;
             }
         }
 
         public Material[] sharedMaterials
         {
             get => (Material[])m_Materials.Clone();
-            set => m_Materials = (Material[])(value ?? new Material[0]).Clone();
+            set
+            {
+                m_Materials = (Material[])(value ?? new Material[0]).Clone();
+                m_Instanced = false;
+            }
         }
 
         /// <summary>The renderer's own copies of its materials, made on first use as in Unity.</summary>
@@ -46,6 +52,7 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Setting it makes the given material this renderer's own: reading it back doesn't copy it.</summary>
         public Material material
         {
             get => materials.FirstOrDefault();
