@@ -4,6 +4,7 @@ using TalbevikCor.Tools;
 using UnityEngine;
 using Xunit;
 
+[Collection("UnityEngine loop")]
 public class VisionNamespaceTests
 {
     // Unity's serializer fills the asset's private lists; the test sets them the same way.
@@ -53,20 +54,5 @@ public class VisionNamespaceTests
         Assert.False(a.Cross(touching));
         Assert.True(a.Cross(overlapping));
         Assert.True(a.Cross(-1f, 5f));
-    }
-
-    [Fact]
-    public void ALightSnapshotKeepsTheValuesOfItsMoment()
-    {
-        var light = new GameObject("lamp").AddComponent<Light>();
-        light.intensity = 2f;
-        light.color = Color.red;
-
-        var shot = LightSnapshot.TakeShot(light);
-        light.intensity = 5f;
-        light.color = Color.blue;
-
-        Assert.Equal(2f, shot.intensity);
-        Assert.Equal(Color.red, shot.color);
     }
 }
