@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // The property panel, menus and shapes of the editor, driven through the project's own classes.
+[Collection("UnityEngine loop")]
 public class GlobalUiTests
 {
     private class Provider : IPropertiesProvider
@@ -123,5 +124,46 @@ public class GlobalUiTests
         Assert.Equal(VisionTextAlignment.Center, setting.Alignment);
         Assert.False(toggles[2].isOn);
         Assert.Equal(1, raised);
+    }
+
+    [Fact]
+    public void ToggleGroupKeepsOneOnAndReportsTheToggleEvenWhenSwitchingOffIsUndone()
+    {
+        var root = new GameObject("group", typeof(RectTransform));
+        var a = UiKit.Add<Toggle>("a", root);
+        var b = UiKit.Add<Toggle>("b", root);
+        var group = root.AddComponent<CustomToggleGroup>();
+        var reported = new System.Collections.Generic.List<string>();
+        group.OnToggleChanged.AddListener(t => reported.Add(t.name));
+
+        b.isOn = true;
+        b.isOn = false;
+
+        Assert.False(a.isOn);
+        Assert.True(b.isOn);
+        Assert.Equal(new[] { "b", "b" }, reported);
+    }
+
+    [Fact]
+    public void ToggleButtonsTintTheClickedButtonAndReportItsName()
+    {
+        var root = new GameObject("buttons", typeof(RectTransform));
+        var buttons = new[] { UiKit.Add<Button>("move", root), UiKit.Add<Button>("rotate", root) };
+        foreach (var b in buttons) b.targetGraphic = b.gameObject.AddComponent<Image>();
+        root.SetActive(false);
+        var group = root.AddComponent<ToggleButtons>();
+        UiKit.Set(group, "Buttons", buttons);
+        UiKit.Set(group, "Actived", Color.green);
+        UiKit.Set(group, "Disabled", Color.grey);
+        var reported = new System.Collections.Generic.List<string>();
+        group.OnValueChanged.AddListener(reported.Add);
+        root.SetActive(true);
+
+        buttons[1].onClick.Invoke();
+
+        Assert.Same(buttons[1], group.Current);
+        Assert.Equal(Color.grey, buttons[0].image.color);
+        Assert.Equal(Color.green, buttons[1].image.color);
+        Assert.Equal(new[] { "move", "rotate" }, reported);
     }
 }
