@@ -54,3 +54,28 @@ public class TempFileHandlerTests
         Object.DestroyImmediate(hero);
     }
 }
+
+[Collection("UnityEngine loop")]
+public class BundleDependenceTests
+{
+    [Fact]
+    public void ABundleLoadsItsRegisteredDependenceFirstAndFailsOnAMissingOne()
+    {
+        byte[] depBytes = { 51, 1 }, mainBytes = { 51, 2 };
+        var dep = AssetBundle.Create("vns-dep");
+        var main = AssetBundle.Create("vns-main");
+        AssetBundle.Put(depBytes, dep);
+        AssetBundle.Put(mainBytes, main);
+        VisionAssetsUtility.Init();
+        VisionAssetsUtility.Register("vns-dep", depBytes);
+
+        var ok = new ISQableAssets("main", _ => mainBytes) { Manifest = new Manifest { Dependencies = new[] { "vns-dep" } } };
+        var missing = new ISQableAssets("other", _ => mainBytes) { Manifest = new Manifest { Dependencies = new[] { "vns-nowhere" } } };
+
+        Assert.Same(main, ok.GetBundle());
+        Assert.Same(dep, VisionAssetsUtility.CheckDependenceBundle("vns-dep"));
+        Assert.Throws<MissingDependenceBundleException>(() => missing.GetBundle());
+        main.Unload(false);
+        dep.Unload(false);
+    }
+}
