@@ -433,9 +433,9 @@ namespace Vision.MovieDirector
 		{
             switch(tool)
 			{
-                case EditorHandle.Select:
-                case EditorHandle.Move:
-                case EditorHandle.Rotate:
+                case EditorHandle.Handle:
+                case EditorHandle.Position:
+                case EditorHandle.Rotation:
                 case EditorHandle.Scale:
                     if (VAEditor.Actived)
                     {
@@ -443,8 +443,8 @@ namespace Vision.MovieDirector
                         VAEditor.Editor.OnActiveTools(tool);
                     }
                     break;
-                case EditorHandle.TextMask:
-                case EditorHandle.TextMaskP:
+                case EditorHandle.RectangleSelection:
+                case EditorHandle.TextInput:
                     if (VAEditor2D.Activated)
                     {
                         EditorToolsPanel.ActiveTool(tool);
