@@ -2,13 +2,13 @@ using UnityEngine;
 using System.IO;
 using Battlehub.RTCommon;
 
-public class testdjkkkkkkkkkkkkkk : EvravelAssetPanelClip
+public class Evravel3DObjectResourceUnit : EvravelAssetPanelClip
 {
 	static IRTE rte = null;
 	static Plane ground = new Plane(Vector3.up, Vector3.zero);
 
 	static IVisionImportor importor;
-	static Transform root;
+	internal static Transform root;
 
 	protected override void OnPointerClicked()
 	{
@@ -22,7 +22,7 @@ public class testdjkkkkkkkkkkkkkk : EvravelAssetPanelClip
 	/// Lazily resolves the editor and creates one shared root exposed to the editor; all instances
 	/// share these statics.
 	/// </summary>
-	static void CheckEnv()
+	internal static void CheckEnv()
 	{
 		if (rte == null) rte = IOC.Resolve<IRTE>();
 
@@ -31,6 +31,15 @@ public class testdjkkkkkkkkkkkkkk : EvravelAssetPanelClip
 			root = new GameObject("[root]").transform;
 			root.gameObject.AddComponent<Battlehub.RTCommon.ExposeToEditor>();
 		}
+	}
+	/// <summary>
+	/// 离开场景前销毁共享的根物体, 下次 CheckEnv 重新创建.
+	/// </summary>
+	internal static void RunClear()
+	{
+		if (root != null) Object.Destroy(root.gameObject);
+		root = null;
+		rte = null;
 	}
 	void LoadGameObjects()
 	{

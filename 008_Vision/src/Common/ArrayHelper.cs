@@ -7,7 +7,7 @@ namespace Common
     /// <summary>
     /// 解决了Unity项目难以引用linq,contains类的问题。
     /// </summary>
-    public static class ArrayHelper
+    public static partial class ArrayHelper
     {
         /// <summary>
         /// the array argument have to be copy that created by

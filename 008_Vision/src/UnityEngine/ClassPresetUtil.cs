@@ -1,6 +1,7 @@
 namespace UnityEngine
 {
     using TalbevikCor;
+    using Common;
     using System;
     using System.Collections.Generic;
     using System.Linq;
