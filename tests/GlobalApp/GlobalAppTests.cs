@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Vision.Assets;
+using Xunit;
+
+[Collection("UnityEngine loop")]
+public class GlobalAppTests
+{
+    [Fact]
+    public void DrawSVGScalesTheDocumentOntoTheTextureWithItsTopRowOnTop()
+    {
+        const string svg = "<svg xmlns='http://www.w3.org/2000/svg' width='20' height='10'>" +
+                           "<rect x='0' y='0' width='20' height='5' fill='#0000ff'/></svg>";
+        var draw = typeof(SvgUtil).GetMethod("DrawSVG", BindingFlags.Static | BindingFlags.NonPublic, null,
+            new[] { typeof(string), typeof(uint), typeof(uint), typeof(UnityEngine.Color), typeof(bool) }, null);
+
+        var tex = (Texture2D)draw.Invoke(null, new object[] { svg, 40u, 20u, new UnityEngine.Color(1, 1, 1, 1), false });
+
+        Color32 top = tex.GetPixel(20, 15), bottom = tex.GetPixel(20, 4);
+        Assert.Equal(new Color32(0, 0, 255, 255), top);
+        Assert.Equal(new Color32(255, 255, 255, 255), bottom);
+    }
+
+    [Fact]
+    public void AnAssetGetsOneIdForItsFileHoweverThePathIsWritten()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(dir);
+        string a = Path.Combine(dir, "a.bin");
+        string relative = Path.Combine(dir, "sub", "..", "a.bin");
+
+        Assert.Equal(new AssetsInfo(a).uid, new AssetsInfo(relative).uid);
+        Assert.NotEqual(new AssetsInfo(a).uid, new AssetsInfo(Path.Combine(dir, "b.bin")).uid);
+    }
+
+    [Fact]
+    public void ModelSearchAsksTheModelLibraryForTheKeywordAndHandsBackItsList()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string address = "http://127.0.0.1:" + port + "/";
+        string asked = null;
+        var listener = new HttpListener();
+        listener.Prefixes.Add(address);
+        listener.Start();
+        new Thread(() =>
+        {
+            var ctx = listener.GetContext();
+            asked = ctx.Request.Url.PathAndQuery;
+            var body = Encoding.UTF8.GetBytes("{\"code\":\"OK\",\"msg\":\"\",\"data\":{\"total\":1,\"list\":[{\"name\":\"tree\",\"url\":\"u\"}]}}");
+            ctx.Response.OutputStream.Write(body, 0, body.Length);
+            ctx.Response.Close();
+        }) { IsBackground = true }.Start();
+        string server = TelvarelAsset.Server;
+        TelvarelAsset.Server = address;
+        try
+        {
+            TelvarelAssetInfo[] found = null;
+            new QueryHandlerTelvarel3DFiles().Query("树", r => found = r);
+            Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(5); return found != null; }, 1000));
+
+            Assert.Equal("/fsv.model?page=1&pagesize=200&search=%E6%A0%91", asked);
+            Assert.Equal("tree", Assert.Single(found).name);
+        }
+        finally
+        {
+            TelvarelAsset.Server = server;
+            listener.Close();
+        }
+    }
+}
