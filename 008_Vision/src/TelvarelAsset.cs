@@ -13,6 +13,11 @@ public class TelvarelAsset
 
     public string Code { get; }
 
+    /// <summary>
+    /// 这个素材库的素材名前缀 (模板库为 "tpl-"), 用来区分同名的素材.
+    /// </summary>
+    public string material_prefix = string.Empty;
+
     public TelvarelAsset(string code)
     {
         Code = code;
