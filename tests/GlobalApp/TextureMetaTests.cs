@@ -1,0 +1,34 @@
+using System.Drawing;
+using System.IO;
+using Xunit;
+
+public class TextureMetaTests
+{
+    [Fact]
+    public void ASheetIsCutIntoNumberedTexturesAndTheSameMetaGivesTheSameHash()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(dir);
+        string sheet = Path.Combine(dir, "sheet.png");
+        using (var bmp = new Bitmap(4, 2))
+        {
+            for (int x = 0; x < 4; x++)
+                for (int y = 0; y < 2; y++)
+                    bmp.SetPixel(x, y, x < 2 ? System.Drawing.Color.Red : System.Drawing.Color.Blue);
+            bmp.Save(sheet, System.Drawing.Imaging.ImageFormat.Png);
+        }
+        const string cuts = "[{\"x\":0,\"y\":0,\"width\":2,\"height\":2},{\"x\":2,\"y\":0,\"width\":2,\"height\":2}]";
+        File.WriteAllText(sheet + ".json", cuts);
+        string copyDir = Directory.CreateDirectory(Path.Combine(dir, "copy")).FullName;
+        File.Copy(sheet, Path.Combine(copyDir, "sheet.png"));
+        File.WriteAllText(Path.Combine(copyDir, "sheet.png.json"), cuts);
+
+        var meta = new TextureMeta(sheet + ".json");
+
+        Assert.Equal("sheet", meta.textureName);
+        var right = (UnityEngine.Texture2D)meta.cuts["sheet_2"];
+        Assert.Equal(2, right.width);
+        Assert.Equal(new UnityEngine.Color32(0, 0, 255, 255), (UnityEngine.Color32)right.GetPixel(0, 0));
+        Assert.Equal(meta.md5, new TextureMeta(Path.Combine(copyDir, "sheet.png.json")).md5);
+    }
+}
