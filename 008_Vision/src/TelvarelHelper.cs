@@ -29,14 +29,19 @@ public static class TelvarelHelper
                 error = request.error;
                 continue;
             }
+            CategoryResponse response = null;
             try
             {
-                callback?.Invoke(JsonMapper.ToObject<CategoryResponse>(request.downloadHandler.text), null);
-                yield break;
+                response = JsonMapper.ToObject<CategoryResponse>(request.downloadHandler.text);
             }
             catch (JsonException e)
             {
                 error = e.Message;
+            }
+            if (response != null)
+            {
+                callback?.Invoke(response, null);
+                yield break;
             }
         }
         callback?.Invoke(null, string.IsNullOrEmpty(error) ? "无法下载分类" : error);
