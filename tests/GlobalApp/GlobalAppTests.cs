@@ -28,6 +28,17 @@ public class GlobalAppTests
     }
 
     [Fact]
+    public void AShapeSavedAsAModuleComesBackAsTheSameShape()
+    {
+        var shape = new SvgShape_RightArrow(60, 20, new StrokeStyle { Width = 2 });
+
+        var back = shape.GetVGModule().ToSVG();
+
+        Assert.IsType<SvgShape_RightArrow>(back);
+        Assert.Equal(shape.ToString(), back.ToString());
+    }
+
+    [Fact]
     public void AnAssetGetsOneIdForItsFileHoweverThePathIsWritten()
     {
         string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
