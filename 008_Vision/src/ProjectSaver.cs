@@ -7,12 +7,12 @@ using Vision.MovieDirector;
 
 /// <summary>
 /// 工程的保存: 把工作缓存打包成工程文件, 并管理工程引用的源文件.
-/// 源文件以内容的 md5 命名 (保留扩展名), 放在缓存的 Sources 目录里随工程打包;
-/// 本机另存一份在 Storage.DocumentRoot/Sources, 离开工程后还能找到.
+/// 源文件以内容的 md5 命名 (保留扩展名), 放在缓存的 raw 目录里随工程打包 (加载时由 FileHandlerRawData 登记);
+/// 本机另存一份在 Storage.DocumentRoot/raw, 离开工程后还能找到.
 /// </summary>
 public static class ProjectSaver
 {
-    public const string SourcesFolder = "Sources";
+    public const string SourcesFolder = "raw";
 
     /// <summary>
     /// 当前工程保存到的文件; 空表示还没保存过 (保存时先询问文件名).
@@ -45,7 +45,7 @@ public static class ProjectSaver
     }
 
     /// <summary>
-    /// 把文件作为工程的源文件登记 (复制到缓存的 Sources), 返回它的 md5 名.
+    /// 把文件作为工程的源文件登记 (复制到缓存的 raw), 返回它的 md5 名.
     /// 传入的已经是登记过的 md5 名时原样返回; 文件不存在时返回空串.
     /// </summary>
     public static string AppendSourceByFileName(string fileName)
@@ -105,24 +105,29 @@ public static class ProjectSaver
     }
 
     /// <summary>
-    /// 缓存中文件引用的源文件, 凡不在工程 Sources 里的, 从本机复制进来, 以便随工程打包.
+    /// 缓存中文件引用的源文件 (md5 名或文件路径), 凡不在工程 raw 里的, 复制进来, 以便随工程打包.
     /// </summary>
     public static void CopiesDependence()
     {
         string dir = CacheSources;
         if (dir == null)
             return;
-        foreach (var md5 in ListDependence())
+        foreach (var dependence in ListDependence())
         {
-            string local = md52LocalFile(md5);
-            if (string.IsNullOrEmpty(local) || Path.GetDirectoryName(local) == Path.GetFullPath(dir))
+            if (File.Exists(dependence))
+            {
+                AppendSourceByFileName(dependence);
+                continue;
+            }
+            string local = md52LocalFile(dependence);
+            if (string.IsNullOrEmpty(local) || Path.GetFullPath(Path.GetDirectoryName(local)) == Path.GetFullPath(dir))
                 continue;
             Storage.Copy(local, Path.Combine(dir, Path.GetFileName(local)), true);
         }
     }
 
     /// <summary>
-    /// 工程的源文件另存到本机 Sources, 关闭工程后仍可使用.
+    /// 工程的源文件另存到本机 raw, 关闭工程后仍可使用.
     /// </summary>
     public static void SaveLocalDependenceFiles()
     {
