@@ -18,7 +18,7 @@ using Debug = UnityEngine.Debug;
 /// Loads audio through UnityWebRequest, converts formats with the bundled ffmpeg, and keeps a
 /// path-keyed cache of clips.
 /// </summary>
-public class AudioClipUtil
+public static class AudioClipUtil
 {
 
     static Dictionary<string, AudioClip> loadedAudioClip = new Dictionary<string, AudioClip>();
@@ -309,7 +309,7 @@ public class AudioClipUtil
     /// Matching is exact: only all-lower or all-upper extensions are listed, so ".Mp3" maps to
     /// UNKNOWN.
     /// </summary>
-    internal static AudioType ExtensionToAudioType(string ext)
+    internal static AudioType ExtensionToAudioType(this string ext)
     {
         AudioType aType = AudioType.UNKNOWN;
         switch (ext)

@@ -2,6 +2,7 @@ using UnityEngine;
 using static VisionEditor;
 using HRenderer = UnityEngine.Renderer;
 using System.Collections.Generic;
+using TalbevikCor.Unity;
 /// <summary>
 /// 画布预制件布置器
 /// 

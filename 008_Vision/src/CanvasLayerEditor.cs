@@ -2,7 +2,6 @@ using TalbevikCor.Unity;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Vision.MovieDirector;

@@ -1,5 +1,4 @@
 using System;
-using TriLibCore.General;
 using UnityEngine;
 
 public class CharacterAnimationClipPropertiesEditWindow : MonoBehaviour

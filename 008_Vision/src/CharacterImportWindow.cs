@@ -1,4 +1,3 @@
-using TriLibCore.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,10 +1,8 @@
-using Aliyun.oss;
 using Evravel.TTS;
 using Evravel.TTS.Data;
 using Evravel.TTS.Data.Response;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 
 /// <summary>

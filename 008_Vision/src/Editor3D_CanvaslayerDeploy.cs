@@ -1,3 +1,4 @@
+using TalbevikCor.Unity;
 using System.Collections.Generic;
 using UnityEngine;
 

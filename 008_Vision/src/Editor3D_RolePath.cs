@@ -72,7 +72,7 @@ public class Editor3D_RolePath : editorbase, ICursorDescriptionDriver
     {
         get
         {
-            if (RoleRenderer.Enabled)
+            if (RoleRenderer.Enabled_3)
                 return true;
 
             return isActived;
@@ -115,7 +115,7 @@ public class Editor3D_RolePath : editorbase, ICursorDescriptionDriver
         {
             // Preview mode only checks for a stop gesture, and skips frames in which the renderer
             // has already drawn things.
-            if (RoleRenderer.Enabled && RoleRenderer.DrawthingsFrameCount < UnityEngine.Time.frameCount)
+            if (RoleRenderer.Enabled_3 && RoleRenderer.DrawthingsFrameCount < UnityEngine.Time.frameCount)
             {
                 PathEditorFunctionsEdit();
             }

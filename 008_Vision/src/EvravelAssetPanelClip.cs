@@ -1,4 +1,3 @@
-using DevelopersHub.RealtimeNetworking.Common;
 using TalbevikCor.Network;
 using TalbevikCor.Unity.Common;
 using UnityEngine;

@@ -6,7 +6,6 @@ using System;
 using System.Collections;
 using System.Xml;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 using ZenFulcrum.EmbeddedBrowser;
 using static Vision.MovieDirector.Editor;

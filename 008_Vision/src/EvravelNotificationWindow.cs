@@ -5,7 +5,6 @@ using System.Collections;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.Serialization;
 using ZenFulcrum.EmbeddedBrowser;
 
 public class EvravelNotificationWindow : IVisionWindow {

@@ -75,7 +75,7 @@ public class GaldaNixDrawer_TextInfo : PropertyDrawer<GaldaNix_TextInfo>
     {
         // forceResult asks the picker for its current colour while the user is still picking, so
         // the field follows the picker live.
-        Color color = Evravel.ColorPicker.Picker.GetColor(forceResult: true);
+        Color color = Evravel.ColorPicker.Picker.GetColor(true);
         FontColor.SetColor(color);
     }
 

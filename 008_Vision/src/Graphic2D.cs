@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using LitJson;
-using TriLibCore.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Vision.MovieDirector;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MonoBehaviour;
 using Newtonsoft.Json.Linq;
 using System.IO;
 using Object = UnityEngine.Object;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Serialization;
 /// <summary>
 /// 时间线的一个征程键
 /// </summary>

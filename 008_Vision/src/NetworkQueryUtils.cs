@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Profiling;
 using UnityEngine.UI;
 using TalbevikCor;
 using Vision.MovieDirector;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using Vision.MovieDirector;
 using UnityEngine.EventSystems;
-using RuntimeHandle;
 
 public class PlayerButton : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using ZFBrowser;
 using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using OdinSerializer;
 using UnityEngine;
 using Vision.MovieDirector.Role;
 using Vision.MovieDirector.Role.AI;

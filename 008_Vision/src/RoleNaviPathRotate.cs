@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using OdinSerializer;
 using UnityEngine;
 using Vision.MovieDirector.Role;
 using Vision.MovieDirector.Role.AI;

@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using static VAEditor;
-using VAEditor.RuntimeEditor_BT;
 
 public partial class SingleInstance2DCameraFlagIndexDrawer : MonoBehaviour
 {
@@ -207,11 +206,11 @@ partial class SingleInstance2DCameraFlagIndexDrawer
         {
             if (listenRT)
             {
-                listenRT = Selection.activeGameObject == Target.gameObject;
+                listenRT = RuntimeEditor_BT.Selection.activeGameObject == Target.gameObject;
                 if (UserInputUtility.GetDown(KeyCode.Escape))
                 {
                     Target.Flush();
-                    Selection.activeGameObject = null;
+                    RuntimeEditor_BT.Selection.activeGameObject = null;
                     listenRT = false;
                 }
             }

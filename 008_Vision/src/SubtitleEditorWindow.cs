@@ -1,7 +1,6 @@
 using TalbevikCor.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Assertions;
 
 public partial class SubtitleEditorWindow : IVisionWindow {
     [SerializeField]

@@ -1,4 +1,3 @@
-using Aliyun.oss;
 using Evravel.TTS;
 using Evravel.TTS.Data;
 using Evravel.TTS.Data.Response;
@@ -8,8 +7,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.Serialization;
-using AOT;
 
 internal class UnityTTSGroupEvent : UnityEvent<Evravel.TTS.Data.Role.TTSSpeckerGroup>
 {

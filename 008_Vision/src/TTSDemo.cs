@@ -1,4 +1,3 @@
-using Aliyun.oss;
 using Evravel.TTS;
 using Evravel.TTS.Data;
 using Evravel.TTS.Data.Response;

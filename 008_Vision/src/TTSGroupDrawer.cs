@@ -1,4 +1,3 @@
-using Aliyun.oss;
 using Evravel.TTS;
 using Evravel.TTS.Data;
 
@@ -6,7 +5,6 @@ using Evravel.TTS.Data.Response;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 
 /// <summary>

@@ -4,7 +4,6 @@ using Evravel.TTS.Data;
 using Evravel.TTS.Data.Response;
 using Evravel.TTS.Data.Role;
 using Evravel.TTS.Data.Task;
-using TriLibCore.SFB;
 using UnityEngine;
 using UnityEngine.UI;
 using static Vision.MovieDirector.Editor;

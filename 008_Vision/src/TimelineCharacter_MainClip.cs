@@ -5,7 +5,6 @@ using Vision.MovieDirector;
 using UnityEngine.UI;
 
 using UnityEngine;
-using UnityEngine.UI.Timeline;
 
 /// <summary>
 /// 

@@ -33,7 +33,7 @@ public   class VisionCollectionFile<T> : VisionFile
             var str = System.IO.File.ReadAllText(filename);
             var cf = JsonMapper.ToObject<VisionCollectionFile< T>>(str);
             this.list = cf.list;
-            this.Name = Path.GetFileName(filename);
+            this.Name = System.IO.Path.GetFileName(filename);
         }
         catch { }
     }

@@ -5,7 +5,6 @@ using Vision.MovieDirector;
 using static Vision.MovieDirector.Editor;
 using UnityEngine;
 using UnityEngine.UI;
-using IRTEditor;
 using SFB;
 using TalbevikCor.Unity;
 

@@ -1,4 +1,3 @@
-using Shapes;
 using UnityEngine;
 
 public class VisionModelDeployer : VisionModelDragMove

@@ -173,7 +173,7 @@ namespace New
 
         internal void TestDropGroup()
         {
-            AutoLayoutContentGroup.ChannelRowItem lastChannelRow = Group?.GetLastActive();
+            ContainerUGUI lastChannelRow = Group?.GetLastActive();
             if (lastChannelRow != null)
             {
                 lastChannelRow.Join(this);

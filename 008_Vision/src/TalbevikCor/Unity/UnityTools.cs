@@ -10,7 +10,7 @@ namespace TalbevikCor.Unity
         /// <summary>
         /// 同时包住 a 与 b 的最小包围盒.
         /// </summary>
-        public static Bounds Add(Bounds a, Bounds b)
+        public static Bounds Add(this Bounds a, Bounds b)
         {
             Vector3 min = Vector3.Min(a.min, b.min);
             Vector3 max = Vector3.Max(a.max, b.max);

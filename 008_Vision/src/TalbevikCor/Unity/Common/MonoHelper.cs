@@ -125,7 +125,7 @@ namespace TalbevikCor.Unity.Common
         /// <summary>
         /// HDR 颜色 = 基色 * 2^intensity (alpha 不变).
         /// </summary>
-        public static Color HDR(Color baseColor, float intensity)
+        public static Color HDR(this Color baseColor, float intensity)
         {
             float scale = Mathf.Pow(2, intensity);
             return new Color(baseColor.r * scale, baseColor.g * scale, baseColor.b * scale, baseColor.a);
@@ -134,7 +134,7 @@ namespace TalbevikCor.Unity.Common
         /// <summary>
         /// 把 HDR 颜色分成基色与强度: 最大分量超过 1 时取 log2 为强度, 否则强度为 0.
         /// </summary>
-        public static Color HDR(Color hdrColor, out float intensity)
+        public static Color HDR(this Color hdrColor, out float intensity)
         {
             float max = Mathf.Max(hdrColor.r, Mathf.Max(hdrColor.g, hdrColor.b));
             intensity = max > 1 ? (float)Math.Log(max, 2) : 0;
