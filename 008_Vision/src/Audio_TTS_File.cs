@@ -59,7 +59,7 @@ internal class Audio_TTS_File : VisionFileJsonSerialized
     {
         Extension = ".json";
         // Saved as one object with four fields in this order: audio key, content, settings, clip.
-        var jsonObject = new q<string, string, AudioSourceConfig,TTSAudioClip>(sourceMD5, content, AudioConfig,clip);
+        var jsonObject = new { sourceMD5, content, AudioConfig, clip };
         string json = VisionHelper.ToJson(jsonObject, false);
         File.WriteAllText(Path, json);
     }

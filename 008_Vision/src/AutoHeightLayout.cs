@@ -17,7 +17,7 @@ public class AutoHeightLayout : MonoBehaviour
     [SerializeField]
     private AnimationCurve ScrollSpeedCurve;
     private List<AutoHeightLayoutClips> clips = new List<AutoHeightLayoutClips>();
-    public Range range = new Range() { Min = 0, Max = 0 };
+    public RangeF range = new RangeF() { Min = 0, Max = 0 };
     public float ContentHeight { get; private set; }
 
     public float Scrollable { get; private set; }

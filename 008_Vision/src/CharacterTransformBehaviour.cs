@@ -41,6 +41,14 @@ public class CharacterTransformBehaviour : CharacterBehaviourComponent<Character
     }
 
     /// <summary>
+    /// time 处能否编辑路径：有路径覆盖 time 时编辑它，否则在 time 新建一条，新路径须在录制长度之内开始。
+    /// </summary>
+    internal bool CanEditAt(float time)
+    {
+        return GetPathData(time) != null || (time >= 0 && time < Player.CaptureMaxLength);
+    }
+
+    /// <summary>
     /// 没有移动路径时角色的位置就是默认位置，可以直接拖动；有路径时位置由路径决定。
     /// </summary>
     internal bool CanDragMovePosition()

@@ -60,7 +60,7 @@ public class HiePropertties_SubtitleDrawer : MonoBehaviour
             // Indices start at 1 and follow start-time order.
             for (int i = 0; i < paragraphCount; i++) { list[i].index = i + 1; }
             var firstElement = list[0];
-            var end = Player.CaptureMaxLength;
+            float end = Player.CaptureMaxLength;
             var begin = 0f;
             // A lone subtitle may span from 0 to CaptureMaxLength.
             if (paragraphCount > 1) { end = list[1].start; }

@@ -152,7 +152,7 @@ public class TimelineCharacter_Motions : TimelineCharacter_
     private void RunClamp(ref float mstart, ref float mend)
     {
         var min = 0f;
-        var max = Player.CaptureMaxLength;
+        float max = Player.CaptureMaxLength;
         var all = Ctrl.Get<CharacterMotion>();
         foreach (var m in all)
         {

@@ -57,7 +57,7 @@ public class TimelineCharacter_MotionsClip : TimelineCharacter_Clip<CharacterMot
 
     private void onLoopAnimationStateChanged()
     {
-        this.Player.Seek(Player.Time.time);
+        Player.Seek(Player.Time.time);
     }
 
     private bool GetIfLoopAnimation()
@@ -165,7 +165,7 @@ public class TimelineCharacter_Transforms : TimelineCharacter<CharacterMotivate>
             Debug.LogWarning("PathEditor Working");
             return;
         }
-        SetRepresentTime(this.Player.PointerRepresentTime);
+        SetRepresentTime(Player.PointerRepresentTime);
         EventSystem.current.SetSelectedGameObject(null);
         OpenPathEditor();
     }
@@ -173,7 +173,7 @@ public class TimelineCharacter_Transforms : TimelineCharacter<CharacterMotivate>
     public void PointerClick(int value)//Pointer on the ground of this panel.
     {
         if (!Vision.MovieDirector.Editor.Setting.DisplayTimelineMenu_RoleTransform) return;
-        SetRepresentTime(this.Player.PointerRepresentTime);
+        SetRepresentTime(Player.PointerRepresentTime);
         if (value == 1)//When right button click.
         {
             List<popupmenudata> lst = new List<popupmenudata>();

@@ -150,7 +150,7 @@ public class Timeline_Camera : MonoBehaviour,IMediator,IPlayableObject {
         public Vector3 position;
         public Quaternion rotation;
     }
-    [@Serializable]
+    [Serializable]
     struct AnimationCurveDetails {
         public string Name;
         public AnimationCurve curve;

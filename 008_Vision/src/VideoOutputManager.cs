@@ -281,7 +281,7 @@ public class VideoOutputManager : IDisposable
     /// </summary>
     bool PrepareCapturing()
     {
-        result = new VideoOutputResult()
+        this.result = new VideoOutputResult()
         {
             isFinished = false,
             error = string.Empty,

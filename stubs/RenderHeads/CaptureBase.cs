@@ -52,6 +52,9 @@ namespace RenderHeads.Media.AVProMovieCapture
 
         public string LastFilePath { get; private set; }
 
+        // frames handed to the encoder since the capture started; kept after it stops
+        public uint NumEncodedFrames { get; private set; }
+
         public virtual void Start()
         {
             _waitForEndOfFrame = new WaitForEndOfFrame();
@@ -98,6 +101,7 @@ namespace RenderHeads.Media.AVProMovieCapture
             _paused = false;
             _timeSinceLastFrame = 0f;
             _framesOutput = 0;
+            NumEncodedFrames = 0;
             LastFilePath = _filePath;
             return true;
         }
@@ -156,7 +160,11 @@ namespace RenderHeads.Media.AVProMovieCapture
         protected void RenderThreadEvent(NativePlugin.PluginEvent pluginEvent)
         {
             var session = NativePlugin.Get(_handle);
-            if (session != null && pluginEvent == NativePlugin.PluginEvent.CaptureFrameBuffer) session.Frames++;
+            if (session != null && pluginEvent == NativePlugin.PluginEvent.CaptureFrameBuffer)
+            {
+                session.Frames++;
+                NumEncodedFrames++;
+            }
         }
 
         protected static int GetCameraAntiAliasingLevel(Camera camera)

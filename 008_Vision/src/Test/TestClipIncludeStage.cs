@@ -30,6 +30,10 @@ namespace Test
 
         private string name;
 
+        public TestClipIncludeStage(IAnimateClip[] clips) : base(clips)
+        {
+        }
+
         protected override IAnimateLogProvider Debug
         {
             get

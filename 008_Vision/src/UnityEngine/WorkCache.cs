@@ -361,7 +361,7 @@ namespace UnityEngine
                 }
 
                 // Called even when the folder already contained the file.
-                Editor.OnCreateVisionFile(vf);
+                VAEditor.Editor?.OnCreateVisionFile(vf);
             }
         }
 
@@ -425,7 +425,7 @@ namespace UnityEngine
                                 Root.Add(vf);
                             }
 
-                            Editor.OnCreateVisionFile(vf);
+                            VAEditor.Editor?.OnCreateVisionFile(vf);
                         }
                     }
                 }

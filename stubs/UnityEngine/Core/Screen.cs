@@ -11,6 +11,9 @@ namespace UnityEngine
         // whether the last SetResolution asked for the full screen
         public static bool fullScreen { get; private set; }
 
+        // the sizes the display supports, smallest first: here only the window's current size
+        public static Resolution[] resolutions => new[] { new Resolution { width = width, height = height } };
+
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;

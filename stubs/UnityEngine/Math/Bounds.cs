@@ -22,8 +22,12 @@ namespace UnityEngine
         public Vector3 max => m_Center + m_Extents;
 
         // Slab test: true when the ray meets the box ahead of its origin, or starts inside it.
-        public bool IntersectRay(Ray ray)
+        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
+
+        // distance: along the ray to where it enters the box (negative when the ray starts inside).
+        public bool IntersectRay(Ray ray, out float distance)
         {
+            distance = 0f;
             float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
             Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
             for (int i = 0; i < 3; i++)
@@ -37,7 +41,9 @@ namespace UnityEngine
                 tMin = Math.Max(tMin, Math.Min(t1, t2));
                 tMax = Math.Min(tMax, Math.Max(t1, t2));
             }
-            return tMax >= 0f && tMin <= tMax;
+            if (tMax < 0f || tMin > tMax) return false;
+            distance = float.IsNegativeInfinity(tMin) ? 0f : tMin;
+            return true;
         }
 
         public static bool operator ==(Bounds lhs, Bounds rhs) => lhs.m_Center == rhs.m_Center && lhs.m_Extents == rhs.m_Extents;

@@ -5,5 +5,9 @@ namespace TalbevikCor.FIO
     /// </summary>
     public interface FIO_File
     {
+        /// <summary>
+        /// 文件在磁盘上的路径.
+        /// </summary>
+        string Path { get; }
     }
 }
