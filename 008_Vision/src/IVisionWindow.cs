@@ -13,6 +13,12 @@ public class IVisionWindow : MonoBehaviour
     private Text titleText;
 
     /// <summary>
+    /// 标题栏的关闭按钮, 点击隐藏窗口.
+    /// </summary>
+    [SerializeField]
+    private Button closeButton;
+
+    /// <summary>
     /// 窗口标题.
     /// </summary>
     public string Title { get; private set; }
@@ -30,10 +36,11 @@ public class IVisionWindow : MonoBehaviour
     }
 
     /// <summary>
-    /// 子类在此绑定按钮等, 需调用 base.Start().
+    /// 绑定关闭按钮; 子类在此绑定自己的按钮等, 需调用 base.Start().
     /// </summary>
     protected virtual void Start()
     {
+        if (closeButton) closeButton.onClick.AddListener(Deactive);
     }
 
     protected virtual void OnEnable()
@@ -53,6 +60,14 @@ public class IVisionWindow : MonoBehaviour
     {
         Title = title;
         if (titleText) titleText.text = title;
+    }
+
+    /// <summary>
+    /// 显示或隐藏关闭按钮, 例如要用户先读完通知.
+    /// </summary>
+    public void SetCloseButtonActive(bool active)
+    {
+        if (closeButton) closeButton.gameObject.SetActive(active);
     }
 
     /// <summary>
