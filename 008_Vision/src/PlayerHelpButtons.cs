@@ -50,7 +50,7 @@ public class PlayerHelpButtons : MonoBehaviour
         // Captures at a fixed 1920x1080 whatever the window size; the PNG is encoded on the main
         // thread before the save dialog opens.
         CameraScreenShoter.I.CaptureScreen(
-             VirtualTransform.FromTransform(transform),
+             TransformData.FromTransform(transform),
              size,
              (t) =>
              {
