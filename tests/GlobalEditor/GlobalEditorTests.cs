@@ -104,4 +104,32 @@ public class GlobalEditorTests
             Directory.Delete(dir, true);
         }
     }
+
+    [Fact]
+    public void ButtonStyleTintsTheGraphicWithTheDisabledColourUntilTheButtonTurnsInteractable()
+    {
+        var go = new GameObject("styled button");
+        var image = go.AddComponent<UnityEngine.UI.Image>();
+        var button = go.AddComponent<TalbevikCor.Unity.UI.UserButton>();
+        button.interactable = false;
+        var tint = go.AddComponent<ButtonColor>();
+        var style = go.AddComponent<UserButtonStyle>();
+        const BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
+        typeof(UserButtonStyle).GetField("_btn", field).SetValue(style, button);
+        typeof(UserButtonStyle).GetField("ColorItems", field).SetValue(style, new[] { tint });
+        try
+        {
+            EngineLoop.RunFrame();
+            Assert.Equal(0.5f, image.color.a, 3);
+
+            button.interactable = true;
+            EngineLoop.RunFrame();
+            Assert.Equal(new Color(189 / 255f, 189 / 255f, 189 / 255f, 1f), image.color);
+        }
+        finally
+        {
+            Object.Destroy(go);
+            EngineLoop.RunFrame();
+        }
+    }
 }
