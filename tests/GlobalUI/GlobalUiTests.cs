@@ -166,4 +166,50 @@ public class GlobalUiTests
         Assert.Equal(Color.green, buttons[1].image.color);
         Assert.Equal(new[] { "move", "rotate" }, reported);
     }
+
+    private class Visible
+    {
+        [GaldaNixVisible(title = "速度")] public float speed;
+        [GaldaNixVisible] public string Label { get; set; }
+        public int hidden;
+    }
+
+    [Fact]
+    public void MarkedMembersBecomeTextRowsFieldsFirstTitledByTheirAttributeOrName()
+    {
+        var rows = GaldaNixUtil.GetProperties(new Visible()).Cast<Property>().ToArray();
+
+        Assert.Equal(new[] { "速度", "Label" }, rows.Select(r => r.FieldName));
+        Assert.All(rows, r => Assert.IsType<GaldaNix_Text>(r));
+    }
+
+    [Fact]
+    public void ShapeModuleRebuildsTheSameShapeWithItsConfig()
+    {
+        var arrow = new SvgShape_TriAxisArrow(120, 80, new StrokeStyle { Width = 3 });
+        arrow.SetConfig("10 20 5");
+
+        var copy = arrow.GetVGModule().ToSVG();
+
+        Assert.IsType<SvgShape_TriAxisArrow>(copy);
+        Assert.Equal(arrow.ToString(), copy.ToString());
+    }
+
+    [Fact]
+    public void BundleManifestIsRegisteredUnderTheNameWithoutItsLastExtensionOnce()
+    {
+        var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gui-" + Guid.NewGuid().ToString("N"));
+        System.IO.Directory.CreateDirectory(dir);
+        string first = System.IO.Path.Combine(dir, "1.mf"), second = System.IO.Path.Combine(dir, "2.mf");
+        System.IO.File.WriteAllText(first, "{\"CRC\": 42}");
+        System.IO.File.WriteAllText(second, "{\"CRC\": 7}");
+        string name = "stage" + Guid.NewGuid().ToString("N");
+        var handler = new Vision.Manager.TempFileSys.BundleManifestStreamHandler();
+
+        handler.Handle(name + ".bundle.mf", new TempItem(first));
+        handler.Handle(name + ".bundle.mf", new TempItem(second));
+
+        Assert.Equal(42, VisionApp.BundlesManifest[name + ".bundle"].CRC);
+        System.IO.Directory.Delete(dir, true);
+    }
 }
