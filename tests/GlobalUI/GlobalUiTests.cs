@@ -212,4 +212,28 @@ public class GlobalUiTests
         Assert.Equal(42, VisionApp.BundlesManifest[name + ".bundle"].CRC);
         System.IO.Directory.Delete(dir, true);
     }
+
+    [Fact]
+    public void ControlBoxShowsItsRootOnlyWhileTheAppManagesTemplates()
+    {
+        var box = UiKit.Add<VisionControlBoxGlobal>("control box");
+        var root = new GameObject("root");
+        UiKit.Set(box, "root", root);
+        var state = VisionApp.AppState;
+        try
+        {
+            VisionApp.AppState = ApplicationState.Edit;
+            EngineLoop.RunFrame(0.1f);
+            Assert.False(root.activeSelf);
+
+            VisionApp.AppState = ApplicationState.TmpManage;
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(root.activeSelf);
+        }
+        finally
+        {
+            VisionApp.AppState = state;
+            UnityEngine.Object.DestroyImmediate(box.gameObject);
+        }
+    }
 }
