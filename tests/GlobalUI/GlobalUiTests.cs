@@ -236,4 +236,28 @@ public class GlobalUiTests
             UnityEngine.Object.DestroyImmediate(box.gameObject);
         }
     }
+
+    [Fact]
+    public void TypingInTheBrowsersSearchFieldHidesAssetsNamingNoKeywordAndPutsBestMatchesFirst()
+    {
+        var window = UiKit.Add<VisionAssetBrowserWindow>("asset browser");
+        var content = new GameObject("content", typeof(RectTransform));
+        var ds = typeof(VisionAssetBrowserWindow).GetField("ds", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window);
+        UiKit.Set(ds, "prefab", UiKit.Add<VisionAssetPreview>("prefab", content));
+        var searchObject = new GameObject("search", typeof(RectTransform));
+        searchObject.SetActive(false);
+        var input = UiKit.Add<InputField>("input", searchObject);
+        UiKit.Set(searchObject.AddComponent<VisionSearchField>(), "input", input);
+        searchObject.SetActive(true);
+        UiKit.Set(window, "searchField", searchObject.GetComponent<VisionSearchField>());
+        EngineLoop.RunFrame();
+        var shown = (System.Collections.Generic.List<VisionAssetPreview>)ds.GetType().GetField("alreadyDisplay").GetValue(ds);
+        foreach (var n in new[] { "rock", "oak", "oak tree" }) shown.Add(UiKit.Add<VisionAssetPreview>(n, content));
+
+        input.text = " oak,tree ";
+
+        Assert.False(shown.Single(p => p.name == "rock").gameObject.activeSelf);
+        Assert.Equal(new[] { "oak tree", "oak", "rock" }, shown.Select(p => p.name));
+        Assert.Equal("oak tree", content.transform.GetChild(1).name);
+    }
 }
