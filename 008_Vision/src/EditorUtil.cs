@@ -29,7 +29,6 @@ public static class EditorUtil
         var manager = VideoOutputManager.CreateUtil(out string error);
         if (manager == null)
             throw new InvalidOperationException(error);
-        m_current?.Dispose();
         m_current = manager;
         manager.BeginRender(window.CreateConfig());
         return manager;
