@@ -1,4 +1,6 @@
+using System;
 using System.Diagnostics;
+using System.IO;
 
 namespace TalbevikCor
 {
@@ -13,6 +15,19 @@ namespace TalbevikCor
         public static void OpenInBrowser(string url)
         {
             Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+        }
+
+        /// <summary>
+        /// 在系统文件管理器中显示文件: Windows 上打开所在文件夹并选中它, 其他系统打开所在文件夹.
+        /// </summary>
+        public static void OpenInExplorer(string path)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                Process.Start("explorer.exe", "/select,\"" + path + "\"");
+                return;
+            }
+            Process.Start("xdg-open", "\"" + Path.GetDirectoryName(path) + "\"");
         }
     }
 }
