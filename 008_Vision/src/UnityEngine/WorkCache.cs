@@ -8,7 +8,6 @@ namespace UnityEngine
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
-    using static VAEditor;
     using Vision.MovieDirector;
     /// <summary>
     /// A workspace folder on disk, mirrored as a VisionFolder tree rooted at Root.
