@@ -1,6 +1,5 @@
 using TalbevikCor;
 using Evravel;
-using Evravel.Base;
 using System.Collections.Generic;
 using UnityEngine;
 

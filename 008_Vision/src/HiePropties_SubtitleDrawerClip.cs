@@ -1,5 +1,4 @@
 using Evravel.TTS.Data.Response;
-using Evravel.TTS.Data.Source;
 using Evravel.TTS.Data.Task;
 using System;
 using System.Linq;

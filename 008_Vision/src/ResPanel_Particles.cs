@@ -1,4 +1,3 @@
-using Evravel.TTS.Analysis;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;

@@ -11,11 +11,8 @@ using static Vision.MovieDirector.Editor;
 using LitJson;
 using TalbevikCor.Win32;
 using TalbevikCor.Network;
-using Com.Evravel.Server.Request;
-using Com.Evravel.Server.Packet;
 using Evravel.TTS.Data.Response;
 using Evravel.TTS.Data.Task;
-using Evravel.TTS.Data.Request;
 
 
 /// <summary>

@@ -1,5 +1,4 @@
 using TalbevikCor.Unity;
-using Evravel.TTS.Data.Request;
 using Evravel.TTS.Data.Response;
 using Evravel.TTS.Data.Task;
 using System;

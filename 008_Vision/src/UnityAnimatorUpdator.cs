@@ -1,5 +1,4 @@
 using Evravel.Data.Character;
-using Evravel.Diagram;
 using UnityEngine;
 
 /// <summary>

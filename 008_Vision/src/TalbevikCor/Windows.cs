@@ -14,5 +14,14 @@ namespace TalbevikCor
         {
             Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
         }
+
+        /// <summary>
+        /// 在文件管理器里打开文件所在的文件夹.
+        /// </summary>
+        public static void OpenInExplorer(string path)
+        {
+            var folder = System.IO.Directory.Exists(path) ? path : System.IO.Path.GetDirectoryName(path);
+            Process.Start(new ProcessStartInfo(folder) { UseShellExecute = true });
+        }
     }
 }
