@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -69,6 +70,64 @@ public class GlobalEditorTests
         {
             Input.SetKey(KeyCode.H, false);
             Input.SetKey(KeyCode.LeftAlt, false);
+            Object.Destroy(go);
+            EngineLoop.RunFrame();
+        }
+    }
+
+    [Fact]
+    public void SceneAndProjectFilesGetTheLoaderTheirMetaNames()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "ge-meta-" + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        try
+        {
+            string scene = Path.Combine(dir, "stage.vscene");
+            using (var zip = new Ionic.Zip.ZipFile())
+            {
+                zip.AddEntry("StaticScene.json", "{}");
+                zip.Save(scene);
+            }
+            string project = Path.Combine(dir, "movie.vproj");
+            File.WriteAllText(project, "{}");
+            string notAZip = Path.Combine(dir, "broken.vscene");
+            File.WriteAllText(notAZip, "plain text");
+
+            var sceneMeta = SaveAndLoad.GetMetas(scene);
+            Assert.Equal("vscene", sceneMeta.Format);
+            Assert.IsType<VisionSceneLoader>(SaveAndLoad.GetCustomLoader(sceneMeta));
+            Assert.IsType<VisionProjLoader>(SaveAndLoad.GetCustomLoader(SaveAndLoad.GetMetas(project)));
+            Assert.Null(SaveAndLoad.GetCustomLoader(SaveAndLoad.GetMetas(notAZip)));
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+
+    [Fact]
+    public void ButtonStyleTintsTheGraphicWithTheDisabledColourUntilTheButtonTurnsInteractable()
+    {
+        var go = new GameObject("styled button");
+        var image = go.AddComponent<UnityEngine.UI.Image>();
+        var button = go.AddComponent<TalbevikCor.Unity.UI.UserButton>();
+        button.interactable = false;
+        var tint = go.AddComponent<ButtonColor>();
+        var style = go.AddComponent<UserButtonStyle>();
+        const BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
+        typeof(UserButtonStyle).GetField("_btn", field).SetValue(style, button);
+        typeof(UserButtonStyle).GetField("ColorItems", field).SetValue(style, new[] { tint });
+        try
+        {
+            EngineLoop.RunFrame();
+            Assert.Equal(0.5f, image.color.a, 3);
+
+            button.interactable = true;
+            EngineLoop.RunFrame();
+            Assert.Equal(new Color(189 / 255f, 189 / 255f, 189 / 255f, 1f), image.color);
+        }
+        finally
+        {
             Object.Destroy(go);
             EngineLoop.RunFrame();
         }
