@@ -1,6 +1,4 @@
-using System;
 using System.Diagnostics;
-using System.IO;
 
 namespace TalbevikCor
 {
@@ -18,16 +16,12 @@ namespace TalbevikCor
         }
 
         /// <summary>
-        /// 在系统文件管理器中显示文件: Windows 上打开所在文件夹并选中它, 其他系统打开所在文件夹.
+        /// 在文件管理器里打开文件所在的文件夹.
         /// </summary>
         public static void OpenInExplorer(string path)
         {
-            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
-            {
-                Process.Start("explorer.exe", "/select,\"" + path + "\"");
-                return;
-            }
-            Process.Start("xdg-open", "\"" + Path.GetDirectoryName(path) + "\"");
+            var folder = System.IO.Directory.Exists(path) ? path : System.IO.Path.GetDirectoryName(path);
+            Process.Start(new ProcessStartInfo(folder) { UseShellExecute = true });
         }
     }
 }
