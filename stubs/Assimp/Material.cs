@@ -63,15 +63,28 @@ namespace Assimp
             return values.Values.OfType<TextureSlot>().ToArray();
         }
 
-        /// <summary>Every value the material holds, textures included (their TextureType is not None).</summary>
+        /// <summary>Every value the material holds, textures included (their TextureType is not None),
+        /// named by Assimp's material keys ("$clr.diffuse", "$mat.shininess", "$tex.file"), as AssimpNet names them.</summary>
         public MaterialProperty[] GetAllProperties()
         {
             return values.Select(kv => new MaterialProperty
             {
-                Name = kv.Key,
+                Name = kv.Value is TextureSlot ? "$tex.file" : AssimpKey(kv.Key),
                 PropertyType = kv.Value is TextureSlot ? PropertyType.String : PropertyType.Float,
                 TextureType = kv.Value is TextureSlot slot ? slot.TextureType : TextureType.None,
             }).ToArray();
+        }
+
+        private static string AssimpKey(string name)
+        {
+            switch (name)
+            {
+                case nameof(ShininessStrength): return "$mat.shinpercent";
+                case nameof(Reflectivity): return "$mat.reflectivity";
+                case nameof(BumpScaling): return "$mat.bumpscaling";
+                case nameof(Shininess): return "$mat.shininess";
+                default: return "$clr." + name.Substring("Color".Length).ToLowerInvariant();
+            }
         }
 
         private T Get<T>(string name)
