@@ -4,7 +4,7 @@ using Xunit;
 
 public class StageSampleTests
 {
-    private class Clip : IAnimateClip
+    internal class Clip : IAnimateClip
     {
         private readonly string name;
         private readonly List<string> log;
@@ -19,12 +19,13 @@ public class StageSampleTests
         public void Finish() { log.Add(name + ".finish"); isPlaying = false; Finished = true; }
     }
 
-    private class Stage : StageSample
+    internal class Stage : StageSample
     {
+        public bool Hangs;
         public Stage(params IAnimateClip[] clips) : base(clips) { }
-        public override void Instantiate() { }
-        public override void Enter() { }
-        public override void Quit() { }
+        public override void Instantiate() { InstantiateFinished = !Hangs; }
+        public override void Enter() { EnterFinished = true; }
+        public override void Quit() { QuitFinished = true; }
     }
 
     [Fact]
