@@ -17,7 +17,7 @@ namespace UnityEngine.UI
 
         Coroutine m_Fade;
 
-        public static Material defaultGraphicMaterial => s_DefaultUI != null ? s_DefaultUI : (s_DefaultUI = new Material(Shader.Find("UI/Default")));
+        public static Material defaultGraphicMaterial => s_DefaultUI != null ? s_DefaultUI : (s_DefaultUI = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" });
 
         public virtual Color color
         {
