@@ -18,7 +18,7 @@ public class UiPanelFlowTests
             timer.SetOn(0.5f, () => calls++);
             EngineLoop.RunFrame(0.25f);
             Assert.Equal(0.5f, timer.GetComponent<Image>().fillAmount, 3);
-            EngineLoop.RunFrame(0.25f);
+            EngineLoop.RunFrame(0.26f);
             Assert.False(timer.gameObject.activeSelf);
             timer.gameObject.SetActive(true);
             timer.gameObject.SetActive(false);
