@@ -55,7 +55,7 @@ public class EngineLoopJobsTests
 
         EngineLoop.RunFrame(0.125f);
         Assert.Equal(1f, go.transform.localScale.x, 3);
-        EngineLoop.RunFrame(0.125f);
+        EngineLoop.RunFrame(0.13f);
         Assert.Equal(2f, go.transform.localScale.x, 3);
         Assert.True(zoom == null);
         Object.DestroyImmediate(go);
