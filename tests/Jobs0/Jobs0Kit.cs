@@ -32,6 +32,7 @@ static class Jobs0Kit
         readonly HttpListener listener = new HttpListener();
         public string Address { get; }
         public int Requests;
+        public string ETag;
 
         public OneAnswerServer(string body, string contentType = "application/json")
         {
@@ -51,6 +52,7 @@ static class Jobs0Kit
                     try { ctx = listener.GetContext(); } catch { return; }
                     Interlocked.Increment(ref Requests);
                     ctx.Response.ContentType = contentType;
+                    if (ETag != null) ctx.Response.AddHeader("ETag", ETag);
                     ctx.Response.ContentLength64 = bytes.Length;
                     ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     ctx.Response.Close();

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+[Collection("UnityEngine loop")]
+public class ResourceFileDownloadTests
+{
+    static DownloadHandlerTelvarelFile Download(string url)
+    {
+        var request = new UnityWebRequest { url = url };
+        var handler = new DownloadHandlerTelvarelFile(request);
+        request.downloadHandler = handler;
+        request.SendWebRequest();
+        var until = DateTime.Now.AddSeconds(20);
+        while (!request.isDone && DateTime.Now < until)
+        {
+            EngineLoop.RunFrame();
+            Thread.Sleep(5);
+        }
+        Assert.True(request.isDone);
+        return handler;
+    }
+
+    [Fact]
+    public void AResourceIsStoredUnderItsETagAndAFileOfTheSameSizeIsNotFetchedAgain()
+    {
+        string before = Environment.GetEnvironmentVariable("VISION_DATA_DIR");
+        string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Environment.SetEnvironmentVariable("VISION_DATA_DIR", dir);
+        string body = new string('x', 5000) + "模型";
+        try
+        {
+            using (var server = new Jobs0Kit.OneAnswerServer(body, "application/octet-stream") { ETag = "\"40e1a90e65a1\"" })
+            {
+                var first = Download(server.Address + "model.bundle");
+                Assert.False(first.skip);
+                Assert.Equal(DownloadHandlerTelvarelFile.etagToStoredFile("40e1a90e65a1"), first.LocalFile);
+                Assert.StartsWith(Path.GetFullPath(dir), first.LocalFile);
+                Assert.Equal(Encoding.UTF8.GetBytes(body), File.ReadAllBytes(first.LocalFile));
+
+                var again = Download(server.Address + "model.bundle");
+                Assert.True(again.skip);
+                Assert.Equal(first.LocalFile, again.LocalFile);
+            }
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("VISION_DATA_DIR", before);
+            try { Directory.Delete(dir, true); } catch (IOException) { }
+        }
+    }
+
+    [Fact]
+    public void AnETagIsTakenFromBetweenItsQuotes()
+    {
+        Assert.Equal("40e1a90e", DownloadHandlerTelvarelFile.trimEtag("W/\"40e1a90e\""));
+        Assert.Equal("plain", DownloadHandlerTelvarelFile.trimEtag("plain"));
+        Assert.Equal(string.Empty, DownloadHandlerTelvarelFile.trimEtag(null));
+    }
+}
