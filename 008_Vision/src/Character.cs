@@ -930,11 +930,10 @@ internal static class CharacterMotivateHelper
                 }
             }
         };
-        // role.end is read after the begin cut has appended a key at begin, so it reads that new
-        // last key; as long as the cut at begin lands before the old last key, the second check
-        // compares end against begin.
-        if (role.start < begin) cuttingHelper(begin);
+        // The end is cut first: role.end reads the last list entry, which a cut appends, while
+        // role.start reads the first entry, which a cut leaves in place.
         if (role.end > end) cuttingHelper(end);
+        if (role.start < begin) cuttingHelper(begin);
         // Keys exactly on begin or end are kept, including the ones just added.
         role.Keys.RemoveAll(k => k.time < begin || k.time > end);
         role.version++;
