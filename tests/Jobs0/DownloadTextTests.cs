@@ -1,0 +1,25 @@
+using System;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[Collection("UnityEngine loop")]
+public class DownloadTextTests
+{
+    [Fact]
+    public void AnAnnouncementIsFetchedAsText()
+    {
+        string text = null;
+        using (var server = new Jobs0Kit.OneAnswerServer("新版本：字幕支持描边", "text/plain; charset=utf-8"))
+        {
+            DownloadCenter.DownloadText(server.Address + "notice.txt", t => text = t);
+            var until = DateTime.Now.AddSeconds(20);
+            while (text == null && DateTime.Now < until)
+            {
+                EngineLoop.RunFrame();
+                Thread.Sleep(10);
+            }
+        }
+        Assert.Equal("新版本：字幕支持描边", text);
+    }
+}
