@@ -18,7 +18,7 @@ static class Jobs0Kit
             {
                 try { return m.Invoke(target, args); }
                 catch (ArgumentException) { continue; }
-                catch (TargetInvocationException e) { throw e.InnerException; }
+                catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
             }
         }
         throw new MissingMethodException(type.Name, method);
