@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("UnityEngine loop")]
+public class MultiTypeResourcePanelTests : IDisposable
+{
+    readonly LocalHttp server = new LocalHttp();
+    readonly string oldServer = TelvarelAsset.Server;
+
+    public MultiTypeResourcePanelTests()
+    {
+        EditorAssets.Put();
+        TelvarelAsset.Server = server.Address;
+    }
+
+    public void Dispose()
+    {
+        TelvarelAsset.Server = oldServer;
+        server.Dispose();
+    }
+
+    [Fact]
+    public void APanelOverSeveralLibrariesMergesCategoriesOfOneNameAndListsEachAssetOnce()
+    {
+        server.Route("/fsv.0/taxonomy", 200, "{\"code\":\"OK\",\"data\":{\"categories\":[{\"id\":3,\"name\":\"weather\"}]}}");
+        server.Route("/fsv.1/taxonomy", 200, "{\"code\":\"OK\",\"data\":{\"categories\":[{\"id\":7,\"name\":\"weather\"},{\"id\":8,\"name\":\"city\"}]}}");
+        // "全部" holds both libraries' roots: the same query twice, its assets listed once
+        server.Route("/fsv.0?page=1&pagesize=65535", 200,
+            "{\"code\":\"OK\",\"data\":{\"total\":2,\"list\":[{\"name\":\"rain\",\"url\":\"http://x.example/rain\"},{\"name\":\"wind\",\"url\":\"http://x.example/wind\"}]}}");
+
+        var panel = UiKit.Add<EvravelAssetPanelMultipleTypies>("panel");
+        panel.gameObject.SetActive(false);
+        var list = UiKit.Add<RectTransform>("list", UiKit.Add<RectTransform>("view", panel.gameObject).gameObject);
+        var clip = UiKit.Add<EvravelAssetPanelClip>("clip", list.gameObject);
+        var categories = UiKit.Add<Dropdown>("categories", panel.gameObject);
+        UiKit.Set(panel, "typies", new List<EvravelAssetType> { (EvravelAssetType)0, (EvravelAssetType)1 });
+        UiKit.Set(panel, "prefab", clip);
+        UiKit.Set(panel, "keywordField", UiKit.Add<VisionSearchField>("search", panel.gameObject));
+        UiKit.Set(panel, "page", UiKit.Add<VisionPageProvider>("page", panel.gameObject));
+        UiKit.Set(panel, "categories", categories);
+        panel.gameObject.SetActive(true);
+        try
+        {
+            Func<string[]> shown = () => list.GetComponentsInChildren<EvravelAssetPanelClip>().Select(c => c.loadedAssetInfo?.name).ToArray();
+            var until = DateTime.Now.AddSeconds(10);
+            while ((categories.options.Count < 3 || shown().Length < 2) && DateTime.Now < until) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
+            for (int i = 0; i < 20; i++) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
+
+            Assert.Equal("全部", categories.options[0].text);
+            Assert.Equal(new[] { "city", "weather" }, categories.options.Skip(1).Select(o => o.text).OrderBy(t => t));
+            Assert.Equal(new[] { "rain", "wind" }, shown());
+        }
+        finally
+        {
+            UnityEngine.Object.Destroy(panel.gameObject);
+        }
+    }
+}
