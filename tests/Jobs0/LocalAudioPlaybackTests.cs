@@ -9,6 +9,10 @@ public class LocalAudioPlaybackTests
     [Fact]
     public void ALocalAudioClipPlaysOnlyWhileThePlayheadIsInsideItAndLoopsItsFile()
     {
+        // a fresh default project, long enough for the times below, whatever a test before loaded
+        var projectFile = typeof(Vision.MovieDirector.Editor).GetField("__projFile", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        projectFile.SetValue(null, null);
+        Player.CaptureMaxLength = 60;
         string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         Directory.CreateDirectory(dir);
         File.WriteAllBytes(Path.Combine(dir, "music"), new byte[16]);
@@ -51,6 +55,7 @@ public class LocalAudioPlaybackTests
         {
             Player.isPlaying = false;
             Player.Time.time = 0;
+            projectFile.SetValue(null, null);
             UnityEngine.Object.DestroyImmediate(root);
             Directory.Delete(dir, true);
         }

@@ -55,6 +55,8 @@ public class PlayerButtonTests
             if (Player.Setting.Loop != loop) bar.LoopPlay.onClick.Invoke();
             Object.Destroy(bar.gameObject);
             EngineLoop.RunFrame();
+            // the next test starts with the editor's default project again
+            typeof(Vision.MovieDirector.Editor).GetField("__projFile", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             Directory.Delete(dir, true);
         }
     }

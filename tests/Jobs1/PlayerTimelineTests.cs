@@ -40,6 +40,8 @@ public class PlayerTimelineTests : IDisposable
     {
         Player.Stop();
         Call("UnRegisterObject", track);
+        // the next test starts with the editor's default project again
+        typeof(Vision.MovieDirector.Editor).GetField("__projFile", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         Directory.Delete(dir, true);
     }
 

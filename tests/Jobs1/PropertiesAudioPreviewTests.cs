@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 [Collection("UnityEngine loop")]
-public class AudioPreviewTests
+public class PropertiesAudioPreviewTests
 {
     [Fact]
     public void ThePropertiesPanelPlaysACopyOfTheSourcesClipShowsProgressAndStopsWhenTheTimelinePlays()
