@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Vision.MovieDirector;
+
+// Gives Editor.cache a workspace in a fresh temp folder for one test, and forgets it afterwards.
+sealed class TempWorkCache : IDisposable
+{
+    static readonly FieldInfo field = typeof(Editor.CacheMgr).GetField("m_cache", BindingFlags.NonPublic | BindingFlags.Static);
+
+    public readonly string Dir = Path.Combine(Path.GetTempPath(), "jobs3_" + Path.GetRandomFileName());
+    public readonly WorkCache Cache;
+
+    public TempWorkCache()
+    {
+        Cache = WorkCache.Create(Dir);
+        field.SetValue(null, Cache);
+    }
+
+    public static object Call(object target, string name, params object[] args)
+    {
+        var type = target as Type ?? target.GetType();
+        var flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+        for (var t = type; t != null; t = t.BaseType)
+        {
+            foreach (var m in t.GetMethods(flags | BindingFlags.DeclaredOnly))
+                if (m.Name == name && m.GetParameters().Length == args.Length)
+                    return m.Invoke(target is Type ? null : target, args);
+        }
+        throw new MissingMethodException(type.Name, name);
+    }
+
+    public void Dispose()
+    {
+        field.SetValue(null, null);
+        if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
+    }
+}
