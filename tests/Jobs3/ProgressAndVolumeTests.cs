@@ -1,0 +1,74 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("UnityEngine loop")]
+public class ProgressAndVolumeTests
+{
+    static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        var c = new GameObject(name, typeof(RectTransform)).AddComponent<T>();
+        c.transform.SetParent(parent.transform);
+        return c;
+    }
+
+    static void Set(object o, string field, object value) =>
+        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+
+    [Fact]
+    public void TheProgressPanelShowsClampedProgressAndItsCancelButtonRaisesTheFlag()
+    {
+        var go = new GameObject("progress", typeof(RectTransform));
+        go.SetActive(false);
+        var bar = go.AddComponent<VisionProgressBar>();
+        var cancel = Child<Button>(go, "cancel");
+        var slider = Child<Slider>(go, "slider");
+        var title = Child<Text>(go, "title");
+        Set(bar, "cancel", cancel);
+        Set(bar, "progress", slider);
+        Set(bar, "title", title);
+        Set(bar, "message", Child<Text>(go, "message"));
+        go.SetActive(true);
+        Assert.False(go.activeSelf);
+
+        VisionProgressBar.Interactable = true;
+        bar.UpdateDetails("Exporting", "frame 10", 1.7f, true);
+        Assert.True(go.activeSelf && cancel.gameObject.activeSelf);
+        Assert.Equal(1f, slider.value);
+        Assert.Equal("Exporting", title.text);
+        Assert.False(VisionProgressBar.CancelClicked);
+
+        cancel.onClick.Invoke();
+        Assert.True(VisionProgressBar.CancelClicked);
+        Assert.False(cancel.interactable);
+        Object.Destroy(go);
+        VisionProgressBar.CancelClicked = false;
+    }
+
+    [Fact]
+    public void TheMusicVolumeStartsAtHalfWithoutAProjectAndMovingItShowsThePercentForAWhile()
+    {
+        var go = new GameObject("volume", typeof(RectTransform));
+        go.SetActive(false);
+        var volume = go.AddComponent<backgroundMusicFloatingBarVolume>();
+        var slider = Child<Slider>(go, "slider");
+        var label = Child<Text>(new GameObject("label box", typeof(RectTransform)), "label");
+        label.transform.parent.SetParent(go.transform);
+        Set(volume, "volumeTextField", label);
+        go.SetActive(true);
+        EngineLoop.RunFrame();
+        // it hides itself once started, until the music bar opens it
+        Assert.False(go.activeSelf);
+        Assert.Equal(0.5f, slider.value);
+
+        volume.gameObject.SetActive(true);
+        slider.value = 0.379f;
+        Assert.Equal("37", label.text);
+        Assert.True(label.transform.parent.gameObject.activeSelf);
+        EngineLoop.RunFrame(2f);
+        EngineLoop.RunFrame(0.1f);
+        Assert.False(label.transform.parent.gameObject.activeSelf);
+        Object.Destroy(go);
+    }
+}
