@@ -73,7 +73,7 @@ namespace Talbevik.Graphic3D
                         md.Normals = Collect(mesh.Normals);
                     }
 
-                    md.hasNormal = md.Normals.Length != 0;
+                    md.hasNormal = (md.Normals?.Length ?? 0) != 0;
                     // Normals are recalculated only when none were imported.
                     md.RecalculateNormal = !md.hasNormal;
                     md.Optimize = true;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 [Collection("UnityEngine loop")]
-public class NumberBoxTests
+public class InputableNumberBoxTests
 {
     static void Set(object o, string field, object value)
     {
