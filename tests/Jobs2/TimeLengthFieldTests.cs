@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,6 +8,7 @@ public class TimeLengthFieldTests
     [Fact]
     public void TypingHoursMinutesSecondsSetsTheMovieLengthAndTheFieldShowsItPadded()
     {
+        Jobs2Kit.PrepareProject();
         var oldLength = Player.CaptureMaxLength;
         var root = new GameObject("time bar", typeof(RectTransform));
         var c = root.AddComponent<TimeAndTimeScaleController>();
@@ -42,7 +42,7 @@ public class TimeLengthFieldTests
         }
         finally
         {
-            typeof(Player).GetMethod("UnRegisterObject", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { c });
+            Jobs2Kit.Call(typeof(Player), "UnRegisterObject", null, c);
             TalbevikCor.MVC.Core.Facade.instance.RemoveMediator(c.mediatorName);
             Player.CaptureMaxLength = oldLength;
             Object.Destroy(root);

@@ -1,0 +1,22 @@
+using System;
+using System.Reflection;
+using Vision.MovieDirector;
+
+// What Editor.Main does before the editor's parts run, and a way to call their internal members.
+static class Jobs2Kit
+{
+    public static object Call(Type t, string name, object target, params object[] args)
+    {
+        return t.GetMethod(name, BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
+    }
+
+    // Editor.Main's ProjectPrepare: the player's first use needs the particle manager.
+    public static void PrepareProject()
+    {
+        Call(typeof(Editor), "ProjectPrepare", null);
+    }
+
+    public static void InitCache() => Call(typeof(Editor.CacheMgr), "Init", null);
+
+    public static void ClearCache() => Call(typeof(Editor.CacheMgr), "Clear", null);
+}
