@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using Vision.MovieDirector;
 
@@ -7,8 +8,16 @@ static class Jobs2Kit
 {
     public static object Call(Type t, string name, object target, params object[] args)
     {
-        return t.GetMethod(name, BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
+        var all = BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        return t.GetMethods(all).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(target, args);
     }
+
+    public static object Get(Type t, string name, object target = null)
+    {
+        return t.GetField(name, BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+    }
+
+    public static Type Type(string name) => typeof(Player).Assembly.GetType(name, true);
 
     // Editor.Main's ProjectPrepare: the player's first use needs the particle manager.
     public static void PrepareProject()
