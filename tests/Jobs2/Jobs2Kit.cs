@@ -17,6 +17,11 @@ static class Jobs2Kit
         return t.GetField(name, BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
     }
 
+    public static void Set(Type t, string name, object target, object value)
+    {
+        t.GetField(name, BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
     public static Type Type(string name) => typeof(Player).Assembly.GetType(name, true);
 
     // Editor.Main's ProjectPrepare: the player's first use needs the particle manager.
