@@ -30,6 +30,16 @@ static class Jobs2Kit
         Call(typeof(Editor), "ProjectPrepare", null);
     }
 
+    // The editor's data asset (Resources "Data/Data"), as the build would hold it: here with no sprites.
+    public static void PutEditorData()
+    {
+        if (UnityEngine.Resources.Load("Data/Data") != null) return;
+        var data = UnityEngine.ScriptableObject.CreateInstance<Vision.Config.EditorConfig>();
+        var sprites = typeof(Vision.Config.EditorConfig).GetField("GlobalSpriteMap", BindingFlags.Instance | BindingFlags.NonPublic);
+        sprites.SetValue(data, Array.CreateInstance(sprites.FieldType.GetElementType(), 0));
+        UnityEngine.Resources.Put("Data/Data", data);
+    }
+
     public static void InitCache() => Call(typeof(Editor.CacheMgr), "Init", null);
 
     public static void ClearCache() => Call(typeof(Editor.CacheMgr), "Clear", null);
