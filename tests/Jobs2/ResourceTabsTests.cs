@@ -1,56 +1,77 @@
-using System.Collections.Generic;
-using TalbevikCor.MVC.Interfaces;
-using TalbevikCor.MVC.Patterns;
+using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Editor = Vision.MovieDirector.Editor;
+using Object = UnityEngine.Object;
 
 [Collection("UnityEngine loop")]
 public class ResourceTabsTests
 {
-    class Listener : IMediator
-    {
-        public readonly List<string> Heard = new List<string>();
-        public string mediatorName { get; set; } = "resource tabs listener";
-        public string[] listNotificationInterests() => new[] { "DrawResourcePanelAudio", "DrawResourcePanelScene" };
-        public void HandleNotification(Notification n) => Heard.Add(n.name);
-        public void SendNotification(string name, object data = null) { }
-    }
-
     static ResourcesPanelTabitem Tab(string name, GameObject parent)
     {
         var toggle = UiKit.Add<Toggle>(name, parent);
         return toggle.gameObject.AddComponent<ResourcesPanelTabitem>();
     }
 
-    [Fact]
-    public void SwitchingATabOnAsksForItsPanelAndNamedTabsCanBeHidden()
+    // The drawer's inspector list: one (key, panel) pair per tab.
+    static Array Panels(params (string key, ResourcesPanelBase panel)[] pairs)
     {
-        var panel = UiKit.Add<ResourcesPanel>("resources");
-        var audio = Tab("Audio", panel.gameObject);
-        var scene = Tab("Scene", panel.gameObject);
-        UiKit.Set(panel, "messageButtons", new[] { audio, scene });
-        var listener = new Listener();
-        Editor.Notifications.RegisterMediator(listener);
+        var type = typeof(ResourcesPanelDrawer).GetNestedType("DarwProperties", BindingFlags.NonPublic);
+        var array = Array.CreateInstance(type, pairs.Length);
+        for (int i = 0; i < pairs.Length; i++)
+        {
+            var item = Activator.CreateInstance(type);
+            type.GetField("key").SetValue(item, pairs[i].key);
+            type.GetField("Panel").SetValue(item, pairs[i].panel);
+            array.SetValue(item, i);
+        }
+        return array;
+    }
+
+    [Fact]
+    public void SwitchingATabOnShowsItsPanelAloneAndNamedTabsCanBeHidden()
+    {
+        var root = new GameObject("resources", typeof(RectTransform));
+        root.SetActive(false);
+        var tabs = UiKit.Add<ResourcesPanel>("tabs", root);
+        var audio = Tab("Audio", tabs.gameObject);
+        var scene = Tab("Scene", tabs.gameObject);
+        UiKit.Set(tabs, "messageButtons", new[] { audio, scene });
+        var drawer = UiKit.Add<ResourcesPanelDrawer>("drawer", root);
+        var audioPanel = UiKit.Add<ResourcesPanelEmpty>("audio panel", root);
+        var scenePanel = UiKit.Add<ResourcesPanelEmpty>("scene panel", root);
+        var empty = UiKit.Add<ResourcesPanelEmpty>("empty", root);
+        UiKit.Set(drawer, "panelProperties", Panels(("Audio", audioPanel), ("Scene", scenePanel)));
+        UiKit.Set(drawer, "ClearDefault", empty);
         try
         {
+            root.SetActive(true);
             EngineLoop.RunFrame(0.02f);
-            audio.GetComponent<Toggle>().isOn = true;
-            audio.GetComponent<Toggle>().isOn = false;
-            scene.GetComponent<Toggle>().isOn = true;
-            Assert.Equal(new[] { "DrawResourcePanelAudio", "DrawResourcePanelScene" }, listener.Heard);
-            Assert.Equal(new[] { "Audio", "Scene", "Create" }, panel.listNotificationInterests());
+            Assert.True(audioPanel.gameObject.activeSelf);
+            Assert.False(scenePanel.gameObject.activeSelf);
 
-            Jobs2Kit.Call(typeof(ResourcesPanel), "MessageButtonsSetStates", panel, false, new[] { "Scene", "Nothing" });
+            scene.GetComponent<Toggle>().isOn = true;
+            Assert.True(scenePanel.gameObject.activeSelf);
+            Assert.False(audioPanel.gameObject.activeSelf);
+            // 关掉一个页签不发消息
+            scene.GetComponent<Toggle>().isOn = false;
+            Assert.True(scenePanel.gameObject.activeSelf);
+
+            Editor.Notifications.SendNotification("ClearPanel", null);
+            Assert.True(empty.gameObject.activeSelf);
+            Assert.False(scenePanel.gameObject.activeSelf);
+
+            Jobs2Kit.Call(typeof(ResourcesPanel), "MessageButtonsSetStates", tabs, false, new[] { "Scene", "Nothing" });
             Assert.True(audio.gameObject.activeSelf);
             Assert.False(scene.gameObject.activeSelf);
         }
         finally
         {
-            Editor.Notifications.RemoveMediator(listener.mediatorName);
-            Editor.Notifications.RemoveMediator(panel.mediatorName);
-            Object.DestroyImmediate(panel.gameObject);
+            Editor.Notifications.RemoveMediator(drawer.mediatorName);
+            Editor.Notifications.RemoveMediator(tabs.mediatorName);
+            Object.DestroyImmediate(root);
         }
     }
 }
