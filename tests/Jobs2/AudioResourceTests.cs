@@ -1,0 +1,107 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[Collection("UnityEngine loop")]
+public class AudioResourceTests
+{
+    static byte[] Wav(int rate, int samples)
+    {
+        using (var ms = new MemoryStream())
+        using (var w = new BinaryWriter(ms))
+        {
+            w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + samples * 2); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
+            w.Write(Encoding.ASCII.GetBytes("data")); w.Write(samples * 2); w.Write(new byte[samples * 2]);
+            w.Flush();
+            return ms.ToArray();
+        }
+    }
+
+    [Fact]
+    public void AnAudioEntryReadFromItsMetaFileNamesTheSoundAndLoadsItsClip()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(dir);
+        try
+        {
+            var wav = Path.Combine(dir, "rain.wav");
+            File.WriteAllBytes(wav, Wav(8000, 12000));
+            File.WriteAllText(wav + ".meta", "{}");
+            var entry = new ResourceContentAudio(new AudioInfo { Duration = TimeSpan.FromSeconds(1.5).Ticks }, new FileInfo(wav + ".meta"));
+            Assert.Equal("rain", entry.Name);
+            Assert.Equal(wav, entry.GetFilePath());
+            Assert.Equal(new FileInfo(wav).Length, entry.Size);
+            Assert.Equal(TimeSpan.FromSeconds(1.5), entry.Length);
+
+            entry.audioType = AudioType.WAV;
+            TalbevikCor.Unity.CoroutineHelper.PushCoroutine((IEnumerator)Jobs2Kit.Call(typeof(ResourceContentAudio), "PrepareAudio", entry));
+            var watch = Stopwatch.StartNew();
+            while (!entry.AudioClip && watch.ElapsedMilliseconds < 10000)
+            {
+                EngineLoop.RunFrame(0.02f);
+                Thread.Sleep(5);
+            }
+            Assert.Equal(1.5f, entry.AudioClip.length, 3);
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+
+    [Fact]
+    public void AnAudioRowShowsLengthAndSizeAndItsPlayAndPauseButtonsSwap()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(dir);
+        var root = new GameObject("audio row", typeof(RectTransform));
+        try
+        {
+            var wav = Path.Combine(dir, "rain.wav");
+            File.WriteAllBytes(wav, Wav(8000, 12000));
+            File.WriteAllText(wav + ".meta", "{}");
+            var entry = new ResourceContentAudio(new AudioInfo { Duration = TimeSpan.FromSeconds(1.5).Ticks }, new FileInfo(wav + ".meta"));
+
+            root.SetActive(false);
+            var row = root.AddComponent<ResourcesPanelAudioClip>();
+            var name = UiKit.Add<UnityEngine.UI.Text>("name", root);
+            var info = UiKit.Add<UnityEngine.UI.Text>("info", root);
+            var play = UiKit.Add<UnityEngine.UI.Button>("play", root);
+            var pause = UiKit.Add<UnityEngine.UI.Button>("pause", root);
+            var source = root.AddComponent<AudioSource>();
+            source.clip = AudioClip.Create("rain", 12000, 1, 8000, false);
+            var detail = UiKit.Add<alt_Image>("detail", root);
+            UiKit.Set(detail, "target", new GameObject("alt"));
+            foreach (var (field, value) in new (string, object)[] { ("NameText", name), ("InfoText", info), ("Play", play), ("Pause", pause),
+                ("AddToScene", UiKit.Add<UnityEngine.UI.Button>("add", root)), ("source", source), ("detail", detail), ("anim", root.AddComponent<Animator>()) })
+                UiKit.Set(row, field, value);
+            root.SetActive(true);
+            EngineLoop.RunFrame(0.02f);
+
+            Jobs2Kit.Call(typeof(ResourcesPanelAudioClip), "SetAudioInfo", row, entry);
+            Assert.Equal("rain", name.text);
+            Assert.Equal("00:00:01.500 | 23.48 Kb", info.text);
+            Assert.True(play.gameObject.activeSelf);
+            Assert.False(pause.gameObject.activeSelf);
+
+            play.onClick.Invoke();
+            Assert.True(source.isPlaying);
+            Assert.False(play.gameObject.activeSelf);
+            Assert.True(pause.gameObject.activeSelf);
+            pause.onClick.Invoke();
+            Assert.False(source.isPlaying);
+            Assert.True(play.gameObject.activeSelf);
+        }
+        finally
+        {
+            UnityEngine.Object.DestroyImmediate(root);
+            Directory.Delete(dir, true);
+        }
+    }
+}
