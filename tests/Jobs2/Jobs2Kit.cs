@@ -30,14 +30,13 @@ static class Jobs2Kit
         Call(typeof(Editor), "ProjectPrepare", null);
     }
 
-    // The editor's data asset (Resources "Data/Data"), as the build would hold it: here with no sprites.
+    // The editor's data asset (Resources "Data/Data"), the one all tests share (EditorAssets), here with no sprites.
     public static void PutEditorData()
     {
-        if (UnityEngine.Resources.Load("Data/Data") != null) return;
-        var data = UnityEngine.ScriptableObject.CreateInstance<Vision.Config.EditorConfig>();
+        EditorAssets.Put();
+        var data = UnityEngine.Resources.Load("Data/Data");
         var sprites = typeof(Vision.Config.EditorConfig).GetField("GlobalSpriteMap", BindingFlags.Instance | BindingFlags.NonPublic);
-        sprites.SetValue(data, Array.CreateInstance(sprites.FieldType.GetElementType(), 0));
-        UnityEngine.Resources.Put("Data/Data", data);
+        if (sprites.GetValue(data) == null) sprites.SetValue(data, Array.CreateInstance(sprites.FieldType.GetElementType(), 0));
     }
 
     public static void InitCache() => Call(typeof(Editor.CacheMgr), "Init", null);
