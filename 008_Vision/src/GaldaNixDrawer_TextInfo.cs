@@ -73,8 +73,7 @@ public class GaldaNixDrawer_TextInfo : PropertyDrawer<GaldaNix_TextInfo>
 
     private void UpdateFieldColorByColorPicker()
     {
-        // forceResult asks the picker for its current colour while the user is still picking, so
-        // the field follows the picker live.
+        // The picker's current colour, alpha included, so the field follows the picker live.
         Color color = Evravel.ColorPicker.Picker.GetColor(true);
         FontColor.SetColor(color);
     }
