@@ -148,7 +148,7 @@ public class CanvasLayerBehaviour : SceneObjectBehaviour
         [System.NonSerialized, LitJson.IgnoreAttribute]
         ICanvasLayer canvasLayer;
         public string guid;
-        public TransformData snap;
+        public TransformData snap = new TransformData();
 
         public new RawImageClip[] images;
         public TextClip[] texts;
