@@ -81,9 +81,9 @@ public class w2sIndexField4RoleNavAgent : w2sIndexFieldUGUI, IPointerEnterHandle
 
     private bool isTargetExist() {
         try {
-            // The null-conditional on a destroyed Unity object can still reach gameObject and
-            // throw; that case is caught below and counted as missing.
-            if (!referenceAgent?.gameObject) {
+            // Unity's bool test counts a destroyed agent as missing; reading its gameObject would
+            // throw MissingReferenceException, which the catch below does not take.
+            if (!referenceAgent) {
                 return false;
             }
             return true;
