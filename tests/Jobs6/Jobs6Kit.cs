@@ -1,95 +1,71 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
 namespace Jobs6
 {
-    // Reaches the program's internal and private members as its own callers and a scene would.
+    // Reaches internal and private members as the program's callers and a scene would; target may be a Type for statics.
     static class Jobs6Kit
     {
         const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
 
         public static Type Type(string name) => typeof(Player).Assembly.GetType(name, true);
 
-        // Calls the first method of that name and arity, looking up the base classes too; target may be a Type for statics.
+        static object Self(object target) => target is Type ? null : target;
+
         public static object Call(object target, string name, params object[] args)
         {
-            var type = target as Type ?? target.GetType();
-            for (var t = type; t != null; t = t.BaseType)
-                foreach (var m in t.GetMethods(All))
-                    if (m.Name == name && m.GetParameters().Length == args.Length && Fits(m, args))
+            for (var t = target as Type ?? target.GetType(); t != null; t = t.BaseType)
+                foreach (var m in t.GetMethods(All).Where(m => m.Name == name && m.GetParameters().Length == args.Length))
+                    if (m.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i])).All(ok => ok))
                     {
-                        try { return m.Invoke(target is Type ? null : target, args); }
-                        catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+                        try { return m.Invoke(Self(target), args); }
+                        catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
                     }
-            throw new MissingMethodException(type.Name, name);
-        }
-
-        static bool Fits(MethodInfo m, object[] args)
-        {
-            var ps = m.GetParameters();
-            for (int i = 0; i < ps.Length; i++)
-                if (args[i] != null && !ps[i].ParameterType.IsInstanceOfType(args[i])) return false;
-            return true;
+            throw new MissingMethodException(name);
         }
 
         public static object Get(object target, string name)
         {
-            var type = target as Type ?? target.GetType();
-            for (var t = type; t != null; t = t.BaseType)
+            for (var t = target as Type ?? target.GetType(); t != null; t = t.BaseType)
             {
                 var f = t.GetField(name, All);
-                if (f != null) return f.GetValue(target is Type ? null : target);
+                if (f != null) return f.GetValue(Self(target));
                 var p = t.GetProperty(name, All);
-                if (p != null) return p.GetValue(target is Type ? null : target);
+                if (p != null) return p.GetValue(Self(target));
             }
-            throw new MissingMemberException(type.Name, name);
+            throw new MissingMemberException(name);
         }
 
         public static void Set(object target, string name, object value)
         {
-            var type = target as Type ?? target.GetType();
-            for (var t = type; t != null; t = t.BaseType)
+            for (var t = target as Type ?? target.GetType(); t != null; t = t.BaseType)
             {
-                var f = t.GetField(name, All);
-                if (f != null) { f.SetValue(target is Type ? null : target, value); return; }
-                var p = t.GetProperty(name, All);
-                if (p != null && p.CanWrite) { p.SetValue(target is Type ? null : target, value); return; }
-                if (p != null)
-                {
-                    var backing = t.GetField("<" + name + ">k__BackingField", All);
-                    if (backing != null) { backing.SetValue(target is Type ? null : target, value); return; }
-                }
+                var f = t.GetField(name, All) ?? t.GetField("<" + name + ">k__BackingField", All);
+                if (f != null) { f.SetValue(Self(target), value); return; }
             }
-            throw new MissingMemberException(type.Name, name);
+            throw new MissingMemberException(name);
         }
-
-        public static T Add<T>(string name, GameObject parent = null) where T : Component => UiKit.Add<T>(name, parent);
     }
-}
 
-namespace Jobs6
-{
-    // The scene's VAEditor as far as small parts read it (VAEditor.Editor, its timeline offset), without running its Awake.
-    sealed class SceneEditor : System.IDisposable
+    // The scene's VAEditor as far as small parts read it (VAEditor.Editor and its timeline offset), without running its Awake.
+    sealed class SceneEditor : IDisposable
     {
-        public readonly GameObject Host = new GameObject("[VAEditor]");
-        public readonly VAEditor Editor;
-        public readonly TimelineGUIOffset Offset;
+        readonly GameObject host = new GameObject("[VAEditor]");
 
         public SceneEditor()
         {
-            Host.SetActive(false);
-            Editor = Host.AddComponent<VAEditor>();
-            Offset = Host.AddComponent<TimelineGUIOffset>();
-            Jobs6Kit.Set(Editor, "GUIOffset", Offset);
-            Jobs6Kit.Set(typeof(VAEditor), "Editor", Editor);
+            host.SetActive(false);
+            var editor = host.AddComponent<VAEditor>();
+            Jobs6Kit.Set(editor, "GUIOffset", host.AddComponent<TimelineGUIOffset>());
+            Jobs6Kit.Set(typeof(VAEditor), "Editor", editor);
         }
 
         public void Dispose()
         {
             Jobs6Kit.Set(typeof(VAEditor), "Editor", null);
-            UnityEngine.Object.DestroyImmediate(Host);
+            UnityEngine.Object.DestroyImmediate(host);
         }
     }
 }
