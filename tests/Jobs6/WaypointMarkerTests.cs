@@ -67,6 +67,7 @@ namespace Jobs6
             finally
             {
                 if (point) Object.DestroyImmediate(point);
+                Jobs6Kit.Set(typeof(w2sIndexField4RoleNavAgent), "lastActived", null);
                 Object.DestroyImmediate(a.gameObject);
                 Object.DestroyImmediate(b.gameObject);
                 Object.DestroyImmediate(cam);
