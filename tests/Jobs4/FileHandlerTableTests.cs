@@ -1,0 +1,35 @@
+using Vision.MovieDirector;
+using Xunit;
+
+namespace Jobs4
+{
+    [Collection("UnityEngine loop")]
+    public class FileHandlerTableTests
+    {
+        [Fact]
+        public void EachSavedFileTypeHasItsLoaderAndFilesWithoutOneAreNotMarkedHandled()
+        {
+            var last = Jobs2Kit.Get(typeof(VisionFileHandlerUtil), "lastInstance");
+            using (new TempWorkCache())
+            try
+            {
+                var util = new VisionFileHandlerUtil();
+                Assert.Same(util, Jobs2Kit.Get(typeof(VisionFileHandlerUtil), "lastInstance"));
+                Assert.IsType<VisionFileCreateContentTimeline>(Jobs0Kit.Call(util, "GetHandler", typeof(ContentContainerFile)));
+                Assert.IsType<VisionFileCreationCanvasLayer>(Jobs0Kit.Call(util, "GetHandler", typeof(CanvasLayerBehaviour.CanvasLayerProfile).FullName));
+                Assert.IsType<VisionFileCreateTTSAudio>(Jobs0Kit.Call(util, "GetHandler", Jobs2Kit.Type("Audio_TTS_File")));
+                Assert.Null(Jobs0Kit.Call(util, "GetHandler", typeof(VisionFileSrt)));
+
+                // 没有处理器的文件与 TTS 文件: 不处理, 也不记为已处理
+                var srt = new VisionFileSrt();
+                util.Handle(srt);
+                util.Handle(null);
+                Assert.False(util.isAlreadyHandled(srt));
+            }
+            finally
+            {
+                Jobs2Kit.Set(typeof(VisionFileHandlerUtil), "lastInstance", null, last);
+            }
+        }
+    }
+}

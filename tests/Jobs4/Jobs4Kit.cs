@@ -1,0 +1,30 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace Jobs4
+{
+    // The timeline panel a scene would hold: a TimelineGUIManager with its row prefabs, awake but not started.
+    static class Jobs4Kit
+    {
+        public static TimelineGUIManager TimelinePanel(params TimeLineGUISample[] prefabs)
+        {
+            var go = new GameObject("timelines", typeof(RectTransform));
+            go.SetActive(false);
+            var manager = go.AddComponent<TimelineGUIManager>();
+            var field = typeof(TimelineGUIManager).GetField("Prefabs", BindingFlags.Instance | BindingFlags.NonPublic);
+            var entryType = field.FieldType.GetElementType();
+            var entries = Array.CreateInstance(entryType, prefabs.Length);
+            for (int i = 0; i < prefabs.Length; i++)
+            {
+                object entry = Activator.CreateInstance(entryType);
+                entryType.GetField("Name").SetValue(entry, prefabs[i].GetType().Name);
+                entryType.GetField("Sample").SetValue(entry, prefabs[i]);
+                entries.SetValue(entry, i);
+            }
+            field.SetValue(manager, entries);
+            go.SetActive(true);
+            return manager;
+        }
+    }
+}

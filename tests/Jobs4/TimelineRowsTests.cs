@@ -1,0 +1,44 @@
+using UnityEngine;
+using Xunit;
+
+namespace Jobs4
+{
+    [Collection("UnityEngine loop")]
+    public class TimelineRowsTests
+    {
+        [Fact]
+        public void AContentRowIsReusedWhileFreeAndNewRowsGetTheNextIndexAndTheirOwnId()
+        {
+            using (new TempWorkCache())
+            {
+                var prefab = UiKit.Add<TimelineContent>("content row");
+                var panel = Jobs4Kit.TimelinePanel(prefab);
+                try
+                {
+                    Assert.False(prefab.gameObject.activeSelf);
+                    var first = (TimelineContent)Jobs0Kit.CallOn(typeof(TimelineGUIManager), null, "TryGetTimelineByFreeTime", 1f, 2f);
+                    Assert.Equal(0, first.TimelineIndex);
+                    Assert.Same(panel.transform, first.transform.parent);
+                    Assert.True(first.gameObject.activeSelf);
+                    Assert.Same(first, Jobs0Kit.CallOn(typeof(TimelineGUIManager), null, "TryGetTimelineByFreeTime", 1.5f, 3f));
+
+                    var second = TimelineGUIManager.CreateNewTimeline();
+                    Assert.Equal(1, second.TimelineIndex);
+                    Assert.NotEqual(0, second.timelineID);
+                    Assert.NotEqual(first.timelineID, second.timelineID);
+                    Assert.Same(second, TimelineGUIManager.FindTimeline(second.timelineID));
+                    Assert.Equal(2, TimelineGUIManager.GetAllTimeline().Length);
+
+                    Jobs0Kit.CallOn(typeof(TimelineGUIManager), null, "UnRegisterTimeline", first);
+                    Assert.Null(TimelineGUIManager.FindTimeline(first.timelineID));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(panel.gameObject);
+                    Object.DestroyImmediate(prefab.gameObject);
+                }
+                Assert.False(TimelineGUIManager.IsReady);
+            }
+        }
+    }
+}
