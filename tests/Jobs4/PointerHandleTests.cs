@@ -1,0 +1,43 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Jobs4
+{
+    [Collection("UnityEngine loop")]
+    public class PointerHandleTests
+    {
+        [Fact]
+        public void MovingThePointerWritesTheNewPointBackButTurningOrScalingDoesNot()
+        {
+            // 材质已由先前的指针建好 (共享的静态材质), 这里不再从编辑器资源中读取
+            var shader = typeof(PointerSelector).GetField("uiShader", BindingFlags.Static | BindingFlags.NonPublic);
+            var before = shader.GetValue(null);
+            if (before == null) shader.SetValue(null, Shader.Find("Battlehub/RTHandles/Models/ArrowShader"));
+            var pointer = new GameObject("pointer").AddComponent<PointerSelector>();
+            try
+            {
+                var moves = 0;
+                var binder = new PointBinder { point = new Vector3(1, 2, 3) };
+                binder.changeCallback = p => moves++;
+                Jobs0Kit.Call(pointer, "SetBinder", binder);
+                Assert.Equal(new Vector3(1, 2, 3), pointer.GetPosition());
+
+                pointer.SetPosition(new Vector3(4, 0, 4));
+                Assert.Equal(new Vector3(4, 0, 4), binder.point);
+                Assert.Equal(1, moves);
+                pointer.SetEulerAngles(new Vector3(0, 45, 0));
+                pointer.SetLocalScale(500);
+                Assert.Equal(1, moves);
+                Assert.Equal(100f, pointer.GetScale());
+                pointer.SetLocalScale(0);
+                Assert.Equal(Vector3.one * 0.01f, pointer.transform.localScale);
+            }
+            finally
+            {
+                shader.SetValue(null, before);
+                Object.DestroyImmediate(pointer.gameObject);
+            }
+        }
+    }
+}
