@@ -4,6 +4,32 @@ using UnityEngine;
 
 namespace Jobs4
 {
+    // The scene view: a main camera and the ViewController that drives it, settled past the view ball's one-second alignment.
+    sealed class MainView : IDisposable
+    {
+        public readonly Camera Camera;
+        public readonly GameObject Controller;
+        public readonly Transform Ball;
+
+        public MainView()
+        {
+            var cam = new GameObject("main camera");
+            cam.tag = "MainCamera";
+            Camera = cam.AddComponent<Camera>();
+            Controller = new GameObject("view controller");
+            Controller.AddComponent<ViewController>();
+            Ball = (Transform)typeof(ViewController).GetProperty("ViewControlBall", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            for (int i = 0; i < 4; i++) EngineLoop.RunFrame(0.5f);
+        }
+
+        public void Dispose()
+        {
+            UnityEngine.Object.DestroyImmediate(Controller);
+            UnityEngine.Object.DestroyImmediate(Ball.gameObject);
+            UnityEngine.Object.DestroyImmediate(Camera.gameObject);
+        }
+    }
+
     // The timeline panel a scene would hold: a TimelineGUIManager with its row prefabs, awake but not started.
     static class Jobs4Kit
     {

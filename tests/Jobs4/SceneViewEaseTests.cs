@@ -9,18 +9,13 @@ namespace Jobs4
         [Fact]
         public void TheSceneCameraEasesTowardTheViewBallAndASnapPutsTheBallBack()
         {
-            var cam = new GameObject("main camera");
-            cam.tag = "MainCamera";
-            cam.AddComponent<Camera>();
-            GameObject host = null;
+            var view = new MainView();
+            var cam = view.Camera.gameObject;
+            var ball = view.Ball;
             try
             {
-                Assert.Same(cam.GetComponent<Camera>(), Camera.main);
-                host = new GameObject("view controller");
-                host.AddComponent<ViewController>();
-                var ball = (Transform)typeof(ViewController).GetProperty("ViewControlBall", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+                Assert.Same(view.Camera, Camera.main);
                 // 一秒后视图球对齐到相机
-                for (int i = 0; i < 4; i++) EngineLoop.RunFrame(0.5f);
                 Assert.Equal(cam.transform.position, ball.position);
 
                 ViewController.TakeSnap();
@@ -40,8 +35,7 @@ namespace Jobs4
             }
             finally
             {
-                if (host) Object.DestroyImmediate(host);
-                Object.DestroyImmediate(cam);
+                view.Dispose();
             }
         }
     }
