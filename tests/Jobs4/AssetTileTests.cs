@@ -1,0 +1,60 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jobs4
+{
+    [Collection("UnityEngine loop")]
+    public class AssetTileTests
+    {
+        static IAssetsDrawer<ICanvasAnimateData> Tile(string name, GameObject parent)
+        {
+            var tile = UiKit.Add<IAssetsDrawer<ICanvasAnimateData>>(name, parent);
+            UiKit.Set(tile, "titleText", UiKit.Add<Text>("title", tile.gameObject));
+            UiKit.Set(tile, "previewImage", UiKit.Add<RawImage>("preview", tile.gameObject));
+            UiKit.Set(tile, "pointerEnterGraphic", UiKit.Add<Image>("hover", tile.gameObject));
+            UiKit.Set(tile, "selectedMark", UiKit.Add<Image>("mark", tile.gameObject));
+            return tile;
+        }
+
+        static bool Marked(IAssetsDrawer<ICanvasAnimateData> tile) => tile.transform.Find("mark").gameObject.activeSelf;
+
+        [Fact]
+        public void ATileShowsItsAssetAndPressingItMakesItTheOnlySelectedTileOfItsPicker()
+        {
+            var go = new GameObject("picker", typeof(RectTransform));
+            go.SetActive(false);
+            var picker = go.AddComponent<IAssetPickWindow<ICanvasAnimateData>>();
+            try
+            {
+                var a = Tile("a", go);
+                var b = Tile("b", go);
+                Jobs0Kit.Call(a, "SetParent", picker);
+                Jobs0Kit.Call(b, "SetParent", picker);
+                var thumb = new Texture2D(64, 32);
+                a.SetContent(new ICanvasAnimateData { Name = "淡入", CustomThumbnail = thumb });
+                Assert.Equal("淡入", a.transform.Find("title").GetComponent<Text>().text);
+                var preview = a.transform.Find("preview").GetComponent<RawImage>();
+                Assert.Same(thumb, preview.texture);
+                Assert.Equal(new Vector2(64, 32), preview.rectTransform.sizeDelta);
+
+                a.OnPointerDown(UiKit.Pointer());
+                Assert.True(Marked(a));
+                b.OnPointerDown(UiKit.Pointer());
+                Assert.False(Marked(a));
+                Assert.True(Marked(b));
+                b.OnPointerDown(UiKit.Pointer());
+                Assert.True(Marked(b));
+
+                a.OnPointerEnter(UiKit.Pointer());
+                Assert.True(a.transform.Find("hover").gameObject.activeSelf);
+                a.OnPointerExit(UiKit.Pointer());
+                Assert.False(a.transform.Find("hover").gameObject.activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+            }
+        }
+    }
+}
