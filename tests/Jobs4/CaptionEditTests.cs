@@ -1,0 +1,55 @@
+using System.IO;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Jobs4
+{
+    [Collection("UnityEngine loop")]
+    public class CaptionEditTests
+    {
+        [Fact]
+        public void ADoubleClickedCaptionTakesTypedTextAndSubmittingItEmptyRemovesIt()
+        {
+            Jobs2Kit.PrepareProject();
+            Jobs2Kit.PutEditorData();
+            Jobs2Kit.InitCache();
+            var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
+            try
+            {
+                var srt = new VisionFileSrt();
+                var player = go.AddComponent<SubtitlePlayer>();
+                Jobs2Kit.Call(typeof(SubtitlePlayer), "Init", player);
+                var caption = player.TMPRo;
+                var input = caption.GetComponent<TMP_InputField>();
+                Assert.Equal(TextAlignmentOptions.BottomLeft, caption.GetTxtComponent().alignment);
+                Assert.False(input.enabled);
+                player.TryAddSubtitleAt(1f, "你好");
+                player.Seek(1.5f);
+
+                caption.GetTxtComponent().color = new Color(1f, 0.8f, 0f);
+                Jobs0Kit.Call(caption, "OnDoubleClick");
+                Assert.True(input.enabled);
+                Assert.True(caption.isFieldEditing);
+                Assert.Equal(0.2f, input.caretColor.g, 4);
+                Assert.Equal(1f, input.caretColor.b, 4);
+                Assert.Equal(0.2f, input.selectionColor.g, 4);
+                Assert.Equal(0.65f, input.selectionColor.a, 4);
+
+                input.text = "改好了";
+                input.onSubmit.Invoke(input.text);
+                Assert.Equal("改好了", Assert.Single(srt.list).content);
+                Assert.Contains("改好了", File.ReadAllText(srt.Path));
+
+                input.text = "";
+                input.onSubmit.Invoke(input.text);
+                Assert.Empty(srt.list);
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+                Jobs2Kit.ClearCache();
+            }
+        }
+    }
+}
