@@ -10,9 +10,13 @@ namespace Jobs4
         public readonly Camera Camera;
         public readonly GameObject Controller;
         public readonly Transform Ball;
+        static readonly PropertyInfo levelArt = typeof(Editor3D_LevelArt).GetProperty("lastEditor");
+        readonly object levelArtBefore = levelArt.GetValue(null);
 
         public MainView()
         {
+            // ViewController.Start listens for the level-art editor's scene loads
+            if (levelArtBefore == null) new Editor3D_LevelArt();
             var cam = new GameObject("main camera");
             cam.tag = "MainCamera";
             Camera = cam.AddComponent<Camera>();
@@ -27,12 +31,24 @@ namespace Jobs4
             UnityEngine.Object.DestroyImmediate(Controller);
             UnityEngine.Object.DestroyImmediate(Ball.gameObject);
             UnityEngine.Object.DestroyImmediate(Camera.gameObject);
+            levelArt.SetValue(null, levelArtBefore);
         }
     }
 
     // The timeline panel a scene would hold: a TimelineGUIManager with its row prefabs, awake but not started.
     static class Jobs4Kit
     {
+        // A content-row prefab as the scene holds it: its clip pool in place before it wakes.
+        public static TimelineContent ContentRowPrefab()
+        {
+            var go = new GameObject("content row", typeof(RectTransform));
+            go.SetActive(false);
+            var row = go.AddComponent<TimelineContent>();
+            var ds = typeof(TimelineContent).GetField("ds", BindingFlags.Instance | BindingFlags.NonPublic);
+            ds.SetValue(row, Activator.CreateInstance(ds.FieldType));
+            return row;
+        }
+
         public static TimelineGUIManager TimelinePanel(params TimeLineGUISample[] prefabs)
         {
             var go = new GameObject("timelines", typeof(RectTransform));

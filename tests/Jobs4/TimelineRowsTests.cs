@@ -11,7 +11,7 @@ namespace Jobs4
         {
             using (new TempWorkCache())
             {
-                var prefab = UiKit.Add<TimelineContent>("content row");
+                var prefab = Jobs4Kit.ContentRowPrefab();
                 var panel = Jobs4Kit.TimelinePanel(prefab);
                 try
                 {
