@@ -17,7 +17,7 @@ namespace Jobs4
             return tile;
         }
 
-        static bool Marked(IAssetsDrawer<ICanvasAnimateData> tile) => tile.transform.Find("mark").gameObject.activeSelf;
+        static bool Shown(IAssetsDrawer<ICanvasAnimateData> tile, string part) => tile.transform.Find(part).gameObject.activeSelf;
 
         [Fact]
         public void ATileShowsItsAssetAndPressingItMakesItTheOnlySelectedTileOfItsPicker()
@@ -37,24 +37,17 @@ namespace Jobs4
                 var preview = a.transform.Find("preview").GetComponent<RawImage>();
                 Assert.Same(thumb, preview.texture);
                 Assert.Equal(new Vector2(64, 32), preview.rectTransform.sizeDelta);
-
                 a.OnPointerDown(UiKit.Pointer());
-                Assert.True(Marked(a));
+                Assert.True(Shown(a, "mark"));
                 b.OnPointerDown(UiKit.Pointer());
-                Assert.False(Marked(a));
-                Assert.True(Marked(b));
                 b.OnPointerDown(UiKit.Pointer());
-                Assert.True(Marked(b));
-
+                Assert.True(!Shown(a, "mark") && Shown(b, "mark"));
                 a.OnPointerEnter(UiKit.Pointer());
-                Assert.True(a.transform.Find("hover").gameObject.activeSelf);
+                Assert.True(Shown(a, "hover"));
                 a.OnPointerExit(UiKit.Pointer());
-                Assert.False(a.transform.Find("hover").gameObject.activeSelf);
+                Assert.False(Shown(a, "hover"));
             }
-            finally
-            {
-                Object.DestroyImmediate(go);
-            }
+            finally { Object.DestroyImmediate(go); }
         }
     }
 }

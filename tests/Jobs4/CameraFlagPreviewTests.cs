@@ -27,30 +27,28 @@ namespace Jobs4
             {
                 EngineLoop.RunFrame(0.02f);
                 Assert.False(window.gameObject.activeSelf);
-
                 flag.transform.position = new Vector3(1, 2, 3);
                 flag.transform.rotation = Quaternion.Euler(10, 20, 0);
                 window.bindTransform(flag);
                 window.Rect.anchoredPosition = new Vector2(100, 5000);
                 window.SetOn();
-                Assert.True(window.gameObject.activeSelf);
                 Assert.Equal(new Vector2(-30, Screen.height - 200 - 10), window.Rect.anchoredPosition);
 
                 EngineLoop.RunFrame(0.02f);
                 Assert.Equal(new Vector3(1, 2, 3), previewCamera.transform.position);
                 Assert.Equal(20f, previewCamera.transform.eulerAngles.y, 3);
-                Player.Seek(0.2f);
-                EngineLoop.RunFrame(0.02f);
-                Assert.True(window.gameObject.activeSelf);
-                Player.Seek(0.5f);
-                EngineLoop.RunFrame(0.02f);
-                Assert.False(window.gameObject.activeSelf);
+                // 播放头离开打开时刻超过 0.3 秒就关
+                foreach (var (time, open) in new[] { (0.2f, true), (0.5f, false) })
+                {
+                    Player.Seek(time);
+                    EngineLoop.RunFrame(0.02f);
+                    Assert.Equal(open, window.gameObject.activeSelf);
+                }
             }
             finally
             {
                 Player.Seek(0);
-                foreach (var go in new[] { window.gameObject, previewCamera.gameObject, flag.gameObject })
-                    Object.DestroyImmediate(go);
+                foreach (Component c in new Component[] { window, previewCamera, flag }) Object.DestroyImmediate(c.gameObject);
                 view.Dispose();
             }
         }

@@ -13,7 +13,7 @@ namespace Jobs4
         {
             Jobs2Kit.PrepareProject();
             Jobs2Kit.PutEditorData();
-            Jobs2Kit.InitCache();
+            var cache = new TempWorkCache();
             var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
             try
             {
@@ -26,7 +26,6 @@ namespace Jobs4
                 Assert.False(input.enabled);
                 player.TryAddSubtitleAt(1f, "你好");
                 player.Seek(1.5f);
-
                 caption.GetTxtComponent().color = new Color(1f, 0.8f, 0f);
                 Jobs0Kit.Call(caption, "OnDoubleClick");
                 Assert.True(input.enabled);
@@ -48,7 +47,7 @@ namespace Jobs4
             finally
             {
                 Object.DestroyImmediate(go);
-                Jobs2Kit.ClearCache();
+                cache.Dispose();
             }
         }
     }

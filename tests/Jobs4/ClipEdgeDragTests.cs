@@ -1,8 +1,8 @@
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using Handle = ContentEditorGUIHandles.ContentEditorGUIHandle;
 
 namespace Jobs4
 {
@@ -12,46 +12,40 @@ namespace Jobs4
         static PointerEventData At(float x) { var p = UiKit.Pointer(); p.position = new Vector2(x, 0); return p; }
 
         [Fact]
-        public void DraggingAClipsHandlesResizesKeepingFivePixelsMovesSnappingToTheNextClipAndNeverBeforeZero()
+        public void DraggingAClipsHandlesResizesKeepingFivePixelsMovesUpToTheNextClipAndNeverBeforeZero()
         {
             var singleton = typeof(ContentEditor).GetField("singleton", BindingFlags.Static | BindingFlags.NonPublic);
             var before = singleton.GetValue(null);
             var root = new GameObject("timeline", typeof(RectTransform));
             var editor = root.AddComponent<ContentEditor>();
             var gui = UiKit.Add<ContentEditorGUI>("gui", root);
-            var left = UiKit.Add<UnityEngine.UI.Image>("left", gui.gameObject).gameObject.AddComponent<ContentEditorGUIHandles>();
-            var center = UiKit.Add<UnityEngine.UI.Image>("center", gui.gameObject).gameObject.AddComponent<ContentEditorGUIHandles>();
-            left.flag = ContentEditorGUIHandles.ContentEditorGUIHandle.Left;
-            center.flag = ContentEditorGUIHandles.ContentEditorGUIHandle.Center;
             var offset = Player.Offset;
             Player.Offset = 0;
             float px = 1 / Player.ScreenPixelScale;
             // 前面没有内容, 后一段内容从 300 开始: 选中时 UpdateAABBColliders 算出的移动界限
             UiKit.Set(editor, "minTestTime", 0f);
             UiKit.Set(editor, "maxTestTime", Player.TimelineAnchorPositionToTime(300));
+            void Press(Handle flag)
+            {
+                var handle = UiKit.Add<UnityEngine.UI.Image>(flag.ToString(), gui.gameObject).gameObject.AddComponent<ContentEditorGUIHandles>();
+                handle.flag = flag;
+                handle.OnPointerEnter(UiKit.Pointer());
+                gui.Rect.anchoredPosition = new Vector2(100, 0);
+                gui.Rect.sizeDelta = new Vector2(100, 20);
+                gui.OnPointerDown(At(500));
+            }
             try
             {
-                void Place() { gui.Rect.anchoredPosition = new Vector2(100, 0); gui.Rect.sizeDelta = new Vector2(100, 20); }
-
-                Place();
-                left.OnPointerEnter(UiKit.Pointer());
-                gui.OnPointerDown(At(500));
+                Press(Handle.Left);
                 gui.OnDrag(At(500 + 200 * px));
-                Assert.Equal(195f, gui.Rect.anchoredPosition.x, 2);
-                Assert.Equal(5f, gui.Rect.sizeDelta.x, 2);
-                left.OnPointerExit(UiKit.Pointer());
-
-                Place();
-                center.OnPointerEnter(UiKit.Pointer());
-                gui.OnPointerDown(At(500));
+                Assert.Equal((195f, 5f), (gui.Rect.anchoredPosition.x, gui.Rect.sizeDelta.x));
+                Press(Handle.Center);
                 gui.OnDrag(At(500 + 180 * px));
-                Assert.Equal(200f, gui.Rect.anchoredPosition.x, 2);
-                Assert.Equal(100f, gui.Rect.sizeDelta.x, 2);
+                Assert.Equal((200f, 100f), (gui.Rect.anchoredPosition.x, gui.Rect.sizeDelta.x));
                 gui.OnDrag(At(500 - 500 * px));
                 Assert.Equal(0f, gui.Rect.anchoredPosition.x, 2);
                 Assert.True((bool)Jobs0Kit.Call(gui, "ShouldClearDirty"));
                 Assert.False((bool)Jobs0Kit.Call(gui, "ShouldClearDirty"));
-                center.OnPointerExit(UiKit.Pointer());
             }
             finally
             {

@@ -7,13 +7,6 @@ namespace Jobs4
     [Collection("UnityEngine loop")]
     public class GraphicRowTests
     {
-        static CanvasLayerAnimateInfoClipBlock Block(string name, GameObject parent)
-        {
-            var block = UiKit.Add<CanvasLayerAnimateInfoClipBlock>(name, parent);
-            UiKit.Add<Text>("label", block.gameObject);
-            return block;
-        }
-
         [Fact]
         public void AGraphicsRowSpansItsShowToHideAnimationsAndMovingTheBarRetimesTheGraphic()
         {
@@ -27,10 +20,11 @@ namespace Jobs4
             typeof(VisionGraphicBehaviour).GetProperty("referenceClip").SetValue(logo, new RawImageClip { start = 1, end = 4 });
             var row = UiKit.Add<Timeline_CanvasGraphic>("row");
             var bar = UiKit.Add<CanvasLayerAnimateInfoClip>("bar", row.gameObject);
-            var show = Block("show", bar.gameObject);
-            var hide = Block("hide", bar.gameObject);
-            UiKit.Set(bar, "left", show);
-            UiKit.Set(bar, "right", hide);
+            foreach (var side in new[] { "left", "right" })
+            {
+                UiKit.Set(bar, side, UiKit.Add<CanvasLayerAnimateInfoClipBlock>(side, bar.gameObject));
+                UiKit.Add<Text>("label", bar.transform.Find(side).gameObject);
+            }
             UiKit.Set(bar, "body", UiKit.Add<RectTransform>("body", bar.gameObject));
             var title = UiKit.Add<InputField>("title", row.gameObject);
             title.gameObject.AddComponent<PopupTipsTextFollow>();
@@ -40,19 +34,15 @@ namespace Jobs4
             {
                 EngineLoop.RunFrame(0.02f);
                 Jobs0Kit.Call(row, "SetTarget", logo);
-                Assert.Equal("logo", row.name);
-                Assert.Equal("logo", title.text);
+                Assert.Equal(("logo", "logo"), (row.name, title.text));
                 Assert.Same(row, Jobs2Kit.Get(typeof(VisionGraphicBehaviour), "referenceTimeline", logo));
                 Assert.Same(logo.ShowGraphicAnim, bar.StartAnim);
                 Assert.Same(logo.HideGraphicAnim, bar.ExitAnim);
-                Assert.Equal(1 * Player.Time2Pixel, bar.Rect.anchoredPosition.x, 2);
-                Assert.Equal(3 * Player.Time2Pixel, bar.Rect.sizeDelta.x, 2);
+                Assert.Equal((1f, 3f), (bar.Rect.anchoredPosition.x / Player.Time2Pixel, bar.Rect.sizeDelta.x / Player.Time2Pixel));
 
                 bar.Rect.anchoredPosition += new Vector2(Player.Time2Pixel, 0);
                 Jobs0Kit.Call(bar, "UpdateAnimateInfoImmediately");
-                Assert.Equal(2f, logo.referenceClip.start, 3);
-                Assert.Equal(5f, logo.referenceClip.end, 3);
-                Assert.Equal(2f, logo.ShowGraphicAnim.StartTime, 3);
+                Assert.Equal((2f, 5f, 2f), (logo.referenceClip.start, logo.referenceClip.end, logo.ShowGraphicAnim.StartTime));
             }
             finally
             {

@@ -4,41 +4,38 @@ using UnityEngine;
 
 namespace Jobs4
 {
-    // The scene view: a main camera and the ViewController that drives it, settled past the view ball's one-second alignment.
+    // The scene view: a main camera and its ViewController, run past the view ball's one-second alignment.
     sealed class MainView : IDisposable
     {
         public readonly Camera Camera;
-        public readonly GameObject Controller;
         public readonly Transform Ball;
         static readonly PropertyInfo levelArt = typeof(Editor3D_LevelArt).GetProperty("lastEditor");
         readonly object levelArtBefore = levelArt.GetValue(null);
 
         public MainView()
         {
-            // ViewController.Start listens for the level-art editor's scene loads
+            // ViewController.Start listens to the level-art editor
             if (levelArtBefore == null) new Editor3D_LevelArt();
             var cam = new GameObject("main camera");
             cam.tag = "MainCamera";
             Camera = cam.AddComponent<Camera>();
-            Controller = new GameObject("view controller");
-            Controller.AddComponent<ViewController>();
+            new GameObject("view controller").AddComponent<ViewController>();
             Ball = (Transform)typeof(ViewController).GetProperty("ViewControlBall", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             for (int i = 0; i < 4; i++) EngineLoop.RunFrame(0.5f);
         }
 
         public void Dispose()
         {
-            UnityEngine.Object.DestroyImmediate(Controller);
+            UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<ViewController>().gameObject);
             UnityEngine.Object.DestroyImmediate(Ball.gameObject);
             UnityEngine.Object.DestroyImmediate(Camera.gameObject);
             levelArt.SetValue(null, levelArtBefore);
         }
     }
 
-    // The timeline panel a scene would hold: a TimelineGUIManager with its row prefabs, awake but not started.
     static class Jobs4Kit
     {
-        // A content-row prefab as the scene holds it: its clip pool in place before it wakes.
+        // A content-row prefab with its clip pool, as the scene holds it.
         public static TimelineContent ContentRowPrefab()
         {
             var go = new GameObject("content row", typeof(RectTransform));
@@ -49,6 +46,7 @@ namespace Jobs4
             return row;
         }
 
+        // The timeline panel: a TimelineGUIManager with its row prefabs, awake but not started.
         public static TimelineGUIManager TimelinePanel(params TimeLineGUISample[] prefabs)
         {
             var go = new GameObject("timelines", typeof(RectTransform));
@@ -59,7 +57,7 @@ namespace Jobs4
             var entries = Array.CreateInstance(entryType, prefabs.Length);
             for (int i = 0; i < prefabs.Length; i++)
             {
-                object entry = Activator.CreateInstance(entryType);
+                var entry = Activator.CreateInstance(entryType);
                 entryType.GetField("Name").SetValue(entry, prefabs[i].GetType().Name);
                 entryType.GetField("Sample").SetValue(entry, prefabs[i]);
                 entries.SetValue(entry, i);

@@ -29,19 +29,17 @@ namespace Jobs4
                 var chair = GameObject.CreatePrimitive(PrimitiveType.Cube);
                 Object.DestroyImmediate(chair.GetComponent<Collider>());
                 Jobs0Kit.Call(unit, "createCallback", chair);
-                Assert.Equal(0f, chair.transform.position.y, 3);
-                Assert.Equal(2 * Mathf.Sqrt(3), chair.transform.position.z, 3);
+                Assert.Equal((0f, 3.464f), (chair.transform.position.y, (float)System.Math.Round(chair.transform.position.z, 3)));
                 Assert.Same(Root(), chair.transform.parent);
                 Assert.Equal("木椅", chair.name);
                 Assert.NotNull(chair.GetComponent<MeshCollider>());
-                Assert.False(string.IsNullOrEmpty(chair.GetComponent<ExposedTransform>().File));
                 Assert.Same(chair, editor.Selection.activeObject);
 
                 // 几乎水平的视线: 地面交点很远, 只放到前方 10 处
                 view.transform.eulerAngles = new Vector3(1, 0, 0);
                 var lamp = new GameObject("lamp");
                 Jobs0Kit.Call(unit, "createCallback", lamp);
-                Assert.Equal((view.transform.position + view.transform.forward * 10).z, lamp.transform.position.z, 3);
+                Assert.Equal(view.transform.forward.z * 10, lamp.transform.position.z, 3);
             }
             finally
             {

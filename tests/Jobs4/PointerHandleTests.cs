@@ -18,18 +18,13 @@ namespace Jobs4
             try
             {
                 var moves = 0;
-                var binder = new PointBinder { point = new Vector3(1, 2, 3) };
-                binder.changeCallback = p => moves++;
+                var binder = new PointBinder { point = new Vector3(1, 2, 3), changeCallback = p => moves++ };
                 Jobs0Kit.Call(pointer, "SetBinder", binder);
                 Assert.Equal(new Vector3(1, 2, 3), pointer.GetPosition());
-
                 pointer.SetPosition(new Vector3(4, 0, 4));
-                Assert.Equal(new Vector3(4, 0, 4), binder.point);
-                Assert.Equal(1, moves);
                 pointer.SetEulerAngles(new Vector3(0, 45, 0));
                 pointer.SetLocalScale(500);
-                Assert.Equal(1, moves);
-                Assert.Equal(100f, pointer.GetScale());
+                Assert.Equal((new Vector3(4, 0, 4), 1, 100f), (binder.point, moves, pointer.GetScale()));
                 pointer.SetLocalScale(0);
                 Assert.Equal(Vector3.one * 0.01f, pointer.transform.localScale);
             }

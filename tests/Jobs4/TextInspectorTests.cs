@@ -17,9 +17,8 @@ namespace Jobs4
             var geoHost = new GameObject("geo", typeof(RectTransform));
             geoHost.SetActive(false);
             var geo = geoHost.AddComponent<GaldaNixDrawer_fontGeoDetail>();
-            var fontName = UiKit.Add<Text>("font name", drawer.gameObject);
             UiKit.Set(drawer, "openFontSelection", UiKit.Add<Button>("font", drawer.gameObject));
-            UiKit.Set(drawer, "fontNameFieldText", fontName);
+            UiKit.Set(drawer, "fontNameFieldText", UiKit.Add<Text>("font name", drawer.gameObject));
             UiKit.Set(drawer, "fontSize", size);
             UiKit.Set(drawer, "FontColor", color);
             UiKit.Set(drawer, "FontGeo", geo);
@@ -31,9 +30,7 @@ namespace Jobs4
             {
                 EngineLoop.RunFrame(0.02f);
                 drawer.SetProperty(new GaldaNix_TextInfo(text));
-                Assert.Equal(20f, size.Value);
-                Assert.Equal((int)TextAlignmentOptions.Center, geo.Align);
-
+                Assert.Equal((20f, (int)TextAlignmentOptions.Center), (size.Value, geo.Align));
                 size.Value = 30;
                 Assert.Equal(20f, text.fontSize);
                 for (int i = 0; i < 3; i++) EngineLoop.RunFrame(0.1f);
@@ -42,17 +39,9 @@ namespace Jobs4
                 color.SetColor(Color.red);
                 geo.Style = FontStyles.Bold;
                 geo.Align = (int)TextAlignmentOptions.TopRight;
-                Assert.Equal(36f, text.fontSize);
-                Assert.Equal(Color.red, text.color);
-                Assert.Equal(FontStyles.Bold, text.fontStyle);
-                Assert.Equal(TextAlignmentOptions.TopRight, text.alignment);
+                Assert.Equal((36f, Color.red, FontStyles.Bold, TextAlignmentOptions.TopRight), (text.fontSize, text.color, text.fontStyle, text.alignment));
             }
-            finally
-            {
-                Object.DestroyImmediate(drawer.gameObject);
-                Object.DestroyImmediate(geoHost);
-                Object.DestroyImmediate(text.gameObject);
-            }
+            finally { foreach (var go in new[] { drawer.gameObject, geoHost, text.gameObject }) Object.DestroyImmediate(go); }
         }
     }
 }

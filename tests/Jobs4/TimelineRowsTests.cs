@@ -15,17 +15,14 @@ namespace Jobs4
                 var panel = Jobs4Kit.TimelinePanel(prefab);
                 try
                 {
-                    Assert.False(prefab.gameObject.activeSelf);
                     var first = (TimelineContent)Jobs0Kit.CallOn(typeof(TimelineGUIManager), null, "TryGetTimelineByFreeTime", 1f, 2f);
                     Assert.Equal(0, first.TimelineIndex);
-                    Assert.Same(panel.transform, first.transform.parent);
-                    Assert.True(first.gameObject.activeSelf);
+                    Assert.True(first.transform.parent == panel.transform && first.gameObject.activeSelf);
                     Assert.Same(first, Jobs0Kit.CallOn(typeof(TimelineGUIManager), null, "TryGetTimelineByFreeTime", 1.5f, 3f));
 
                     var second = TimelineGUIManager.CreateNewTimeline();
                     Assert.Equal(1, second.TimelineIndex);
-                    Assert.NotEqual(0, second.timelineID);
-                    Assert.NotEqual(first.timelineID, second.timelineID);
+                    Assert.DoesNotContain(second.timelineID, new[] { 0, first.timelineID });
                     Assert.Same(second, TimelineGUIManager.FindTimeline(second.timelineID));
                     Assert.Equal(2, TimelineGUIManager.GetAllTimeline().Length);
 

@@ -14,13 +14,9 @@ namespace Jobs4
             var body = new string('x', 300000);
             var saved = Path.Combine(Storage.DocumentRoot, "am3d_update.exe");
             var window = UiKit.Add<UpdateDownloadWindow>("update");
-            var title = UiKit.Add<Text>("title", window.gameObject);
+            var (title, progress, cancel) = (UiKit.Add<Text>("title", window.gameObject), UiKit.Add<Slider>("progress", window.gameObject), UiKit.Add<Button>("cancel", window.gameObject));
             title.text = "下载更新";
-            var progress = UiKit.Add<Slider>("progress", window.gameObject);
-            var cancel = UiKit.Add<Button>("cancel", window.gameObject);
-            UiKit.Set(window, "title", title);
-            UiKit.Set(window, "progress", progress);
-            UiKit.Set(window, "cancel", cancel);
+            foreach (var (field, value) in new (string, object)[] { ("title", title), ("progress", progress), ("cancel", cancel) }) UiKit.Set(window, field, value);
             using (var server = new LocalHttp())
             {
                 server.Route("/am3d.exe", 200, body);
@@ -35,13 +31,11 @@ namespace Jobs4
                         EngineLoop.RunFrame(0.001f);
                     }
                     Assert.Equal(body.Length, new FileInfo(saved).Length);
-                    Assert.StartsWith("下载更新 [", title.text);
-                    Assert.EndsWith(" Mb", title.text);
+                    Assert.Matches(@"^下载更新 \[.*\] \d+ Mb$", title.text);
                     Assert.Equal("3 Mb", Jobs0Kit.Call(window, "GetDisplayString", (ulong)(3 * 1024 * 1024 + 5)));
 
                     cancel.onClick.Invoke();
-                    Assert.False(window.gameObject.activeSelf);
-                    Assert.Equal(0f, progress.value);
+                    Assert.Equal((false, 0f), (window.gameObject.activeSelf, progress.value));
                 }
                 finally
                 {
