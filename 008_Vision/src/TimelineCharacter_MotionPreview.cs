@@ -198,10 +198,8 @@ public class TimelineCharacter_MotionPreview : RectMonoBehaviour {
                         var seg = nt - lt;
                         if (seg > 0)
                         {
-                            // This uses (nt - end), measured from the later key, while the
-                            // position is taken from lastkey. The two ends of the window are
-                            // therefore not computed symmetrically.
-                            var p = (nt - end) / seg;
+                            // Fraction of the way from lastkey to key at end, as at start above.
+                            var p = (end - lt) / seg;
                             Vector3 position = (key.position - lastkey.position) * p + lastkey.position;
                             list.Add(new pair() { time = end, position = position });
                             pto = position;

@@ -14,11 +14,12 @@ namespace Jobs4
             try
             {
                 var util = new VisionFileHandlerUtil();
+                object Loader(object type) => Jobs0Kit.Call(util, "GetHandler", type);
                 Assert.Same(util, Jobs2Kit.Get(typeof(VisionFileHandlerUtil), "lastInstance"));
-                Assert.IsType<VisionFileCreateContentTimeline>(Jobs0Kit.Call(util, "GetHandler", typeof(ContentContainerFile)));
-                Assert.IsType<VisionFileCreationCanvasLayer>(Jobs0Kit.Call(util, "GetHandler", typeof(CanvasLayerBehaviour.CanvasLayerProfile).FullName));
-                Assert.IsType<VisionFileCreateTTSAudio>(Jobs0Kit.Call(util, "GetHandler", Jobs2Kit.Type("Audio_TTS_File")));
-                Assert.Null(Jobs0Kit.Call(util, "GetHandler", typeof(VisionFileSrt)));
+                Assert.IsType<VisionFileCreateContentTimeline>(Loader(typeof(ContentContainerFile)));
+                Assert.IsType<VisionFileCreationCanvasLayer>(Loader(typeof(CanvasLayerBehaviour.CanvasLayerProfile).FullName));
+                Assert.IsType<VisionFileCreateTTSAudio>(Loader(Jobs2Kit.Type("Audio_TTS_File")));
+                Assert.Null(Loader(typeof(VisionFileSrt)));
 
                 // 没有处理器的文件与 TTS 文件: 不处理, 也不记为已处理
                 var srt = new VisionFileSrt();

@@ -19,20 +19,13 @@ namespace Jobs4
                 EngineLoop.RunFrame(0.02f);
                 Jobs0Kit.Call(row, "UpdateDisplay");
                 Assert.Equal(1f, block.Intensity, 3);
-                Assert.Equal(1f, block.HDRBase.r, 3);
-                Assert.Equal(0.5f, block.HDRBase.g, 3);
+                Assert.True(block.HDRBase == new Color(1, 0.5f, 0, 1));
                 EngineLoop.RunFrame(0.02f);
-
                 block.Intensity = 3;
                 EngineLoop.RunFrame(0.02f);
-                Assert.Equal(8f, emission.r, 3);
-                Assert.Equal(4f, emission.g, 3);
-                Assert.Equal(0f, emission.b, 3);
+                Assert.True(emission == new Color(8, 4, 0, 1), emission.ToString());
             }
-            finally
-            {
-                Object.DestroyImmediate(row.gameObject);
-            }
+            finally { Object.DestroyImmediate(row.gameObject); }
         }
     }
 }
