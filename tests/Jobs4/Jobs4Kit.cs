@@ -10,7 +10,8 @@ namespace Jobs4
         public readonly Camera Camera;
         public readonly Transform Ball;
         static readonly PropertyInfo levelArt = typeof(Editor3D_LevelArt).GetProperty("lastEditor");
-        readonly object levelArtBefore = levelArt.GetValue(null);
+        static readonly FieldInfo keys = typeof(ViewTool_UserKeys).GetField("lastInstantiate", BindingFlags.Static | BindingFlags.NonPublic);
+        readonly object levelArtBefore = levelArt.GetValue(null), keysBefore = keys.GetValue(null);
 
         public MainView()
         {
@@ -30,6 +31,7 @@ namespace Jobs4
             UnityEngine.Object.DestroyImmediate(Ball.gameObject);
             UnityEngine.Object.DestroyImmediate(Camera.gameObject);
             levelArt.SetValue(null, levelArtBefore);
+            keys.SetValue(null, keysBefore);
         }
     }
 
