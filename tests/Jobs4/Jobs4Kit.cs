@@ -1,0 +1,72 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace Jobs4
+{
+    // The scene view: a main camera and its ViewController, run past the view ball's one-second alignment.
+    sealed class MainView : IDisposable
+    {
+        public readonly Camera Camera;
+        public readonly Transform Ball;
+        static readonly PropertyInfo levelArt = typeof(Editor3D_LevelArt).GetProperty("lastEditor");
+        static readonly FieldInfo keys = typeof(ViewTool_UserKeys).GetField("lastInstantiate", BindingFlags.Static | BindingFlags.NonPublic);
+        readonly object levelArtBefore = levelArt.GetValue(null), keysBefore = keys.GetValue(null);
+
+        public MainView()
+        {
+            // ViewController.Start listens to the level-art editor
+            if (levelArtBefore == null) new Editor3D_LevelArt();
+            var cam = new GameObject("main camera");
+            cam.tag = "MainCamera";
+            Camera = cam.AddComponent<Camera>();
+            new GameObject("view controller").AddComponent<ViewController>();
+            Ball = (Transform)typeof(ViewController).GetProperty("ViewControlBall", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            for (int i = 0; i < 4; i++) EngineLoop.RunFrame(0.5f);
+        }
+
+        public void Dispose()
+        {
+            UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<ViewController>().gameObject);
+            UnityEngine.Object.DestroyImmediate(Ball.gameObject);
+            UnityEngine.Object.DestroyImmediate(Camera.gameObject);
+            levelArt.SetValue(null, levelArtBefore);
+            keys.SetValue(null, keysBefore);
+        }
+    }
+
+    static class Jobs4Kit
+    {
+        // A content-row prefab with its clip pool, as the scene holds it.
+        public static TimelineContent ContentRowPrefab()
+        {
+            var go = new GameObject("content row", typeof(RectTransform));
+            go.SetActive(false);
+            var row = go.AddComponent<TimelineContent>();
+            var ds = typeof(TimelineContent).GetField("ds", BindingFlags.Instance | BindingFlags.NonPublic);
+            ds.SetValue(row, Activator.CreateInstance(ds.FieldType));
+            return row;
+        }
+
+        // The timeline panel: a TimelineGUIManager with its row prefabs, awake but not started.
+        public static TimelineGUIManager TimelinePanel(params TimeLineGUISample[] prefabs)
+        {
+            var go = new GameObject("timelines", typeof(RectTransform));
+            go.SetActive(false);
+            var manager = go.AddComponent<TimelineGUIManager>();
+            var field = typeof(TimelineGUIManager).GetField("Prefabs", BindingFlags.Instance | BindingFlags.NonPublic);
+            var entryType = field.FieldType.GetElementType();
+            var entries = Array.CreateInstance(entryType, prefabs.Length);
+            for (int i = 0; i < prefabs.Length; i++)
+            {
+                var entry = Activator.CreateInstance(entryType);
+                entryType.GetField("Name").SetValue(entry, prefabs[i].GetType().Name);
+                entryType.GetField("Sample").SetValue(entry, prefabs[i]);
+                entries.SetValue(entry, i);
+            }
+            field.SetValue(manager, entries);
+            go.SetActive(true);
+            return manager;
+        }
+    }
+}
