@@ -1,0 +1,103 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jobs5
+{
+    [Collection("UnityEngine loop")]
+    public class CanvasLayerPhaseTests
+    {
+        // A layer as the scene holds it, kept inactive so only the jobs under test run.
+        static CanvasLayerCustom Layer()
+        {
+            Jobs2Kit.PutEditorData();
+            Jobs2Kit.PrepareProject();
+            var go = new GameObject("layer", typeof(RectTransform));
+            go.SetActive(false);
+            var layer = go.AddComponent<CanvasLayerCustom>();
+            UiKit.Set(layer, "m_canvas", go.AddComponent<Canvas>());
+            UiKit.Set(layer, "myTexts", new VisionTextBehaviour[0]);
+            UiKit.Set(layer, "myImages", new VisionImageBehaviour[0]);
+            layer.PrecheckComponents();
+            return layer;
+        }
+
+        static void Drop(ICanvasLayer layer)
+        {
+            Kit.Call(typeof(Player), "UnRegisterObject", Kit.Get(layer, "animator"));
+            CanvasLayerEditor.unRegister(layer);
+            Object.DestroyImmediate(layer.gameObject);
+        }
+
+        static ICanvasAnimate Phase(ICanvasLayer layer, string name) => (ICanvasAnimate)Kit.Get(layer, name);
+
+        [Fact]
+        public void ANewLayerShowsFromNowWithOneSecondFadesAndItsWindowLaysTheFivePhasesEndToEnd()
+        {
+            using (new TempWorkCache())
+            {
+                var layer = Layer();
+                try
+                {
+                    Assert.Equal(Player.Time.time, Phase(layer, "CanvasShown").StartTime);
+                    Assert.Equal(1f, Phase(layer, "CanvasShown").Length);
+                    Assert.Equal(Player.CaptureMaxLength - 2, Phase(layer, "CanvasHide").StartTime, 3);
+
+                    Kit.Call(layer, "UpdateAnimateInfo", 2f, 10f, 1f, 1f);
+                    var expected = new[] { ("CanvasInvisible", 0f, 2f), ("CanvasShown", 2f, 1f), ("CanvasUpdating", 3f, 6f), ("CanvasHide", 9f, 1f), ("CanvasWasHidden", 10f, 65535f) };
+                    foreach (var (name, start, length) in expected)
+                    {
+                        Assert.Equal(start, Phase(layer, name).StartTime, 3);
+                        Assert.Equal(length, Phase(layer, name).Length, 3);
+                    }
+                }
+                finally
+                {
+                    Drop(layer);
+                }
+            }
+        }
+
+        [Fact]
+        public void TheLayersTimelineRowDrawsItsWindowAndAnEditedBarMovesTheLayersPhases()
+        {
+            using (new TempWorkCache())
+            {
+                var layer = Layer();
+                var row = UiKit.Add<Timeline_Canvaslayer>("layer row");
+                var bar = UiKit.Add<CanvasLayerAnimateInfoClip>("anim info", row.gameObject);
+                foreach (var side in new[] { "left", "right" })
+                {
+                    var block = UiKit.Add<CanvasLayerAnimateInfoClipBlock>(side, bar.gameObject);
+                    UiKit.Add<Text>("text", block.gameObject);
+                    UiKit.Set(bar, side, block);
+                }
+                UiKit.Set(bar, "body", UiKit.Add<RectTransform>("body", bar.gameObject));
+                UiKit.Set(row, "animInfo", bar);
+                float px = Player.Time2Pixel;
+                try
+                {
+                    Kit.Call(layer, "UpdateAnimateInfo", 2f, 10f, 1f, 1f);
+                    Kit.Call(row, "SetActive", layer);
+                    EngineLoop.RunFrame(0.02f);
+                    Assert.Equal(2 * px, bar.Rect.anchoredPosition.x, 3);
+                    Assert.Equal(8 * px, bar.Rect.sizeDelta.x, 3);
+
+                    // the bar dragged one second later keeps its length and its fades
+                    bar.Rect.anchoredPosition = new Vector2(3 * px, 0);
+                    Kit.Call(bar, "UpdateAnimateInfoImmediately");
+                    Assert.Equal(3f, Phase(layer, "CanvasShown").StartTime, 3);
+                    Assert.Equal(4f, Phase(layer, "CanvasUpdating").StartTime, 3);
+                    Assert.Equal(10f, Phase(layer, "CanvasHide").StartTime, 3);
+                    Assert.Equal(11f, Phase(layer, "CanvasWasHidden").StartTime, 3);
+                }
+                finally
+                {
+                    TalbevikCor.MVC.Core.Facade.instance.RemoveMediator(row.mediatorName);
+                    Object.DestroyImmediate(row.gameObject);
+                    Drop(layer);
+                }
+            }
+        }
+    }
+}
