@@ -35,6 +35,14 @@ namespace Jobs5
             throw new MissingMemberException(type.Name, name);
         }
 
+        // The shared editor data asset (EditorAssets), with the translation list Unity's serialisation never leaves null.
+        public static void PutEditorData()
+        {
+            Jobs2Kit.PutEditorData();
+            var data = UnityEngine.Resources.Load("Data/Data");
+            if (Get(data, "Chinese") == null) Set(data, "Chinese", new System.Collections.Generic.List<TalbevikCor.Tools.WordsTranslate>());
+        }
+
         public static void Set(object target, string name, object value)
         {
             var type = target as Type ?? target.GetType();

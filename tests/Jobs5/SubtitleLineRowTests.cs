@@ -1,0 +1,106 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jobs5
+{
+    [Collection("UnityEngine loop")]
+    public class SubtitleLineRowTests
+    {
+        // The subtitle track the row redraws, as its Start leaves it; kept inactive (its header and lock are the scene's).
+        static GameObject Track()
+        {
+            var go = new GameObject("subtitle track", typeof(RectTransform));
+            go.SetActive(false);
+            var track = go.AddComponent<Timeline_Subtitle>();
+            var clip = UiKit.Add<Timeline_SubtitleClip>("clip", go);
+            UiKit.Set(clip, "pretxt", UiKit.Add<Text>("text", clip.gameObject));
+            UiKit.Set(clip, "Icon", UiKit.Add<Image>("icon", clip.gameObject));
+            var ds = Activator.CreateInstance(typeof(Timeline_Subtitle).GetNestedType("DataStruct", BindingFlags.NonPublic));
+            Kit.Set(ds, "prefab", clip);
+            Kit.Set(track, "ds", ds);
+            Kit.Set(track, "addButton", UiKit.Add<Button>("add", go));
+            Kit.Set(track, "timeline", go.AddComponent(typeof(Timeline_Subtitle).GetNestedType("timelinereference", BindingFlags.NonPublic)));
+            Kit.Set(typeof(Timeline_Subtitle), "<singleton>k__BackingField", track);
+            return go;
+        }
+
+        static InputField TimeField(HiePropertties_SubtitleDrawerClip row, string name)
+        {
+            var input = UiKit.Add<InputField>(name, row.gameObject);
+            UiKit.Set(row, name, input.gameObject.AddComponent<VisionClipTimeFieldInput>());
+            return input;
+        }
+
+        [Fact]
+        public void ALinesRowShowsItsSpeakingEstimateKeepsTypedTimesInBoundsAndAppliesTheEstimate()
+        {
+            Jobs2Kit.PutEditorData();
+            Jobs2Kit.PrepareProject();
+            Jobs2Kit.InitCache();
+            var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
+            var track = Track();
+            var listGo = new GameObject("lines", typeof(RectTransform));
+            listGo.SetActive(false);
+            var list = listGo.AddComponent<GridLayoutCustom>();
+            var bar = UiKit.Add<Scrollbar>("bar");
+            UiKit.Set(list, "scroller", bar);
+            UiKit.Set(list, "m_padding", new RectOffset());
+            var row = UiKit.Add<HiePropertties_SubtitleDrawerClip>("line", list.gameObject);
+            try
+            {
+                new VisionFileSrt();
+                var player = go.AddComponent<SubtitlePlayer>();
+                Jobs2Kit.Call(typeof(SubtitlePlayer), "Init", player);
+                var line = player.TryAddSubtitleAt(1f, "你好世界，再见朋友");
+                var later = player.TryAddSubtitleAt(4f, "later");
+
+                var from = TimeField(row, "from");
+                var to = TimeField(row, "to");
+                var text = UiKit.Add<InputField>("text", row.gameObject);
+                UiKit.Set(row, "txtInput", text);
+                UiKit.Set(row, "indexDisplay", UiKit.Add<Text>("index", row.gameObject));
+                var logger = UiKit.Add<uguiTextLogger>("tips", row.gameObject);
+                var tips = UiKit.Add<Text>("tips text", logger.gameObject);
+                UiKit.Set(logger, "text", tips);
+                UiKit.Set(row, "readcalculate", logger);
+                foreach (var b in new[] { "delete", "createBefore", "applyTimeCalculate", "tts", "tts_prev", "tts_prev_stop", "tts_split", "tts_autoParam" })
+                    UiKit.Set(row, b, UiKit.Add<Button>(b, row.gameObject));
+                list.gameObject.SetActive(true);
+                EngineLoop.RunFrame(0.02f);
+
+                Kit.Call(row, "SetParagraph", line);
+                Kit.Call(row, "SetTimeClamp", 0.5f, 2f);
+                Assert.Equal("你好世界，再见朋友", text.text);
+                // 9 characters and one pause inside: (9 × 0.33 + 0.67) × 0.6 s
+                Assert.Equal("语音估算:2.18 s", tips.text);
+
+                // an end is kept 0.25 s after the start and before the next line's bound, a start 0.125 s before the end
+                to.onEndEdit.Invoke("9");
+                Assert.Equal(2f, line.end);
+                to.onEndEdit.Invoke("0");
+                Assert.Equal(1.25f, line.end);
+                from.onEndEdit.Invoke("3");
+                Assert.Equal(1.125f, line.start);
+                from.onEndEdit.Invoke("0");
+                Assert.Equal(0.5f, line.start);
+
+                // the estimate reaches past the bound: the line grows to it and pushes the later lines back
+                ((Button)Kit.Get(row, "applyTimeCalculate")).onClick.Invoke();
+                Assert.Equal(0.5f + 2.184f, line.end, 3);
+                Assert.Equal(4f + 2.184f - 0.75f, later.start, 3);
+            }
+            finally
+            {
+                Kit.Set(typeof(Timeline_Subtitle), "<singleton>k__BackingField", null);
+                UnityEngine.Object.DestroyImmediate(list.gameObject);
+                UnityEngine.Object.DestroyImmediate(bar.gameObject);
+                UnityEngine.Object.DestroyImmediate(track);
+                UnityEngine.Object.DestroyImmediate(go);
+                Jobs2Kit.ClearCache();
+            }
+        }
+    }
+}
