@@ -35,6 +35,7 @@ namespace Jobs5
         public void DraggingTheEditedClipStopsAtItsNeighbourAndTheDropBecomesItsTimes()
         {
             var before = VisionEditor.Editor;
+            var keptEditor = ContentEditor.Singleton;
             Editors();
             var row = new GameObject("row", typeof(RectTransform));
             var holder = new GameObject("content editor", typeof(RectTransform));
@@ -75,6 +76,7 @@ namespace Jobs5
                 Object.DestroyImmediate(holder);
                 Object.DestroyImmediate(row);
                 typeof(VisionEditor).GetProperty("Editor").SetValue(null, before);
+                Kit.Set(typeof(ContentEditor), "singleton", keptEditor);
             }
         }
     }

@@ -1,0 +1,72 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jobs5
+{
+    [Collection("UnityEngine loop")]
+    public class AnimationTimelineBinderTests
+    {
+        static void AddAt(AnimateTransformAnimate anim, float time, string type, string cls, string name)
+        {
+            Player.Time.time = time;
+            Kit.Call(anim, "Mark");
+            Kit.Call(anim, "UpdateAnimate", new AnimationInfo { Type = type, Class = cls, Name = name });
+        }
+
+        [Fact]
+        public void AnObjectsEntryEmphasisAndExitAreDrawnInTheirColoursAndDeletingOneOnTheRowRemovesItsAnimation()
+        {
+            Kit.PutEditorData();
+            var colours = ScriptableObject.CreateInstance<ColorProfile>();
+            colours.colors = new[] { "entry_anim", "strong_anim", "exit_anim" }
+                .Select((n, i) => new ColorProfile.NamedColor { name = "anim_3d_color_" + n, color = new Color(i * 0.5f, 1, 0, 1) }).ToArray();
+            Kit.Set(typeof(TimelineAutoType), "colorProfile", colours);
+            var box = new GameObject("宝箱");
+            var rowGo = new GameObject("animation row", typeof(RectTransform));
+            rowGo.SetActive(false);
+            var row = rowGo.AddComponent<TimelineAutoType>();
+            var prefab = UiKit.Add<TimelineAutoTypeClip>("clip", rowGo);
+            UiKit.Set(prefab, "iconField", UiKit.Add<Image>("icon", prefab.gameObject));
+            UiKit.Set(prefab, "txtField", UiKit.Add<Text>("text", prefab.gameObject));
+            prefab.gameObject.AddComponent<Image>();
+            UiKit.Set(row, "prefab", prefab);
+            UiKit.Set(row, "titleInputField", UiKit.Add<InputField>("title", rowGo));
+            var binder = rowGo.AddComponent<AnimateTransformAnimateTimelineBinder>();
+            // the clip editor every row asks whether a clip is being edited (none is)
+            var keptEditor = ContentEditor.Singleton;
+            Kit.Set(typeof(ContentEditor), "singleton", rowGo.AddComponent<ContentEditor>());
+            try
+            {
+                var anim = new AnimateTransformAnimate(box.transform);
+                AddAt(anim, 2f, "出场动画", nameof(AnimSc_T01_ActiveGameObject), "淡入");
+                AddAt(anim, 4f, "强调动画", nameof(AnimSc_T01_MoveGameobjects), "移动");
+                AddAt(anim, 3f, "退场动画", nameof(AnimSc_T01_DeactiveGameObject), "淡出");
+                Kit.Call(binder, "SetTimeline", row);
+                Kit.Call(binder, "SetTarget", anim);
+                Assert.Equal("宝箱", ((InputField)Kit.Get(row, "titleInputField")).text);
+
+                Kit.Call(binder, "SetDirty");
+                var clips = rowGo.GetComponentsInChildren<TimelineAutoTypeClip>(true).Where(c => c != prefab).ToArray();
+                Assert.Equal(new[] { "淡入", "移动", "淡出" }, clips.Select(c => ((Text)Kit.Get(c, "txtField")).text));
+                Assert.Equal(colours.colors[1].color, clips[1].GetComponent<Image>().color);
+                Assert.Same(anim.Strong[0].AnimateClip, clips[1].Clip);
+
+                Kit.Call(row, "Delete", clips[1]);
+                Assert.Empty(anim.Strong);
+                Assert.False(clips[1].gameObject.activeSelf);
+                Kit.Call(binder, "SetDirty");
+                Assert.Equal(2, rowGo.GetComponentsInChildren<TimelineAutoTypeClip>(true).Count(c => c.gameObject.activeSelf && c != prefab));
+            }
+            finally
+            {
+                Player.Time.time = 0;
+                Kit.Set(typeof(TimelineAutoType), "colorProfile", null);
+                Kit.Set(typeof(ContentEditor), "singleton", keptEditor);
+                Object.DestroyImmediate(rowGo);
+                Object.DestroyImmediate(box);
+            }
+        }
+    }
+}

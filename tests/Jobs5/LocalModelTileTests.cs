@@ -1,0 +1,61 @@
+using System.IO;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jobs5
+{
+    [Collection("UnityEngine loop")]
+    public class LocalModelTileTests
+    {
+        [Fact]
+        public void ALocalModelTileShowsItsTypeThenItsPictureAndOutlinesWhileHovered()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            var model = Path.Combine(dir, "chair.fbx");
+            File.WriteAllText(model, "model");
+            var tile = UiKit.Add<ResourcesPanel3DObjectClip>("tile");
+            var type = UiKit.Add<TextMeshProUGUI>("type", tile.gameObject);
+            var picture = UiKit.Add<RawImage>("picture", tile.gameObject);
+            var outline = UiKit.Add<Image>("outline", tile.gameObject);
+            var download = UiKit.Add<RectTransform>("download", tile.gameObject).gameObject;
+            UiKit.Set(tile, "txtPreview", type);
+            UiKit.Set(tile, "img", picture);
+            UiKit.Set(tile, "outlineGraphic", outline);
+            UiKit.Set(tile, "needsDownloadImg", UiKit.Add<Image>("needs download", download));
+            UiKit.Set(tile, "downloadProgressImage", UiKit.Add<Image>("progress", UiKit.Add<RectTransform>("bar", download).gameObject));
+            try
+            {
+                Kit.Call(tile, "SetItem", new ResourceContentObjectFile(model));
+                Assert.Equal(".FBX", type.text);
+                Assert.True(type.gameObject.activeSelf);
+                Assert.False(picture.gameObject.activeSelf);
+                Assert.False(download.activeSelf);
+
+                // with a picture beside the model, the picture replaces the type once it is read
+                File.WriteAllBytes(Path.Combine(dir, "chair.png"), new Texture2D(4, 3).EncodeToPNG());
+                Kit.Call(tile, "SetItem", new ResourceContentObjectFile(model));
+                for (int i = 0; i < 50 && !picture.gameObject.activeSelf; i++)
+                {
+                    System.Threading.Thread.Sleep(10);
+                    EngineLoop.RunFrame(0.02f);
+                }
+                Assert.True(picture.gameObject.activeSelf);
+                Assert.False(type.gameObject.activeSelf);
+                Assert.Equal(4, tile.GetDragDropPreviewTexture().width);
+
+                tile.OnPointerEnter(UiKit.Pointer());
+                Assert.True(outline.gameObject.activeSelf);
+                tile.OnPointerExit(UiKit.Pointer());
+                Assert.False(outline.gameObject.activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(tile.gameObject);
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
