@@ -77,18 +77,24 @@ namespace Jobs5
                 float px = Player.Time2Pixel;
                 try
                 {
-                    Kit.Call(layer, "UpdateAnimateInfo", 2f, 10f, 1f, 1f);
+                    Kit.Call(layer, "UpdateAnimateInfo", 2f, 10f, 1f, 1.5f);
                     Kit.Call(row, "SetActive", layer);
                     EngineLoop.RunFrame(0.02f);
+                    // an offset change redraws the row: the bar spans the window, its end blocks are the fades
+                    TalbevikCor.MVC.Core.Facade.instance.SendNotification("TimelineOffsetChanged", null);
                     Assert.Equal(2 * px, bar.Rect.anchoredPosition.x, 3);
                     Assert.Equal(8 * px, bar.Rect.sizeDelta.x, 3);
+                    var left = (CanvasLayerAnimateInfoClipBlock)Kit.Get(bar, "left");
+                    Assert.Equal(1 * px, left.GetLength(), 3);
+                    Assert.Equal("显示", left.GetComponentInChildren<Text>().text);
+                    Assert.Equal(new Vector2(1 * px, 0), ((RectTransform)Kit.Get(bar, "body")).offsetMin);
 
                     // the bar dragged one second later keeps its length and its fades
                     bar.Rect.anchoredPosition = new Vector2(3 * px, 0);
                     Kit.Call(bar, "UpdateAnimateInfoImmediately");
                     Assert.Equal(3f, Phase(layer, "CanvasShown").StartTime, 3);
                     Assert.Equal(4f, Phase(layer, "CanvasUpdating").StartTime, 3);
-                    Assert.Equal(10f, Phase(layer, "CanvasHide").StartTime, 3);
+                    Assert.Equal(9.5f, Phase(layer, "CanvasHide").StartTime, 3);
                     Assert.Equal(11f, Phase(layer, "CanvasWasHidden").StartTime, 3);
                 }
                 finally
