@@ -41,6 +41,7 @@ namespace Jobs5
             Jobs2Kit.PrepareProject();
             Jobs2Kit.InitCache();
             var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
+            var keptTrack = Timeline_Subtitle.singleton;
             var track = Track();
             var listGo = new GameObject("lines", typeof(RectTransform));
             listGo.SetActive(false);
@@ -94,7 +95,7 @@ namespace Jobs5
             }
             finally
             {
-                Kit.Set(typeof(Timeline_Subtitle), "<singleton>k__BackingField", null);
+                Kit.Set(typeof(Timeline_Subtitle), "<singleton>k__BackingField", keptTrack);
                 UnityEngine.Object.DestroyImmediate(list.gameObject);
                 UnityEngine.Object.DestroyImmediate(bar.gameObject);
                 UnityEngine.Object.DestroyImmediate(track);
