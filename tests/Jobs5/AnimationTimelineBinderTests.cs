@@ -28,11 +28,11 @@ namespace Jobs5
             rowGo.SetActive(false);
             var row = rowGo.AddComponent<TimelineAutoType>();
             var prefab = UiKit.Add<TimelineAutoTypeClip>("clip", rowGo);
-            UiKit.Set(prefab, "iconField", UiKit.Add<Image>("icon", prefab.gameObject));
-            UiKit.Set(prefab, "txtField", UiKit.Add<Text>("text", prefab.gameObject));
+            Kit.Put<Image>(prefab, "iconField");
+            Kit.Put<Text>(prefab, "txtField");
             prefab.gameObject.AddComponent<Image>();
             UiKit.Set(row, "prefab", prefab);
-            UiKit.Set(row, "titleInputField", UiKit.Add<InputField>("title", rowGo));
+            Kit.Put<InputField>(row, "titleInputField");
             var binder = rowGo.AddComponent<AnimateTransformAnimateTimelineBinder>();
             // the clip editor every row asks whether a clip is being edited (none is)
             var keptEditor = ContentEditor.Singleton;

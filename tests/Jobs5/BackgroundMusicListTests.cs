@@ -12,17 +12,12 @@ namespace Jobs5
         static backgroundMusicListLi Row(GameObject panel)
         {
             var row = UiKit.Add<backgroundMusicListLi>("row", panel);
-            UiKit.Set(row, "durationInfoTex", UiKit.Add<Text>("duration", row.gameObject));
-            UiKit.Set(row, "clipNameField", UiKit.Add<Text>("name", row.gameObject));
+            Kit.Put<Text>(row, "durationInfoTex");
+            Kit.Put<Text>(row, "clipNameField");
             var buttons = UiKit.Add<RectTransform>("buttons", row.gameObject).gameObject;
             foreach (var b in new[] { "export", "play", "pause", "setting", "delete" })
                 UiKit.Set(row, b, UiKit.Add<Button>(b, buttons));
             return row;
-        }
-
-        static void Frames(int n)
-        {
-            for (int i = 0; i < n; i++) EngineLoop.RunFrame(0.02f);
         }
 
         [Fact]
@@ -36,8 +31,7 @@ namespace Jobs5
             panel.SetActive(false);
             ((RectTransform)panel.transform).sizeDelta = new Vector2(300, 200);
             var list = panel.AddComponent<backgroundMusicList>();
-            var loop = UiKit.Add<Toggle>("loop", panel);
-            UiKit.Set(list, "loopBgm", loop);
+            var loop = Kit.Put<Toggle>(list, "loopBgm");
             UiKit.Set(list, "prefab", Row(panel));
             try
             {
@@ -52,18 +46,18 @@ namespace Jobs5
                 Assert.Equal("片头音乐", names[0]);
                 Assert.Equal(VisionHelper.Ellipsis("一首名字非常非常长的背景音乐一首名字", 16), names[1]);
                 Assert.True(loop.isOn);
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 loop.isOn = false;
                 Assert.False(project.bgmLoop);
 
                 // its Start folds it away: a frame later it shrinks to 60 % high, then it is gone
-                Frames(60);
+                Kit.Frames(60);
                 Assert.False(list.Visible);
                 Assert.False(panel.activeSelf);
                 Assert.Equal(0.6f * 200, list.Rect.sizeDelta.y, 1);
 
                 list.SetActive(true);
-                Frames(60);
+                Kit.Frames(60);
                 Assert.True(list.Visible);
                 Assert.True(panel.activeSelf);
                 Assert.Equal(200f, list.Rect.sizeDelta.y, 1);

@@ -72,14 +72,14 @@ namespace Jobs5
                     UiKit.Add<Text>("text", block.gameObject);
                     UiKit.Set(bar, side, block);
                 }
-                UiKit.Set(bar, "body", UiKit.Add<RectTransform>("body", bar.gameObject));
+                Kit.Put<RectTransform>(bar, "body");
                 UiKit.Set(row, "animInfo", bar);
                 float px = Player.Time2Pixel;
                 try
                 {
                     Kit.Call(layer, "UpdateAnimateInfo", 2f, 10f, 1f, 1.5f);
                     Kit.Call(row, "SetActive", layer);
-                    EngineLoop.RunFrame(0.02f);
+                    Kit.Frames();
                     // an offset change redraws the row: the bar spans the window, its end blocks are the fades
                     TalbevikCor.MVC.Core.Facade.instance.SendNotification("TimelineOffsetChanged", null);
                     Assert.Equal(2 * px, bar.Rect.anchoredPosition.x, 3);

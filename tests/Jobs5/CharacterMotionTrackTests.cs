@@ -35,7 +35,7 @@ namespace Jobs5
             root.SetActive(false);
             ((RectTransform)root.transform).sizeDelta = new Vector2(4000, 30);
             var track = root.AddComponent<TimelineCharacter_Motions>();
-            UiKit.Set(track, "add", UiKit.Add<Button>("add", root));
+            Kit.Put<Button>(track, "add");
             var prefab = UiKit.Add<TimelineCharacter_MotionsClip>("motion", root);
             UiKit.Add<Text>("label", prefab.gameObject);
             var ds = Activator.CreateInstance(Kit.Get(track, "ds")?.GetType() ?? typeof(TimelineCharacter_).GetNestedType("DataStruct", System.Reflection.BindingFlags.NonPublic));
@@ -58,7 +58,7 @@ namespace Jobs5
                 character.AnimCtrl.GetList().Add(new CharacterMotion { motion = "walk", start = 0, end = 1 });
                 character.AnimCtrl.GetList().Add(new CharacterMotion { motion = "sit", start = 4, end = 6 });
                 Kit.Call(track, "Redraw", character);
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.Equal(2, track.getClips().Count);
 
                 // a two-second wave chosen at 3 s ends where sitting starts; a nod still gets its 0.2 s
@@ -78,7 +78,7 @@ namespace Jobs5
                 sit.end = 5.5f;
                 Kit.Call(track, "RedrawContent", (ClipRange)sit);
                 Assert.Equal((4f, 5.5f), (sit.start, sit.end));
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.Equal(4, track.getClips().Count);
             }
             finally

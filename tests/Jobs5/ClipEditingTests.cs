@@ -14,8 +14,6 @@ namespace Jobs5
         {
             var editors = (VisionEditor)FormatterServices.GetUninitializedObject(typeof(VisionEditor));
             UiKit.Set(editors, "normalEditors", new List<IEditor>());
-            UiKit.Set(editors, "hotkeys", new List<Hotkey>());
-            UiKit.Set(editors, "keys", new List<KeyCode>());
             UiKit.Set(editors, "m_editors", new IEditor[0]);
             typeof(VisionEditor).GetProperty("Editor").SetValue(null, editors);
             return editors;
@@ -49,7 +47,7 @@ namespace Jobs5
                 Clip(row, 0, 2);
                 var edited = Clip(row, 3, 5);
                 Clip(row, 8, 10);
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
 
                 edited.OnBeginDrag(At(100));
                 Assert.Same(edited, editor.Selection.CurrentActive);
@@ -60,7 +58,7 @@ namespace Jobs5
                 // two and a half seconds to the left: the clip stops where the first one ends
                 edited.OnDrag(At(100 - 2.5f * px));
                 Assert.Equal(2 * px, editor.gui.Rect.anchoredPosition.x, 3);
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 edited.OnEndDrag(At(100 - 2.5f * px));
                 Assert.Equal(2f, edited.Clip.start, 3);
                 Assert.Equal(4f, edited.Clip.end, 3);

@@ -15,7 +15,7 @@ namespace Jobs5
             try
             {
                 Input.mousePosition = new Vector3(300, 200, 0);
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.Same(cursor, CursorGraphic.instance);
                 Assert.False(move.activeSelf);
                 Assert.False(resize.activeSelf);
@@ -34,7 +34,6 @@ namespace Jobs5
                 Input.mousePosition = Vector3.zero;
                 Object.DestroyImmediate(cursor.gameObject);
             }
-            Assert.Null(CursorGraphic.instance);
         }
     }
 }

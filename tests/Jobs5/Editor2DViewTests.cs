@@ -25,7 +25,7 @@ namespace Jobs5
                 var rect = (RectTransform)view.transform;
                 Assert.Same(viewport.transform, rect.parent);
                 Assert.Equal((Vector2.zero, Vector2.one), (rect.anchorMin, rect.anchorMax));
-                for (int i = 0; i < 3; i++) EngineLoop.RunFrame(0.02f);
+                Kit.Frames(3);
                 Assert.Equal(2, cam2d.targetDisplay);
 
                 Kit.Call(view, "UpdateViewRect", 640, 360);

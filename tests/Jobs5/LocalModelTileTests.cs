@@ -17,14 +17,11 @@ namespace Jobs5
             var model = Path.Combine(dir, "chair.fbx");
             File.WriteAllText(model, "model");
             var tile = UiKit.Add<ResourcesPanel3DObjectClip>("tile");
-            var type = UiKit.Add<TextMeshProUGUI>("type", tile.gameObject);
-            var picture = UiKit.Add<RawImage>("picture", tile.gameObject);
-            var outline = UiKit.Add<Image>("outline", tile.gameObject);
+            var type = Kit.Put<TextMeshProUGUI>(tile, "txtPreview");
+            var picture = Kit.Put<RawImage>(tile, "img");
+            var outline = Kit.Put<Image>(tile, "outlineGraphic");
             var download = UiKit.Add<RectTransform>("download", tile.gameObject).gameObject;
-            UiKit.Set(tile, "txtPreview", type);
-            UiKit.Set(tile, "img", picture);
-            UiKit.Set(tile, "outlineGraphic", outline);
-            UiKit.Set(tile, "needsDownloadImg", UiKit.Add<Image>("needs download", download));
+            UiKit.Set(tile, "needsDownloadImg", UiKit.Add<Image>("needs", download));
             UiKit.Set(tile, "downloadProgressImage", UiKit.Add<Image>("progress", UiKit.Add<RectTransform>("bar", download).gameObject));
             try
             {
@@ -40,7 +37,7 @@ namespace Jobs5
                 for (int i = 0; i < 50 && !picture.gameObject.activeSelf; i++)
                 {
                     System.Threading.Thread.Sleep(10);
-                    EngineLoop.RunFrame(0.02f);
+                    Kit.Frames();
                 }
                 Assert.True(picture.gameObject.activeSelf);
                 Assert.False(type.gameObject.activeSelf);

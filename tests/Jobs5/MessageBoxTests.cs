@@ -13,15 +13,12 @@ namespace Jobs5
             var before = Kit.Get(typeof(MessageBox), "messageBoxInstance");
             var mask = UiKit.Add<UnityWindowManage>("grey mask");
             var box = UiKit.Add<MessageBox>("message box", mask.gameObject);
-            var text = UiKit.Add<Text>("text", box.gameObject);
-            var title = UiKit.Add<Text>("title", box.gameObject);
-            var ok = UiKit.Add<Button>("ok", box.gameObject);
-            UiKit.Set(box, "label", text);
-            UiKit.Set(box, "titlelabel", title);
-            UiKit.Set(box, "comfirm", ok);
+            var text = Kit.Put<Text>(box, "label");
+            var title = Kit.Put<Text>(box, "titlelabel");
+            var ok = Kit.Put<Button>(box, "comfirm");
             try
             {
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.False(box.gameObject.activeSelf);
                 Assert.False(mask.gameObject.activeSelf);
 

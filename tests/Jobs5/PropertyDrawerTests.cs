@@ -7,37 +7,29 @@ namespace Jobs5
     [Collection("UnityEngine loop")]
     public class PropertyDrawerTests
     {
-        static GaldaNixDrawer_NumberField Number(Component drawer, string field)
-        {
-            var number = UiKit.Add<GaldaNixDrawer_NumberField>(field, drawer.gameObject);
-            UiKit.Set(drawer, field, number);
-            return number;
-        }
-
         [Fact]
         public void APointsThreeFieldsShowItAndEditsInOneFrameAreWrittenBackOnce()
         {
             var drawer = UiKit.Add<GaldaNixDrawer_3DPosition>("point drawer");
-            UiKit.Set(drawer, "FieldText", UiKit.Add<Text>("label", drawer.gameObject));
-            var x = Number(drawer, "x");
-            var y = Number(drawer, "y");
-            var z = Number(drawer, "z");
-            var reset = UiKit.Add<Button>("reset", drawer.gameObject);
-            UiKit.Set(drawer, "ResetButton", reset);
+            Kit.Put<Text>(drawer, "FieldText");
+            var x = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "x");
+            var y = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "y");
+            var z = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "z");
+            var reset = Kit.Put<Button>(drawer, "ResetButton");
             int changes = 0, resets = 0;
             var point = new GaldaNix_3DPosition { Value = new Vector3(1, 2, 3), FieldName = "目标点", OnValueChanged = () => changes++, OnResetClick = () => resets++ };
             try
             {
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 drawer.SetProperty(point);
                 Assert.Equal((1f, 2f, 3f), (x.Value, y.Value, z.Value));
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.Equal(0, changes);
 
                 x.Value = 5;
                 y.Value = 6;
                 Assert.Equal(new Vector3(1, 2, 3), point.Value);
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.Equal(new Vector3(5, 6, 3), point.Value);
                 Assert.Equal(1, changes);
 
@@ -63,18 +55,16 @@ namespace Jobs5
             var layerPop = UiKit.Add<PropertyPop_LayerControl>("layer", popups);
             layerPop.gameObject.SetActive(false);
             UiKit.Set(drawer, "layer", layerPop);
-            var layerToggle = UiKit.Add<Toggle>("layer options", drawer.gameObject);
-            UiKit.Set(drawer, "layerOptions", layerToggle);
-            UiKit.Set(drawer, "rotateOptions", UiKit.Add<Toggle>("rotate options", drawer.gameObject));
-            var name = UiKit.Add<InputField>("name", drawer.gameObject);
-            UiKit.Set(drawer, "objectNameField", name);
-            var x = Number(drawer, "positionX");
-            Number(drawer, "positionY");
-            var width = Number(drawer, "sizeX");
-            Number(drawer, "sizeY");
+            var layerToggle = Kit.Put<Toggle>(drawer, "layerOptions");
+            Kit.Put<Toggle>(drawer, "rotateOptions");
+            var name = Kit.Put<InputField>(drawer, "objectNameField");
+            var x = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "positionX");
+            Kit.Put<GaldaNixDrawer_NumberField>(drawer, "positionY");
+            var width = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "sizeX");
+            Kit.Put<GaldaNixDrawer_NumberField>(drawer, "sizeY");
             try
             {
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 drawer.SetProperty(new GaldaNix_2DBase(target));
                 Assert.Equal("标题", name.text);
                 Assert.Equal(10f, x.Value);

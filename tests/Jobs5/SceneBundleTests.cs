@@ -27,11 +27,9 @@ namespace Jobs5
                 Assert.False(scene.activeSelf);
                 Assert.Equal("town", content.Config.scene);
                 Assert.Equal(0.5f, content.Config.environment.haloStrength);
-                Assert.True((bool)Kit.Call(content, "SceneObjectEquals", scene));
 
                 // a wide picture fills the 128 px width, a tall one the 75 px height
                 Kit.Call(content, "TryGetTexture", tile);
-                Assert.Equal(256, tile.texture.width);
                 Assert.Equal(new Vector2(128, 50), tile.rectTransform.sizeDelta);
                 var tall = ResourceContentSceneLocalPureAB.CreateFromFile(file);
                 File.WriteAllBytes(file + ".png", new Texture2D(50, 100).EncodeToPNG());

@@ -24,13 +24,6 @@ namespace Jobs5
             return items;
         }
 
-        static Button Button(Component pop, string field)
-        {
-            var b = UiKit.Add<Button>(field, pop.gameObject);
-            UiKit.Set(pop, field, b);
-            return b;
-        }
-
         static void Cleanup(params GameObject[] gos)
         {
             Selection.Clear();
@@ -46,23 +39,23 @@ namespace Jobs5
             screen.SetActive(false);
             var items = Items(screen, 3);
             var pop = UiKit.Add<PropertyPop_LayerControl>("layer pop");
-            var top = Button(pop, "top");
-            var topMost = Button(pop, "topMost");
-            var low = Button(pop, "low");
-            var lowMost = Button(pop, "lowMost");
+            var top = Kit.Put<Button>(pop, "top");
+            var topMost = Kit.Put<Button>(pop, "topMost");
+            var low = Kit.Put<Button>(pop, "low");
+            var lowMost = Kit.Put<Button>(pop, "lowMost");
             try
             {
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Selection.Select(items[1]);
                 top.onClick.Invoke();
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.Equal(2, items[1].transform.GetSiblingIndex());
                 Assert.False(top.interactable);
                 Assert.False(topMost.interactable);
                 Assert.True(low.interactable);
 
                 lowMost.onClick.Invoke();
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.Equal(0, items[1].transform.GetSiblingIndex());
                 Assert.False(lowMost.interactable);
                 Assert.True(topMost.interactable);
@@ -75,7 +68,7 @@ namespace Jobs5
                 Assert.Equal(new[] { items[0], items[2], items[1] }, screen.GetComponentsInChildren<TextItem>(true));
 
                 Selection.Clear();
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.False(top.interactable || topMost.interactable || low.interactable || lowMost.interactable);
             }
             finally
@@ -93,21 +86,19 @@ namespace Jobs5
             var items = Items(screen, 2);
             var pop = UiKit.Add<PropertyPop_RotateControl>("rotate pop");
             UiKit.Add<UserDetectable>("body", pop.gameObject);
-            var slider = UiKit.Add<Slider>("slider", pop.gameObject);
+            var slider = Kit.Put<Slider>(pop, "rotationSlider");
             slider.minValue = -180;
             slider.maxValue = 180;
-            UiKit.Set(pop, "rotationSlider", slider);
-            var field = UiKit.Add<GaldaNixDrawer_NumberField>("field", pop.gameObject);
-            UiKit.Set(pop, "rotationField", field);
-            var flip = Button(pop, "horizonFlip");
-            Button(pop, "verticalFlip");
+            var field = Kit.Put<GaldaNixDrawer_NumberField>(pop, "rotationField");
+            var flip = Kit.Put<Button>(pop, "horizonFlip");
+            Kit.Put<Button>(pop, "verticalFlip");
             try
             {
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Selection.Select(items[0]);
                 field.Value = -190;
                 Assert.Equal(170f, slider.value);
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.Equal(170f, items[0].transform.localEulerAngles.z, 3);
                 Assert.Equal(170f, field.Value, 3);
 

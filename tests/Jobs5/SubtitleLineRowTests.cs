@@ -16,8 +16,8 @@ namespace Jobs5
             go.SetActive(false);
             var track = go.AddComponent<Timeline_Subtitle>();
             var clip = UiKit.Add<Timeline_SubtitleClip>("clip", go);
-            UiKit.Set(clip, "pretxt", UiKit.Add<Text>("text", clip.gameObject));
-            UiKit.Set(clip, "Icon", UiKit.Add<Image>("icon", clip.gameObject));
+            Kit.Put<Text>(clip, "pretxt");
+            Kit.Put<Image>(clip, "Icon");
             var ds = Activator.CreateInstance(typeof(Timeline_Subtitle).GetNestedType("DataStruct", BindingFlags.NonPublic));
             Kit.Set(ds, "prefab", clip);
             Kit.Set(track, "ds", ds);
@@ -60,17 +60,15 @@ namespace Jobs5
 
                 var from = TimeField(row, "from");
                 var to = TimeField(row, "to");
-                var text = UiKit.Add<InputField>("text", row.gameObject);
-                UiKit.Set(row, "txtInput", text);
-                UiKit.Set(row, "indexDisplay", UiKit.Add<Text>("index", row.gameObject));
+                var text = Kit.Put<InputField>(row, "txtInput");
+                Kit.Put<Text>(row, "indexDisplay");
                 var logger = UiKit.Add<uguiTextLogger>("tips", row.gameObject);
-                var tips = UiKit.Add<Text>("tips text", logger.gameObject);
-                UiKit.Set(logger, "text", tips);
+                var tips = Kit.Put<Text>(logger, "text");
                 UiKit.Set(row, "readcalculate", logger);
                 foreach (var b in new[] { "delete", "createBefore", "applyTimeCalculate", "tts", "tts_prev", "tts_prev_stop", "tts_split", "tts_autoParam" })
                     UiKit.Set(row, b, UiKit.Add<Button>(b, row.gameObject));
                 list.gameObject.SetActive(true);
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
 
                 Kit.Call(row, "SetParagraph", line);
                 Kit.Call(row, "SetTimeClamp", 0.5f, 2f);

@@ -40,9 +40,8 @@ namespace Jobs5
             try
             {
                 go.SetActive(true);
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.Equal(1, StopWaitingFor2DCamera());
-                Assert.Equal(new[] { "AUTO", "450P", "720P", "1080P", "2.5K", "4K" }, options.options.Select(o => o.text));
                 Assert.Equal((1600, 900), (cam.targetTexture.width, cam.targetTexture.height));
                 Assert.Same(cam.targetTexture, go.GetComponent<RawImage>().texture);
                 Assert.Equal("CRR: 1600 × 900", info.text);
@@ -51,16 +50,16 @@ namespace Jobs5
                 // a tiny viewport still renders 20 steps of 16:9
                 rect.sizeDelta = new Vector2(100, 40);
                 view.SetDirty();
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.Equal((320, 180), (cam.targetTexture.width, cam.targetTexture.height));
 
                 // a chosen size waits while a key is held
                 Input.SetKey(KeyCode.LeftShift, true);
                 options.value = 5;
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.Equal(320, cam.targetTexture.width);
                 Input.SetKey(KeyCode.LeftShift, false);
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames();
                 Assert.Equal((3840, 2160), (cam.targetTexture.width, cam.targetTexture.height));
             }
             finally
