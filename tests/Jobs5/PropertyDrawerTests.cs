@@ -1,0 +1,94 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jobs5
+{
+    [Collection("UnityEngine loop")]
+    public class PropertyDrawerTests
+    {
+        [Fact]
+        public void APointsThreeFieldsShowItAndEditsInOneFrameAreWrittenBackOnce()
+        {
+            var drawer = UiKit.Add<GaldaNixDrawer_3DPosition>("point drawer");
+            Kit.Put<Text>(drawer, "FieldText");
+            var x = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "x");
+            var y = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "y");
+            var z = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "z");
+            var reset = Kit.Put<Button>(drawer, "ResetButton");
+            int changes = 0, resets = 0;
+            var point = new GaldaNix_3DPosition { Value = new Vector3(1, 2, 3), FieldName = "目标点", OnValueChanged = () => changes++, OnResetClick = () => resets++ };
+            try
+            {
+                Kit.Frames();
+                drawer.SetProperty(point);
+                Assert.Equal((1f, 2f, 3f), (x.Value, y.Value, z.Value));
+                Kit.Frames();
+                Assert.Equal(0, changes);
+
+                x.Value = 5;
+                y.Value = 6;
+                Assert.Equal(new Vector3(1, 2, 3), point.Value);
+                Kit.Frames();
+                Assert.Equal(new Vector3(5, 6, 3), point.Value);
+                Assert.Equal(1, changes);
+
+                reset.onClick.Invoke();
+                Assert.Equal(1, resets);
+            }
+            finally
+            {
+                Object.DestroyImmediate(drawer.gameObject);
+            }
+        }
+
+        [Fact]
+        public void TheRectFieldsMoveAndSizeTheObjectTogetherAndTheEditFrameFollowsIt()
+        {
+            var target = UiKit.Add<RectTransform>("标题");
+            target.anchoredPosition = new Vector2(10, 20);
+            target.sizeDelta = new Vector2(200, 50);
+            var frame = UiKit.Add<SingleInstance2DEditorEditorRect>("edit frame");
+            frame.Enable(target);
+            var drawer = UiKit.Add<GaldaNixDrawer_2DBase>("rect drawer");
+            var popups = new GameObject("pop ups", typeof(RectTransform));
+            var layerPop = UiKit.Add<PropertyPop_LayerControl>("layer", popups);
+            layerPop.gameObject.SetActive(false);
+            UiKit.Set(drawer, "layer", layerPop);
+            var layerToggle = Kit.Put<Toggle>(drawer, "layerOptions");
+            Kit.Put<Toggle>(drawer, "rotateOptions");
+            var name = Kit.Put<InputField>(drawer, "objectNameField");
+            var x = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "positionX");
+            Kit.Put<GaldaNixDrawer_NumberField>(drawer, "positionY");
+            var width = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "sizeX");
+            Kit.Put<GaldaNixDrawer_NumberField>(drawer, "sizeY");
+            try
+            {
+                Kit.Frames();
+                drawer.SetProperty(new GaldaNix_2DBase(target));
+                Assert.Equal("标题", name.text);
+                Assert.Equal(10f, x.Value);
+                Assert.Equal(200f, width.Value);
+
+                width.Value = 320;
+                Assert.Equal(new Vector2(320, 50), target.sizeDelta);
+                Assert.Equal(new Vector2(320, 50), frame.Rect.sizeDelta);
+                x.Value = -30;
+                Assert.Equal(new Vector2(-30, 20), target.anchoredPosition);
+                Assert.Equal(target.position, frame.Rect.position);
+                name.text = "片尾";
+                Assert.Equal("片尾", target.name);
+
+                layerToggle.isOn = true;
+                Assert.True(layerPop.gameObject.activeSelf);
+                layerToggle.isOn = false;
+                Assert.False(layerPop.gameObject.activeSelf);
+            }
+            finally
+            {
+                foreach (var go in new[] { drawer.gameObject, popups, frame.gameObject, target.gameObject })
+                    Object.DestroyImmediate(go);
+            }
+        }
+    }
+}
