@@ -113,7 +113,12 @@ public class AnimateTransformAnimate : IPlayableObject, IDeployTarget, ITransfor
     {
         if (Entry == anim) entryAnim = null;
         else if (Exit == anim) exitAnim = null;
-        else Strong.Remove(anim);
+        else
+        {
+            // StrongProperties goes with it, to stay index-aligned with Strong.
+            int i = Strong.IndexOf(anim);
+            if (i >= 0) { Strong.RemoveAt(i); StrongProperties.RemoveAt(i); }
+        }
         animStateChanged();
     }
 
@@ -190,7 +195,7 @@ public class AnimateTransformAnimate : IPlayableObject, IDeployTarget, ITransfor
 
         var sa = Strong.Find(a => a.AnimateClip.PointIn(markedTime));
         if (sa != null && sa.AnimateClip.PointIn(markedTime))
-        {Strong.Remove(sa);return;}
+        {StrongProperties.RemoveAt(Strong.IndexOf(sa));Strong.Remove(sa);return;}
     }
 
     public void UnEditClipIfClipInEdit()

@@ -2,8 +2,8 @@
 // RegisterCreator). JSON text is read and written by Newtonsoft.Json; the mapping follows LitJson's rules:
 // public instance fields and public properties with a setter, by exact name, members the JSON lacks keep their
 // value, JSON members the type lacks are skipped, enums as their numbers, custom exporters/importers/creators
-// first. Properties without a setter are not written (they could not be read back; a Unity value type's
-// computed properties such as Vector3.normalized would otherwise never end).
+// first. Properties without a setter are written as LitJson writes them (an anonymous object has only those),
+// but not a value type's (a Unity value type's computed properties such as Vector3.normalized would never end).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -124,7 +124,7 @@ namespace LitJson
                     return;
             }
             w.WriteStartObject();
-            foreach (var m in Members(type))
+            foreach (var m in Members(type, true))
             {
                 w.WritePropertyName(m.Name);
                 WriteValue(m is PropertyInfo p ? p.GetValue(obj, null) : ((FieldInfo)m).GetValue(obj), writer, depth + 1);
@@ -161,11 +161,11 @@ namespace LitJson
             }
         }
 
-        /// <summary>The members LitJson maps: public properties with a setter, then public fields; none marked [Ignore].</summary>
-        private static IEnumerable<MemberInfo> Members(Type type)
+        /// <summary>The members LitJson maps: public properties (with a setter, unless writing a class), then public fields; none marked [Ignore].</summary>
+        private static IEnumerable<MemberInfo> Members(Type type, bool writing = false)
         {
             var props = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetGetMethod() != null);
+                .Where(p => p.CanRead && (p.CanWrite || writing && !type.IsValueType) && p.GetIndexParameters().Length == 0 && p.GetGetMethod() != null);
             var fields = type.GetFields(BindingFlags.Public | BindingFlags.Instance);
             return props.Cast<MemberInfo>().Concat(fields).Where(m => !m.IsDefined(typeof(IgnoreAttribute), true));
         }

@@ -55,6 +55,7 @@ namespace Jobs5
 
                 Kit.Call(row, "Delete", clips[1]);
                 Assert.Empty(anim.Strong);
+                Assert.Empty(anim.StrongProperties);
                 Assert.False(clips[1].gameObject.activeSelf);
                 Kit.Call(binder, "SetDirty");
                 Assert.Equal(2, rowGo.GetComponentsInChildren<TimelineAutoTypeClip>(true).Count(c => c.gameObject.activeSelf && c != prefab));

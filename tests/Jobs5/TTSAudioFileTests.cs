@@ -29,6 +29,15 @@ namespace Jobs5
                 var md5 = CryptographyUtil.GetMD5(voice);
                 Assert.Equal(new[] { md5 }, Kit.Call(file, "ListDependence"));
                 Assert.True(File.Exists(Path.Combine(ws.Cache.Root.Path, "raw", md5 + ".wav")));
+
+                // saved and read back: the text, the voice's key and the times
+                var vf = (Vision.MovieDirector.VisionFile)file;
+                vf.Flush();
+                var back = System.Activator.CreateInstance(type, true);
+                Kit.Call(back, "ReadFile", vf.Path);
+                Assert.Equal("你好", Kit.Get(back, "content"));
+                Assert.Equal(md5, Kit.Get(back, "sourceMD5"));
+                Assert.Equal(5.5f, ((TTSAudioClip)Kit.Get(back, "clip")).end, 3);
             }
         }
     }

@@ -18,7 +18,7 @@ namespace Jobs6
             if (words == null) Jobs6Kit.Set(data, "Chinese", new List<WordsTranslate>());
             var list = (List<WordsTranslate>)Jobs6Kit.Get(data, "Chinese");
             var entry = new WordsTranslate { Key = "wave", Words = "挥手" };
-            list.Add(entry);
+            list.Insert(0, entry); // ahead of any placeholder an earlier lookup left
             var row = UiKit.Add<CharacterAnimationsWindow_AnimateLi>("row");
             row.txt = UiKit.Add<Text>("label", row.gameObject);
             try
