@@ -521,7 +521,7 @@ public class CanvasLayerEditor : editorbase
 
     private void DisableMasks()
     {
-        VisionMaskGraphic3D.Singleton.gameObject.SetActive(true);
+        VisionMaskGraphic3D.Singleton.gameObject.SetActive(false);
     }
 
     private void DisableVaeditorSelecter()
