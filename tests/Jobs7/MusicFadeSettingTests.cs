@@ -1,0 +1,55 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jobs7
+{
+    [Collection("UnityEngine loop")]
+    public class MusicFadeSettingTests
+    {
+        [Fact]
+        public void TypedFadeTimesAreClampedToTenSecondsIntoTheProjectAndTheFoldedPanelNarrows()
+        {
+            var project = Vision.MovieDirector.Editor.Project;
+            var (fadeIn, fadeOut) = (project.bgmFadeIn, project.bgmFadeOut);
+            var registered = typeof(backgroundMusicUtility).GetField("setting", BindingFlags.NonPublic | BindingFlags.Static);
+            var before = registered.GetValue(null);
+            var panel = UiKit.Add<backgroundMusicSetting>("bgm setting");
+            try
+            {
+                ((RectTransform)panel.transform).sizeDelta = new Vector2(200, 40);
+                var inField = UiKit.Add<InputField>("in", panel.gameObject);
+                var outField = UiKit.Add<InputField>("out", panel.gameObject);
+                UiKit.Set(panel, "fadeInInputField", inField);
+                UiKit.Set(panel, "fadeOutInputField", outField);
+                EngineLoop.RunFrame();
+                Assert.False(panel.gameObject.activeSelf);
+
+                inField.text = "25";
+                inField.onEndEdit.Invoke("25");
+                Assert.Equal(10f, project.bgmFadeIn);
+                Assert.Equal("10", inField.text);
+                outField.onEndEdit.Invoke("2.5");
+                Assert.Equal(2.5f, project.bgmFadeOut);
+                outField.text = "慢";
+                outField.onEndEdit.Invoke("慢");
+                Assert.Equal(2.5f, project.bgmFadeOut);
+                Assert.Equal("慢", outField.text);
+
+                panel.SetActive(false);
+                Assert.False(panel.Visible);
+                for (int i = 0; i < 60 && ((RectTransform)panel.transform).sizeDelta.x == 200; i++) EngineLoop.RunFrame(0.02f);
+                Assert.Equal(120f, ((RectTransform)panel.transform).sizeDelta.x, 3);
+                Assert.False(panel.gameObject.activeSelf);
+            }
+            finally
+            {
+                Jobs0Kit.Call(project, "SetFadeIn", fadeIn);
+                Jobs0Kit.Call(project, "SetFadeOut", fadeOut);
+                registered.SetValue(null, before);
+                Object.DestroyImmediate(panel.gameObject);
+            }
+        }
+    }
+}
