@@ -1,0 +1,56 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jobs7
+{
+    [Collection("UnityEngine loop")]
+    public class ViewBarEntryTests
+    {
+        [Fact]
+        public void AViewEntryGoesFirstInTheBarSizesToItsLabelAndTurningItOnSwitchesTheViewAndRunsItsCallback()
+        {
+            Jobs2Kit.PutEditorData();
+            var managerField = typeof(EditorViewManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+            var state = EditorViewManager.ViewState;
+            var managerObject = new GameObject("view manager", typeof(RectTransform));
+            var bar = new GameObject("view bar", typeof(RectTransform));
+            int ran = 0;
+            var events = Jobs2Kit.Type("Global").GetProperty("Event", BindingFlags.Public | BindingFlags.Static).GetValue(null);
+            Jobs0Kit.Call(events, "AddEvent", "jobs7-camera-view", (System.Action)(() => ran++));
+            try
+            {
+                managerObject.SetActive(false);
+                managerField.SetValue(null, managerObject.AddComponent<EditorViewManager>());
+                var group = bar.AddComponent<ToggleGroup>();
+                UiKit.Add<RectTransform>("other entry", bar);
+                var entry = UiKit.Add<EditorViewEntryToggle>("entry", bar);
+                var toggle = entry.gameObject.AddComponent<Toggle>();
+                var label = UiKit.Add<Text>("label", entry.gameObject);
+                UiKit.Set(entry, "txtComponent", label);
+                UiKit.Set(entry, "icon", UiKit.Add<Image>("icon", entry.gameObject));
+
+                entry.SetItem(new EditorView { ButtonName = "镜头编辑", Icon = "no-such-icon", ViewType = EditorViewState.CameraEditor, ActiveCallback = "jobs7-camera-view" });
+                Assert.Equal(0, entry.transform.GetSiblingIndex());
+                Assert.Equal("镜头编辑", label.text);
+                Assert.Same(group, toggle.group);
+                Assert.Equal(20 + label.preferredWidth, entry.Rect.sizeDelta.x, 3);
+
+                toggle.isOn = true;
+                Assert.Equal(1, ran);
+                Assert.Equal(EditorViewState.CameraEditor, EditorViewManager.ViewState);
+                toggle.isOn = false;
+                Assert.Equal(1, ran);
+            }
+            finally
+            {
+                Jobs0Kit.CallOn(typeof(EditorViewManager), null, "SetActiveState", state);
+                managerField.SetValue(null, null);
+                Jobs0Kit.Call(events, "RemoveEvent", "jobs7-camera-view");
+                Object.DestroyImmediate(bar);
+                Object.DestroyImmediate(managerObject);
+            }
+        }
+    }
+}
