@@ -8,12 +8,11 @@ namespace Jobs7
     [Collection("UnityEngine loop")]
     public class AssetPanelFilterTests
     {
-        static Func<string> Info;
         static void Until(Func<bool> done)
         {
             var until = DateTime.Now.AddSeconds(10);
             while (!done() && DateTime.Now < until) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
-            Assert.True(done(), Info?.Invoke());
+            Assert.True(done());
         }
 
         [Fact]
@@ -40,7 +39,6 @@ namespace Jobs7
                 UiKit.Set(filter, "categoryDropdown", dropdown);
                 string error = null;
                 filter.onError.AddListener(e => error = e);
-                Info = () => string.Join(",", server.Requested) + " state " + filter.State + " caption " + dropdown.captionText.text + " err " + error;
                 go.SetActive(true);
                 EngineLoop.RunFrame();
                 Until(() => dropdown.options.Count == 3);
@@ -63,7 +61,6 @@ namespace Jobs7
             {
                 UnityEngine.Object.DestroyImmediate(go);
                 TelvarelAsset.Server = oldServer;
-                Info = null;
                 server.Dispose();
             }
         }

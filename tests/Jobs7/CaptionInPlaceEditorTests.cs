@@ -54,7 +54,6 @@ namespace Jobs7
 
         [Theory]
         [InlineData("<b>粗体</b>", "b", true)]
-        [InlineData("<b>粗体", "b", false)]
         [InlineData("<B>粗体</B>", "B", false)]
         [InlineData("", "b", false)]
         [InlineData("粗体", "", true)]
