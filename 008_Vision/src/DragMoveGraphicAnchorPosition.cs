@@ -6,6 +6,7 @@ using UnityEngine.EventSystems;
 /// 拖动时移动自身的 anchoredPosition: 新位置 = 按下时的位置 + 指针移动的距离, lockOption 锁住的轴不动.
 /// 子类在 OnMouseDown (按下) 和 OnMouseDrag (每次移动之后) 里加自己的处理; isDraging 从开始移动到松开为 true.
 /// </summary>
+[RequireComponent(typeof(RectTransform))]
 public class DragMoveGraphicAnchorPosition : RectMonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUpHandler
 {
     [Serializable]

@@ -146,7 +146,7 @@ public abstract class SceneObjectScreen : DragMoveGraphicAnchorPosition, IProper
             Destroy(currentGen.gameObject);
         }
 
-        var groupObject = new GameObject("[2d-objects-group]", typeof(RectTransform));
+        var groupObject = new GameObject("[2d-objects-group]");
         var group = groupObject.AddComponent<SceneObjectScreenVirtualGroup>();
         group.UpdateReference(childre);
         currentGen = group;
