@@ -52,6 +52,11 @@ namespace Jobs5
                 Assert.Equal(new[] { "淡入", "移动", "淡出" }, clips.Select(c => ((Text)Kit.Get(c, "txtField")).text));
                 Assert.Equal(colours.colors[1].color, clips[1].GetComponent<Image>().color);
                 Assert.Same(anim.Strong[0].AnimateClip, clips[1].Clip);
+                Assert.Equal((2 + Player.Offset) * Player.Time2AnchoredPosition, clips[0].Rect.anchoredPosition.x, 2);
+                // a locked row locks its clips
+                row.Interactable = false;
+                Assert.All(clips, c => Assert.False(c.Interactable));
+                row.Interactable = true;
 
                 Kit.Call(row, "Delete", clips[1]);
                 Assert.Empty(anim.Strong);
