@@ -1,0 +1,24 @@
+using Xunit;
+
+namespace Jobs10
+{
+    [Collection("UnityEngine loop")]
+    public class SerializeCloneTests
+    {
+        public class Item { public string Name; public int[] Keys; }
+        public class Broken { public Broken() { } public object Loop => this; }
+
+        [Fact]
+        public void ACloneIsADeepCopyAndAFailedRoundTripReportsFalse()
+        {
+            var item = new Item { Name = "a", Keys = new[] { 1, 2 } };
+            var copy = item.SerializeClone();
+            Assert.NotSame(item.Keys, copy.Keys);
+            Assert.Equal("a", copy.Name);
+            Assert.Equal(item.Keys, copy.Keys);
+            Assert.Null(((Item)null).SerializeClone());
+            Assert.False(new Broken().SerializeClone(out Broken none));
+            Assert.Null(none);
+        }
+    }
+}
