@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using Kit = Jobs5.Kit;
+
+namespace Jobs9
+{
+    [Collection("UnityEngine loop")]
+    public class CanvasHidingTests
+    {
+        [Fact]
+        public void HideAndKeepHiddenStepsFindTheirLayerOrGraphicByGuidAndHideIt()
+        {
+            Kit.PutEditorData();
+            Jobs2Kit.PrepareProject();
+            using (new TempWorkCache())
+            {
+                var go = new GameObject("layer", typeof(RectTransform));
+                go.SetActive(false);
+                var layer = go.AddComponent<CanvasLayerCustom>();
+                UiKit.Set(layer, "m_canvas", go.AddComponent<Canvas>());
+                UiKit.Set(layer, "myTexts", new VisionTextBehaviour[0]);
+                UiKit.Set(layer, "myImages", new VisionImageBehaviour[0]);
+                layer.PrecheckComponents();
+                try
+                {
+                    var image = UiKit.Add<VisionImageBehaviour>("image", go);
+                    typeof(VisionGraphicBehaviour).GetProperty("referenceClip").SetValue(image, new TextClip { GUID = "image-1", start = 1, end = 5 });
+                    ((List<VisionImageBehaviour>)Kit.Get(layer, "images")).Add(image);
+                    go.SetActive(true);
+                    // the graphics list is gathered once a frame
+                    Kit.Frames();
+                    Assert.True(layer.Visible && image.gameObject.activeSelf);
+
+                    // the graphic's first step keeps it hidden until its clip starts
+                    var standby = ((List<ICanvasAnimate>)Kit.Call(image, "GetAnimatesFullList"))[0];
+                    Assert.IsType<icanim_KeepInVisible>(standby);
+                    standby.Seek(0.5f);
+                    Assert.False(image.gameObject.activeSelf);
+
+                    var hide = new icanim_InstanceHideCanvas(layer.guid, 3f, 4f);
+                    Assert.DoesNotContain("(layer)", hide.ToString());
+                    hide.Seek(3.5f);
+                    Assert.False(go.activeSelf);
+                    Assert.Contains("(layer)", hide.ToString());
+
+                    go.SetActive(true);
+                    Kit.Call(layer, "UpdateAnimateInfo", 2f, 10f, 1f, 1f);
+                    var before = (ICanvasAnimate)Kit.Get(layer, "CanvasInvisible");
+                    Assert.IsType<icanim_KeepCanvasInvisible>(before);
+                    before.Seek(1f);
+                    Assert.False(go.activeSelf);
+                    // a step whose layer is nowhere does nothing
+                    new icanim_InstanceHideCanvas("no such layer", 0f, 1f).Seek(0.5f);
+                }
+                finally
+                {
+                    Kit.Call(typeof(Player), "UnRegisterObject", Kit.Get(layer, "animator"));
+                    CanvasLayerEditor.unRegister(layer);
+                    Object.DestroyImmediate(go);
+                }
+            }
+        }
+    }
+}
