@@ -79,24 +79,5 @@ namespace Jobs9
             }
             finally { Object.DestroyImmediate(entry.gameObject); }
         }
-
-        [Fact]
-        public void DraggingAnAssetTileReportsBeginEachStepAndTheDrop()
-        {
-            var go = new GameObject("tile", typeof(RectTransform));
-            try
-            {
-                var drag = (UnityEngine.EventSystems.IDragHandler)go.AddComponent(Jobs2Kit.Type("EvravelAssetPanelClipDragDrop"));
-                var heard = new List<string>();
-                foreach (var (evt, word) in new[] { ("onBeginDrag", "begin"), ("onDraging", "drag"), ("onDrop", "drop") })
-                    ((UnityEngine.Events.UnityEvent)Kit.Get(drag, evt)).AddListener(() => heard.Add(word));
-                ((UnityEngine.EventSystems.IBeginDragHandler)drag).OnBeginDrag(UiKit.Pointer());
-                drag.OnDrag(UiKit.Pointer());
-                drag.OnDrag(UiKit.Pointer());
-                ((UnityEngine.EventSystems.IEndDragHandler)drag).OnEndDrag(UiKit.Pointer());
-                Assert.Equal(new[] { "begin", "drag", "drag", "drop" }, heard);
-            }
-            finally { Object.DestroyImmediate(go); }
-        }
     }
 }

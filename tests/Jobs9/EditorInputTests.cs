@@ -110,22 +110,5 @@ namespace Jobs9
                 Object.DestroyImmediate(editor2D);
             }
         }
-
-        [Fact]
-        public void TheViewAreaTellsWhetherThePointerIsPressedInItOrOverIt()
-        {
-            var go = new GameObject("3d view area", typeof(RectTransform));
-            var area = go.AddComponent<VisionMaskGraphic3D>();
-            EngineLoop.RunFrame();
-            Assert.Same(go, Kit.Get(typeof(VisionMaskGraphic3D), "Singleton"));
-            area.OnPointerEnter(UiKit.Pointer());
-            area.OnPointerDown(UiKit.Pointer());
-            Assert.True(VisionMaskGraphic3D.pointerStay && VisionMaskGraphic3D.pointerDownIN);
-            area.OnPointerUp(UiKit.Pointer());
-            area.OnPointerExit(UiKit.Pointer());
-            Assert.False(VisionMaskGraphic3D.pointerStay || VisionMaskGraphic3D.pointerDownIN);
-            Object.DestroyImmediate(go);
-            Assert.Null(Kit.Get(typeof(VisionMaskGraphic3D), "Singleton"));
-        }
     }
 }

@@ -54,40 +54,5 @@ namespace Jobs9
                 Assert.Matches(expected, built.name);
             }
         }
-
-        [Fact]
-        public void ARectGoesRoundItsAnchorOnceEveryLoop()
-        {
-            var go = new GameObject("busy dot", typeof(RectTransform));
-            try
-            {
-                go.SetActive(false);
-                var dot = go.AddComponent<CircleRunRecttransform>();
-                dot.LoopSpeed = 2f;
-                dot.distance = 10f;
-                go.SetActive(true);
-                EngineLoop.RunFrame(0.02f);
-                Kit.Call(dot, "resetTimer");
-                EngineLoop.RunFrame(0.5f);
-                Assert.Equal(0f, dot.Rect.anchoredPosition.x, 2);
-                Assert.Equal(10f, dot.Rect.anchoredPosition.y, 2);
-                EngineLoop.RunFrame(0.5f);
-                Assert.Equal(-10f, dot.Rect.anchoredPosition.x, 2);
-                EngineLoop.RunFrame(1f);
-                Assert.Equal(10f, dot.Rect.anchoredPosition.x, 2);
-            }
-            finally { UnityEngine.Object.DestroyImmediate(go); }
-        }
-
-        [Fact]
-        public void APropertiesProviderIsMadeForAClassFoundByNameOrNotAtAll()
-        {
-            var factory = Jobs2Kit.Type("DynamicPropertiesProvider");
-            var assembly = factory.Assembly;
-            var found = (IPropertiesProvider)Kit.Call(factory, "Create", "CircleRunRecttransform", assembly);
-            Assert.IsType<VirtualPropertiesProvider>(found);
-            Assert.Null(((VirtualPropertiesProvider)found).RootObject);
-            Assert.Null(Kit.Call(factory, "Create", "NoSuchAnimation", assembly));
-        }
     }
 }

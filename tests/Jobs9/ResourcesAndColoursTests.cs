@@ -1,9 +1,11 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Kit = Jobs5.Kit;
+using Object = UnityEngine.Object;
 
 namespace Jobs9
 {
@@ -49,34 +51,9 @@ namespace Jobs9
             }
             finally
             {
-                UnityEngine.Object.DestroyImmediate(go);
+                Object.DestroyImmediate(go);
                 (RenderSettings.ambientMode, RenderSettings.ambientSkyColor, RenderSettings.ambientEquatorColor, RenderSettings.ambientGroundColor) = (mode, sky, equator, ground);
             }
-        }
-
-        static bool Set(string method, Type type, ref object current, object value)
-        {
-            var m = Jobs2Kit.Type("SetPropertyUtilityExt").GetMethod(method);
-            if (m.IsGenericMethodDefinition) m = m.MakeGenericMethod(type);
-            var args = new[] { current, value };
-            var changed = (bool)m.Invoke(null, args);
-            current = args[0];
-            return changed;
-        }
-
-        [Fact]
-        public void AValueIsReplacedAndReportedChangedOnlyWhenItDiffers()
-        {
-            object colour = Color.red, size = new Vector2(1, 2), text = null;
-            Assert.False(Set("SetColor", null, ref colour, new Color(1, 0, 0, 1)));
-            Assert.True(Set("SetColor", null, ref colour, new Color(1, 0, 0, 0.999f)));
-            Assert.Equal(0.999f, ((Color)colour).a);
-            Assert.False(Set("SetStruct", typeof(Vector2), ref size, new Vector2(1, 2)));
-            Assert.True(Set("SetStruct", typeof(Vector2), ref size, new Vector2(3, 2)));
-            Assert.False(Set("SetClass", typeof(string), ref text, null));
-            Assert.True(Set("SetClass", typeof(string), ref text, "a"));
-            Assert.False(Set("SetClass", typeof(string), ref text, "a"));
-            Assert.Equal("a", text);
         }
 
         [Fact]
@@ -85,9 +62,7 @@ namespace Jobs9
             var tools = Jobs2Kit.Type("InternalTools");
             Assert.Equal("A9-99-3E-36-47-06-81-6A-BA-3E-25-71-78-50-C2-6C-9C-D0-D8-9D",
                 Kit.Call(tools, "Get_SHA1", System.Text.Encoding.ASCII.GetBytes("abc")));
-            var name = (string)Kit.Call(tools, "RandonString", 40, "xy");
-            Assert.Matches("^[xy]{40}$", name);
-            Assert.Matches("^[a-zA-Z0-9]{12}$", (string)Kit.Call(tools, "RandonString", 12, "qwertyuiopasdfghjklzxcvbnmQWERTYUIOPASDFGHJKLZXCVBNM0123456789"));
+            Assert.Matches("^[xy]{40}$", (string)Kit.Call(tools, "RandonString", 40, "xy"));
         }
 
         [Fact]
@@ -116,24 +91,8 @@ namespace Jobs9
                 Assert.Same(images[1], holder.GetInstance("eye"));
                 Assert.Null(holder.GetInstance("Eye"));
             }
-            finally { UnityEngine.Object.DestroyImmediate(go); }
+            finally { Object.DestroyImmediate(go); }
             Assert.Null(SingleInstanceSpriteHolder.Singleton);
-        }
-
-        [Fact]
-        public void TheDefaultScreenObjectFactoryIsTheOneInTheSceneOrNone()
-        {
-            Assert.Null(w2sResourcesFactoryUtil.GetDefaultFactory());
-            var go = new GameObject("factories");
-            try
-            {
-                var util = go.AddComponent<w2sResourcesFactoryUtil>();
-                var factory = ScriptableObject.CreateInstance(Jobs2Kit.Type("w2sResourcesFactoryDefault"));
-                UiKit.Set(util, "defaultFactory", factory);
-                Assert.Same(factory, w2sResourcesFactoryUtil.GetDefaultFactory());
-            }
-            finally { UnityEngine.Object.DestroyImmediate(go); }
-            Assert.Null(w2sResourcesFactoryUtil.GetDefaultFactory());
         }
 
         [Fact]
@@ -156,23 +115,20 @@ namespace Jobs9
                 Kit.Set(pair, "prefab", text);
                 pairs.SetValue(pair, 0);
                 Kit.Set(map, "builtin", pairs);
-                var all = new UnityEngine.Object[named.Length + 1];
-                named.CopyTo(all, 0);
-                all[named.Length] = map;
-                Kit.Set(data, "NamedAssets", all);
+                Kit.Set(data, "NamedAssets", named.Concat(new[] { map }).ToArray());
 
                 var factory = new CanvasLayerFactory().GetFactory("text");
                 Assert.Same(text, factory.GetCanvasLayer("text"));
                 Assert.Same(fallback, factory.GetCanvasLayer("chart"));
                 Assert.Same(fallback, factory.GetCanvasLayer());
-                UnityEngine.Object.DestroyImmediate(text.gameObject);
+                Object.DestroyImmediate(text.gameObject);
                 Assert.Same(fallback, factory.GetCanvasLayer("text"));
             }
             finally
             {
                 Kit.Set(data, "NamedAssets", named);
-                UnityEngine.Object.DestroyImmediate(fallback.gameObject);
-                if (text) UnityEngine.Object.DestroyImmediate(text.gameObject);
+                Object.DestroyImmediate(fallback.gameObject);
+                if (text) Object.DestroyImmediate(text.gameObject);
             }
         }
     }

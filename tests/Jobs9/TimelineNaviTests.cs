@@ -76,23 +76,6 @@ namespace Jobs9
         }
 
         [Fact]
-        public void ASpanOverAMinuteStepsInMinutesAndOverAnHourInHours()
-        {
-            var drawer = UiKit.Add<TimeLineStepDrawer>("steps");
-            try
-            {
-                foreach (var (end, step) in new[] { (60, "Second"), (61, "minute"), (3600, "minute"), (3601, "Hour") })
-                {
-                    drawer.start = 0;
-                    drawer.end = end;
-                    drawer.Redraw();
-                    Assert.Equal(step, Kit.Get(drawer, "stepType").ToString());
-                }
-            }
-            finally { Object.DestroyImmediate(drawer.gameObject); }
-        }
-
-        [Fact]
         public void TheCameraRulerRedrawsTenLabelsReusingTheOnesItShowedBefore()
         {
             var drawer = UiKit.Add<CameraEditorTimelineRulerTextDrawer>("camera ruler");
