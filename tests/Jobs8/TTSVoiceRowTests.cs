@@ -10,7 +10,7 @@ namespace Jobs8
     [Collection("UnityEngine loop")]
     public class TTSVoiceRowTests
     {
-        static byte[] Wav(int samples)
+        internal static byte[] Wav(int samples)
         {
             using (var ms = new MemoryStream())
             using (var w = new BinaryWriter(ms))

@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jobs8
+{
+    [Collection("UnityEngine loop")]
+    public class BackgroundMusicAddTests
+    {
+        [Fact]
+        public void AnAddedWavBecomesAProjectBgmAndTheCornerButtonFadesInAndOutWithTheProjectsMusic()
+        {
+            var u = typeof(backgroundMusicUtility);
+            var names = new[] { "setting", "floatBar", "listPanel", "floatButton" };
+            var kept = names.Select(n => Kit.Get(u, n)).ToArray();
+            var project = Vision.MovieDirector.Editor.Project;
+            var music = project.bgmAudios.ToList();
+            var panels = new GameObject("bgm panels");
+            panels.SetActive(false);
+            Kit.Set(u, "setting", panels.AddComponent<backgroundMusicSetting>());
+            Kit.Set(u, "floatBar", panels.AddComponent<backgroundMusicFloatingBar>());
+            Kit.Set(u, "listPanel", panels.AddComponent<backgroundMusicList>());
+            var corner = UiKit.Add<backgroundMusicQuickButton>("bgm button");
+            corner.gameObject.AddComponent<Image>();
+            UiKit.Set(corner, "button", corner.gameObject.AddComponent<Button>());
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".wav");
+            File.WriteAllBytes(file, TTSVoiceRowTests.Wav(4000));
+            try
+            {
+                project.bgmAudios.Clear();
+                EngineLoop.RunFrame(0.02f);
+                Assert.Same(corner, Kit.Get(u, "floatButton"));
+                Assert.False(corner.gameObject.activeSelf);
+                Assert.Equal(new Vector2(-306, -156), corner.Rect.anchoredPosition);
+
+                backgroundMusicUtility.AddBgm(file);
+                var until = DateTime.Now.AddSeconds(20);
+                while (!corner.gameObject.activeSelf && DateTime.Now < until) EngineLoop.RunFrame(0.02f);
+                var bgm = Assert.Single(project.bgmAudios);
+                Assert.Equal((Path.GetFileName(file), AudioType.WAV, 0.5f, true), (bgm.bgmName, bgm.type, bgm.volume, bgm.loop));
+                Assert.Equal(0.5f, bgm.length, 2);
+                Assert.False(string.IsNullOrEmpty(bgm.md5));
+                for (int i = 0; i < 60; i++) EngineLoop.RunFrame(0.02f);
+                Assert.Equal(Vector3.one, corner.transform.localScale);
+
+                // 删掉最后一首: 角上的按钮缩到六成后隐藏
+                File.Delete(ProjectSaver.md52LocalFile(bgm.md5));
+                Kit.Call(u, "Delete", bgm);
+                for (int i = 0; i < 60; i++) EngineLoop.RunFrame(0.02f);
+                Assert.False(corner.gameObject.activeSelf);
+                Assert.Equal(Vector3.one * 0.6f, corner.transform.localScale);
+            }
+            finally
+            {
+                foreach (var b in project.bgmAudios) File.Delete(ProjectSaver.md52LocalFile(b.md5));
+                project.bgmAudios.Clear();
+                project.bgmAudios.AddRange(music);
+                backgroundMusicUtility.Clear();
+                for (int i = 0; i < names.Length; i++) Kit.Set(u, names[i], kept[i]);
+                UnityEngine.Object.DestroyImmediate(panels);
+                UnityEngine.Object.DestroyImmediate(corner.gameObject);
+                File.Delete(file);
+            }
+        }
+    }
+}

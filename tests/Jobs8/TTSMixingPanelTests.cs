@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using Evravel.TTS.Data.Role;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jobs8
+{
+    [Collection("UnityEngine loop")]
+    public class TTSMixingPanelTests
+    {
+        [Fact]
+        public void WithAVoiceChosenTheMixPanelAnswersAtOnceOtherwiseTheConfigPanelsCloseAnswersAndTheSwitchIsSaved()
+        {
+            var setting = Vision.MovieDirector.Editor.Setting;
+            var kept = setting.AutoConfigSubtitleWhileTTSGen;
+            var panel = UiKit.Add<TTSMixingPanel>("tts mix");
+            var conf = new GameObject("tts config", typeof(RectTransform));
+            conf.SetActive(false);
+            var config = conf.AddComponent<TTSConfigPanel>();
+            UiKit.Set(panel, "conf", config);
+            var toggle = UiKit.Add<Toggle>("auto subtitle", panel.gameObject);
+            UiKit.Set(panel, "toggle", toggle);
+            var answers = new List<bool>();
+            try
+            {
+                setting.AutoConfigSubtitleWhileTTSGen = true;
+                EngineLoop.RunFrame(0.02f);
+                Assert.True(toggle.isOn);
+                toggle.isOn = false;
+                Assert.False(setting.AutoConfigSubtitleWhileTTSGen);
+
+                Kit.Set(config, "activedSpecker", new TTSSpecker { name = "云希" });
+                Kit.Call(panel, "CheckVoice", (System.Action<bool>)answers.Add);
+                Assert.False(panel.gameObject.activeSelf);
+                Kit.Call(panel, "ConfigTTS", (System.Action<bool>)answers.Add);
+                config.onPanelClosed.Invoke(false);
+                Assert.Equal(new[] { true, false }, answers);
+            }
+            finally
+            {
+                setting.AutoConfigSubtitleWhileTTSGen = kept;
+                Object.DestroyImmediate(panel.gameObject);
+                Object.DestroyImmediate(conf);
+            }
+        }
+    }
+}
