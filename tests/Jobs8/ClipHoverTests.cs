@@ -1,0 +1,59 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jobs8
+{
+    [Collection("UnityEngine loop")]
+    public class ClipHoverTests
+    {
+        [Fact]
+        public void TheHoveredClipGetsTheHighlightAndResizeHandlesWhileADraggedClipKeepsThemUntilItsDragEnds()
+        {
+            var hover = UiKit.Add<ContentEditorHover>("hover");
+            var l = UiKit.Add<ContentEditorHoverGUI>("L", hover.gameObject);
+            UiKit.Set(hover, "L", l);
+            UiKit.Set(hover, "R", UiKit.Add<ContentEditorHoverGUI>("R", hover.gameObject));
+            var holder = UiKit.Add<SingleInstanceSpriteHolder>("holder");
+            var highlight = UiKit.Add<Image>("highlight", holder.gameObject);
+            var pair = Activator.CreateInstance(typeof(SingleInstanceSpriteHolder).GetNestedType("Pair", System.Reflection.BindingFlags.NonPublic));
+            Kit.Set(pair, "ItemName", "editorableclip");
+            Kit.Set(pair, "Image", highlight);
+            var items = Array.CreateInstance(pair.GetType(), 1);
+            items.SetValue(pair, 0);
+            UiKit.Set(holder, "Items", items);
+            var clips = new GameObject("clips");
+            clips.SetActive(false);
+            var subtitle = UiKit.Add<Timeline_SubtitleClip>("subtitle", clips);
+            var content = UiKit.Add<TimelineContentClip>("content", clips);
+            void State(Timeline_Clip c, bool on) => Kit.Call(hover, "UpdateState", c, on, c.State);
+            try
+            {
+                EngineLoop.RunFrame(0.02f);
+                Assert.False(highlight.gameObject.activeSelf);
+                State(subtitle, true);
+                Assert.True(l.gameObject.activeSelf && highlight.gameObject.activeSelf);
+                Assert.Same(subtitle.transform, highlight.transform.parent);
+                State(content, true);
+                Assert.False(l.gameObject.activeSelf);
+                State(subtitle, false);
+                Assert.True(highlight.gameObject.activeSelf);
+                Assert.Same(content, hover.LastActived);
+
+                content.State.isDraging = true;
+                State(subtitle, true);
+                Assert.Same(content.transform, highlight.transform.parent);
+                content.State.isDraging = false;
+                Kit.Call(hover, "processing");
+                Assert.Same(subtitle, hover.LastActived);
+                Assert.Same(subtitle.transform, highlight.transform.parent);
+            }
+            finally
+            {
+                foreach (var o in new Component[] { hover, holder, highlight }) UnityEngine.Object.DestroyImmediate(o.gameObject);
+                UnityEngine.Object.DestroyImmediate(clips);
+            }
+        }
+    }
+}
