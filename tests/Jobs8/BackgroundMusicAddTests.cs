@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -11,7 +10,7 @@ namespace Jobs8
     public class BackgroundMusicAddTests
     {
         [Fact]
-        public void AnAddedWavBecomesAProjectBgmAndTheCornerButtonFadesInAndOutWithTheProjectsMusic()
+        public void AnAddedWavBecomesAProjectBgmAndTheCornerButtonFollowsTheMusic()
         {
             var u = typeof(backgroundMusicUtility);
             var names = new[] { "setting", "floatBar", "listPanel", "floatButton" };
@@ -31,25 +30,24 @@ namespace Jobs8
             try
             {
                 project.bgmAudios.Clear();
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames(1);
                 Assert.Same(corner, Kit.Get(u, "floatButton"));
                 Assert.False(corner.gameObject.activeSelf);
                 Assert.Equal(new Vector2(-306, -156), corner.Rect.anchoredPosition);
 
                 backgroundMusicUtility.AddBgm(file);
-                var until = DateTime.Now.AddSeconds(20);
-                while (!corner.gameObject.activeSelf && DateTime.Now < until) EngineLoop.RunFrame(0.02f);
+                Kit.Frames(0, () => corner.gameObject.activeSelf);
                 var bgm = Assert.Single(project.bgmAudios);
                 Assert.Equal((Path.GetFileName(file), AudioType.WAV, 0.5f, true), (bgm.bgmName, bgm.type, bgm.volume, bgm.loop));
                 Assert.Equal(0.5f, bgm.length, 2);
                 Assert.False(string.IsNullOrEmpty(bgm.md5));
-                for (int i = 0; i < 60; i++) EngineLoop.RunFrame(0.02f);
+                Kit.Frames(60);
                 Assert.Equal(Vector3.one, corner.transform.localScale);
 
                 // 删掉最后一首: 角上的按钮缩到六成后隐藏
                 File.Delete(ProjectSaver.md52LocalFile(bgm.md5));
                 Kit.Call(u, "Delete", bgm);
-                for (int i = 0; i < 60; i++) EngineLoop.RunFrame(0.02f);
+                Kit.Frames(60);
                 Assert.False(corner.gameObject.activeSelf);
                 Assert.Equal(Vector3.one * 0.6f, corner.transform.localScale);
             }
@@ -60,8 +58,7 @@ namespace Jobs8
                 project.bgmAudios.AddRange(music);
                 backgroundMusicUtility.Clear();
                 for (int i = 0; i < names.Length; i++) Kit.Set(u, names[i], kept[i]);
-                UnityEngine.Object.DestroyImmediate(panels);
-                UnityEngine.Object.DestroyImmediate(corner.gameObject);
+                Kit.Destroy(panels, corner);
                 File.Delete(file);
             }
         }

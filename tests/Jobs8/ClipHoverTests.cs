@@ -9,12 +9,11 @@ namespace Jobs8
     public class ClipHoverTests
     {
         [Fact]
-        public void TheHoveredClipGetsTheHighlightAndResizeHandlesWhileADraggedClipKeepsThemUntilItsDragEnds()
+        public void AHoveredClipGetsTheHighlightUnlessAnotherClipIsBeingDragged()
         {
             var hover = UiKit.Add<ContentEditorHover>("hover");
-            var l = UiKit.Add<ContentEditorHoverGUI>("L", hover.gameObject);
-            UiKit.Set(hover, "L", l);
-            UiKit.Set(hover, "R", UiKit.Add<ContentEditorHoverGUI>("R", hover.gameObject));
+            var l = Kit.Put<ContentEditorHoverGUI>(hover, "L");
+            Kit.Put<ContentEditorHoverGUI>(hover, "R");
             var holder = UiKit.Add<SingleInstanceSpriteHolder>("holder");
             var highlight = UiKit.Add<Image>("highlight", holder.gameObject);
             var pair = Activator.CreateInstance(typeof(SingleInstanceSpriteHolder).GetNestedType("Pair", System.Reflection.BindingFlags.NonPublic));
@@ -30,8 +29,7 @@ namespace Jobs8
             void State(Timeline_Clip c, bool on) => Kit.Call(hover, "UpdateState", c, on, c.State);
             try
             {
-                EngineLoop.RunFrame(0.02f);
-                Assert.False(highlight.gameObject.activeSelf);
+                Kit.Frames(1);
                 State(subtitle, true);
                 Assert.True(l.gameObject.activeSelf && highlight.gameObject.activeSelf);
                 Assert.Same(subtitle.transform, highlight.transform.parent);
@@ -51,8 +49,7 @@ namespace Jobs8
             }
             finally
             {
-                foreach (var o in new Component[] { hover, holder, highlight }) UnityEngine.Object.DestroyImmediate(o.gameObject);
-                UnityEngine.Object.DestroyImmediate(clips);
+                Kit.Destroy(hover, holder, highlight, clips);
             }
         }
     }

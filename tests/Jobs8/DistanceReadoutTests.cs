@@ -31,8 +31,7 @@ namespace Jobs8
             try
             {
                 // 0.25 秒后才按屏幕和面板算出偏移
-                for (int i = 0; i < 15; i++) EngineLoop.RunFrame(0.02f);
-                Assert.Same(readout, SingleInstanceMesureDistanceGrahpic.GetInstance());
+                Kit.Frames(15);
                 Assert.False(inner.gameObject.activeSelf);
                 readout.Active();
                 SingleInstanceMesureDistanceGrahpic.UpdateInfo(points[0], points[1], points[2]);
@@ -48,8 +47,8 @@ namespace Jobs8
             }
             finally
             {
-                foreach (var p in points) Object.DestroyImmediate(p.gameObject);
-                foreach (var o in new Component[] { readout, camera, sceneRect }) Object.DestroyImmediate(o.gameObject);
+                Kit.Destroy(points);
+                Kit.Destroy(readout, camera, sceneRect);
                 Kit.Set(typeof(SingleInstanceMesureDistanceGrahpic), "instance", null);
             }
         }

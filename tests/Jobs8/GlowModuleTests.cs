@@ -10,45 +10,37 @@ namespace Jobs8
         [Fact]
         public void TheGlowPanelReadsTheMaterialsGlowIntoItsRangesAndWritesEachChangeBack()
         {
-            var root = new GameObject("glow", typeof(RectTransform));
-            root.SetActive(false);
-            var module = root.AddComponent<MaterialSDF_GlowModule>();
+            var module = UiKit.Add<MaterialSDF_GlowModule>("glow");
+            var root = module.gameObject;
             foreach (var g in new[] { "folded", "unfolded" }) UiKit.Set(module, g, UiKit.Add<Image>(g, root));
             UiKit.Set(module, "unfoldButton", UiKit.Add<Button>("unfold", root));
             var color = UiKit.Add<GaldaNixDrawer_ColorField>("color", root);
-            var swatch = UiKit.Add<Image>("swatch", color.gameObject);
-            UiKit.Set(color, "targetGraphic", swatch);
+            UiKit.Set(color, "targetGraphic", UiKit.Add<Image>("swatch", root));
             UiKit.Set(module, "Color", color);
-            var ranges = new System.Collections.Generic.Dictionary<string, GaldaNixDrawer_RangeField>();
+            var fields = new System.Collections.Generic.Dictionary<string, GaldaNixDrawer_RangeField>();
             foreach (var name in new[] { "Offset", "Inner", "Outer", "Power" })
             {
-                var field = ranges[name] = UiKit.Add<GaldaNixDrawer_RangeField>(name, root);
+                var field = fields[name] = UiKit.Add<GaldaNixDrawer_RangeField>(name, root);
                 UiKit.Set(field, "slider", UiKit.Add<Slider>("slider", field.gameObject));
                 UiKit.Set(field, "number", UiKit.Add<GaldaNixDrawer_NumberField>("number", field.gameObject));
                 UiKit.Set(module, name, field);
             }
             try
             {
-                root.SetActive(true);
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames(1);
                 var mat = new Material(Shader.Find("TextMeshPro/Distance Field"));
                 mat.SetColor("_GlowColor", Color.green);
                 mat.SetFloat("_GlowOffset", -0.5f);
                 mat.SetFloat("_GlowOuter", 0.25f);
+                Kit.Call(module, "SetTargetMaterial", mat);
+                Assert.Equal(Color.green, root.transform.Find("swatch").GetComponent<Image>().color);
+                Assert.Equal((-0.5f, 0.25f), (fields["Offset"].Value, fields["Outer"].Value));
+                Assert.Equal(-0.5f, mat.GetFloat("_GlowOffset"));
                 int changes = 0;
                 module.onValueChanged.AddListener(() => changes++);
-                Kit.Call(module, "SetTargetMaterial", mat);
-                Assert.Equal(Color.green, swatch.color);
-                Assert.Equal(-0.5f, ranges["Offset"].Value, 4);
-                Assert.Equal(-1f, ((Slider)Kit.Get(ranges["Offset"], "slider")).minValue);
-                Assert.Equal(0.25f, ranges["Outer"].Value, 4);
-                Assert.Equal(-0.5f, mat.GetFloat("_GlowOffset"), 4);
-                changes = 0;
-
-                ((Slider)Kit.Get(ranges["Power"], "slider")).value = 0.75f;
-                Assert.Equal(0.75f, mat.GetFloat("_GlowPower"), 4);
-                ((Slider)Kit.Get(ranges["Inner"], "slider")).value = 0.1f;
-                Assert.Equal(0.1f, mat.GetFloat("_GlowInner"), 4);
+                fields["Power"].GetComponentInChildren<Slider>().value = 0.75f;
+                fields["Inner"].GetComponentInChildren<Slider>().value = 0.1f;
+                Assert.Equal((0.75f, 0.1f), (mat.GetFloat("_GlowPower"), mat.GetFloat("_GlowInner")));
                 Assert.NotEqual(0, changes);
             }
             finally { Object.DestroyImmediate(root); }

@@ -1,10 +1,26 @@
+using System;
+
 namespace Jobs8
 {
-    // The kits of Jobs5 and Jobs6 reach private members; this one names them once for Jobs8.
+    // Jobs6's kit reaches private members; this names it once for Jobs8 and runs frames.
     static class Kit
     {
         public static object Call(object target, string name, params object[] args) => Jobs6.Jobs6Kit.Call(target, name, args);
         public static object Get(object target, string name) => Jobs6.Jobs6Kit.Get(target, name);
         public static void Set(object target, string name, object value) => Jobs6.Jobs6Kit.Set(target, name, value);
+
+        // Frames of 0.02 s, n of them or until done (at most 20 s).
+        public static void Frames(int n, Func<bool> done = null)
+        {
+            var until = DateTime.Now.AddSeconds(20);
+            for (int i = 0; i < n || done != null && !done() && DateTime.Now < until; i++) UnityEngine.EngineLoop.RunFrame(0.02f);
+        }
+
+        public static T Put<T>(UnityEngine.Component owner, string field) where T : UnityEngine.Component => Jobs5.Kit.Put<T>(owner, field);
+
+        public static void Destroy(params UnityEngine.Object[] all)
+        {
+            foreach (var o in all) UnityEngine.Object.DestroyImmediate(o is UnityEngine.Component c ? c.gameObject : o);
+        }
     }
 }

@@ -10,7 +10,7 @@ namespace Jobs8
     public class TTSMixingPanelTests
     {
         [Fact]
-        public void WithAVoiceChosenTheMixPanelAnswersAtOnceOtherwiseTheConfigPanelsCloseAnswersAndTheSwitchIsSaved()
+        public void WithAVoiceChosenTheMixPanelAnswersAtOnceElseTheConfigPanelAnswers()
         {
             var setting = Vision.MovieDirector.Editor.Setting;
             var kept = setting.AutoConfigSubtitleWhileTTSGen;
@@ -25,7 +25,7 @@ namespace Jobs8
             try
             {
                 setting.AutoConfigSubtitleWhileTTSGen = true;
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames(1);
                 Assert.True(toggle.isOn);
                 toggle.isOn = false;
                 Assert.False(setting.AutoConfigSubtitleWhileTTSGen);
@@ -40,8 +40,7 @@ namespace Jobs8
             finally
             {
                 setting.AutoConfigSubtitleWhileTTSGen = kept;
-                Object.DestroyImmediate(panel.gameObject);
-                Object.DestroyImmediate(conf);
+                Kit.Destroy(panel, conf);
             }
         }
     }

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Evravel.TTS.Data.Role;
 using UnityEngine;
@@ -10,19 +9,15 @@ namespace Jobs8
     [Collection("UnityEngine loop")]
     public class TTSVoiceRowTests
     {
-        internal static byte[] Wav(int samples)
+        // 8 kHz 16-bit mono PCM
+        internal static byte[] Wav(int n)
         {
-            using (var ms = new MemoryStream())
-            using (var w = new BinaryWriter(ms))
-            {
-                w.Write("RIFF".ToCharArray()); w.Write(36 + samples * 2); w.Write("WAVE".ToCharArray());
-                w.Write("fmt ".ToCharArray()); w.Write(16); w.Write((short)1); w.Write((short)1);
-                w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
-                w.Write("data".ToCharArray()); w.Write(samples * 2);
-                for (int i = 0; i < samples; i++) w.Write((short)(i % 100 * 100));
-                w.Flush();
-                return ms.ToArray();
-            }
+            var ms = new MemoryStream();
+            var w = new BinaryWriter(ms);
+            w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray()); w.Write(16); w.Write(65537);
+            w.Write(8000); w.Write(16000); w.Write(1048578); w.Write("data".ToCharArray()); w.Write(n * 2);
+            for (int i = 0; i < n; i++) w.Write((short)(i % 100 * 100));
+            return ms.ToArray();
         }
 
         static string SaveName(string url) => (string)Kit.Call(typeof(Player).Assembly.GetType("Global+Environment"), "GetSaveName", url);
@@ -31,38 +26,26 @@ namespace Jobs8
         public void AVoiceRowShowsTheSpeakersNameAndPortraitAndPlaysItsAuditionFromTheDownloadedFile()
         {
             var row = UiKit.Add<TTSRoleDrawer>("row");
-            var label = UiKit.Add<Text>("text", row.gameObject);
-            var icon = UiKit.Add<RawImage>("icon", row.gameObject);
-            var play = UiKit.Add<Button>("play", row.gameObject);
-            UiKit.Set(row, "text", label);
-            UiKit.Set(row, "ItemICon", icon);
-            UiKit.Set(row, "playButton", play);
-            UiKit.Set(row, "toggle", UiKit.Add<Toggle>("toggle", row.gameObject));
+            var (label, icon, play) = (Kit.Put<Text>(row, "text"), Kit.Put<RawImage>(row, "ItemICon"), Kit.Put<Button>(row, "playButton"));
+            Kit.Put<Toggle>(row, "toggle");
             // 头像和试听都已下载过: 直接读本地文件
             var voice = new TTSSpecker { name = "晓晓", portrait = "http://127.0.0.1/portrait/xx.png", profile = new TTSSpeckerProfile { auditionUrl = "http://127.0.0.1/audition/xx.wav" } };
-            var png = SaveName(voice.portrait);
-            var wav = SaveName(voice.profile.auditionUrl);
-            var picture = new Texture2D(3, 2);
+            var (png, wav) = (SaveName(voice.portrait), SaveName(voice.profile.auditionUrl));
             Directory.CreateDirectory(Path.GetDirectoryName(png));
-            File.WriteAllBytes(png, picture.EncodeToPNG());
+            File.WriteAllBytes(png, new Texture2D(3, 2).EncodeToPNG());
             Directory.CreateDirectory(Path.GetDirectoryName(wav));
             File.WriteAllBytes(wav, Wav(4000));
             try
             {
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames(1);
                 row.SetItem(voice);
-                Assert.Equal("晓晓", label.text);
-                Assert.Equal("晓晓", row.name);
+                Assert.Equal(("晓晓", "晓晓"), (label.text, row.name));
                 play.onClick.Invoke();
-                var until = DateTime.Now.AddSeconds(20);
-                AudioSource source = null;
-                while ((icon.texture == null || (source = row.GetComponent<AudioSource>())?.clip == null) && DateTime.Now < until)
-                    EngineLoop.RunFrame(0.02f);
+                Kit.Frames(0, () => icon.texture != null && row.GetComponent<AudioSource>()?.clip != null);
+                var source = row.GetComponent<AudioSource>();
                 Assert.Equal((3, 2), (icon.texture.width, icon.texture.height));
                 Assert.Equal(0.5f, source.clip.length, 2);
-                Assert.True(source.isPlaying);
-                Assert.False(source.loop);
-
+                Assert.True(source.isPlaying && !source.loop);
                 row.Recycle();
                 Assert.Null(source.clip);
                 Assert.False(row.gameObject.activeSelf);
@@ -71,7 +54,7 @@ namespace Jobs8
             {
                 File.Delete(png);
                 File.Delete(wav);
-                UnityEngine.Object.DestroyImmediate(row.gameObject);
+                Kit.Destroy(row);
             }
         }
     }

@@ -11,7 +11,7 @@ namespace Jobs8
     public class VideoOutputPathTests
     {
         [Fact]
-        public void TheOutputWindowProposesAPathNamedAfterSizeAndRateAndGivesATypedPathTheFormatsExtension()
+        public void TheOutputPathIsNamedAfterSizeAndRateAndGetsTheFormatsExtension()
         {
             var go = new GameObject("video output", typeof(RectTransform));
             var parts = new GameObject("providers");
@@ -22,18 +22,19 @@ namespace Jobs8
             var mp4 = new VideoOutputWindowFormatProvider.formatToggle(VideoFormat.Mp4) { toggle = UiKit.Add<Toggle>("mp4", parts) };
             mp4.toggle.isOn = true;
             UiKit.Set(format, "formats", new[] { mp4 });
-            var fps = parts.AddComponent<VideoOutputWindowFPSProvider>();
-            UiKit.Set(fps, "FPSs", new VideoOutputWindowFPSProvider.frameRateToggle[0]);
-            var resolution = parts.AddComponent<VideoOutputWindowResolutionProvider>();
-            UiKit.Set(resolution, "toggles", new VideoOutputWindowResolutionProvider.resolutionToggle[0]);
+            UiKit.Set(window, "format", format);
+            // 没有分辨率和帧率选项: 用免费的默认 768x576, 25fps
+            UiKit.Set(window, "fps", parts.AddComponent<VideoOutputWindowFPSProvider>());
+            UiKit.Set(window, "resolution", parts.AddComponent<VideoOutputWindowResolutionProvider>());
+            Kit.Set(Kit.Get(window, "fps"), "FPSs", new VideoOutputWindowFPSProvider.frameRateToggle[0]);
+            Kit.Set(Kit.Get(window, "resolution"), "toggles", new VideoOutputWindowResolutionProvider.resolutionToggle[0]);
             var info = parts.AddComponent<VideoOutputWindowOutputInfoProvider>();
-            var path = UiKit.Add<InputField>("path", parts);
-            UiKit.Set(info, "fileDirInputField", path);
-            foreach (var (f, v) in new (string, object)[] { ("format", format), ("fps", fps), ("resolution", resolution), ("info", info) }) UiKit.Set(window, f, v);
+            UiKit.Set(window, "info", info);
+            var path = Kit.Put<InputField>(info, "fileDirInputField");
             var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             try
             {
-                EngineLoop.RunFrame(0.02f);
+                Kit.Frames(1);
                 Assert.False(go.activeSelf);
                 Assert.Equal("视频发布", window.Title);
                 Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "未命名工程 768x576@25fps.mp4"), path.text);
@@ -46,8 +47,7 @@ namespace Jobs8
             }
             finally
             {
-                UnityEngine.Object.DestroyImmediate(go);
-                UnityEngine.Object.DestroyImmediate(parts);
+                Kit.Destroy(go, parts);
                 if (Directory.Exists(dir)) Directory.Delete(dir);
             }
         }

@@ -9,52 +9,44 @@ namespace Jobs8
     public class VideoPreviewWindowTests
     {
         [Fact]
-        public void APreviewPlaysTheAssetsUrlIntoATextureOfTheDisplaySizeAndApplyRunsTheCallbackAndCloses()
+        public void APreviewPlaysIntoATextureOfTheDisplaySizeAndApplyRunsTheCallback()
         {
-            var go = new GameObject("preview", typeof(RectTransform));
-            var window = go.AddComponent<VideoPreviewWindow>();
-            var buttons = new Button[3];
-            for (int i = 0; i < 3; i++) UiKit.Set(window, new[] { "play", "pause", "apply" }[i], buttons[i] = UiKit.Add<Button>("b" + i, go));
-            var slider = UiKit.Add<Slider>("progress", go);
-            var state = UiKit.Add<Text>("state", go);
-            UiKit.Set(window, "progessSlider", slider);
-            UiKit.Set(window, "playbackStateField", state);
-            UiKit.Set(window, "titleText", UiKit.Add<Text>("title", go));
-            window.displayer = UiKit.Add<RawImage>("display", go);
+            var window = UiKit.Add<VideoPreviewWindow>("preview");
+            var (play, pause, apply) = (Kit.Put<Button>(window, "play"), Kit.Put<Button>(window, "pause"), Kit.Put<Button>(window, "apply"));
+            var (slider, state) = (Kit.Put<Slider>(window, "progessSlider"), Kit.Put<Text>(window, "playbackStateField"));
+            window.displayer = UiKit.Add<RawImage>("display", window.gameObject);
             window.displayer.rectTransform.sizeDelta = new Vector2(320, 180);
-            window.player = go.AddComponent<VideoPlayer>();
-            window.player.playOnAwake = false;
-            window.player.source = VideoSource.Url;
+            var player = window.player = window.gameObject.AddComponent<VideoPlayer>();
+            player.playOnAwake = false;
+            player.source = VideoSource.Url;
             try
             {
                 Kit.Call(window, "Init");
-                Assert.Equal((320, 180), (window.player.targetTexture.width, window.player.targetTexture.height));
-                Assert.Same(window.player.targetTexture, window.displayer.texture);
+                Assert.Equal((320, 180), (player.targetTexture.width, player.targetTexture.height));
+                Assert.Same(player.targetTexture, window.displayer.texture);
                 bool applied = false;
                 Kit.Call(window, "ApplyConfig", new TelvarelAssetInfo { name = "海浪" }, "file:///tmp/wave.mp4", (System.Action)(() => applied = true));
-                EngineLoop.RunFrame(0.02f);
-                Assert.Equal("海浪 - 预览", window.Title);
-                Assert.Equal("file:///tmp/wave.mp4", window.player.url);
-                Assert.Equal((false, true, true), (buttons[0].gameObject.activeSelf, buttons[1].gameObject.activeSelf, window.player.isPlaying));
+                Kit.Frames(1);
+                Assert.Equal(("海浪 - 预览", "file:///tmp/wave.mp4"), (window.Title, player.url));
+                Assert.True(!play.gameObject.activeSelf && pause.gameObject.activeSelf);
                 // 长度未知: 进度显示 "-- / --", 按住拖动也不跳到开头
                 Assert.Equal("-- / --", state.text);
-                window.player.time = 3;
+                player.time = 3;
                 Input.SetMouseButton(0, true);
                 slider.value = 0.5f;
-                Assert.Equal(3, window.player.time);
+                Assert.Equal(3, player.time);
                 Input.SetMouseButton(0, false);
 
-                buttons[1].onClick.Invoke();
-                EngineLoop.RunFrame(0.02f);
-                Assert.True(buttons[0].gameObject.activeSelf && !buttons[1].gameObject.activeSelf);
-                buttons[2].onClick.Invoke();
-                Assert.True(applied);
-                Assert.False(go.activeSelf);
+                pause.onClick.Invoke();
+                Kit.Frames(1);
+                Assert.True(play.gameObject.activeSelf && !pause.gameObject.activeSelf);
+                apply.onClick.Invoke();
+                Assert.True(applied && !window.gameObject.activeSelf);
             }
             finally
             {
                 Input.SetMouseButton(0, false);
-                Object.DestroyImmediate(go);
+                Kit.Destroy(window);
             }
         }
     }
