@@ -40,13 +40,7 @@ namespace EvravelServer
 
         public EvravelTTSServerStandIn()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Address = "http://127.0.0.1:" + port + "/";
-            listener.Prefixes.Add(Address);
-            listener.Start();
+            Address = LocalHttp.Listen(listener);
             new Thread(Serve) { IsBackground = true }.Start();
         }
 

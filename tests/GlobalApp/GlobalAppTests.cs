@@ -53,15 +53,9 @@ public class GlobalAppTests
     [Fact]
     public void ModelSearchAsksTheModelLibraryForTheKeywordAndHandsBackItsList()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        string address = "http://127.0.0.1:" + port + "/";
-        string asked = null;
         var listener = new HttpListener();
-        listener.Prefixes.Add(address);
-        listener.Start();
+        string address = LocalHttp.Listen(listener);
+        string asked = null;
         new Thread(() =>
         {
             var ctx = listener.GetContext();

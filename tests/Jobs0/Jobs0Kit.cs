@@ -36,13 +36,7 @@ static class Jobs0Kit
 
         public OneAnswerServer(string body, string contentType = "application/json")
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Address = "http://127.0.0.1:" + port + "/";
-            listener.Prefixes.Add(Address);
-            listener.Start();
+            Address = LocalHttp.Listen(listener);
             var bytes = Encoding.UTF8.GetBytes(body);
             new Thread(() =>
             {

@@ -16,14 +16,21 @@ sealed class LocalHttp : IDisposable
 
     public LocalHttp()
     {
+        Address = Listen(listener);
+        new Thread(Serve) { IsBackground = true }.Start();
+    }
+
+    // starts the listener on a free port of 127.0.0.1 and gives its address
+    public static string Listen(HttpListener listener)
+    {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        Address = "http://127.0.0.1:" + port + "/";
-        listener.Prefixes.Add(Address);
+        string address = "http://127.0.0.1:" + port + "/";
+        listener.Prefixes.Add(address);
         listener.Start();
-        new Thread(Serve) { IsBackground = true }.Start();
+        return address;
     }
 
     // headers as "Name: value"

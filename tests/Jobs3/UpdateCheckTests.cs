@@ -12,16 +12,10 @@ public class UpdateCheckTests
     [Fact]
     public void TheUpdateCheckReadsTheLatestVersionAndAMalformedAnswerReportsTheRunningOne()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        string address = "http://127.0.0.1:" + port + "/";
+        var listener = new HttpListener();
+        string address = LocalHttp.Listen(listener);
         var answers = new[] { "{\"version\":{\"Version\":9,\"Topic\":1,\"Fixed\":0,\"Patch\":0},\"forceUpdate\":true,\"Updates\":[\"faster export\"]}", "<html>busy</html>" };
         string asked = null;
-        var listener = new HttpListener();
-        listener.Prefixes.Add(address);
-        listener.Start();
         new Thread(() =>
         {
             foreach (var answer in answers)
