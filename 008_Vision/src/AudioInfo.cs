@@ -8,7 +8,7 @@ using MediaInfoLib;
 public class AudioInfo
 {
     /// <summary>
-    /// 编码名，如 "MPEG Audio"、"PCM"、"AAC"；Ogg 文件记容器名 "Ogg"，对应 Unity 的 OGGVORBIS。
+    /// 编码名，如 "MPEG Audio"、"PCM"、"AAC"；Ogg 文件记容器名 "Ogg"，对应 AudioType.OGGVORBIS。
     /// </summary>
     public string Codec;
     /// <summary>

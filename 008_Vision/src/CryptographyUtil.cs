@@ -15,7 +15,7 @@ public static class CryptographyUtil
         using (var md5 = MD5.Create())
         using (var fs = File.OpenRead(fileName))
         {
-            return ToHex(md5.ComputeHash(fs));
+            return BitConverter.ToString(md5.ComputeHash(fs)).Replace("-", "");
         }
     }
 
@@ -24,15 +24,6 @@ public static class CryptographyUtil
     /// </summary>
     public static string GetSHA1(FileInfo file)
     {
-        using (var sha = SHA1.Create())
-        using (var fs = file.OpenRead())
-        {
-            return ToHex(sha.ComputeHash(fs));
-        }
-    }
-
-    private static string ToHex(byte[] hash)
-    {
-        return BitConverter.ToString(hash).Replace("-", "");
+        return sha_1.Get_SHA1(File.ReadAllBytes(file.FullName));
     }
 }

@@ -112,7 +112,7 @@ public class DynamicPropertiesDrawer : MonoBehaviour
 
     private void Update()
     {
-        // 显示的对象是已销毁的 Unity 对象时回到默认属性.
+        // 显示的对象是已销毁的 UnityEngine.Object时回到默认属性.
         if (AutoCheckFallBackPropertiesProvider && Current is UnityEngine.Object obj && !obj)
         {
             SetOn();

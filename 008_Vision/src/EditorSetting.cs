@@ -37,7 +37,7 @@ public class EditorSetting
     public bool Autologin;
 
     /// <summary>
-    /// 配音文件按 DefaultTTSConfigFormat 读入时的 Unity 音频类型: wav 为 WAV, mp3 为 MPEG.
+    /// 配音文件按 DefaultTTSConfigFormat 读入时的音频类型 (AudioType): wav 为 WAV, mp3 为 MPEG.
     /// </summary>
     public AudioType DefaultTTSConfigFormatUnity => DefaultTTSConfigFormat == AudioFormat.mp3 ? AudioType.MPEG : AudioType.WAV;
 

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// 万彩 3D 素材的加载器: 下载的素材是 zip 压缩的 FBX 时按 zip 读, 否则按文件自己的扩展名读.
+/// 素材库 3D 素材的加载器: 下载的素材是 zip 压缩的 FBX 时按 zip 读, 否则按文件自己的扩展名读.
 /// </summary>
 public class Evravel3DObjectResourceUnitLoader : VisionImportorTrilibSilence
 {

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// 万彩服务器应答的判断.
+/// 素材服务器应答的判断.
 /// </summary>
 public static class EvravelHelper
 {

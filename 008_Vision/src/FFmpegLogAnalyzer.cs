@@ -2,7 +2,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 
 /// <summary>
-/// 读取 ffmpeg 输出到 stderr 的日志行：输入的总时长和转码进度，单位秒。
+/// 读取转码程序输出到 stderr 的日志行：输入的总时长和转码进度，单位秒。
 /// </summary>
 public static class FFmpegLogAnalyzer
 {

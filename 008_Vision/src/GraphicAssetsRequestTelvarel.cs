@@ -1,5 +1,5 @@
 /// <summary>
-/// 由万彩素材库的素材生成的图形素材请求.
+/// 由素材库的素材生成的图形素材请求.
 /// </summary>
 public class GraphicAssetsRequestTelvarel : GraphicAssetsRequest
 {

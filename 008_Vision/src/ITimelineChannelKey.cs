@@ -1,10 +1,6 @@
-using UnityEngine;
-
 /// <summary>
 /// 时间线通道上可拖动的一个键。
 /// </summary>
 public interface ITimelineChannelKey
 {
-    RectTransform Rect { get; }
-    bool isHover { get; }
 }

@@ -1,11 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Security.Cryptography;
 
 /// <summary>
-/// 按 md5 找文件的库. 有目录的库里, 文件以自己的 md5 命名 (如 raw/ab12.bin 的 md5 是 ab12), Refresh 重新扫描目录;
-/// 不在库里的文件, GetMD5 计算它内容的 md5 (小写 16 进制).
+/// 按 md5 找文件的库. 有目录的库里, 文件以自己的 md5 命名 (如 raw/AB12.bin 的 md5 是 AB12), Refresh 重新扫描目录;
+/// 不在库里的文件, GetMD5 计算它内容的 md5 (同 CryptographyUtil.GetMD5).
 /// </summary>
 public abstract class Md5FileLibrary
 {
@@ -51,10 +49,6 @@ public abstract class Md5FileLibrary
             if (string.Equals(pair.Value, full))
                 return pair.Key;
         }
-        using (var md5 = MD5.Create())
-        using (var stream = File.OpenRead(full))
-        {
-            return BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "").ToLowerInvariant();
-        }
+        return CryptographyUtil.GetMD5(full);
     }
 }
