@@ -240,7 +240,7 @@ public class Editor3D_LevelArt : editorbase
     }
 
     /// <summary>
-    /// 让场景里的碰撞体 (Collider)参加编辑器的射线检测.
+    /// 让场景里的碰撞体 (Collider) 参加编辑器的射线检测.
     /// </summary>
     private class ColliderRaycast : IVisionRaycastObject
     {

@@ -1,8 +1,6 @@
 /// <summary>
-/// 临时文件的处理流, Handler 是它注册的扩展名 (如 "img", "u3d").
+/// 临时文件的处理流.
 /// </summary>
 public interface ITempFileHandler
 {
-    string Handler { get; }
-    void Handle(string name, TempItem temp);
 }

@@ -19,11 +19,6 @@ public class IVisionWindow : MonoBehaviour
     private Button closeButton;
 
     /// <summary>
-    /// 窗口标题.
-    /// </summary>
-    public string Title { get; private set; }
-
-    /// <summary>
     /// 是否有窗口正在显示.
     /// </summary>
     public static bool AnyWindowActived
@@ -54,11 +49,10 @@ public class IVisionWindow : MonoBehaviour
     }
 
     /// <summary>
-    /// 设置窗口标题, 有标题栏文字时一并显示.
+    /// 有标题栏文字时显示窗口标题.
     /// </summary>
     public void SetTitle(string title)
     {
-        Title = title;
         if (titleText) titleText.text = title;
     }
 

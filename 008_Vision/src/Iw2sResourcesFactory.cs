@@ -3,6 +3,4 @@
 /// </summary>
 public interface Iw2sResourcesFactory
 {
-    Iw2sScreenObject GetPrefab(string type);
-    void PushBack(Iw2sScreenObject obj, string type);
 }

@@ -3,11 +3,7 @@
 /// </summary>
 public interface Iw2sScreenObject
 {
-    Iw2sWorldObject Reference { get; set; }
-    string type { get; set; }
     bool SameReference(Iw2sWorldObject source);
-    void Update(Iw2sWorldObject source);
-    bool markAsClear();
     bool markAsDirty();
     void UpdateDirt();
     void Enable();

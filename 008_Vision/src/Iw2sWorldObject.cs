@@ -6,9 +6,8 @@ using UnityEngine;
 public interface Iw2sWorldObject
 {
     /// <summary>
-    /// 对应的屏幕对象的种类，工厂按它取预制体。
+    /// 对应的屏幕对象的种类。
     /// </summary>
     string type { get; }
-    bool isDirty { get; }
     Vector2 GetScreenRelativePosition();
 }

@@ -31,12 +31,13 @@ namespace Jobs8
             var info = parts.AddComponent<VideoOutputWindowOutputInfoProvider>();
             UiKit.Set(window, "info", info);
             var path = Kit.Put<InputField>(info, "fileDirInputField");
+            var title = Kit.Put<Text>(window, "titleText");
             var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             try
             {
                 Kit.Frames(1);
                 Assert.False(go.activeSelf);
-                Assert.Equal("视频发布", window.Title);
+                Assert.Equal("视频发布", title.text);
                 Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "未命名工程 768x576@25fps.mp4"), path.text);
 
                 path.text = Path.Combine(dir, "take");

@@ -14,6 +14,7 @@ namespace Jobs8
             var window = UiKit.Add<VideoPreviewWindow>("preview");
             var (play, pause, apply) = (Kit.Put<Button>(window, "play"), Kit.Put<Button>(window, "pause"), Kit.Put<Button>(window, "apply"));
             var (slider, state) = (Kit.Put<Slider>(window, "progessSlider"), Kit.Put<Text>(window, "playbackStateField"));
+            var title = Kit.Put<Text>(window, "titleText");
             window.displayer = UiKit.Add<RawImage>("display", window.gameObject);
             window.displayer.rectTransform.sizeDelta = new Vector2(320, 180);
             var player = window.player = window.gameObject.AddComponent<VideoPlayer>();
@@ -27,7 +28,7 @@ namespace Jobs8
                 bool applied = false;
                 Kit.Call(window, "ApplyConfig", new TelvarelAssetInfo { name = "海浪" }, "file:///tmp/wave.mp4", (System.Action)(() => applied = true));
                 Kit.Frames(1);
-                Assert.Equal(("海浪 - 预览", "file:///tmp/wave.mp4"), (window.Title, player.url));
+                Assert.Equal(("海浪 - 预览", "file:///tmp/wave.mp4"), (title.text, player.url));
                 Assert.True(!play.gameObject.activeSelf && pause.gameObject.activeSelf);
                 // 长度未知: 进度显示 "-- / --", 按住拖动也不跳到开头
                 Assert.Equal("-- / --", state.text);
