@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static VisionEditor;
 using Object = UnityEngine.Object;
 
 public class CanvasLayerCustom : ICanvasLayer

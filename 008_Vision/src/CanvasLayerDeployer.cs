@@ -1,5 +1,4 @@
 using UnityEngine;
-using static VisionEditor;
 using HRenderer = UnityEngine.Renderer;
 using System.Collections.Generic;
 using TalbevikCor.Unity;

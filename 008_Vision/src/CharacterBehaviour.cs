@@ -7,7 +7,6 @@ using Evravel.Data.Character;
 using UnityEngine;
 using UnityEngine.Events;
 using Vision.MovieDirector;
-using static VisionEditor;
 using v3dCharacter.Character;
 using CharAnimation = Evravel.Data.Character.AnimationClipInfo;
 /// <summary>

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using Ionic.Zip;
 using UnityEngine;
-using static Vision.MovieDirector.Editor;
 using Object = UnityEngine.Object;
 using Utility = Vision.MovieDirector.Editor.Utility;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static VAEditor;
 
 public class EditorHandleGUI : Common.MonoSingleton<EditorHandleGUI>
 {

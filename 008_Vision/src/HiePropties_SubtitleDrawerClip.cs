@@ -7,7 +7,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Inspector row for one subtitle line: time fields, text, estimated speaking time, speech

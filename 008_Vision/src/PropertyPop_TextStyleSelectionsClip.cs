@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// One entry in the preset list. It keeps the preset and base font it was built from.

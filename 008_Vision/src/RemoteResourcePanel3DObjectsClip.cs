@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System;
 using System.IO;
-using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Item for a 3D object resource that can be dragged into the scene.

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using static Vision.MovieDirector.Editor;
 using v3dCharacter.Character;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System.IO;
 using TalbevikCor.Win32;
 using UnityEngine;
-using static VisionEditor;
 
 /// <summary>
 /// Panel clip for a downloaded stage; clicking it imports the local scene file as a static scene.

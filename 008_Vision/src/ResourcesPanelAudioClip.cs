@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static Vision.MovieDirector.Editor;
 /// <summary>
 /// One audio row: plays and pauses a preview and can place the sound on the timeline at the
 /// player's current time.

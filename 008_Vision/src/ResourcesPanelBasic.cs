@@ -1,4 +1,3 @@
-using static Vision.MovieDirector.Editor;
 using UnityEngine;
 
 

@@ -2,7 +2,6 @@ using TalbevikCor.MVC.Interfaces;
 using TalbevikCor.MVC.Patterns;
 using System;
 using UnityEngine;
-using static Vision.MovieDirector.Editor;
 
 public class ResourcesPanelDrawer : MonoBehaviour, IMediator
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using static Vision.MovieDirector.Editor;
 
 public class ResourcesPanelParticleClip : MonoBehaviour, IRecyclable
 {

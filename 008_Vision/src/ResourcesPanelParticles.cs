@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Builds the particle list once at Start from the repository.

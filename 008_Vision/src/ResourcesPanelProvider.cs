@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using static Vision.MovieDirector.Editor;
 /// <summary>
 /// UnityEvent wrapper so a typed response can be serialized and bound in the inspector.
 /// </summary>

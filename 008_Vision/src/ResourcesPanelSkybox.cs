@@ -6,7 +6,6 @@ using LitJson;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using System;
-using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Loads skybox categories into the dropdown, then lists every skybox from the asset service.

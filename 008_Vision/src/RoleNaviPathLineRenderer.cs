@@ -348,7 +348,6 @@ public class RoleNaviPathLineRenderer : RoleNaviPathRenderer, IEditor, IHotkeyRe
     public bool Enabled_1 { get { return wayPointRenderer.enabled; } }
     public bool Enabled_2 { get { return previewWayPoint.enabled; } }
     public bool Enabled_3 { get { return wayPointView.enabled; } }
-    public bool Enabled => Enabled_1 || Enabled_2 || Enabled_3;
 
     CharacterMotivate drawnGrey;
 }

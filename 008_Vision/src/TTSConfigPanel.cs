@@ -6,7 +6,6 @@ using Evravel.TTS.Data.Task;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static Vision.MovieDirector.Editor;
 
 public class TTSConfigPanel : MonoBehaviour {
     #region

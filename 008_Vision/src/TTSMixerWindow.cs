@@ -1,4 +1,3 @@
-using static Global;
 using TalbevikCor.Unity.Common;
 using Evravel.TTS.Data;
 using Evravel.TTS.Data.Response;
@@ -6,7 +5,6 @@ using Evravel.TTS.Data.Role;
 using Evravel.TTS.Data.Task;
 using UnityEngine;
 using UnityEngine.UI;
-using static Vision.MovieDirector.Editor;
 
 public class TTSMixerWindow : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using Evravel.TTS.Data.Task;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using static Vision.MovieDirector.Editor;
 
 public class TTSMixingPanel : RectMonoBehaviour
 {

@@ -7,7 +7,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using static Vision.MovieDirector.Editor;
 
 public class TTSRoleDrawer : DataStructClipToggle
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using static Vision.MovieDirector.Editor;
 
 
 /// <summary>

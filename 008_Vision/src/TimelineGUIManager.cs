@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Vision;
 using Vision.MovieDirector;
-using static Vision.MovieDirector.Editor;
 using static VisionHelper;
 
 /// <summary>

@@ -803,7 +803,7 @@ public class Timeline_Camera : MonoBehaviour,IMediator,IPlayableObject {
             return;
         }
         // While a path is being edited the camera is not driven, so the edit is not overwritten.
-        if (!Editor3D_RolePath.Singleton?.Editing == true) {
+        if (Editor3D_RolePath.Singleton?.Editing != true) {
             UpdateCameraPosition(time);
         }
 

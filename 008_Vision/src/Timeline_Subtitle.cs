@@ -4,7 +4,6 @@ using static SRT;
 using System;
 using TalbevikCor.MVC.Interfaces;
 using TalbevikCor.MVC.Patterns;
-using static VisionEditor;
 using System.Collections.Generic;
 using TalbevikCor.MVC.Core;
 using TalbevikCor.Unity;

@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using static Vision.MovieDirector.Editor;
 
 
 public class Timeline_SubtitleAudioClip : TimelineEditorable_Clip, IRecyclable

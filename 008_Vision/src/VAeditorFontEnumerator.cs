@@ -6,7 +6,6 @@ using TalbevikCor.Unity.Common;
 using TMPro;
 using UnityEngine;
 using UnityEngine.TextCore.LowLevel;
-using static Vision.MovieDirector.Editor;
 
 /// <summary>
 /// Scans the bundled fonts, and the installed ones when enabled, once after start-up and builds TMP

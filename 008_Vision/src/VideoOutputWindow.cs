@@ -8,7 +8,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static VisionWindow;
 /// <summary>
 /// display the vidoe capture window for render the video in the scene
 /// </summary>

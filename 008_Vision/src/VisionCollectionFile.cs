@@ -1,7 +1,6 @@
 using System.IO;
 using System.Collections.Generic;
 using Vision.MovieDirector;
-using static Vision.MovieDirector.Editor;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;

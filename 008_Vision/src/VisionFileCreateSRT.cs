@@ -1,6 +1,5 @@
 using System;
 using Vision.MovieDirector;
-using static Vision.MovieDirector.Editor;
 using UnityEngine;
 using UnityEngine.UI;
 

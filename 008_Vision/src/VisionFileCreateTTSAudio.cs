@@ -1,5 +1,4 @@
 using Vision.MovieDirector;
-using static Vision.MovieDirector.Editor;
 using UnityEngine;
 using UnityEngine.UI;
 

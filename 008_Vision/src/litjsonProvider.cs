@@ -1,5 +1,4 @@
 using LitJson;
-using static Vision.MovieDirector.Editor;
 using TalbevikCor.Unity;
 using UnityEngine;
 using Evravel;

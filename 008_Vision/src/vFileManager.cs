@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
-using static Global;
 using UnityEngine;
 public class vFileManager : MonoBehaviour
 {

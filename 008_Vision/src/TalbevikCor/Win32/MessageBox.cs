@@ -1,4 +1,3 @@
-using System;
 using Forms = System.Windows.Forms;
 
 namespace TalbevikCor.Win32

@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Text;
 using UnityEngine;
 using System.Threading.Tasks;
-using static Vision.MovieDirector.Editor;
 using MediaInfoLib;
 using LitJson;
 using System.Linq;
