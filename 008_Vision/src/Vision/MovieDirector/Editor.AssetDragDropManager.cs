@@ -14,16 +14,10 @@ namespace Vision.MovieDirector
             private static bool m_HasHit;
             private static RaycastHit m_Hit;
 
-            /// <summary>
-            /// 拖动中显示在光标处的预览图 (条目提供时).
-            /// </summary>
-            internal static Texture PreviewTexture { get; private set; }
-
             internal static void BeginDrag(IDragDropObject obj)
             {
                 m_Dragging = obj;
                 m_HasHit = false;
-                PreviewTexture = (obj as IObjectPreviewTextureProvider)?.GetDragDropPreviewTexture();
             }
 
             internal static void Draing(IDragDropObject obj)
@@ -43,7 +37,6 @@ namespace Vision.MovieDirector
                 var hit = m_Hit;
                 m_Dragging = null;
                 m_HasHit = false;
-                PreviewTexture = null;
                 obj.OnDrop(hashit, hit);
             }
         }

@@ -2,7 +2,7 @@ namespace Evravel.TTS.Data
 {
     /// <summary>
     /// 旧的固定语音来源; 现在由服务器列出的 TTSService 代替。
-    /// Aliyun 与 alitts, BakerYang 与 baitts 是同一来源的两个名字。
+    /// 后两个成员是前两个的别名: 同一来源的另一个名字。
     /// </summary>
     public enum TTSSource
     {

@@ -14,10 +14,5 @@ namespace TalbevikCor.MVC.Patterns
         public string name { get; private set; }
 
         public object data { get; private set; }
-
-        public override string ToString()
-        {
-            return "Notification " + name + " (" + (data ?? "null") + ")";
-        }
     }
 }

@@ -70,32 +70,9 @@ namespace TalbevikCor.Unity.Common
         /// </summary>
         public static Vector3 GetHSVFromRGB(Color rgb)
         {
-            float max = Mathf.Max(rgb.r, Mathf.Max(rgb.g, rgb.b));
-            float min = Mathf.Min(rgb.r, Mathf.Min(rgb.g, rgb.b));
-            float delta = max - min;
-            float h = 0;
-            if (delta > 0)
-            {
-                if (max == rgb.r)
-                {
-                    h = (rgb.g - rgb.b) / delta;
-                }
-                else if (max == rgb.g)
-                {
-                    h = 2 + (rgb.b - rgb.r) / delta;
-                }
-                else
-                {
-                    h = 4 + (rgb.r - rgb.g) / delta;
-                }
-                h /= 6;
-                if (h < 0)
-                {
-                    h += 1;
-                }
-            }
-            float s = max > 0 ? delta / max : 0;
-            return new Vector3(h, s, max);
+            float h, s, v;
+            Color.RGBToHSV(rgb, out h, out s, out v);
+            return new Vector3(h, s, v);
         }
 
         /// <summary>
@@ -103,23 +80,7 @@ namespace TalbevikCor.Unity.Common
         /// </summary>
         public static Color GetRGBFromHSV(Vector3 hsv)
         {
-            float h = (hsv.x - (float)Math.Floor(hsv.x)) * 6;
-            float s = hsv.y;
-            float v = hsv.z;
-            int sector = (int)h % 6;
-            float f = h - (float)Math.Floor(h);
-            float p = v * (1 - s);
-            float q = v * (1 - s * f);
-            float t = v * (1 - s * (1 - f));
-            switch (sector)
-            {
-                case 0: return new Color(v, t, p);
-                case 1: return new Color(q, v, p);
-                case 2: return new Color(p, v, t);
-                case 3: return new Color(p, q, v);
-                case 4: return new Color(t, p, v);
-                default: return new Color(v, p, q);
-            }
+            return Color.HSVToRGB(hsv.x, hsv.y, hsv.z);
         }
 
         /// <summary>
