@@ -11,7 +11,7 @@ namespace Common
         /// </summary>
         public static T[] GetArrayWhere<T>(T[] array, Func<T, bool> condition)
         {
-            return array.Where(condition).ToArray();
+            return FindAll(array, condition);
         }
 
         /// <summary>
