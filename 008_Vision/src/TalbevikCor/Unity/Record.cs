@@ -3,7 +3,7 @@ using System;
 namespace TalbevikCor.Unity
 {
     /// <summary>
-    /// 撤销历史里的一条记录: 目标对象, 前后状态, 以及撤销/重做/丢弃时的回调.
+    /// 撤销历史里的一条记录: 目标对象, 以及撤销/重做/丢弃时的回调.
     /// </summary>
     public class Record
     {
@@ -11,7 +11,7 @@ namespace TalbevikCor.Unity
         readonly UndoRedoCallback m_Undo;
         readonly PurgeCallback m_Purge;
 
-        public Record(object target, object newState, object oldState, UndoRedoCallback redoCallback, UndoRedoCallback undoCallback, PurgeCallback purgeCallback)
+        public Record(object target, UndoRedoCallback redoCallback, UndoRedoCallback undoCallback, PurgeCallback purgeCallback)
         {
             if (redoCallback == null)
             {
@@ -22,18 +22,12 @@ namespace TalbevikCor.Unity
                 throw new ArgumentNullException("undoCallback");
             }
             Target = target;
-            NewState = newState;
-            OldState = oldState;
             m_Redo = redoCallback;
             m_Undo = undoCallback;
             m_Purge = purgeCallback;
         }
 
         public object Target { get; set; }
-
-        public object NewState { get; private set; }
-
-        public object OldState { get; private set; }
 
         public bool Undo()
         {

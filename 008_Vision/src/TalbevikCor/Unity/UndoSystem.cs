@@ -53,11 +53,11 @@ namespace TalbevikCor.Unity
         }
 
         /// <summary>
-        /// 不在 BeginRecord/EndRecord 之间时, 这条记录自成一组. eraseCallback 不被使用 (不支持替换引用).
+        /// 不在 BeginRecord/EndRecord 之间时, 这条记录自成一组. newState, oldState 不被保存 (回调自带状态), eraseCallback 不被使用 (不支持替换引用).
         /// </summary>
         public Record CreateRecord(object target, object newState, object oldState, UndoRedoCallback redoCallback, UndoRedoCallback undoCallback, PurgeCallback purgeCallback = null, EraseReferenceCallback eraseCallback = null)
         {
-            Record record = new Record(target, newState, oldState, redoCallback, undoCallback, purgeCallback);
+            Record record = new Record(target, redoCallback, undoCallback, purgeCallback);
             if (m_Applying)
             {
                 return record;
