@@ -1,5 +1,5 @@
 /// <summary>
-/// 资源的来源 (本地, 网络, 万彩素材库); Editor.Resource 把所有来源的结果合在一起.
+/// 资源的来源 (本地, 网络, 在线素材库); Editor.Resource 把所有来源的结果合在一起.
 /// </summary>
 public interface ResourcesProvider
 {

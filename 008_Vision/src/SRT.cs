@@ -8,11 +8,10 @@ using System.Text.RegularExpressions;
 public class SRT
 {
     /// <summary>
-    /// srt 的一段: 序号, 开始和结束时间 (毫秒), 文字 (多行以 \n 连接).
+    /// srt 的一段: 开始和结束时间 (毫秒), 文字 (多行以 \n 连接).
     /// </summary>
     public class SrtParagraph
     {
-        public int Index;
         public int StartTime;
         public int EndTime;
         public string Text;
@@ -24,7 +23,7 @@ public class SRT
         @"(\d+):(\d+):(\d+)[,.](\d+)\s*-->\s*(\d+):(\d+):(\d+)[,.](\d+)");
 
     /// <summary>
-    /// 逐段读取; 没有时间行的段落被跳过, 序号行缺失或不是数字时用段落的顺序号.
+    /// 逐段读取; 没有时间行的段落被跳过, 段首的序号行可以没有.
     /// </summary>
     public static SRT ReadFile(string fileName)
     {
@@ -39,14 +38,9 @@ public class SRT
                 i++;
                 continue;
             }
-            int index;
-            if (int.TryParse(lines[i].Trim(), out index))
+            if (int.TryParse(lines[i].Trim(), out _))
             {
                 i++;
-            }
-            else
-            {
-                index = paragraphs.Count + 1;
             }
             Match m = i < lines.Length ? timeLine.Match(lines[i]) : Match.Empty;
             if (!m.Success)
@@ -64,7 +58,6 @@ public class SRT
             }
             paragraphs.Add(new SrtParagraph
             {
-                Index = index,
                 StartTime = toMilliseconds(m, 1),
                 EndTime = toMilliseconds(m, 5),
                 Text = string.Join("\n", text),

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// 万彩素材服务器上的一个素材库, 由素材代码区分; 生成列表查询的地址.
+/// 在线素材服务器上的一个素材库, 由素材代码区分; 生成列表查询的地址.
 /// </summary>
 public class TelvarelAsset
 {
@@ -14,7 +14,7 @@ public class TelvarelAsset
     public string Code { get; }
 
     /// <summary>
-    /// 这个素材库的素材名前缀 (模板库为 "tpl-"), 用来区分同名的素材.
+    /// 这个素材库的素材名前缀 (模板库为 "tpl-").
     /// </summary>
     public string material_prefix = string.Empty;
 

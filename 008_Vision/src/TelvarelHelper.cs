@@ -5,7 +5,7 @@ using TalbevikCor.Unity;
 using UnityEngine.Networking;
 
 /// <summary>
-/// 从万彩素材服务器下载素材库的分类表.
+/// 从在线素材服务器下载素材库的分类表.
 /// </summary>
 public static class TelvarelHelper
 {

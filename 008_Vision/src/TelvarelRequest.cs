@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// 万彩素材库的编码与常用素材库.
+/// 在线素材库的编码与常用素材库.
 /// </summary>
 public static class TelvarelRequest
 {

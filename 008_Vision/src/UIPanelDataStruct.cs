@@ -16,7 +16,7 @@ public class UIPanelDataStruct<T> where T : Component, IRecyclable
     public List<T> alreadyDisplay = new List<T>();
 
     /// <summary>
-    /// Refresh 回收检查为 false 的项; 默认全部保留.
+    /// 子类给出的回收检查: 为 false 的项可以回收; 默认全部保留.
     /// </summary>
     protected virtual Func<T, bool> checkInVisibleMethod => item => true;
 
@@ -40,26 +40,6 @@ public class UIPanelDataStruct<T> where T : Component, IRecyclable
             freeToUse.Push(alreadyDisplay[i]);
         }
         alreadyDisplay.Clear();
-    }
-
-    /// <summary>
-    /// 回收检查不通过的显示项, 返回仍显示的项.
-    /// </summary>
-    public List<T> Refresh()
-    {
-        var visible = new List<T>();
-        foreach (var item in alreadyDisplay.ToArray())
-        {
-            if (checkInVisibleMethod(item))
-            {
-                visible.Add(item);
-                continue;
-            }
-            item.Recycle();
-            freeToUse.Push(item);
-            alreadyDisplay.Remove(item);
-        }
-        return visible;
     }
 
     /// <summary>

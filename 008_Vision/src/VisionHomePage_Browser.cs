@@ -11,11 +11,6 @@ public class VisionHomePage_Browser : TreeMenuUGUIPanel
     private VisionHomePage_DiskLister diskLister;
 
     /// <summary>
-    /// 当前打开的文件夹.
-    /// </summary>
-    public string CurrentFolder { get; private set; }
-
-    /// <summary>
     /// 当前文件夹里的项目文件, 按名称排序.
     /// </summary>
     public List<string> ProjectFiles { get; } = new List<string>();
@@ -31,7 +26,6 @@ public class VisionHomePage_Browser : TreeMenuUGUIPanel
     /// </summary>
     public void SetNewFolder(string folder)
     {
-        CurrentFolder = folder;
         ProjectFiles.Clear();
         try
         {
