@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): the attributes scripts put on their classes and fields.
-// They carry what they were given; AddComponent honours RequireComponent and DisallowMultipleComponent,
-// Instantiate and JsonUtility honour SerializeField.
+// Only what the stand-in reads is kept: AddComponent honours RequireComponent and DisallowMultipleComponent,
+// EngineLoop DefaultExecutionOrder, Instantiate and JsonUtility SerializeField; the inspector ones are marks only.
 using System;
 
 namespace UnityEngine
@@ -22,48 +22,32 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-
         public TooltipAttribute(string tooltip)
         {
-            this.tooltip = tooltip;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : PropertyAttribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class TextAreaAttribute : PropertyAttribute
     {
-        public readonly int minLines;
-        public readonly int maxLines;
-
         public TextAreaAttribute(int minLines, int maxLines)
         {
-            this.minLines = minLines;
-            this.maxLines = maxLines;
         }
     }
 
@@ -83,17 +67,11 @@ namespace UnityEngine
     {
         public AddComponentMenu(string menuName)
         {
-            componentMenu = menuName;
         }
 
-        public AddComponentMenu(string menuName, int order) : this(menuName)
+        public AddComponentMenu(string menuName, int order)
         {
-            componentOrder = order;
         }
-
-        public string componentMenu { get; }
-
-        public int componentOrder { get; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -14,7 +14,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Routine;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         object m_Waiting;
         float m_WaitUntil;
@@ -24,11 +23,8 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Routine = routine;
             m_Stack.Push(routine);
         }
-
-        internal bool WaitsForEndOfFrame => !m_Done && m_Waiting is WaitForEndOfFrame;
 
         internal void Stop()
         {

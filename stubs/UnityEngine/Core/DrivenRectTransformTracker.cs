@@ -1,7 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): DrivenRectTransformTracker, the record a layout keeps of the
-// RectTransforms whose properties it drives (Unity's editor greys them out; a player only keeps the record).
-using System.Collections.Generic;
-
+// RectTransforms whose properties it drives. Only Unity's editor reads it (it greys them out); a player does nothing with it.
 namespace UnityEngine
 {
     [System.Flags]
@@ -13,14 +11,12 @@ namespace UnityEngine
 
     public struct DrivenRectTransformTracker
     {
-        List<KeyValuePair<RectTransform, DrivenTransformProperties>> m_Tracked;
-
         public void Add(Object driver, RectTransform rectTransform, DrivenTransformProperties drivenProperties)
         {
-            if (m_Tracked == null) m_Tracked = new List<KeyValuePair<RectTransform, DrivenTransformProperties>>();
-            m_Tracked.Add(new KeyValuePair<RectTransform, DrivenTransformProperties>(rectTransform, drivenProperties));
         }
 
-        public void Clear() => m_Tracked?.Clear();
+        public void Clear()
+        {
+        }
     }
 }

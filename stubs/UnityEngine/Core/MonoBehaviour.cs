@@ -38,20 +38,25 @@ namespace UnityEngine
             return found;
         }
 
-        // calls a message if the script has it; an IEnumerator one starts as a coroutine
-        internal void CallMessage(string name, params object[] args)
+        // calls a message method on target; an exception in it is logged (the answer is then null)
+        internal static object Send(Object target, MethodInfo m, object[] args)
         {
-            var m = FindMessage(GetType(), name, args.Length == 1);
-            if (m == null) return;
             try
             {
-                var result = m.Invoke(this, m.GetParameters().Length == 0 ? null : args);
-                if (result is IEnumerator routine && IsAlive(this)) StartCoroutine(routine);
+                return m.Invoke(target, m.GetParameters().Length == 0 ? null : args);
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException ?? e);
+                return null;
             }
+        }
+
+        // calls a message if the script has it; an IEnumerator one starts as a coroutine
+        internal void CallMessage(string name, params object[] args)
+        {
+            var m = FindMessage(GetType(), name, args.Length == 1);
+            if (m != null && Send(this, m, args) is IEnumerator routine && IsAlive(this)) StartCoroutine(routine);
         }
 
         internal void CallAwake()
@@ -113,8 +118,6 @@ namespace UnityEngine
 
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

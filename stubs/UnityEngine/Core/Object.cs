@@ -26,6 +26,7 @@ namespace UnityEngine
         internal bool m_DontDestroyOnLoad;
         internal string m_Name = "";
 
+        // objects may be made on other threads (a loader's textures, tests side by side): the list is locked
         internal static void Register(Object o)
         {
             lock (s_Live)
@@ -35,14 +36,9 @@ namespace UnityEngine
             }
         }
 
-        // objects may be made on other threads (a loader's textures, tests side by side): the list is locked
         public Object()
         {
-            lock (s_Live)
-            {
-                m_InstanceId = ++s_NextId;
-                s_Live.Add(this);
-            }
+            Register(this);
         }
 
         // a component's name is its GameObject's
@@ -62,8 +58,6 @@ namespace UnityEngine
         }
 
         public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() => m_InstanceId;
 
         public override int GetHashCode() => m_InstanceId;
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): Resources. No project asset is built here, so Load finds only what a
-// caller (the start program, a test) put there with Resources.Put under a path like "Prefabs/Arrow"
-// (GetBuiltinResource: with PutBuiltin under a name like "Arial.ttf").
+// caller (the start program, a test) put there with Resources.Put under a path like "Prefabs/Arrow".
+// GetBuiltinResource knows the engine's built-in fonts: "Arial.ttf" is the font of the Arial family.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,8 +14,6 @@ namespace UnityEngine
 
         // puts an object at a path, as an asset under a Resources folder would be
         public static void Put(string path, Object asset) => s_Assets.Add(new KeyValuePair<string, Object>(Normalize(path), asset));
-
-        public static void PutBuiltin(string name, Object asset) => s_Builtin[name] = asset;
 
         static string Normalize(string path) => (path ?? "").Replace('\\', '/').Trim('/');
 
@@ -38,8 +36,14 @@ namespace UnityEngine
                 .Select(a => a.Value).OfType<T>().ToArray();
         }
 
+        // one font a file name, made when first asked for; other built-in resources are not kept here
         public static T GetBuiltinResource<T>(string path) where T : Object
-            => s_Builtin.TryGetValue(path, out var asset) && Object.IsAlive(asset) ? asset as T : null;
+        {
+            if (typeof(T) != typeof(Font)) return null;
+            if (!s_Builtin.TryGetValue(path, out var asset) || !Object.IsAlive(asset))
+                s_Builtin[path] = asset = new Font(System.IO.Path.GetFileNameWithoutExtension(path));
+            return (T)asset;
+        }
 
         // the objects no one refers to are let go by the garbage collector; nothing else is held here
         public static AsyncOperation UnloadUnusedAssets()

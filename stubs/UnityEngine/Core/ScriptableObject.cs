@@ -24,14 +24,7 @@ namespace UnityEngine
         void CallMessage(string name)
         {
             var m = MonoBehaviour.FindMessage(GetType(), name);
-            try
-            {
-                m?.Invoke(this, null);
-            }
-            catch (System.Reflection.TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e);
-            }
+            if (m != null) MonoBehaviour.Send(this, m, null);
         }
 
         internal override void DestroyCore()

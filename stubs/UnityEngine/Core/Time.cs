@@ -7,13 +7,11 @@ namespace UnityEngine
     public static class Time
     {
         static readonly Stopwatch s_Clock = Stopwatch.StartNew();
-        static float s_TimeScale = 1f;
-        static float s_Time;
-        static float s_DeltaTime;
 
-        public static float time => inFixedTimeStep ? fixedTime : s_Time;
+        // no time scale is set here: the scaled time is the unscaled one
+        public static float time => inFixedTimeStep ? fixedTime : unscaledTime;
 
-        public static float deltaTime => inFixedTimeStep ? fixedDeltaTime : s_DeltaTime;
+        public static float deltaTime => inFixedTimeStep ? fixedDeltaTime : unscaledDeltaTime;
 
         public static float unscaledTime { get; private set; }
 
@@ -30,33 +28,19 @@ namespace UnityEngine
         // a frame longer than this (a stall) counts as this long
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
 
-        public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
-
         internal static double realtimeSinceStartupAsDouble => s_Clock.Elapsed.TotalSeconds;
-
-        public static float timeScale
-        {
-            get => s_TimeScale;
-            set
-            {
-                if (value < 0f) throw new System.ArgumentException("Time.timeScale is out of range. The value must be positive.");
-                s_TimeScale = value;
-            }
-        }
 
         internal static void Advance(float unscaled)
         {
             frameCount++;
             unscaledDeltaTime = unscaled;
             unscaledTime += unscaled;
-            s_DeltaTime = unscaled * s_TimeScale;
-            s_Time += s_DeltaTime;
         }
 
         // the fixed steps due by this frame's time; EngineLoop calls FixedUpdate once for each
         internal static bool NextFixedStep()
         {
-            if (fixedDeltaTime <= 0f || fixedTime + fixedDeltaTime > s_Time) return false;
+            if (fixedDeltaTime <= 0f || fixedTime + fixedDeltaTime > unscaledTime) return false;
             fixedTime += fixedDeltaTime;
             inFixedTimeStep = true;
             return true;

@@ -245,8 +245,6 @@ namespace UnityEngine
         // a direction turns with the rotation only
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-
         // ---------------- moving ----------------
 
         public void Translate(Vector3 translation) => position += TransformDirection(translation);

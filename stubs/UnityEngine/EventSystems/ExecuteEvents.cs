@@ -21,12 +21,7 @@ namespace UnityEngine.EventSystems
         // Calls functor on every component of target that implements T and is active and enabled; true when one did.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
-            if (target == null || !target.activeInHierarchy) return false;
-            var handlers = new List<T>();
-            foreach (var c in target.GetComponents<Component>())
-            {
-                if (c is T handler && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(handler);
-            }
+            var handlers = Handlers<T>(target);
             foreach (var handler in handlers)
             {
                 try
@@ -41,14 +36,16 @@ namespace UnityEngine.EventSystems
             return handlers.Count > 0;
         }
 
-        static bool CanHandle<T>(GameObject go)
+        // The components of target that implement T and are active and enabled.
+        static List<T> Handlers<T>(GameObject target)
         {
-            if (!go.activeInHierarchy) return false;
-            foreach (var c in go.GetComponents<Component>())
+            var handlers = new List<T>();
+            if (target == null || !target.activeInHierarchy) return handlers;
+            foreach (var c in target.GetComponents<Component>())
             {
-                if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)) return true;
+                if (c is T handler && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(handler);
             }
-            return false;
+            return handlers;
         }
 
         // The object itself or its nearest parent that handles T.
@@ -56,7 +53,7 @@ namespace UnityEngine.EventSystems
         {
             for (var t = root != null ? root.transform : null; t != null; t = t.parent)
             {
-                if (CanHandle<T>(t.gameObject)) return t.gameObject;
+                if (Handlers<T>(t.gameObject).Count > 0) return t.gameObject;
             }
             return null;
         }

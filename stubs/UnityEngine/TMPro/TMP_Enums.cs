@@ -27,7 +27,6 @@ namespace TMPro
 
     public enum AtlasPopulationMode
     {
-        Static = 0,
         Dynamic = 1
     }
 }
