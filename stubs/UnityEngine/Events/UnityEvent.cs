@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Events.UnityEvent and UnityEvent<T0..T3>: listeners are kept and called in order.
+// Stand-in for Unity's UnityEngine.Events.UnityEvent, UnityEvent<T0> and UnityEvent<T0, T1>: listeners are kept and called in order.
 using System;
 
 namespace UnityEngine.Events

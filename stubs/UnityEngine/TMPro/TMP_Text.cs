@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro's TMPro.TMP_Text, TextMeshProUGUI and TextMeshPro: the text and its font settings; preferred sizes are measured
+// Stand-in for TextMeshPro's TMPro.TMP_Text and TextMeshProUGUI: the text and its font settings; preferred sizes are measured
 // as UnityEngine.UI.Text measures them (see TextMeasure); nothing is drawn.
 using UnityEngine;
 using UnityEngine.UI;
@@ -121,6 +121,4 @@ namespace TMPro
     }
 
     public class TextMeshProUGUI : TMP_Text { }
-
-    public class TextMeshPro : TMP_Text { }
 }
