@@ -39,9 +39,7 @@ namespace UnityEngine
 
         public static string persistentDataPath => Folder(Path.Combine(Root, "Persistent"));
 
-        public static void Quit() => EngineLoop.Quit();
-
-        internal static void RaiseQuitting() => quitting?.Invoke();
+        public static void Quit() => quitting?.Invoke();
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {

@@ -2,7 +2,7 @@
 // The start program and the tests call EngineLoop.RunFrame() (or RunFrame(deltaTime)) to run ONE frame, in
 // Unity's order: Time moves on; Start for the scripts that haven't started; FixedUpdate for each fixed step;
 // Update; the coroutines that are due; LateUpdate; OnGUI; coroutines waiting for the end of the frame;
-// then the objects given to Destroy go. EngineLoop.Quit() raises Application's quitting as a player does on exit.
+// then the objects given to Destroy go.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,9 +87,6 @@ namespace UnityEngine
             }
             return condition();
         }
-
-        // what a player does when it closes: Application.quitting
-        public static void Quit() => Application.RaiseQuitting();
 
         static bool Runs(MonoBehaviour mb) => Object.IsAlive(mb) && mb.enabled && mb.gameObject.activeInHierarchy;
 

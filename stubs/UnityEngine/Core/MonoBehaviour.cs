@@ -22,28 +22,29 @@ namespace UnityEngine
 
         static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
 
-        // the message method of that name taking no argument (or one, when an argument is given), in the type or a base
-        internal static MethodInfo FindMessage(Type type, string name, bool withArgument = false)
+        // the message method of that name taking no argument, in the type or a base
+        internal static MethodInfo FindMessage(Type type, string name)
         {
-            var key = (type, withArgument ? name + "(1)" : name);
+            var key = (type, name);
             if (s_Messages.TryGetValue(key, out var found)) return found;
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
             {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && !m.IsGenericMethodDefinition
-                                         && (withArgument ? m.GetParameters().Length == 1 : m.GetParameters().Length == 0));
+                    .FirstOrDefault(m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == 0);
                 if (found != null) break;
             }
             s_Messages[key] = found;
             return found;
         }
 
-        // calls a message method on target; an exception in it is logged (the answer is then null)
-        internal static object Send(Object target, MethodInfo m, object[] args)
+        // calls the message if target has it; an exception in it is logged (the answer is then null)
+        internal static object Send(Object target, string name)
         {
+            var m = FindMessage(target.GetType(), name);
+            if (m == null) return null;
             try
             {
-                return m.Invoke(target, m.GetParameters().Length == 0 ? null : args);
+                return m.Invoke(target, null);
             }
             catch (TargetInvocationException e)
             {
@@ -53,10 +54,9 @@ namespace UnityEngine
         }
 
         // calls a message if the script has it; an IEnumerator one starts as a coroutine
-        internal void CallMessage(string name, params object[] args)
+        internal void CallMessage(string name)
         {
-            var m = FindMessage(GetType(), name, args.Length == 1);
-            if (m != null && Send(this, m, args) is IEnumerator routine && IsAlive(this)) StartCoroutine(routine);
+            if (Send(this, name) is IEnumerator routine && IsAlive(this)) StartCoroutine(routine);
         }
 
         internal void CallAwake()

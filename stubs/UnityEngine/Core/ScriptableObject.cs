@@ -14,23 +14,17 @@ namespace UnityEngine
                 return null;
             }
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            so.CallMessage("Awake");
-            so.CallMessage("OnEnable");
+            MonoBehaviour.Send(so, "Awake");
+            MonoBehaviour.Send(so, "OnEnable");
             return so;
         }
 
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 
-        void CallMessage(string name)
-        {
-            var m = MonoBehaviour.FindMessage(GetType(), name);
-            if (m != null) MonoBehaviour.Send(this, m, null);
-        }
-
         internal override void DestroyCore()
         {
-            CallMessage("OnDisable");
-            CallMessage("OnDestroy");
+            MonoBehaviour.Send(this, "OnDisable");
+            MonoBehaviour.Send(this, "OnDestroy");
             base.DestroyCore();
         }
     }
