@@ -14,30 +14,17 @@ namespace UnityEngine
                 return null;
             }
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            so.CallMessage("Awake");
-            so.CallMessage("OnEnable");
+            MonoBehaviour.Send(so, "Awake");
+            MonoBehaviour.Send(so, "OnEnable");
             return so;
         }
 
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 
-        void CallMessage(string name)
-        {
-            var m = MonoBehaviour.FindMessage(GetType(), name);
-            try
-            {
-                m?.Invoke(this, null);
-            }
-            catch (System.Reflection.TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e);
-            }
-        }
-
         internal override void DestroyCore()
         {
-            CallMessage("OnDisable");
-            CallMessage("OnDestroy");
+            MonoBehaviour.Send(this, "OnDisable");
+            MonoBehaviour.Send(this, "OnDestroy");
             base.DestroyCore();
         }
     }
