@@ -41,7 +41,10 @@ namespace Jobs8
                 row.SetItem(voice);
                 Assert.Equal(("晓晓", "晓晓"), (label.text, row.name));
                 play.onClick.Invoke();
-                Kit.Frames(0, () => icon.texture != null && row.GetComponent<AudioSource>()?.clip != null);
+                // frames that take no time, so the half-second audition is still playing however long the loading takes
+                var until = System.DateTime.Now.AddSeconds(20);
+                while (!(icon.texture != null && row.GetComponent<AudioSource>()?.clip != null) && System.DateTime.Now < until)
+                    EngineLoop.RunFrame(0f);
                 var source = row.GetComponent<AudioSource>();
                 Assert.Equal((3, 2), (icon.texture.width, icon.texture.height));
                 Assert.Equal(0.5f, source.clip.length, 2);
