@@ -4,8 +4,6 @@ using Battlehub.RTCommon;
 using Battlehub.RTEditor;
 using Battlehub.RTHandles;
 using Evravel.RT;
-using Evravel.RT.ViewModels;
-using Evravel.RT.Views;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -74,7 +72,8 @@ public class RuntimeEditorJobsTests
 
         Assert.Same(sun.gameObject, IOC.Resolve<IRTE>().Selection.activeGameObject);
         Assert.Empty(unselected);
-        Assert.Equal(sun.transform.position, scene.Pivot);
+        Vector3 view = scene.transform.position;
+        Assert.True((view + scene.transform.forward * Vector3.Distance(view, sun.transform.position) - sun.transform.position).magnitude < 1e-4f);
         Object.DestroyImmediate(scene.gameObject);
         Object.DestroyImmediate(editor.gameObject);
         Assert.Null(IOC.Resolve<IRTE>());
@@ -116,18 +115,5 @@ public class RuntimeEditorJobsTests
 
         Assert.Equal(new[] { "ProRuntimeEditor" }, Enumerable.Range(0, windows.transform.childCount).Select(i => windows.transform.GetChild(i).name));
         Object.DestroyImmediate(windows.gameObject);
-    }
-
-    [Fact]
-    public void TheDockedWindowsViewTakesItsViewModelWhichTakesTheEditor()
-    {
-        RuntimeEditor editor = Add<RuntimeEditor>("runtime editor");
-        ProRuntimeEditorViewModel model = Add<ProRuntimeEditorViewModel>("window");
-        ProRuntimeEditorView view = model.gameObject.AddComponent<ProRuntimeEditorView>();
-        EngineLoop.RunFrame();
-
-        Assert.Same(model, view.ViewModel);
-        Assert.Same(editor, model.Editor);
-        Object.DestroyImmediate(editor.gameObject);
     }
 }

@@ -24,7 +24,6 @@ namespace Battlehub.RTCommon
     {
         public static event ExposeToEditorChangeEvent _MarkAsDestroyedChanging;
         public static event ExposeToEditorChangeEvent _MarkAsDestroyedChanged;
-        public static event ExposeToEditorChangeEvent _NameChanged;
 
         private bool m_markAsDestroyed;
 
@@ -64,14 +63,10 @@ namespace Battlehub.RTCommon
             }
         }
 
-        /// <summary>Renames the object, telling _NameChanged unless raiseEvent is false.</summary>
+        /// <summary>Renames the object.</summary>
         public void SetName(string name, bool raiseEvent = true)
         {
             gameObject.name = name;
-            if (raiseEvent)
-            {
-                _NameChanged?.Invoke(this);
-            }
         }
 
         /// <summary>

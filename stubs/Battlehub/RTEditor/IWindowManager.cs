@@ -1,5 +1,5 @@
 // Stand-in for the runtime-editor asset (Battlehub.RTEditor): the window manager. Window types are registered by
-// name with their header, icon and prefab; CreateWindow makes one more window of a type (a copy of its prefab, or
+// name with their header and prefab; CreateWindow makes one more window of a type (a copy of its prefab, or
 // an empty object) under the manager, up to the type's limit (a negative limit means none). Nothing is drawn.
 using System.Collections.Generic;
 using Battlehub.RTCommon;
@@ -20,9 +20,7 @@ namespace Battlehub.RTEditor
         private class WindowDescriptor
         {
             public string Header;
-            public Sprite Icon;
             public GameObject Prefab;
-            public bool IsDialog;
             public int MaxWindows;
             public readonly List<Transform> Created = new List<Transform>();
         }
@@ -47,7 +45,7 @@ namespace Battlehub.RTEditor
             {
                 return false;
             }
-            m_windows.Add(key, new WindowDescriptor { Header = header, Icon = icon, Prefab = prefab, IsDialog = isDialog, MaxWindows = maxWindows });
+            m_windows.Add(key, new WindowDescriptor { Header = header, Prefab = prefab, MaxWindows = maxWindows });
             return true;
         }
 

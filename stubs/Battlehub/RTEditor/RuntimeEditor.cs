@@ -1,6 +1,6 @@
 // Stand-in for the runtime-editor asset (Battlehub.RTEditor): RuntimeEditor, the scene's editor object. When its
 // component wakes it registers itself in IOC as IRTE, with its selection, tools and undo history. Delete and
-// Duplicate go through the undo history: a deleted object is marked destroyed (hidden) until the history forgets it.
+// Duplicate are recorded in the undo history; a deleted object is marked destroyed (hidden).
 using System.Linq;
 using Battlehub.RTCommon;
 using UnityEngine;
@@ -27,7 +27,7 @@ namespace Battlehub.RTEditor
 
         /// <summary>
         /// Copies the objects (but those that may not be duplicated) under their parents and selects the copies;
-        /// undo removes them.
+        /// the copies are recorded in the undo history.
         /// </summary>
         public void Duplicate(GameObject[] gameObjects)
         {
@@ -41,15 +41,15 @@ namespace Battlehub.RTEditor
             foreach (GameObject copy in copies)
             {
                 GameObject target = copy;
-                Undo.CreateRecord(target, null, null, record => SetDeleted(target, false), record => SetDeleted(target, true), record => DestroyIfDeleted(target));
+                Undo.CreateRecord(target, null, null, record => SetDeleted(target, false), record => SetDeleted(target, true));
             }
             Undo.EndRecord();
             Selection.objects = copies;
         }
 
         /// <summary>
-        /// Marks the objects (but those that may not be deleted) destroyed, hiding them, and unselects them; undo
-        /// brings them back.
+        /// Marks the objects (but those that may not be deleted) destroyed, hiding them, and unselects them;
+        /// the delete is recorded in the undo history.
         /// </summary>
         public void Delete(GameObject[] gameObjects)
         {
@@ -62,7 +62,7 @@ namespace Battlehub.RTEditor
             foreach (GameObject go in targets)
             {
                 GameObject target = go;
-                Undo.CreateRecord(target, null, null, record => SetDeleted(target, true), record => SetDeleted(target, false), record => DestroyIfDeleted(target));
+                Undo.CreateRecord(target, null, null, record => SetDeleted(target, true), record => SetDeleted(target, false));
                 SetDeleted(target, true);
             }
             Undo.EndRecord();
@@ -91,14 +91,6 @@ namespace Battlehub.RTEditor
                 go.SetActive(!deleted);
             }
             return true;
-        }
-
-        private static void DestroyIfDeleted(GameObject go)
-        {
-            if (go != null && !go.activeSelf)
-            {
-                Destroy(go);
-            }
         }
     }
 }

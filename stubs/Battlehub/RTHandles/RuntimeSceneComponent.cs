@@ -18,9 +18,6 @@ namespace Battlehub.RTHandles
 
         public ScaleHandle ScaleHandle => m_scaleHandle ?? (m_scaleHandle = CreateHandle<ScaleHandle>());
 
-        /// <summary>The point the camera looks at, set by Focus.</summary>
-        public Vector3 Pivot { get; private set; }
-
         /// <summary>
         /// Looks at the centre of the selected object's bounds, from as far away along the present view direction
         /// as the bounds are wide (at least one unit). Without a selected object nothing moves.
@@ -34,9 +31,8 @@ namespace Battlehub.RTHandles
             }
             ExposeToEditor exposed = selected.GetComponent<ExposeToEditor>();
             Bounds bounds = exposed != null ? exposed.CalculateBounds(0.1f) : new Bounds(selected.transform.position, Vector3.one);
-            Pivot = bounds.center;
             float distance = Mathf.Max(bounds.extents.magnitude * 2f, 1f);
-            transform.position = Pivot - transform.forward * distance;
+            transform.position = bounds.center - transform.forward * distance;
         }
 
         private T CreateHandle<T>() where T : BaseHandle

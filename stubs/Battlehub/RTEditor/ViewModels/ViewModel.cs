@@ -1,17 +1,13 @@
 // Stand-in for the runtime-editor asset (Battlehub.RTEditor.ViewModels): ViewModel, the data behind a window's
-// view. At its Start it takes the runtime editor from IOC.
-using Battlehub.RTCommon;
+// view; its Start is the message the project's view models extend.
 using UnityEngine;
 
 namespace Battlehub.RTEditor.ViewModels
 {
     public class ViewModel : MonoBehaviour
     {
-        public IRTE Editor { get; private set; }
-
         protected virtual void Start()
         {
-            Editor = IOC.Resolve<IRTE>();
         }
     }
 }

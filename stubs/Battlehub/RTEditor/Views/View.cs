@@ -1,17 +1,13 @@
-// Stand-in for the runtime-editor asset (Battlehub.RTEditor.Views): View, the component of a window's UI. At its
-// Start it takes the view model on the same object.
-using Battlehub.RTEditor.ViewModels;
+// Stand-in for the runtime-editor asset (Battlehub.RTEditor.Views): View, the component of a window's UI; its
+// Start is the message the project's views extend.
 using UnityEngine;
 
 namespace Battlehub.RTEditor.Views
 {
     public class View : MonoBehaviour
     {
-        public ViewModel ViewModel { get; private set; }
-
         protected virtual void Start()
         {
-            ViewModel = GetComponent<ViewModel>();
         }
     }
 }
