@@ -1,4 +1,4 @@
-// Stand-in for HardCodeLab.TutorialMaster's TutorialMasterManager (the Tutorial Master asset): plays the
+// Stand-in for HardCodeLab.TutorialMaster's TutorialMasterManager (a tutorial asset): plays the
 // tutorials set up in the scene. Plain: keeps which tutorial was started; nothing is shown.
 using UnityEngine;
 

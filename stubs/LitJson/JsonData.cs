@@ -26,8 +26,6 @@ namespace LitJson
             this.value = value;
         }
 
-        public bool IsObject => kind == Kind.Object;
-        public bool IsArray => kind == Kind.Array;
         public bool IsString => kind == Kind.String;
         public bool IsInt => kind == Kind.Int;
         public bool IsLong => kind == Kind.Long;
@@ -61,12 +59,6 @@ namespace LitJson
                 EnsureObject();
                 return obj[key];
             }
-            set
-            {
-                EnsureObject();
-                if (!obj.ContainsKey(key)) keys.Add(key);
-                obj[key] = value;
-            }
         }
 
         public JsonData this[int index]
@@ -77,29 +69,6 @@ namespace LitJson
                 EnsureList();
                 return list[index];
             }
-            set
-            {
-                if (kind == Kind.Object) obj[keys[index]] = value;
-                else
-                {
-                    EnsureList();
-                    list[index] = value;
-                }
-            }
-        }
-
-        public bool ContainsKey(string key)
-        {
-            EnsureObject();
-            return obj.ContainsKey(key);
-        }
-
-        /// <summary>Appends to an array (an empty JsonData becomes one); returns the new item's index.</summary>
-        public int Add(object value)
-        {
-            EnsureList();
-            list.Add(JsonMapper.ToData(value));
-            return list.Count - 1;
         }
 
         public string ToJson()

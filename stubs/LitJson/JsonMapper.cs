@@ -228,13 +228,6 @@ namespace LitJson
             }
         }
 
-        /// <summary>A .NET value as JsonData (for JsonData.Add).</summary>
-        internal static JsonData ToData(object value)
-        {
-            if (value == null || value is JsonData) return (JsonData)value;
-            return Parse(ToJson(value));
-        }
-
         private static object Import(JsonData data, Type type)
         {
             if (type == typeof(JsonData)) return data;

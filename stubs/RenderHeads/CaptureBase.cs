@@ -159,17 +159,16 @@ namespace RenderHeads.Media.AVProMovieCapture
 
         protected void RenderThreadEvent(NativePlugin.PluginEvent pluginEvent)
         {
-            var session = NativePlugin.Get(_handle);
-            if (session != null && pluginEvent == NativePlugin.PluginEvent.CaptureFrameBuffer)
+            if (NativePlugin.IsOpen(_handle) && pluginEvent == NativePlugin.PluginEvent.CaptureFrameBuffer)
             {
-                session.Frames++;
                 NumEncodedFrames++;
             }
         }
 
+        /// <summary>The samples a camera renders with: its target texture's, else 1 (no quality-level MSAA here).</summary>
         protected static int GetCameraAntiAliasingLevel(Camera camera)
         {
-            return 1;
+            return camera != null && camera.targetTexture != null ? Mathf.Max(1, camera.targetTexture.antiAliasing) : 1;
         }
 
         protected void SelectRecordingResolution(int width, int height)

@@ -1,6 +1,5 @@
-// Stand-in for RenderHeads.Media.AVProMovieCapture's NativePlugin, the native encoder. Plain: for each
-// capture handle it keeps the texture it was pointed at and counts the frames and audio samples sent;
-// nothing is encoded and no file is written.
+// Stand-in for RenderHeads.Media.AVProMovieCapture's NativePlugin, the native encoder. Plain: it keeps which
+// capture handles are open; the texture and audio sent to it are not encoded and no file is written.
 using System;
 using System.Collections.Generic;
 
@@ -20,20 +19,13 @@ namespace RenderHeads.Media.AVProMovieCapture
             BGRA32 = 1,
         }
 
-        internal class Session
-        {
-            public IntPtr Texture;
-            public int Frames;
-            public long AudioSamples;
-        }
-
-        private static readonly Dictionary<int, Session> sessions = new Dictionary<int, Session>();
+        private static readonly HashSet<int> sessions = new HashSet<int>();
         private static int nextHandle;
 
         internal static int Open()
         {
             var handle = nextHandle++;
-            sessions[handle] = new Session();
+            sessions.Add(handle);
             return handle;
         }
 
@@ -42,21 +34,19 @@ namespace RenderHeads.Media.AVProMovieCapture
             sessions.Remove(handle);
         }
 
-        internal static Session Get(int handle)
+        internal static bool IsOpen(int handle)
         {
-            return sessions.TryGetValue(handle, out var s) ? s : null;
+            return sessions.Contains(handle);
         }
 
+        /// <summary>The frames would be read from this texture; nothing is encoded here.</summary>
         public static void SetTexturePointer(int handle, IntPtr texture)
         {
-            var s = Get(handle);
-            if (s != null) s.Texture = texture;
         }
 
+        /// <summary>The samples would be encoded into the file's sound; nothing is encoded here.</summary>
         public static void EncodeAudio(int handle, IntPtr data, uint length)
         {
-            var s = Get(handle);
-            if (s != null) s.AudioSamples += length;
         }
     }
 }

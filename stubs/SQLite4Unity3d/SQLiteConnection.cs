@@ -17,13 +17,10 @@ namespace SQLite4Unity3d
         private SqliteConnection db;
         private int transactionDepth;
 
-        public string DatabasePath { get; }
-
         public IEnumerable<TableMapping> TableMappings => mappings.Values;
 
         public SQLiteConnection(string databasePath, bool storeDateTimeAsTicks = true)
         {
-            DatabasePath = databasePath;
             this.storeDateTimeAsTicks = storeDateTimeAsTicks;
             db = new SqliteConnection("Data Source=" + databasePath + ";Version=3");
             db.Open();

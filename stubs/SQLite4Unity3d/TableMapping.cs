@@ -8,14 +8,12 @@ namespace SQLite4Unity3d
 {
     public class TableMapping
     {
-        public Type MappedType { get; }
         public string TableName { get; }
         internal PropertyInfo[] Columns { get; }
         internal PropertyInfo PK { get; }
 
         public TableMapping(Type type)
         {
-            MappedType = type;
             TableName = type.Name;
             Columns = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                 .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0)

@@ -1,4 +1,4 @@
-// Stand-in for UnityWeld.Binding's [Binding] (the UnityWeld data-binding asset): marks a view model,
+// Stand-in for UnityWeld.Binding's [Binding] (a data-binding asset): marks a view model,
 // property or method that views may bind to.
 using System;
 

@@ -1,4 +1,4 @@
-// Stand-in for ZenFulcrum.EmbeddedBrowser's Browser, an embedded Chromium. Plain: it keeps the URL, its
+// Stand-in for ZenFulcrum.EmbeddedBrowser's Browser, an embedded web browser. Plain: it keeps the URL, its
 // size, the new-window handler and the functions registered for scripts, and fetches, renders and runs
 // nothing. A navigation ends at once with no page, so no script ever calls a registered function (and
 // nobody is ever signed in through it).

@@ -1,4 +1,4 @@
-// Stand-in for ZenFulcrum.EmbeddedBrowser's BrowserNative: only its cursor shapes (the native Chromium
+// Stand-in for ZenFulcrum.EmbeddedBrowser's BrowserNative: only its cursor shapes (the native browser
 // side itself is not here).
 namespace ZenFulcrum.EmbeddedBrowser
 {
