@@ -23,7 +23,7 @@ namespace TriLibCore
             Action<AssetLoaderContext, float> onProgress = null, Action<IContextualizedError> onError = null,
             GameObject wrapperGameObject = null, AssetLoaderOptions assetLoaderOptions = null)
         {
-            var context = new AssetLoaderContext { Filename = filename, Options = assetLoaderOptions };
+            var context = new AssetLoaderContext { Filename = filename };
             var extension = (fileExtension ?? Path.GetExtension(filename ?? "")).TrimStart('.');
             Load(context, () =>
             {

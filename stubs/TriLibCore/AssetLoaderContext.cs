@@ -6,7 +6,6 @@ namespace TriLibCore
     public class AssetLoaderContext
     {
         public string Filename { get; internal set; }
-        public AssetLoaderOptions Options { get; internal set; }
         public GameObject RootGameObject { get; internal set; }
     }
 }

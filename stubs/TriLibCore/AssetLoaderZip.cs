@@ -15,7 +15,7 @@ namespace TriLibCore
             Action<AssetLoaderContext, float> onProgress = null, Action<IContextualizedError> onError = null,
             GameObject wrapperGameObject = null, AssetLoaderOptions assetLoaderOptions = null, object customContextData = null)
         {
-            var context = new AssetLoaderContext { Options = assetLoaderOptions };
+            var context = new AssetLoaderContext();
             var folder = Path.Combine(Path.GetTempPath(), "trilib-" + Guid.NewGuid().ToString("N"));
             try
             {
