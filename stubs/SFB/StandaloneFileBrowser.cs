@@ -46,7 +46,7 @@ namespace SFB
             return string.IsNullOrEmpty(extension) ? null : new[] { new ExtensionFilter("", extension) };
         }
 
-        // "名称 (*.a;*.b)|*.a;*.b|..."，没有过滤时为所有文件
+        // "Name (*.a;*.b)|*.a;*.b|...", or all files when there is no filter
         private static string ToFilter(ExtensionFilter[] extensions)
         {
             if (extensions == null || extensions.Length == 0) return "All files (*.*)|*.*";

@@ -85,7 +85,7 @@ namespace TriLibCore
             var uv = source.TextureCoordinateChannels[0];
             if (uv.Count == source.VertexCount)
                 mesh.uv = uv.Select(t => new Vector2(t.X, t.Y)).ToArray();
-            // 多边形按扇形切成三角形, 镜像后反转绕序
+            // Polygons become triangle fans, wound the other way round because X is mirrored
             var triangles = source.Faces.SelectMany(f => Enumerable.Range(1, f.IndexCount - 2)
                 .SelectMany(k => new[] { f.Indices[0], f.Indices[k + 1], f.Indices[k] })).ToArray();
             mesh.SetTriangles(triangles, 0, true);
