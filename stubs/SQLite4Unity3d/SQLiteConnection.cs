@@ -1,12 +1,12 @@
 // Stand-in for SQLite4Unity3d's SQLiteConnection (sqlite-net): a real SQLite database file, handed on to
-// Mono.Data.Sqlite (Mono's own ADO.NET provider over the system's libsqlite3, on x86 and Arm alike).
+// System.Data.SQLite (the served package, over the system's libsqlite3, on x86 and Arm alike).
 // Tables follow the classes as sqlite-net maps them; "?" in a query takes the arguments in order.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Mono.Data.Sqlite;
+using Db = System.Data.SQLite;
 
 namespace SQLite4Unity3d
 {
@@ -14,7 +14,7 @@ namespace SQLite4Unity3d
     {
         private readonly Dictionary<Type, TableMapping> mappings = new Dictionary<Type, TableMapping>();
         private readonly bool storeDateTimeAsTicks;
-        private SqliteConnection db;
+        private Db.SQLiteConnection db;
         private int transactionDepth;
 
         public IEnumerable<TableMapping> TableMappings => mappings.Values;
@@ -22,7 +22,7 @@ namespace SQLite4Unity3d
         public SQLiteConnection(string databasePath, bool storeDateTimeAsTicks = true)
         {
             this.storeDateTimeAsTicks = storeDateTimeAsTicks;
-            db = new SqliteConnection("Data Source=" + databasePath + ";Version=3");
+            db = new Db.SQLiteConnection("Data Source=" + databasePath + ";Version=3");
             db.Open();
         }
 
@@ -175,13 +175,13 @@ namespace SQLite4Unity3d
             Close();
         }
 
-        private SqliteCommand NewCommand(string sql, params object[] args)
+        private Db.SQLiteCommand NewCommand(string sql, params object[] args)
         {
             if (db == null) throw new ObjectDisposedException(nameof(SQLiteConnection));
             var cmd = db.CreateCommand();
             cmd.CommandText = sql;
             foreach (var a in args ?? new object[0])
-                cmd.Parameters.Add(new SqliteParameter { Value = ToDb(a) });
+                cmd.Parameters.Add(new Db.SQLiteParameter { Value = ToDb(a) });
             return cmd;
         }
 
