@@ -26,11 +26,6 @@ namespace UnityEngine.SceneManagement
             get { return m_BuildIndex; }
         }
 
-        public bool IsValid()
-        {
-            return m_Handle != 0;
-        }
-
         public static bool operator ==(Scene lhs, Scene rhs)
         {
             return lhs.m_Handle == rhs.m_Handle;

@@ -2,12 +2,11 @@
 // settings" are the names, in build-index order, of the environment variable VISION_BUILD_SCENES
 // (separated by ';'); a name or index not on it fails to load as in Unity. A load swaps the scenes at once:
 // LoadSceneMode.Single makes the new scene the only one, and the objects of the scenes it replaces, but for
-// those kept with DontDestroyOnLoad, are destroyed at the end of the frame; Additive adds it. Then
-// activeSceneChanged and sceneLoaded are raised. No scene content is made: a handler of sceneLoaded may.
+// those kept with DontDestroyOnLoad, are destroyed at the end of the frame; Additive adds it. No scene
+// content is made.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -20,10 +19,6 @@ namespace UnityEngine.SceneManagement
         private static readonly Dictionary<int, int> s_SceneOfRoot = new Dictionary<int, int>();
         private static Scene s_Active;
         private static int s_NextHandle;
-
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount
         {
@@ -52,34 +47,13 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName)
         {
-            LoadScene(sceneName, LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
             int index = Array.FindIndex(BuildScenes(), n => Matches(n, sceneName));
-            Load(index, sceneName, mode);
-        }
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            LoadScene(sceneBuildIndex, LoadSceneMode.Single);
+            Load(index, sceneName, LoadSceneMode.Single);
         }
 
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
         {
             Load(sceneBuildIndex, null, mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            int index = Array.FindIndex(BuildScenes(), n => Matches(n, sceneName));
-            return Done(Load(index, sceneName, mode));
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            return Done(Load(sceneBuildIndex, null, mode));
         }
 
         // Destroys the scene's objects (at the end of the frame) and takes it off the loaded scenes.
@@ -100,13 +74,15 @@ namespace UnityEngine.SceneManagement
             s_Loaded.Remove(scene);
             if (s_Active == scene)
             {
-                SetActive(s_Loaded[0]);
+                s_Active = s_Loaded[0];
             }
-            return Done(true);
+            AsyncOperation operation = new AsyncOperation();
+            operation.Complete();
+            return operation;
         }
 
         // sceneName is null for a load by build index.
-        private static bool Load(int buildIndex, string sceneName, LoadSceneMode mode)
+        private static void Load(int buildIndex, string sceneName, LoadSceneMode mode)
         {
             EnsureFirstScene();
             string[] names = BuildScenes();
@@ -115,7 +91,7 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError(sceneName == null
                     ? "Scene with build index: " + buildIndex + " couldn't be loaded because it has not been added to the build settings."
                     : "Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
-                return false;
+                return;
             }
             AssignNewRoots();
             Scene scene = NewScene(names, buildIndex);
@@ -127,34 +103,11 @@ namespace UnityEngine.SceneManagement
                 }
                 s_Loaded.Clear();
                 s_Loaded.Add(scene);
-                SetActive(scene);
+                s_Active = scene;
             }
             else
             {
                 s_Loaded.Add(scene);
-            }
-            sceneLoaded?.Invoke(scene, mode);
-            return true;
-        }
-
-        private static AsyncOperation Done(bool ok)
-        {
-            if (!ok)
-            {
-                return null;
-            }
-            AsyncOperation operation = new AsyncOperation();
-            operation.Complete();
-            return operation;
-        }
-
-        private static void SetActive(Scene scene)
-        {
-            Scene previous = s_Active;
-            s_Active = scene;
-            if (previous != scene)
-            {
-                activeSceneChanged?.Invoke(previous, scene);
             }
         }
 

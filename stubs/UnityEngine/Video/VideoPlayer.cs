@@ -1,17 +1,14 @@
-// Stand-in for UnityEngine.Video.VideoPlayer (UnityEngine.VideoModule): the play state of a video, from a clip or
-// a url, and where it would render. Nothing is decoded: preparing takes one frame (then prepareCompleted), and
-// while it plays, time moves on with the frame loop's Time.deltaTime. The length of a video is not read, so it
+// Stand-in for UnityEngine.Video.VideoPlayer (UnityEngine.VideoModule): the play state of a video from a url,
+// and where it would render. Nothing is decoded: preparing takes one frame, and while it plays, time moves on
+// with the frame loop's Time.deltaTime. The length of a video is not read, so it
 // is 0. (Unity's VideoPlayer is a Behaviour; here it is a MonoBehaviour so the frame loop moves it.)
 namespace UnityEngine.Video
 {
     public sealed class VideoPlayer : MonoBehaviour
     {
-        public delegate void EventHandler(VideoPlayer source);
-
         private bool preparing;
         private double m_Time;
-
-        public event EventHandler prepareCompleted;
+        private string m_Url = "";
 
         public bool playOnAwake { get; set; } = true;
 
@@ -19,9 +16,16 @@ namespace UnityEngine.Video
 
         public VideoSource source { get; set; }
 
-        public string url { get; set; } = "";
-
-        public VideoClip clip { get; set; }
+        // Setting a url makes it the source, as in Unity.
+        public string url
+        {
+            get { return m_Url; }
+            set
+            {
+                m_Url = value;
+                source = VideoSource.Url;
+            }
+        }
 
         public VideoRenderMode renderMode { get; set; }
 
@@ -48,8 +52,8 @@ namespace UnityEngine.Video
             {
                 return;
             }
-            // Nothing to prepare without the content the source names.
-            if (source == VideoSource.Url ? string.IsNullOrEmpty(url) : clip == null)
+            // Nothing to prepare without a url: no clip is ever given here.
+            if (source != VideoSource.Url || string.IsNullOrEmpty(url))
             {
                 return;
             }
@@ -92,7 +96,6 @@ namespace UnityEngine.Video
             {
                 preparing = false;
                 isPrepared = true;
-                prepareCompleted?.Invoke(this);
                 return;
             }
             if (isPlaying && isPrepared)

@@ -14,8 +14,6 @@ namespace UnityEngine
             m_Any = true;
         }
 
-        public bool IsEmpty => !m_Any;
-
         public Bounds Bounds => m_Any ? new Bounds((m_Min + m_Max) * 0.5f, m_Max - m_Min) : new Bounds();
     }
 }

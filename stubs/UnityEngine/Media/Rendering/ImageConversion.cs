@@ -1,10 +1,9 @@
-// Stand-in for Unity's engine (UnityEngine.ImageConversion): PNG/JPG decoding and encoding for Texture2D,
+// Stand-in for Unity's engine (UnityEngine.ImageConversion): PNG/JPG decoding and PNG encoding for Texture2D,
 // handed on to System.Drawing (libgdiplus under Mono).
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Linq;
 using System.Runtime.InteropServices;
 
 namespace UnityEngine
@@ -60,19 +59,7 @@ namespace UnityEngine
             return true;
         }
 
-        public static byte[] EncodeToPNG(this Texture2D tex) => Encode(tex, ImageFormat.Png, null);
-
-        public static byte[] EncodeToJPG(this Texture2D tex, int quality)
-        {
-            var codec = ImageCodecInfo.GetImageEncoders().First(c => c.FormatID == ImageFormat.Jpeg.Guid);
-            var parameters = new EncoderParameters(1);
-            parameters.Param[0] = new EncoderParameter(Encoder.Quality, (long)Mathf.Clamp(quality, 1, 100));
-            return Encode(tex, ImageFormat.Jpeg, (codec, parameters));
-        }
-
-        public static byte[] EncodeToJPG(this Texture2D tex) => EncodeToJPG(tex, 75);
-
-        static byte[] Encode(Texture2D tex, ImageFormat format, (ImageCodecInfo codec, EncoderParameters parameters)? jpeg)
+        public static byte[] EncodeToPNG(this Texture2D tex)
         {
             if (tex == null)
                 throw new ArgumentNullException(nameof(tex));
@@ -100,10 +87,7 @@ namespace UnityEngine
                 {
                     bmp.UnlockBits(locked);
                 }
-                if (jpeg.HasValue)
-                    bmp.Save(ms, jpeg.Value.codec, jpeg.Value.parameters);
-                else
-                    bmp.Save(ms, format);
+                bmp.Save(ms, ImageFormat.Png);
                 return ms.ToArray();
             }
         }

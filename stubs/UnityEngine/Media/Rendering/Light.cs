@@ -58,7 +58,6 @@ namespace UnityEngine
     public struct LightBakingOutput
     {
         public LightmapBakeType lightmapBakeType;
-        public bool isBaked;
     }
 
     /// <summary>A lens flare asset; only its name is kept.</summary>

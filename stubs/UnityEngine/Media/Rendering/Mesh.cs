@@ -157,13 +157,6 @@ namespace UnityEngine
         public void SetUVs(int channel, List<Vector2> uvs) => SetUV(channel, uvs);
         public void SetUVs(int channel, Vector2[] uvs) => SetUV(channel, uvs);
 
-        public int[] GetTriangles(int submesh)
-        {
-            if (submesh < 0 || submesh >= m_SubMeshes.Count)
-                throw new IndexOutOfRangeException("Submesh index is out of bounds.");
-            return (int[])m_SubMeshes[submesh].Clone();
-        }
-
         public void SetTriangles(int[] triangles, int submesh, bool calculateBounds = true)
         {
             if (submesh < 0 || submesh >= m_SubMeshes.Count)

@@ -20,8 +20,8 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
         public bool isReadable { get; private set; } = true;
-        public override int width { get => m_Width; set => throw new InvalidOperationException("Texture2D.width is read only; use Reinitialize."); }
-        public override int height { get => m_Height; set => throw new InvalidOperationException("Texture2D.height is read only; use Reinitialize."); }
+        public override int width { get => m_Width; set => throw new InvalidOperationException("Texture2D.width is read only."); }
+        public override int height { get => m_Height; set => throw new InvalidOperationException("Texture2D.height is read only."); }
 
         void Allocate(int w, int h)
         {
@@ -74,46 +74,12 @@ namespace UnityEngine
             return c;
         }
 
-        public Color[] GetPixels()
-        {
-            CheckReadable();
-            return m_Pixels.Select(c => (Color)c).ToArray();
-        }
-
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            CheckReadable();
-            CheckBlock(x, y, blockWidth, blockHeight);
-            var block = new Color[blockWidth * blockHeight];
-            for (int row = 0; row < blockHeight; row++)
-                for (int col = 0; col < blockWidth; col++)
-                    block[row * blockWidth + col] = m_Pixels[(y + row) * m_Width + x + col];
-            return block;
-        }
-
         public void SetPixels(Color[] colors)
         {
             CheckReadable();
             if (colors == null || colors.Length != m_Pixels.Length)
                 throw new ArgumentException("SetPixels needs width * height colors.");
             m_Pixels = colors.Select(c => Stored(c)).ToArray();
-        }
-
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            CheckReadable();
-            CheckBlock(x, y, blockWidth, blockHeight);
-            if (colors == null || colors.Length < blockWidth * blockHeight)
-                throw new ArgumentException("SetPixels needs blockWidth * blockHeight colors.");
-            for (int row = 0; row < blockHeight; row++)
-                for (int col = 0; col < blockWidth; col++)
-                    m_Pixels[(y + row) * m_Width + x + col] = Stored(colors[row * blockWidth + col]);
-        }
-
-        void CheckBlock(int x, int y, int w, int h)
-        {
-            if (x < 0 || y < 0 || w < 0 || h < 0 || x + w > m_Width || y + h > m_Height)
-                throw new ArgumentException("The block is outside the texture.");
         }
 
         public Color32[] GetPixels32()
@@ -135,22 +101,6 @@ namespace UnityEngine
             if (makeNoLongerReadable)
                 isReadable = false;
         }
-
-        /// <summary>New size and format; the pixels are lost, as in Unity.</summary>
-        public bool Reinitialize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            if (!isReadable)
-                return false;
-            this.format = format;
-            Allocate(width, height);
-            return true;
-        }
-
-        public bool Reinitialize(int width, int height) => Reinitialize(width, height, format, false);
-
-        public bool Resize(int width, int height) => Reinitialize(width, height);
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) => Reinitialize(width, height, format, hasMipMap);
 
         /// <summary>Copies a block of the active RenderTexture (its bottom-left origin) to (destX, destY).</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
