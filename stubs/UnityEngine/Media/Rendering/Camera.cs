@@ -37,7 +37,6 @@ namespace UnityEngine
                 var r = rect;
                 return new Rect(r.x * TargetWidth, r.y * TargetHeight, r.width * TargetWidth, r.height * TargetHeight);
             }
-            set => rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight);
         }
 
         /// <summary>Width over height of the pixel rect, unless set.</summary>

@@ -12,18 +12,11 @@ namespace UnityEngine
     {
         static readonly string[] s_FontExtensions = { ".ttf", ".otf", ".ttc" };
 
-        public Font() { }
-
         /// <summary>A font by family name or by the path of a font file (as the OS font paths give).</summary>
         public Font(string name)
         {
             this.name = name;
-            if (!string.IsNullOrEmpty(name) && File.Exists(name))
-                sourcePath = name;
         }
-
-        /// <summary>The font file this font was made from, if any.</summary>
-        internal string sourcePath { get; }
 
         public static string[] GetOSInstalledFontNames()
         {

@@ -46,7 +46,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Floats[name] = value;
         public float GetFloat(string name) => m_Floats.TryGetValue(name, out var v) ? v : 0f;
         public void SetInt(string name, int value) => m_Floats[name] = value;
-        public int GetInt(string name) => (int)GetFloat(name);
         public void SetColor(string name, Color value) => m_Colors[name] = value;
         public Color GetColor(string name) => m_Colors.TryGetValue(name, out var v) ? v : (m_Vectors.TryGetValue(name, out var w) ? (Color)w : default(Color));
         public void SetVector(string name, Vector4 value) => m_Vectors[name] = value;

@@ -105,67 +105,27 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
 
         protected override Bounds? LocalBounds => sharedMesh != null ? sharedMesh.bounds : (Bounds?)null;
 
         /// <summary>
-        /// Writes the mesh as posed now into <paramref name="mesh"/>: each vertex moved by its weighted
-        /// bones (bone matrix times bind pose), in this renderer's local space.
+        /// Writes the mesh as posed now into <paramref name="mesh"/>. No bones move here, so the pose is
+        /// the shared mesh as it is.
         /// </summary>
         public void BakeMesh(Mesh mesh)
         {
             if (mesh == null)
                 throw new System.ArgumentNullException(nameof(mesh));
             mesh.Clear();
-            if (sharedMesh == null)
-                return;
-            sharedMesh.CopyInto(mesh);
-            var verts = sharedMesh.vertices;
-            var norms = sharedMesh.normals;
-            var weights = sharedMesh.boneWeights;
-            var binds = sharedMesh.bindposes;
-            if (weights.Length == verts.Length && bones.Length > 0 && binds.Length == bones.Length)
-            {
-                var toLocal = transform.localToWorldMatrix.inverse;
-                var skin = bones.Select((b, i) => b == null ? Matrix4x4.identity : toLocal * b.localToWorldMatrix * binds[i]).ToArray();
-                for (int v = 0; v < verts.Length; v++)
-                {
-                    var w = weights[v];
-                    var m = Blend(skin, w);
-                    verts[v] = m.MultiplyPoint3x4(verts[v]);
-                    if (v < norms.Length)
-                        norms[v] = m.MultiplyVector(norms[v]).normalized;
-                }
-            }
-            mesh.vertices = verts;
-            mesh.normals = norms;
-            mesh.RecalculateBounds();
-        }
-
-        static Matrix4x4 Blend(Matrix4x4[] skin, BoneWeight w)
-        {
-            var m = new Matrix4x4();
-            void Add(int bone, float weight)
-            {
-                if (weight == 0f || bone < 0 || bone >= skin.Length) return;
-                for (int i = 0; i < 16; i++) m[i] += skin[bone][i] * weight;
-            }
-            Add(w.boneIndex0, w.weight0);
-            Add(w.boneIndex1, w.weight1);
-            Add(w.boneIndex2, w.weight2);
-            Add(w.boneIndex3, w.weight3);
-            return m;
+            sharedMesh?.CopyInto(mesh);
         }
     }
 
-    /// <summary>A line through points; with useWorldSpace off they are in the transform's space.</summary>
+    /// <summary>A line through points given in world space.</summary>
     public class LineRenderer : Renderer
     {
         Vector3[] m_Positions = new Vector3[2] { Vector3.zero, new Vector3(0f, 0f, 1f) };
 
-        public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
         public float startWidth { get; set; } = 1f;
         public Gradient colorGradient { get; set; } = new Gradient();
 
@@ -180,7 +140,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
         public Vector3 GetPosition(int index) => m_Positions[index];
 
         /// <summary>Sets the first positions from the array, as many as positionCount allows.</summary>
@@ -189,14 +148,7 @@ namespace UnityEngine
             System.Array.Copy(positions, m_Positions, Mathf.Min(positions.Length, m_Positions.Length));
         }
 
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Mathf.Min(positions.Length, m_Positions.Length);
-            System.Array.Copy(m_Positions, positions, n);
-            return n;
-        }
-
-        protected override bool InWorldSpace => useWorldSpace;
+        protected override bool InWorldSpace => true;
 
         protected override Bounds? LocalBounds
         {
