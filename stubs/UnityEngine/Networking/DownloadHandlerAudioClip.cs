@@ -11,11 +11,10 @@ namespace UnityEngine.Networking
 {
     public sealed class DownloadHandlerAudioClip : DownloadHandler
     {
-        private readonly MemoryStream buffer = new MemoryStream();
         private AudioClip m_Clip;
         private bool decoded;
 
-        public DownloadHandlerAudioClip(string url, AudioType audioType)
+        public DownloadHandlerAudioClip(string url, AudioType audioType) : base(true)
         {
         }
 
@@ -30,7 +29,7 @@ namespace UnityEngine.Networking
                 if (!decoded)
                 {
                     decoded = true;
-                    m_Clip = Decode(buffer.ToArray());
+                    m_Clip = Decode(body.ToArray());
                     if (m_Clip == null)
                     {
                         Debug.LogError("Cannot create an AudioClip: unsupported file or audio format");
@@ -38,17 +37,6 @@ namespace UnityEngine.Networking
                 }
                 return m_Clip;
             }
-        }
-
-        protected internal override bool ReceiveData(byte[] data, int dataLength)
-        {
-            buffer.Write(data, 0, dataLength);
-            return true;
-        }
-
-        protected internal override byte[] GetData()
-        {
-            return buffer.ToArray();
         }
 
         public static AudioClip GetContent(UnityWebRequest www)

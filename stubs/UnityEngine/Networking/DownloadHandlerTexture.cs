@@ -1,14 +1,15 @@
 // Stand-in for UnityEngine.Networking.DownloadHandlerTexture (UnityEngine.UnityWebRequestModule): keeps the body
 // and decodes it (PNG/JPG, through ImageConversion) into a Texture2D once the request is done.
-using System.IO;
-
 namespace UnityEngine.Networking
 {
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
-        private readonly MemoryStream buffer = new MemoryStream();
         private Texture2D m_Texture;
         private bool decoded;
+
+        public DownloadHandlerTexture() : base(true)
+        {
+        }
 
         public Texture2D texture
         {
@@ -22,7 +23,7 @@ namespace UnityEngine.Networking
                 {
                     decoded = true;
                     Texture2D tex = new Texture2D(2, 2);
-                    if (tex.LoadImage(buffer.ToArray()))
+                    if (tex.LoadImage(body.ToArray()))
                     {
                         m_Texture = tex;
                     }
@@ -33,17 +34,6 @@ namespace UnityEngine.Networking
                 }
                 return m_Texture;
             }
-        }
-
-        protected internal override bool ReceiveData(byte[] data, int dataLength)
-        {
-            buffer.Write(data, 0, dataLength);
-            return true;
-        }
-
-        protected internal override byte[] GetData()
-        {
-            return buffer.ToArray();
         }
 
         public static Texture2D GetContent(UnityWebRequest www)
