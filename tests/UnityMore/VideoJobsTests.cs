@@ -29,4 +29,30 @@ public class VideoJobsTests
             Object.DestroyImmediate(go);
         }
     }
+
+    [Fact]
+    public void APreparedLocalFileHasItsLengthAndPlayStopsAtTheEnd()
+    {
+        var file = System.IO.Path.GetTempFileName();
+        System.IO.File.WriteAllBytes(file, Jobs8.TTSVoiceRowTests.Wav(8000));   // 1 s
+        var player = new GameObject("video").AddComponent<VideoPlayer>();
+        try
+        {
+            player.playOnAwake = false;
+            player.url = file;
+            player.Play();
+            Assert.Equal(0, player.length);
+            EngineLoop.RunFrame(0.02f);
+            Assert.Equal(1, player.length, 2);
+            EngineLoop.RunFrame(0.6f);
+            EngineLoop.RunFrame(0.6f);
+            Assert.False(player.isPlaying);
+            Assert.Equal(1, player.time, 2);
+        }
+        finally
+        {
+            Object.DestroyImmediate(player.gameObject);
+            System.IO.File.Delete(file);
+        }
+    }
 }

@@ -1,13 +1,20 @@
 // Stand-in for UnityEngine.Video.VideoPlayer (UnityEngine.VideoModule): the play state of a video from a url,
-// and where it would render. Nothing is decoded: preparing takes one frame, and while it plays, time moves on
-// with the frame loop's Time.deltaTime. The length of a video is not read, so it
-// is 0. (Unity's VideoPlayer is a Behaviour; here it is a MonoBehaviour so the frame loop moves it.)
+// and where it would render. Nothing is decoded: preparing takes one frame and reads the length of a local
+// file through MediaInfoLib (a remote url's stays 0), and while it plays, time moves on with the frame loop's
+// Time.deltaTime up to the end, where it stops or, looping, starts again. (Unity's VideoPlayer is a
+// Behaviour; here it is a MonoBehaviour so the frame loop moves it.)
+using System;
+using System.Globalization;
+using MediaInfoLib;
+using UnityEngine.Networking;
+
 namespace UnityEngine.Video
 {
     public sealed class VideoPlayer : MonoBehaviour
     {
         private bool preparing;
         private double m_Time;
+        private double m_Length;
         private string m_Url = "";
 
         public bool playOnAwake { get; set; } = true;
@@ -35,9 +42,10 @@ namespace UnityEngine.Video
 
         public bool isPlaying { get; private set; }
 
+        // 0 until the video is prepared, and for a file that cannot be read.
         public double length
         {
-            get { return 0; }
+            get { return m_Length; }
         }
 
         public double time
@@ -80,6 +88,7 @@ namespace UnityEngine.Video
             isPrepared = false;
             preparing = false;
             m_Time = 0;
+            m_Length = 0;
         }
 
         private void Start()
@@ -96,11 +105,49 @@ namespace UnityEngine.Video
             {
                 preparing = false;
                 isPrepared = true;
+                m_Length = ReadLength(url);
                 return;
             }
             if (isPlaying && isPrepared)
             {
                 m_Time += Time.deltaTime;
+                if (m_Length > 0 && m_Time >= m_Length)
+                {
+                    if (isLooping)
+                    {
+                        m_Time %= m_Length;
+                    }
+                    else
+                    {
+                        m_Time = m_Length;
+                        isPlaying = false;
+                    }
+                }
+            }
+        }
+
+        // The duration, in seconds, of the local file a url names; 0 for http(s) and unreadable files.
+        private static double ReadLength(string url)
+        {
+            string file = WebTransfer.LocalFile(url);
+            if (file == null || !System.IO.File.Exists(file))
+            {
+                return 0;
+            }
+            try
+            {
+                MediaInfo info = new MediaInfo();
+                if (info.Open(file) == 0)
+                {
+                    return 0;
+                }
+                string milliseconds = info.Get(StreamKind.General, 0, "Duration");
+                info.Close();
+                return double.TryParse(milliseconds, NumberStyles.Float, CultureInfo.InvariantCulture, out double ms) ? ms / 1000 : 0;
+            }
+            catch (DllNotFoundException)
+            {
+                return 0;
             }
         }
 
