@@ -8,7 +8,7 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequest : IDisposable
     {
-        public enum Result
+        internal enum Result
         {
             InProgress = 0,
             Success = 1,
@@ -54,13 +54,13 @@ namespace UnityEngine.Networking
             }
         }
 
-        public string method { get; set; }
+        internal string method { get; private set; }
 
         public DownloadHandler downloadHandler { get; set; }
 
         public bool isDone { get; private set; }
 
-        public Result result { get; private set; }
+        internal Result result { get; private set; }
 
         public string error { get; private set; }
 
@@ -75,7 +75,7 @@ namespace UnityEngine.Networking
         }
 
         // -1 until a response has arrived.
-        public long responseCode { get; private set; } = -1;
+        internal long responseCode { get; private set; } = -1;
 
         public ulong downloadedBytes { get; private set; }
 
