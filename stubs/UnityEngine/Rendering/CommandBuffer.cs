@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-    public class CommandBuffer : IDisposable
+    public class CommandBuffer
     {
         // One recorded command: what it is and what it was given.
         internal struct Command
@@ -50,11 +50,6 @@ namespace UnityEngine.Rendering
             Matrix4x4[] used = new Matrix4x4[Math.Min(count, matrices.Length)];
             Array.Copy(matrices, used, used.Length);
             commands.Add(new Command { kind = "DrawMeshInstanced", mesh = mesh, material = material, submeshIndex = submeshIndex, matrices = used });
-        }
-
-        public void Dispose()
-        {
-            commands.Clear();
         }
     }
 }

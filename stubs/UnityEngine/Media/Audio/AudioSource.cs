@@ -105,10 +105,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The ears of the scene: the global volume and pause.</summary>
+    /// <summary>The ears of the scene.</summary>
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

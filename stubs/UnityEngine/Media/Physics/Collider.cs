@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine.Collider, BoxCollider, MeshCollider): shapes in the object's
-// space that a ray is tested against, and their world bounds. No body is simulated.
+// space that a ray is tested against. No body is simulated.
 using System.Linq;
 
 namespace UnityEngine
@@ -10,9 +10,6 @@ namespace UnityEngine
 
         /// <summary>The shape's box in its own space; none when it has no shape.</summary>
         internal virtual Bounds? LocalBounds => null;
-
-        /// <summary>World-space box around the shape (an empty box at the position when there is none).</summary>
-        public Bounds bounds => LocalBounds.HasValue ? Renderer.TransformBounds(transform, LocalBounds.Value) : new Bounds(transform.position, Vector3.zero);
 
         /// <summary>
         /// Where the ray, given in the collider's space (direction not normalised), first enters the

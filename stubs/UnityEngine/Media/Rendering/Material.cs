@@ -49,7 +49,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value) => m_Colors[name] = value;
         public Color GetColor(string name) => m_Colors.TryGetValue(name, out var v) ? v : (m_Vectors.TryGetValue(name, out var w) ? (Color)w : default(Color));
         public void SetVector(string name, Vector4 value) => m_Vectors[name] = value;
-        public Vector4 GetVector(string name) => m_Vectors.TryGetValue(name, out var v) ? v : (m_Colors.TryGetValue(name, out var c) ? (Vector4)c : default(Vector4));
         public void SetTexture(string name, Texture value) => m_Textures[name] = value;
         public Texture GetTexture(string name) => m_Textures.TryGetValue(name, out var v) ? v : null;
 

@@ -102,14 +102,7 @@ namespace UnityEngine
 
         public struct Burst
         {
-            public Burst(float time, short count)
-            {
-                this.time = time;
-                this.count = count;
-            }
-
             public float time { get; set; }
-            public short count { get; set; }
         }
 
         public struct MinMaxCurve
@@ -117,18 +110,10 @@ namespace UnityEngine
             public MinMaxCurve(float constant) : this()
             {
                 mode = ParticleSystemCurveMode.Constant;
-                constantMin = constantMax = constant;
-            }
-
-            public MinMaxCurve(float min, float max) : this()
-            {
-                mode = ParticleSystemCurveMode.TwoConstants;
-                constantMin = min;
-                constantMax = max;
+                constantMax = constant;
             }
 
             public ParticleSystemCurveMode mode { get; set; }
-            public float constantMin { get; set; }
             public float constantMax { get; set; }
             /// <summary>The value in Constant mode; the same field as constantMax, as in Unity.</summary>
             public float constant { get => constantMax; set => constantMax = value; }

@@ -19,18 +19,11 @@ namespace UnityEngine
             m_Desc = desc;
         }
 
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format = RenderTextureFormat.Default, RenderTextureReadWrite readWrite = RenderTextureReadWrite.Default)
-            : this(new RenderTextureDescriptor(width, height, format, depth) { sRGB = readWrite == RenderTextureReadWrite.sRGB })
-        {
-        }
-
         /// <summary>The target that ReadPixels reads and a camera without targetTexture stands for.</summary>
         public static RenderTexture active { get; set; }
 
         public override int width { get => m_Desc.width; set { m_Desc.width = value; Release(); } }
         public override int height { get => m_Desc.height; set { m_Desc.height = value; Release(); } }
-        public int depth { get => m_Desc.depthBufferBits; set => m_Desc.depthBufferBits = value; }
-        public RenderTextureFormat format { get => m_Desc.colorFormat; set => m_Desc.colorFormat = value; }
         public int antiAliasing { get => m_Desc.msaaSamples; set => m_Desc.msaaSamples = value; }
         public bool useMipMap { get => m_Desc.useMipMap; set => m_Desc.useMipMap = value; }
         public bool autoGenerateMips { get => m_Desc.autoGenerateMips; set => m_Desc.autoGenerateMips = value; }

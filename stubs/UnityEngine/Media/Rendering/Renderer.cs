@@ -1,12 +1,10 @@
 // Stand-in for Unity's engine (UnityEngine.Renderer and its kinds, MeshFilter): materials, meshes and world
 // bounds taken from the mesh and the transform. Nothing is drawn.
-using System.Linq;
-
 namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material[] m_Materials = new Material[0];
+        Material m_Material;
         bool m_Instanced;
 
         public bool enabled { get; set; } = true;
@@ -14,51 +12,30 @@ namespace UnityEngine
         /// <summary>The material as given, shared with whoever else uses it; the next read of material copies it again.</summary>
         public Material sharedMaterial
         {
-            get => m_Materials.Length > 0 ? m_Materials[0] : null;
+            get => m_Material;
             set
             {
-                if (m_Materials.Length == 0) m_Materials = new Material[1];
-                m_Materials[0] = value;
+                m_Material = value;
                 m_Instanced = false;
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get => (Material[])m_Materials.Clone();
-            set
-            {
-                m_Materials = (Material[])(value ?? new Material[0]).Clone();
-                m_Instanced = false;
-            }
-        }
-
-        /// <summary>The renderer's own copies of its materials, made on first use as in Unity.</summary>
-        public Material[] materials
+        /// <summary>
+        /// The renderer's own copy of its material, made on first use as in Unity. Setting it makes the
+        /// given material this renderer's own: reading it back doesn't copy it.
+        /// </summary>
+        public Material material
         {
             get
             {
-                if (!m_Instanced)
-                {
-                    m_Materials = m_Materials.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
-                    m_Instanced = true;
-                }
-                return (Material[])m_Materials.Clone();
-            }
-            set
-            {
-                sharedMaterials = value;
+                if (!m_Instanced && m_Material != null)
+                    m_Material = new Material(m_Material) { name = m_Material.name + " (Instance)" };
                 m_Instanced = true;
+                return m_Material;
             }
-        }
-
-        /// <summary>Setting it makes the given material this renderer's own: reading it back doesn't copy it.</summary>
-        public Material material
-        {
-            get => materials.FirstOrDefault();
             set
             {
-                sharedMaterial = value;
+                m_Material = value;
                 m_Instanced = true;
             }
         }
@@ -79,7 +56,7 @@ namespace UnityEngine
         /// <summary>True when what is drawn is given in world space already.</summary>
         protected virtual bool InWorldSpace => false;
 
-        internal static Bounds TransformBounds(Transform t, Bounds local)
+        static Bounds TransformBounds(Transform t, Bounds local)
         {
             Vector3 c = local.center, e = local.extents;
             var m = t.localToWorldMatrix;
