@@ -20,7 +20,6 @@ namespace UnityEngine
         public int value { get; set; }
 
         public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
 
         public static string LayerToName(int layer) => layer < 0 || layer >= 32 ? "" : s_Names[layer] ?? "";
 

@@ -117,8 +117,6 @@ namespace UnityEngine
             public float constantMax { get; set; }
             /// <summary>The value in Constant mode; the same field as constantMax, as in Unity.</summary>
             public float constant { get => constantMax; set => constantMax = value; }
-
-            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
     }
 
