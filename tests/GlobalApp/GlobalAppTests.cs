@@ -22,7 +22,7 @@ public class GlobalAppTests
 
         var tex = (Texture2D)draw.Invoke(null, new object[] { svg, 40u, 20u, new UnityEngine.Color(1, 1, 1, 1), false });
 
-        Color32 top = tex.GetPixel(20, 15), bottom = tex.GetPixel(20, 4);
+        Color32 top = tex.GetPixels32()[15 * 40 + 20], bottom = tex.GetPixels32()[4 * 40 + 20];
         Assert.Equal(new Color32(0, 0, 255, 255), top);
         Assert.Equal(new Color32(255, 255, 255, 255), bottom);
     }

@@ -28,7 +28,7 @@ public class TextureMetaTests
         Assert.Equal("sheet", meta.textureName);
         var right = (UnityEngine.Texture2D)meta.cuts["sheet_2"];
         Assert.Equal(2, right.width);
-        Assert.Equal(new UnityEngine.Color32(0, 0, 255, 255), (UnityEngine.Color32)right.GetPixel(0, 0));
+        Assert.Equal(new UnityEngine.Color32(0, 0, 255, 255), right.GetPixels32()[0]);
         Assert.Equal(meta.md5, new TextureMeta(Path.Combine(copyDir, "sheet.png.json")).md5);
     }
 }

@@ -39,25 +39,6 @@ namespace UnityEngine
                 throw new InvalidOperationException("Texture '" + name + "' is not readable.");
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            CheckReadable();
-            if (m_Width == 0 || m_Height == 0)
-                return default(Color);
-            // Coordinates outside the texture wrap round or clamp by the wrap mode, as in Unity.
-            if (wrapMode == TextureWrapMode.Repeat)
-            {
-                x = ((x % m_Width) + m_Width) % m_Width;
-                y = ((y % m_Height) + m_Height) % m_Height;
-            }
-            else
-            {
-                x = Math.Min(Math.Max(x, 0), m_Width - 1);
-                y = Math.Min(Math.Max(y, 0), m_Height - 1);
-            }
-            return m_Pixels[y * m_Width + x];
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             CheckReadable();
