@@ -13,6 +13,7 @@ namespace UnityEngine.Video
     public sealed class VideoPlayer : MonoBehaviour
     {
         private bool preparing;
+        private bool prepared;
         private double m_Time;
         private double m_Length;
         private string m_Url = "";
@@ -38,8 +39,6 @@ namespace UnityEngine.Video
 
         public RenderTexture targetTexture { get; set; }
 
-        public bool isPrepared { get; private set; }
-
         public bool isPlaying { get; private set; }
 
         // 0 until the video is prepared, and for a file that cannot be read.
@@ -54,9 +53,9 @@ namespace UnityEngine.Video
             set { m_Time = value < 0 ? 0 : value; }
         }
 
-        public void Prepare()
+        private void Prepare()
         {
-            if (isPrepared || preparing)
+            if (prepared || preparing)
             {
                 return;
             }
@@ -71,7 +70,7 @@ namespace UnityEngine.Video
         public void Play()
         {
             Prepare();
-            if (isPrepared || preparing)
+            if (prepared || preparing)
             {
                 isPlaying = true;
             }
@@ -85,7 +84,7 @@ namespace UnityEngine.Video
         public void Stop()
         {
             isPlaying = false;
-            isPrepared = false;
+            prepared = false;
             preparing = false;
             m_Time = 0;
             m_Length = 0;
@@ -104,11 +103,11 @@ namespace UnityEngine.Video
             if (preparing)
             {
                 preparing = false;
-                isPrepared = true;
+                prepared = true;
                 m_Length = ReadLength(url);
                 return;
             }
-            if (isPlaying && isPrepared)
+            if (isPlaying && prepared)
             {
                 m_Time += Time.deltaTime;
                 if (m_Length > 0 && m_Time >= m_Length)
