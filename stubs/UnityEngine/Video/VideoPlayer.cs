@@ -1,17 +1,22 @@
-// Stand-in for UnityEngine.Video.VideoPlayer (UnityEngine.VideoModule): the play state of a video, from a clip or
-// a url, and where it would render. Nothing is decoded: preparing takes one frame (then prepareCompleted), and
-// while it plays, time moves on with the frame loop's Time.deltaTime. The length of a video is not read, so it
-// is 0. (Unity's VideoPlayer is a Behaviour; here it is a MonoBehaviour so the frame loop moves it.)
+// Stand-in for UnityEngine.Video.VideoPlayer (UnityEngine.VideoModule): the play state of a video from a url,
+// and where it would render. Nothing is decoded: preparing takes one frame and reads the length of a local
+// file through MediaInfoLib (a remote url's stays 0), and while it plays, time moves on with the frame loop's
+// Time.deltaTime up to the end, where it stops or, looping, starts again. (Unity's VideoPlayer is a
+// Behaviour; here it is a MonoBehaviour so the frame loop moves it.)
+using System;
+using System.Globalization;
+using MediaInfoLib;
+using UnityEngine.Networking;
+
 namespace UnityEngine.Video
 {
     public sealed class VideoPlayer : MonoBehaviour
     {
-        public delegate void EventHandler(VideoPlayer source);
-
         private bool preparing;
+        private bool prepared;
         private double m_Time;
-
-        public event EventHandler prepareCompleted;
+        private double m_Length;
+        private string m_Url = "";
 
         public bool playOnAwake { get; set; } = true;
 
@@ -19,21 +24,27 @@ namespace UnityEngine.Video
 
         public VideoSource source { get; set; }
 
-        public string url { get; set; } = "";
-
-        public VideoClip clip { get; set; }
+        // Setting a url makes it the source, as in Unity.
+        public string url
+        {
+            get { return m_Url; }
+            set
+            {
+                m_Url = value;
+                source = VideoSource.Url;
+            }
+        }
 
         public VideoRenderMode renderMode { get; set; }
 
         public RenderTexture targetTexture { get; set; }
 
-        public bool isPrepared { get; private set; }
-
         public bool isPlaying { get; private set; }
 
+        // 0 until the video is prepared, and for a file that cannot be read.
         public double length
         {
-            get { return 0; }
+            get { return m_Length; }
         }
 
         public double time
@@ -42,14 +53,14 @@ namespace UnityEngine.Video
             set { m_Time = value < 0 ? 0 : value; }
         }
 
-        public void Prepare()
+        private void Prepare()
         {
-            if (isPrepared || preparing)
+            if (prepared || preparing)
             {
                 return;
             }
-            // Nothing to prepare without the content the source names.
-            if (source == VideoSource.Url ? string.IsNullOrEmpty(url) : clip == null)
+            // Nothing to prepare without a url: no clip is ever given here.
+            if (source != VideoSource.Url || string.IsNullOrEmpty(url))
             {
                 return;
             }
@@ -59,7 +70,7 @@ namespace UnityEngine.Video
         public void Play()
         {
             Prepare();
-            if (isPrepared || preparing)
+            if (prepared || preparing)
             {
                 isPlaying = true;
             }
@@ -73,9 +84,10 @@ namespace UnityEngine.Video
         public void Stop()
         {
             isPlaying = false;
-            isPrepared = false;
+            prepared = false;
             preparing = false;
             m_Time = 0;
+            m_Length = 0;
         }
 
         private void Start()
@@ -91,13 +103,50 @@ namespace UnityEngine.Video
             if (preparing)
             {
                 preparing = false;
-                isPrepared = true;
-                prepareCompleted?.Invoke(this);
+                prepared = true;
+                m_Length = ReadLength(url);
                 return;
             }
-            if (isPlaying && isPrepared)
+            if (isPlaying && prepared)
             {
                 m_Time += Time.deltaTime;
+                if (m_Length > 0 && m_Time >= m_Length)
+                {
+                    if (isLooping)
+                    {
+                        m_Time %= m_Length;
+                    }
+                    else
+                    {
+                        m_Time = m_Length;
+                        isPlaying = false;
+                    }
+                }
+            }
+        }
+
+        // The duration, in seconds, of the local file a url names; 0 for http(s) and unreadable files.
+        private static double ReadLength(string url)
+        {
+            string file = WebTransfer.LocalFile(url);
+            if (file == null || !System.IO.File.Exists(file))
+            {
+                return 0;
+            }
+            try
+            {
+                MediaInfo info = new MediaInfo();
+                if (info.Open(file) == 0)
+                {
+                    return 0;
+                }
+                string milliseconds = info.Get(StreamKind.General, 0, "Duration");
+                info.Close();
+                return double.TryParse(milliseconds, NumberStyles.Float, CultureInfo.InvariantCulture, out double ms) ? ms / 1000 : 0;
+            }
+            catch (DllNotFoundException)
+            {
+                return 0;
             }
         }
 

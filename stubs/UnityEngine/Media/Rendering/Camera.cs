@@ -37,7 +37,6 @@ namespace UnityEngine
                 var r = rect;
                 return new Rect(r.x * TargetWidth, r.y * TargetHeight, r.width * TargetWidth, r.height * TargetHeight);
             }
-            set => rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight);
         }
 
         /// <summary>Width over height of the pixel rect, unless set.</summary>
@@ -124,8 +123,6 @@ namespace UnityEngine
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position) => ViewportToScreenPoint(WorldToViewportPoint(position));
-
-        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
 
         /// <summary>The ray from the near plane through the viewport point.</summary>
         public Ray ViewportPointToRay(Vector3 position)

@@ -1,12 +1,10 @@
 // Stand-in for Unity's engine (UnityEngine.Renderer and its kinds, MeshFilter): materials, meshes and world
 // bounds taken from the mesh and the transform. Nothing is drawn.
-using System.Linq;
-
 namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material[] m_Materials = new Material[0];
+        Material m_Material;
         bool m_Instanced;
 
         public bool enabled { get; set; } = true;
@@ -14,51 +12,30 @@ namespace UnityEngine
         /// <summary>The material as given, shared with whoever else uses it; the next read of material copies it again.</summary>
         public Material sharedMaterial
         {
-            get => m_Materials.Length > 0 ? m_Materials[0] : null;
+            get => m_Material;
             set
             {
-                if (m_Materials.Length == 0) m_Materials = new Material[1];
-                m_Materials[0] = value;
+                m_Material = value;
                 m_Instanced = false;
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get => (Material[])m_Materials.Clone();
-            set
-            {
-                m_Materials = (Material[])(value ?? new Material[0]).Clone();
-                m_Instanced = false;
-            }
-        }
-
-        /// <summary>The renderer's own copies of its materials, made on first use as in Unity.</summary>
-        public Material[] materials
+        /// <summary>
+        /// The renderer's own copy of its material, made on first use as in Unity. Setting it makes the
+        /// given material this renderer's own: reading it back doesn't copy it.
+        /// </summary>
+        public Material material
         {
             get
             {
-                if (!m_Instanced)
-                {
-                    m_Materials = m_Materials.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
-                    m_Instanced = true;
-                }
-                return (Material[])m_Materials.Clone();
-            }
-            set
-            {
-                sharedMaterials = value;
+                if (!m_Instanced && m_Material != null)
+                    m_Material = new Material(m_Material) { name = m_Material.name + " (Instance)" };
                 m_Instanced = true;
+                return m_Material;
             }
-        }
-
-        /// <summary>Setting it makes the given material this renderer's own: reading it back doesn't copy it.</summary>
-        public Material material
-        {
-            get => materials.FirstOrDefault();
             set
             {
-                sharedMaterial = value;
+                m_Material = value;
                 m_Instanced = true;
             }
         }
@@ -79,7 +56,7 @@ namespace UnityEngine
         /// <summary>True when what is drawn is given in world space already.</summary>
         protected virtual bool InWorldSpace => false;
 
-        internal static Bounds TransformBounds(Transform t, Bounds local)
+        static Bounds TransformBounds(Transform t, Bounds local)
         {
             Vector3 c = local.center, e = local.extents;
             var m = t.localToWorldMatrix;
@@ -105,67 +82,27 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
 
         protected override Bounds? LocalBounds => sharedMesh != null ? sharedMesh.bounds : (Bounds?)null;
 
         /// <summary>
-        /// Writes the mesh as posed now into <paramref name="mesh"/>: each vertex moved by its weighted
-        /// bones (bone matrix times bind pose), in this renderer's local space.
+        /// Writes the mesh as posed now into <paramref name="mesh"/>. No bones move here, so the pose is
+        /// the shared mesh as it is.
         /// </summary>
         public void BakeMesh(Mesh mesh)
         {
             if (mesh == null)
                 throw new System.ArgumentNullException(nameof(mesh));
             mesh.Clear();
-            if (sharedMesh == null)
-                return;
-            sharedMesh.CopyInto(mesh);
-            var verts = sharedMesh.vertices;
-            var norms = sharedMesh.normals;
-            var weights = sharedMesh.boneWeights;
-            var binds = sharedMesh.bindposes;
-            if (weights.Length == verts.Length && bones.Length > 0 && binds.Length == bones.Length)
-            {
-                var toLocal = transform.localToWorldMatrix.inverse;
-                var skin = bones.Select((b, i) => b == null ? Matrix4x4.identity : toLocal * b.localToWorldMatrix * binds[i]).ToArray();
-                for (int v = 0; v < verts.Length; v++)
-                {
-                    var w = weights[v];
-                    var m = Blend(skin, w);
-                    verts[v] = m.MultiplyPoint3x4(verts[v]);
-                    if (v < norms.Length)
-                        norms[v] = m.MultiplyVector(norms[v]).normalized;
-                }
-            }
-            mesh.vertices = verts;
-            mesh.normals = norms;
-            mesh.RecalculateBounds();
-        }
-
-        static Matrix4x4 Blend(Matrix4x4[] skin, BoneWeight w)
-        {
-            var m = new Matrix4x4();
-            void Add(int bone, float weight)
-            {
-                if (weight == 0f || bone < 0 || bone >= skin.Length) return;
-                for (int i = 0; i < 16; i++) m[i] += skin[bone][i] * weight;
-            }
-            Add(w.boneIndex0, w.weight0);
-            Add(w.boneIndex1, w.weight1);
-            Add(w.boneIndex2, w.weight2);
-            Add(w.boneIndex3, w.weight3);
-            return m;
+            sharedMesh?.CopyInto(mesh);
         }
     }
 
-    /// <summary>A line through points; with useWorldSpace off they are in the transform's space.</summary>
+    /// <summary>A line through points given in world space.</summary>
     public class LineRenderer : Renderer
     {
         Vector3[] m_Positions = new Vector3[2] { Vector3.zero, new Vector3(0f, 0f, 1f) };
 
-        public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
         public float startWidth { get; set; } = 1f;
         public Gradient colorGradient { get; set; } = new Gradient();
 
@@ -180,7 +117,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
         public Vector3 GetPosition(int index) => m_Positions[index];
 
         /// <summary>Sets the first positions from the array, as many as positionCount allows.</summary>
@@ -189,14 +125,7 @@ namespace UnityEngine
             System.Array.Copy(positions, m_Positions, Mathf.Min(positions.Length, m_Positions.Length));
         }
 
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Mathf.Min(positions.Length, m_Positions.Length);
-            System.Array.Copy(m_Positions, positions, n);
-            return n;
-        }
-
-        protected override bool InWorldSpace => useWorldSpace;
+        protected override bool InWorldSpace => true;
 
         protected override Bounds? LocalBounds
         {
