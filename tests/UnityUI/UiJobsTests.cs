@@ -68,9 +68,9 @@ public class UiJobsTests
         {
             EngineLoop.RunFrame(0.25f);
             group.Alpha = 0f;
-            Assert.Equal(0.5f, image.canvasRenderer.GetAlpha(), 3);
+            Assert.Equal(0.5f, image.canvasRenderer.GetColor().a, 3);
             EngineLoop.RunFrame(0.25f);
-            Assert.Equal(0f, image.canvasRenderer.GetAlpha(), 3);
+            Assert.Equal(0f, image.canvasRenderer.GetColor().a, 3);
             Assert.Equal(1f, image.color.a);
         }
         finally

@@ -15,10 +15,5 @@ namespace UnityEngine
         public RenderMode renderMode { get; set; }
 
         public Camera worldCamera { get; set; }
-
-        public int sortingOrder { get; set; }
-
-        // Set by a CanvasScaler.
-        public float scaleFactor { get; set; } = 1f;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.CanvasRenderer: keeps the colour, alpha and culling a Graphic gives it; nothing is drawn.
+// Stand-in for Unity's UnityEngine.CanvasRenderer: keeps the colour and alpha a Graphic gives it; nothing is drawn.
 namespace UnityEngine
 {
     [DisallowMultipleComponent]
@@ -6,13 +6,9 @@ namespace UnityEngine
     {
         Color m_Color = Color.white;
 
-        public bool cull { get; set; }
-
         public Color GetColor() => m_Color;
 
         public void SetColor(Color color) { m_Color = color; }
-
-        public float GetAlpha() => m_Color.a;
 
         public void SetAlpha(float alpha) { m_Color.a = alpha; }
     }

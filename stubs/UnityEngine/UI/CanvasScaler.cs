@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI.CanvasScaler: each frame sets its canvas's scale factor for the screen size (reference 800x600, width matched).
+// Stand-in for Unity's UnityEngine.UI.CanvasScaler: each frame sizes and scales its root overlay canvas to the screen (reference 800x600, width matched).
 using System;
 using UnityEngine.EventSystems;
 
@@ -10,8 +10,7 @@ namespace UnityEngine.UI
         public enum ScaleMode
         {
             ConstantPixelSize,
-            ScaleWithScreenSize,
-            ConstantPhysicalSize
+            ScaleWithScreenSize
         }
 
         [SerializeField] ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
@@ -36,7 +35,6 @@ namespace UnityEngine.UI
                 double logHeight = Math.Log(Screen.height / m_ReferenceResolution.y, 2);
                 scale = (float)Math.Pow(2, logWidth + (logHeight - logWidth) * m_MatchWidthOrHeight);
             }
-            canvas.scaleFactor = scale;
             // A root overlay canvas covers the screen, in units of the scale factor.
             if (canvas.renderMode == RenderMode.ScreenSpaceOverlay && !(transform.parent is RectTransform))
             {

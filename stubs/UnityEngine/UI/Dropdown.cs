@@ -52,11 +52,6 @@ namespace UnityEngine.UI
             set => Set(value, true);
         }
 
-        public void SetValueWithoutNotify(int input)
-        {
-            Set(input, false);
-        }
-
         void Set(int input, bool sendCallback)
         {
             if (input == m_Value || m_Options.Count == 0) return;

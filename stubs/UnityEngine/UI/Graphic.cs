@@ -73,12 +73,12 @@ namespace UnityEngine.UI
             get
             {
                 var c = canvas;
-                if (c == null || !IsActive() || canvasRenderer.cull) return -1;
+                if (c == null || !IsActive()) return -1;
                 int i = 0;
                 foreach (var g in c.GetComponentsInChildren<Graphic>())
                 {
                     if (g == this) return i;
-                    if (!g.canvasRenderer.cull) i++;
+                    i++;
                 }
                 return -1;
             }

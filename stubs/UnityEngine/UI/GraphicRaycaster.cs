@@ -22,12 +22,13 @@ namespace UnityEngine.UI
             }
         }
 
+        // An overlay canvas (sorting order 0) is hit before camera and world canvases.
         public override int sortOrderPriority
         {
             get
             {
                 var c = canvas;
-                return c != null && c.renderMode == RenderMode.ScreenSpaceOverlay ? c.sortingOrder : base.sortOrderPriority;
+                return c != null && c.renderMode == RenderMode.ScreenSpaceOverlay ? 0 : base.sortOrderPriority;
             }
         }
 
@@ -39,7 +40,7 @@ namespace UnityEngine.UI
             var hits = new List<(Graphic graphic, int depth)>();
             foreach (var g in c.GetComponentsInChildren<Graphic>())
             {
-                if (!g.raycastTarget || g.canvasRenderer.cull) continue;
+                if (!g.raycastTarget) continue;
                 int depth = g.depth;
                 if (depth == -1) continue;
                 if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, cam)) continue;

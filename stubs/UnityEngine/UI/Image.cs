@@ -6,9 +6,7 @@ namespace UnityEngine.UI
         public enum Type
         {
             Simple,
-            Sliced,
-            Tiled,
-            Filled
+            Sliced
         }
 
         [SerializeField] Sprite m_Sprite;

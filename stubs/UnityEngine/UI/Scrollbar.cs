@@ -31,11 +31,6 @@ namespace UnityEngine.UI
             set => m_Size = Mathf.Clamp01(value);
         }
 
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
-
         void Set(float input, bool sendCallback)
         {
             float newValue = Mathf.Clamp01(input);

@@ -48,11 +48,6 @@ namespace UnityEngine.UI
             set => Set(value, true);
         }
 
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
-
         // Unity clamps between min and max, whichever way round they are.
         float ClampValue(float input) => Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
 

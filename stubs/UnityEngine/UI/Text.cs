@@ -83,15 +83,10 @@ namespace UnityEngine.UI
             return new TextGenerationSettings
             {
                 generationExtents = extents,
-                font = m_Font,
                 fontSize = m_FontSize,
-                fontStyle = m_FontStyle,
-                textAnchor = m_Alignment,
                 richText = m_RichText,
                 lineSpacing = m_LineSpacing,
-                horizontalOverflow = m_HorizontalOverflow,
-                verticalOverflow = m_VerticalOverflow,
-                scaleFactor = 1f
+                horizontalOverflow = m_HorizontalOverflow
             };
         }
 

@@ -17,16 +17,11 @@ namespace UnityEngine
 
     public struct TextGenerationSettings
     {
-        public Font font;
         public int fontSize;
-        public FontStyle fontStyle;
-        public TextAnchor textAnchor;
         public bool richText;
         public float lineSpacing;
         public HorizontalWrapMode horizontalOverflow;
-        public VerticalWrapMode verticalOverflow;
         public Vector2 generationExtents;
-        public float scaleFactor;
     }
 
     public sealed class TextGenerator
