@@ -24,7 +24,6 @@ namespace UnityEngine.UI
         public class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] protected Text m_TextComponent;
-        [SerializeField] protected Graphic m_Placeholder;
         [SerializeField] ContentType m_ContentType = ContentType.Standard;
         [SerializeField] int m_CharacterLimit;
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
@@ -38,12 +37,6 @@ namespace UnityEngine.UI
         {
             get => m_TextComponent;
             set { m_TextComponent = value; UpdateLabel(); }
-        }
-
-        public Graphic placeholder
-        {
-            get => m_Placeholder;
-            set { m_Placeholder = value; UpdateLabel(); }
         }
 
         public ContentType contentType
@@ -101,7 +94,6 @@ namespace UnityEngine.UI
         void UpdateLabel()
         {
             if (m_TextComponent != null) m_TextComponent.text = m_Text;
-            if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
         }
 
         public void MoveTextEnd(bool shift)
