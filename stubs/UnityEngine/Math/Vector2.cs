@@ -76,10 +76,8 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Vector2 v && Equals(v);
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
 
-        public override string ToString() => ToString("F2");
-
-        public string ToString(string format) =>
-            "(" + x.ToString(format, CultureInfo.InvariantCulture.NumberFormat) + ", "
-                + y.ToString(format, CultureInfo.InvariantCulture.NumberFormat) + ")";
+        public override string ToString() =>
+            "(" + x.ToString("F2", CultureInfo.InvariantCulture.NumberFormat) + ", "
+                + y.ToString("F2", CultureInfo.InvariantCulture.NumberFormat) + ")";
     }
 }

@@ -112,12 +112,10 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Vector3 v && Equals(v);
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
 
-        public override string ToString() => ToString("F2");
-
-        public string ToString(string format)
+        public override string ToString()
         {
             NumberFormatInfo n = CultureInfo.InvariantCulture.NumberFormat;
-            return "(" + x.ToString(format, n) + ", " + y.ToString(format, n) + ", " + z.ToString(format, n) + ")";
+            return "(" + x.ToString("F2", n) + ", " + y.ToString("F2", n) + ", " + z.ToString("F2", n) + ")";
         }
     }
 }
