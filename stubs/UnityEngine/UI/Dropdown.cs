@@ -40,11 +40,7 @@ namespace UnityEngine.UI
             set { m_Options = value; RefreshShownValue(); }
         }
 
-        public DropdownEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public DropdownEvent onValueChanged => m_OnValueChanged;
 
         public int value
         {

@@ -52,17 +52,9 @@ namespace UnityEngine.UI
             set => m_CharacterLimit = Math.Max(0, value);
         }
 
-        public SubmitEvent onEndEdit
-        {
-            get => m_OnEndEdit;
-            set => m_OnEndEdit = value;
-        }
+        public SubmitEvent onEndEdit => m_OnEndEdit;
 
-        public OnChangeEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public OnChangeEvent onValueChanged => m_OnValueChanged;
 
         public OnValidateInput onValidateInput { get; set; }
 
@@ -74,11 +66,7 @@ namespace UnityEngine.UI
 
         public bool isFocused => m_AllowInput;
 
-        public int caretPosition
-        {
-            get => m_CaretPosition;
-            set => m_CaretPosition = Mathf.Clamp(value, 0, m_Text.Length);
-        }
+        public int caretPosition => m_CaretPosition;
 
         // As Unity: no NULs, no line breaks or tabs on one line, every character through the validation, then the limit.
         void SetText(string value, bool sendCallback)

@@ -13,11 +13,7 @@ namespace UnityEngine.UI
         [SerializeField] float m_Size = 0.2f;
         [SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
 
-        public ScrollEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public ScrollEvent onValueChanged => m_OnValueChanged;
 
         public float value
         {
