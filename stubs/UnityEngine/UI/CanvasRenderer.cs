@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.CanvasRenderer: keeps the colour and alpha a Graphic gives it; nothing is drawn.
+// Stand-in for Unity's UnityEngine.CanvasRenderer: keeps the colour a Graphic gives it; nothing is drawn.
 namespace UnityEngine
 {
     [DisallowMultipleComponent]
@@ -9,7 +9,5 @@ namespace UnityEngine
         public Color GetColor() => m_Color;
 
         public void SetColor(Color color) { m_Color = color; }
-
-        public void SetAlpha(float alpha) { m_Color.a = alpha; }
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine.UI
         [SerializeField] bool m_IsOn;
         [SerializeField] ToggleGroup m_Group;
 
-        public Graphic graphic;
-
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         public ToggleGroup group
@@ -61,13 +59,7 @@ namespace UnityEngine.UI
                     m_Group.NotifyToggleOn(this, sendCallback);
                 }
             }
-            PlayEffect();
             if (sendCallback && m_IsOn != old) onValueChanged.Invoke(m_IsOn);
-        }
-
-        void PlayEffect()
-        {
-            if (graphic != null) graphic.canvasRenderer.SetAlpha(m_IsOn ? 1f : 0f);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -81,7 +73,6 @@ namespace UnityEngine.UI
         {
             base.OnEnable();
             SetToggleGroup(m_Group, false);
-            PlayEffect();
         }
 
         protected override void OnDisable()
