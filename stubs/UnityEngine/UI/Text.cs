@@ -6,12 +6,10 @@ namespace UnityEngine.UI
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] Font m_Font;
         [SerializeField] int m_FontSize = 14;
-        [SerializeField] FontStyle m_FontStyle = FontStyle.Normal;
         [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
         [SerializeField] bool m_RichText = true;
         [SerializeField] HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
         [SerializeField] VerticalWrapMode m_VerticalOverflow = VerticalWrapMode.Truncate;
-        [SerializeField] float m_LineSpacing = 1f;
 
         TextGenerator m_TextCache;
 
@@ -40,12 +38,6 @@ namespace UnityEngine.UI
             set { if (m_FontSize != value) { m_FontSize = value; SetVerticesDirty(); SetLayoutDirty(); } }
         }
 
-        public FontStyle fontStyle
-        {
-            get => m_FontStyle;
-            set { if (m_FontStyle != value) { m_FontStyle = value; SetVerticesDirty(); SetLayoutDirty(); } }
-        }
-
         public TextAnchor alignment
         {
             get => m_Alignment;
@@ -70,12 +62,6 @@ namespace UnityEngine.UI
             set { if (m_VerticalOverflow != value) { m_VerticalOverflow = value; SetVerticesDirty(); SetLayoutDirty(); } }
         }
 
-        public float lineSpacing
-        {
-            get => m_LineSpacing;
-            set { if (m_LineSpacing != value) { m_LineSpacing = value; SetVerticesDirty(); SetLayoutDirty(); } }
-        }
-
         public TextGenerator cachedTextGenerator => m_TextCache ?? (m_TextCache = new TextGenerator());
 
         public TextGenerationSettings GetGenerationSettings(Vector2 extents)
@@ -85,7 +71,6 @@ namespace UnityEngine.UI
                 generationExtents = extents,
                 fontSize = m_FontSize,
                 richText = m_RichText,
-                lineSpacing = m_LineSpacing,
                 horizontalOverflow = m_HorizontalOverflow
             };
         }

@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         public int fontSize;
         public bool richText;
-        public float lineSpacing;
         public HorizontalWrapMode horizontalOverflow;
         public Vector2 generationExtents;
     }
@@ -35,7 +34,7 @@ namespace UnityEngine
         public float GetPreferredHeight(string str, TextGenerationSettings settings)
         {
             float wrapAt = settings.horizontalOverflow == HorizontalWrapMode.Wrap ? settings.generationExtents.x : 0f;
-            return TextMeasure.PreferredHeight(TextMeasure.Visible(str, settings.richText), settings.fontSize, 0f, settings.lineSpacing, wrapAt);
+            return TextMeasure.PreferredHeight(TextMeasure.Visible(str, settings.richText), settings.fontSize, 0f, 1f, wrapAt);
         }
     }
 }
