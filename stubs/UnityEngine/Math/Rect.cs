@@ -34,11 +34,11 @@ namespace UnityEngine
 
         public Vector2 size => new Vector2(m_Width, m_Height);
 
-        // A negative width or height turns the rectangle over; the sides stay ordered.
-        public float xMin => Math.Min(m_XMin, m_XMin + m_Width);
-        public float yMin => Math.Min(m_YMin, m_YMin + m_Height);
-        public float xMax => Math.Max(m_XMin, m_XMin + m_Width);
-        public float yMax => Math.Max(m_YMin, m_YMin + m_Height);
+        // As in Unity, a negative width or height leaves min above max (and Contains then finds no point).
+        public float xMin => m_XMin;
+        public float yMin => m_YMin;
+        public float xMax => m_XMin + m_Width;
+        public float yMax => m_YMin + m_Height;
         public Vector2 min => new Vector2(xMin, yMin);
         public Vector2 max => new Vector2(xMax, yMax);
 
