@@ -59,7 +59,7 @@ namespace UnityEngine.UI
         void RefreshShownValue()
         {
             if (m_CaptionText == null) return;
-            m_CaptionText.text = m_Options.Count > 0 && m_Value < m_Options.Count ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text : string.Empty;
+            m_CaptionText.text = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text : string.Empty;
         }
 
         public void AddOptions(List<OptionData> options)
