@@ -40,21 +40,12 @@ namespace UnityEngine.UI
             set { m_Options = value; RefreshShownValue(); }
         }
 
-        public DropdownEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public DropdownEvent onValueChanged => m_OnValueChanged;
 
         public int value
         {
             get => m_Value;
             set => Set(value, true);
-        }
-
-        public void SetValueWithoutNotify(int input)
-        {
-            Set(input, false);
         }
 
         void Set(int input, bool sendCallback)
@@ -68,7 +59,7 @@ namespace UnityEngine.UI
         void RefreshShownValue()
         {
             if (m_CaptionText == null) return;
-            m_CaptionText.text = m_Options.Count > 0 && m_Value < m_Options.Count ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text : string.Empty;
+            m_CaptionText.text = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text : string.Empty;
         }
 
         public void AddOptions(List<OptionData> options)

@@ -24,7 +24,6 @@ namespace UnityEngine.UI
         public class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] protected Text m_TextComponent;
-        [SerializeField] protected Graphic m_Placeholder;
         [SerializeField] ContentType m_ContentType = ContentType.Standard;
         [SerializeField] int m_CharacterLimit;
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
@@ -40,12 +39,6 @@ namespace UnityEngine.UI
             set { m_TextComponent = value; UpdateLabel(); }
         }
 
-        public Graphic placeholder
-        {
-            get => m_Placeholder;
-            set { m_Placeholder = value; UpdateLabel(); }
-        }
-
         public ContentType contentType
         {
             get => m_ContentType;
@@ -59,17 +52,9 @@ namespace UnityEngine.UI
             set => m_CharacterLimit = Math.Max(0, value);
         }
 
-        public SubmitEvent onEndEdit
-        {
-            get => m_OnEndEdit;
-            set => m_OnEndEdit = value;
-        }
+        public SubmitEvent onEndEdit => m_OnEndEdit;
 
-        public OnChangeEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public OnChangeEvent onValueChanged => m_OnValueChanged;
 
         public OnValidateInput onValidateInput { get; set; }
 
@@ -81,11 +66,7 @@ namespace UnityEngine.UI
 
         public bool isFocused => m_AllowInput;
 
-        public int caretPosition
-        {
-            get => m_CaretPosition;
-            set => m_CaretPosition = Mathf.Clamp(value, 0, m_Text.Length);
-        }
+        public int caretPosition => m_CaretPosition;
 
         // As Unity: no NULs, no line breaks or tabs on one line, every character through the validation, then the limit.
         void SetText(string value, bool sendCallback)
@@ -101,7 +82,6 @@ namespace UnityEngine.UI
         void UpdateLabel()
         {
             if (m_TextComponent != null) m_TextComponent.text = m_Text;
-            if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
         }
 
         public void MoveTextEnd(bool shift)

@@ -13,11 +13,7 @@ namespace UnityEngine.UI
         [SerializeField] float m_Size = 0.2f;
         [SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
 
-        public ScrollEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public ScrollEvent onValueChanged => m_OnValueChanged;
 
         public float value
         {
@@ -29,11 +25,6 @@ namespace UnityEngine.UI
         {
             get => m_Size;
             set => m_Size = Mathf.Clamp01(value);
-        }
-
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
         }
 
         void Set(float input, bool sendCallback)

@@ -14,11 +14,7 @@ namespace UnityEngine.UI
         [SerializeField] protected float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public SliderEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public SliderEvent onValueChanged => m_OnValueChanged;
 
         public float minValue
         {
@@ -46,11 +42,6 @@ namespace UnityEngine.UI
         {
             get => m_Value;
             set => Set(value, true);
-        }
-
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
         }
 
         // Unity clamps between min and max, whichever way round they are.

@@ -17,16 +17,10 @@ namespace UnityEngine
 
     public struct TextGenerationSettings
     {
-        public Font font;
         public int fontSize;
-        public FontStyle fontStyle;
-        public TextAnchor textAnchor;
         public bool richText;
-        public float lineSpacing;
         public HorizontalWrapMode horizontalOverflow;
-        public VerticalWrapMode verticalOverflow;
         public Vector2 generationExtents;
-        public float scaleFactor;
     }
 
     public sealed class TextGenerator
@@ -40,7 +34,7 @@ namespace UnityEngine
         public float GetPreferredHeight(string str, TextGenerationSettings settings)
         {
             float wrapAt = settings.horizontalOverflow == HorizontalWrapMode.Wrap ? settings.generationExtents.x : 0f;
-            return TextMeasure.PreferredHeight(TextMeasure.Visible(str, settings.richText), settings.fontSize, 0f, settings.lineSpacing, wrapAt);
+            return TextMeasure.PreferredHeight(TextMeasure.Visible(str, settings.richText), settings.fontSize, 0f, 1f, wrapAt);
         }
     }
 }
