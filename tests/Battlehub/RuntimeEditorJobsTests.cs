@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Battlehub.RTCommon;
 using Battlehub.RTEditor;
 using Battlehub.RTHandles;
@@ -18,12 +17,6 @@ public class RuntimeEditorJobsTests
     private static T Add<T>(string name) where T : Component
     {
         return new GameObject(name).AddComponent<T>();
-    }
-
-    // The project calls these internal methods from its own scripts.
-    private static void Call(object target, string method)
-    {
-        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, null);
     }
 
     [Fact]
@@ -95,9 +88,9 @@ public class RuntimeEditorJobsTests
         bare.transform.SetParent(cache.transform, false);
         bare.gameObject.AddComponent<MeshFilter>().mesh = new Mesh();
 
-        Call(cache, "Init");
+        UiKit.Call(cache, "Init");
         cache.transform.position = new Vector3(1f, 2f, 3f);
-        Call(cache, "Refresh");
+        UiKit.Call(cache, "Refresh");
 
         Assert.Equal(2, cache.Batches.Count);
         Assert.All(cache.Batches, batch => Assert.Equal(new Vector3(1f, 2f, 3f), batch.Matrices.Single().MultiplyPoint(Vector3.zero)));

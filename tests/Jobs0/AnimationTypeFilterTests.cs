@@ -21,7 +21,7 @@ public class AnimationTypeFilterTests
         filter.onFilterChanged.AddListener(heard.Add);
         try
         {
-            Jobs0Kit.Call(filter, "RedrawTypies", new List<string> { "出场动画", "退场动画" });
+            UiKit.Call(filter, "RedrawTypies", new List<string> { "出场动画", "退场动画" });
             EngineLoop.RunFrame();
             var shown = bar.GetComponentsInChildren<AnimationScrpits3DTypeLi>().Where(t => t != prefab).ToList();
             Assert.Equal(new[] { "全部动画", "出场动画", "退场动画" }, shown.Select(t => t.GetComponentInChildren<Text>().text));

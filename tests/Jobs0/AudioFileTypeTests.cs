@@ -3,7 +3,7 @@ using Xunit;
 
 public class AudioFileTypeTests
 {
-    static AudioType TypeOf(string ext) => (AudioType)Jobs0Kit.CallOn(typeof(AudioClipUtil), null, "ExtensionToAudioType", ext);
+    static AudioType TypeOf(string ext) => (AudioType)UiKit.Call(typeof(AudioClipUtil), "ExtensionToAudioType", ext);
 
     [Fact]
     public void AnAudioFilesExtensionPicksTheDecoderAndMixedCaseIsUnknown()

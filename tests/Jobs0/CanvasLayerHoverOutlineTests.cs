@@ -16,15 +16,15 @@ public class CanvasLayerHoverOutlineTests
         var outline = UiKit.Add<CanvasLayerHighlightRectangle>("outline");
         try
         {
-            Jobs0Kit.Call(outline, "OnInstantiateInit");
+            UiKit.Call(outline, "OnInstantiateInit");
             Assert.False(outline.gameObject.activeSelf);
-            Jobs0Kit.Call(outline, "SetTarget", picture);
+            UiKit.Call(outline, "SetTarget", picture);
             Assert.True(outline.gameObject.activeSelf);
             Assert.Same(layer.transform, outline.transform.parent);
             Assert.Equal((picture.Rect.anchorMin, picture.Rect.anchorMax, picture.Rect.sizeDelta, picture.Rect.anchoredPosition),
                 (outline.Rect.anchorMin, outline.Rect.anchorMax, outline.Rect.sizeDelta, outline.Rect.anchoredPosition));
 
-            Jobs0Kit.Call(outline, "SetTarget", new object[] { null });
+            UiKit.Call(outline, "SetTarget", new object[] { null });
             Assert.False(outline.gameObject.activeSelf);
         }
         finally { Object.DestroyImmediate(layer); }

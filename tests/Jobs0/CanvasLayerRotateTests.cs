@@ -15,7 +15,7 @@ public class CanvasLayerRotateTests
         layer.Rect.sizeDelta = new Vector2(50, 20);
         layer.transform.position = new Vector3(100, 0, 0);
         var tool = new CanvasLayerRectangleTool_Rotate(layer);
-        Jobs0Kit.Call(tool, "SetCenter", center.Rect);
+        UiKit.Call(tool, "SetCenter", center.Rect);
         try
         {
             Input.mousePosition = new Vector3(Screen.width / 2 + 100, Screen.height / 2, 0);

@@ -26,9 +26,9 @@ public class CharacterEmotionTests
         try
         {
             var face = Face(go);
-            Jobs0Kit.Call(face, "AddEmotionOrder", "happy", 2f);
-            Jobs0Kit.Call(face, "AddEmotionOrder", "angry", 1.5f);
-            Jobs0Kit.Call(face, "AddEmotionOrder", "angry", 2.5f);
+            UiKit.Call(face, "AddEmotionOrder", "happy", 2f);
+            UiKit.Call(face, "AddEmotionOrder", "angry", 1.5f);
+            UiKit.Call(face, "AddEmotionOrder", "angry", 2.5f);
             Assert.Equal(2, face.emotions.Count);
             Assert.Equal(("angry", 2f, 3f), (face.emotions[0].emotion, face.emotions[0].start, face.emotions[0].end));
             Assert.Equal(("angry", 1.5f), (face.emotions[1].emotion, face.emotions[1].start));
@@ -46,7 +46,7 @@ public class CharacterEmotionTests
             var face = Face(go);
             var animator = go.GetComponent<Animator>();
             Player.isPlaying = false;
-            Jobs0Kit.Call(face, "AddEmotionOrder", "happy", 2f);
+            UiKit.Call(face, "AddEmotionOrder", "happy", 2f);
             face.Seek(2.5f);
             Assert.Equal(1f, animator.GetFloat(CharacterEmotionBehaviour.k_happy));
             face.Seek(5f);

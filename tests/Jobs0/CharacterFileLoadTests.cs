@@ -27,10 +27,10 @@ public class CharacterFileLoadTests
         File.WriteAllText(file, Saved);
         try
         {
-            var character = (VisionFileCharacter)Jobs0Kit.CallOn(typeof(VisionFileCharacter), null, "CreateFrom", file);
+            var character = (VisionFileCharacter)UiKit.Call(typeof(VisionFileCharacter), "CreateFrom", file);
             Assert.Equal(Path.GetFileNameWithoutExtension(file), character.Name);
-            Assert.Equal("小明", Jobs0Kit.Call(character, "GetDisplayName"));
-            Assert.Equal("idle", Jobs0Kit.Call(character, "GetBaseMotion"));
+            Assert.Equal("小明", UiKit.Call(character, "GetDisplayName"));
+            Assert.Equal("idle", UiKit.Call(character, "GetBaseMotion"));
             Assert.Equal(new Vector3(1, 2, 3), character.position);
             Assert.Equal(1.25f, character.Scale);
             Assert.Equal("guid-1", character.fileGuid);

@@ -27,7 +27,7 @@ public class CharacterOutfitOptionsTests
                 Hiden = new[] { "Role/Body/Hat", "Role/Hair", "Role/Cape/Hood" },
                 Shown = new[] { "Role/Body/Glasses", "Role/Hair" },
             };
-            Jobs0Kit.CallOn(typeof(CharacterObjectHelper), null, "UpdateOptions", role.transform, outfit);
+            UiKit.Call(typeof(CharacterObjectHelper), "UpdateOptions", role.transform, outfit);
             Assert.False(hat.activeSelf);
             Assert.True(glasses.activeSelf);
             Assert.True(hair.activeSelf);

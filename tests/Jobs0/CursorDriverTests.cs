@@ -14,7 +14,7 @@ public class CursorDriverTests
         var go = new GameObject("cursor", typeof(RectTransform));
         var overlay = UiKit.Add<Animator>("overlay", go);
         var cursor = go.AddComponent<CustomCursor>();
-        Jobs0Kit.Call(cursor, "Reset");
+        UiKit.Call(cursor, "Reset");
         var styles = (CursorItem[])typeof(CustomCursor).GetField("Styles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cursor);
         styles[(int)CursorType.Normal + 1].cursor = new Texture2D(2, 2) { name = "arrow" };
         styles[(int)CursorType.Hand_Point + 1].cursor = new Texture2D(2, 2) { name = "hand" };

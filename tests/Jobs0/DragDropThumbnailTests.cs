@@ -16,14 +16,14 @@ public class DragDropThumbnailTests
         try
         {
             EngineLoop.RunFrame();
-            Assert.False(Jobs0Kit.Call(display, "CheckIsVisible") is true);
+            Assert.False(UiKit.Call(display, "CheckIsVisible") is true);
 
-            Jobs0Kit.Call(display, "SetTexture", new Texture2D(200, 100));
+            UiKit.Call(display, "SetTexture", new Texture2D(200, 100));
             Assert.Equal(new Vector2(96, 48), image.rectTransform.sizeDelta);
-            Jobs0Kit.Call(display, "SetTexture", new Texture2D(20, 30));
+            UiKit.Call(display, "SetTexture", new Texture2D(20, 30));
             Assert.Equal(new Vector2(32, 48), image.rectTransform.sizeDelta);
 
-            Jobs0Kit.Call(display, "SetVisible", true);
+            UiKit.Call(display, "SetVisible", true);
             Input.mousePosition = new Vector3(300, 200, 0);
             EngineLoop.RunFrame();
             Assert.Equal(new Vector2(300, 200), display.Rect.anchoredPosition);

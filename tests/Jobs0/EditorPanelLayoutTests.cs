@@ -25,7 +25,7 @@ public class EditorPanelLayoutTests
             EngineLoop.RunFrame(0.05f);
             timeline.Rect.offsetMax = new Vector2(0, 120);
             typeof(EditorUIAnimation).GetProperty("IsRunning").SetValue(null, true);
-            Jobs0Kit.Call(animation, "SetCustomLayout", snap);
+            UiKit.Call(animation, "SetCustomLayout", snap);
             EngineLoop.RunFrame(0.05f);
             EngineLoop.RunFrame(0.1f);
             float midway = timeline.Rect.offsetMax.y;

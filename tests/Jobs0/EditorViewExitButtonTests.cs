@@ -19,9 +19,9 @@ public class EditorViewExitButtonTests
         {
             icon.rectTransform.sizeDelta = new Vector2(32, 32);
             UiKit.Set(exit, "callback", (System.Action)(() => left++));
-            Jobs0Kit.Call(exit, "SetLabel", "退出镜头编辑");
-            Jobs0Kit.Call(exit, "DoLast");
-            Assert.True((bool)Jobs0Kit.Call(exit, "CheckLabel", "退出镜头编辑"));
+            UiKit.Call(exit, "SetLabel", "退出镜头编辑");
+            UiKit.Call(exit, "DoLast");
+            Assert.True((bool)UiKit.Call(exit, "CheckLabel", "退出镜头编辑"));
             Assert.Equal(20 + 32 + 10 + label.preferredWidth, exit.Rect.sizeDelta.x, 3);
 
             button.onClick.Invoke();

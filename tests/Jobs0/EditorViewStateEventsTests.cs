@@ -17,7 +17,7 @@ public class EditorViewStateEventsTests
     public void AViewChangeTellsEveryListenerWhetherItsViewIsOnEvenPastAFailingOne()
     {
         var heard = new List<string>();
-        Jobs0Kit.CallOn(typeof(EditorViewEvents), null, "Init");
+        UiKit.Call(typeof(EditorViewEvents), "Init");
         try
         {
             Listen(EditorViewState.SceneEditor, on => throw new InvalidOperationException("broken panel"));
@@ -27,6 +27,6 @@ public class EditorViewStateEventsTests
             EditorViewEvents.onEditorViewStateChange();
             Assert.Equal(new[] { "stage True", "camera False" }, heard);
         }
-        finally { Jobs0Kit.CallOn(typeof(EditorViewEvents), null, "Init"); }
+        finally { UiKit.Call(typeof(EditorViewEvents), "Init"); }
     }
 }

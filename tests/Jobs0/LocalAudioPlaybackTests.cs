@@ -24,9 +24,9 @@ public class LocalAudioPlaybackTests
         var audio = new GameObject("audio").AddComponent<AudioBehaviourLocalAudio>();
         try
         {
-            Jobs0Kit.Call(audio, "SetReference", music);
+            UiKit.Call(audio, "SetReference", music);
             audio.SetClip(new LocalAudioClip { start = 5, end = 30, volume = 0.6f });
-            Jobs0Kit.Call(audio, "InitAudioBehaviour");
+            UiKit.Call(audio, "InitAudioBehaviour");
             Assert.Same(root.transform, audio.transform.parent);
             Assert.Equal(0.6f, audio.audioSource.volume);
 

@@ -18,8 +18,8 @@ public class NarrationAudioMixTests
             var type = typeof(AudioMixerUtil).GetNestedType("builtinAudioMixer", System.Reflection.BindingFlags.NonPublic);
             var mixer = (AudioMixer)Activator.CreateInstance(type, true);
             var clip = new TTSAudioClip { start = 2.5f, end = 6f, volume = 0.8f, fadein = 0.1f, fadeout = 0.3f, loop = false };
-            Jobs0Kit.Call(mixer, "AppendSource", clip, Path.Combine(dir, "tts_ab12.mp3"));
-            Jobs0Kit.Call(mixer, "AppendSource", clip, Path.Combine(dir, "gone.mp3"));
+            UiKit.Call(mixer, "AppendSource", clip, Path.Combine(dir, "tts_ab12.mp3"));
+            UiKit.Call(mixer, "AppendSource", clip, Path.Combine(dir, "gone.mp3"));
 
             var option = Assert.Single(mixer);
             Assert.Equal("tts_ab12.wav", option.filename);

@@ -30,7 +30,7 @@ public class RolePathTimingTests
     public void CuttingAWalkToAShorterSpanAddsWaypointsAtBothCuts()
     {
         var path = Walk();
-        Jobs0Kit.CallOn(typeof(CharacterMotivate).Assembly.GetType("CharacterMotivateHelper"), null, "CutTo", path, 3f, 5f);
+        UiKit.Call(typeof(CharacterMotivate).Assembly.GetType("CharacterMotivateHelper"), "CutTo", path, 3f, 5f);
         var keys = path.Keys.OrderBy(k => k.time).ToList();
         Assert.Equal(new[] { 3f, 4f, 5f }, keys.Select(k => k.time));
         Assert.Equal(new[] { 2f, 4f, 6f }, keys.Select(k => k.position.x));

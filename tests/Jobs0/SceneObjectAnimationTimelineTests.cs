@@ -7,8 +7,8 @@ public class SceneObjectAnimationTimelineTests
     static void AddAt(AnimateTransformAnimate anim, float time, string type, string cls)
     {
         Player.Time.time = time;
-        Jobs0Kit.Call(anim, "Mark");
-        Jobs0Kit.Call(anim, "UpdateAnimate", new AnimationInfo { Type = type, Class = cls });
+        UiKit.Call(anim, "Mark");
+        UiKit.Call(anim, "UpdateAnimate", new AnimationInfo { Type = type, Class = cls });
     }
 
     [Fact]

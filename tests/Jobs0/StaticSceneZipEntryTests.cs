@@ -3,7 +3,7 @@ using Xunit;
 
 public class StaticSceneZipEntryTests
 {
-    static bool Inside(string baseDir, string entry) => (bool)Jobs0Kit.CallOn(typeof(Editor3D_StaticFunctions), null, "isInsideFolder", baseDir, entry);
+    static bool Inside(string baseDir, string entry) => (bool)UiKit.Call(typeof(Editor3D_StaticFunctions), "isInsideFolder", baseDir, entry);
 
     [Fact]
     public void AnImportedSceneEntryMustStayInsideTheExtractFolder()

@@ -48,9 +48,9 @@ public class TimelineChannelTests
         EngineLoop.RunFrame();
         try
         {
-            Jobs0Kit.Call(channel, "Join", overlapping);
+            UiKit.Call(channel, "Join", overlapping);
             Assert.Null(overlapping.Channel);
-            Jobs0Kit.Call(channel, "Join", clear);
+            UiKit.Call(channel, "Join", clear);
             Assert.Same(channel, clear.Channel);
             Assert.Same(track.transform, clear.transform.parent);
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -27,21 +26,18 @@ public class PlayerTimelineTests : IDisposable
         File.WriteAllText(file, "{\"Config\":{\"maxCaptureLength\":10}}");
         new FileHandlerMDProject().Generate(file);
         // the editor's start makes the particle manager the player registers with
-        typeof(Vision.MovieDirector.Editor).GetMethod("ProjectPrepare", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+        Jobs2Kit.PrepareProject();
         Player.Setting.RealTime = false;
         Player.ElapseSpeed = 1;
-        Call("RegisterObject", track);
+        UiKit.Call(typeof(Player), "RegisterObject", track);
     }
-
-    static void Call(string name, object arg) =>
-        typeof(Player).GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new[] { arg });
 
     public void Dispose()
     {
         Player.Stop();
-        Call("UnRegisterObject", track);
+        UiKit.Call(typeof(Player), "UnRegisterObject", track);
         // the next test starts with the editor's default project again
-        typeof(Vision.MovieDirector.Editor).GetField("__projFile", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        UiKit.Set(typeof(Vision.MovieDirector.Editor), "__projFile", null);
         Directory.Delete(dir, true);
     }
 

@@ -22,7 +22,7 @@ namespace Jobs10
                 Player.Time.time = Player.CaptureMaxLength / 4f;
                 EngineLoop.RunFrame();
                 Assert.Equal(0.25f, slider.value, 4);
-                Jobs0Kit.Call(view, "SetValue", 1.5f, -0.5f);
+                UiKit.Call(view, "SetValue", 1.5f, -0.5f);
                 Assert.Equal((1f, 0f), (scroll.size, scroll.value));
             }
             finally { Player.Time.time = time; Object.DestroyImmediate(go); }

@@ -20,7 +20,7 @@ namespace Jobs10
                 op.ApplyPositionChange(new Vector2(8, -2));
                 op.ApplySizeChange(new Vector2(20, 10));
                 op.ApplySizeChange(new Vector2(-10, 0));
-                Jobs0Kit.Call(op, "ApplyAngleZChange", 15f);
+                UiKit.Call(op, "ApplyAngleZChange", 15f);
                 Assert.Equal(new Vector2(18, 18), image.Rect.anchoredPosition);
                 Assert.Equal(new Vector2(90, 50), image.Rect.sizeDelta);
                 Assert.Equal(45f, image.Rect.localEulerAngles.z, 3);

@@ -6,7 +6,7 @@ namespace Jobs10
     [Collection("UnityEngine loop")]
     public class HotkeyTextTests
     {
-        static string Key(KeyCode code, params KeyCode[] held) => Jobs0Kit.CallOn(typeof(CMDKey), null, "Create", code, held).ToString();
+        static string Key(KeyCode code, params KeyCode[] held) => UiKit.Call(typeof(CMDKey), "Create", code, held).ToString();
 
         [Fact]
         public void AHotkeyReadsAsItsHeldKeysThenTheKeyThatFires()

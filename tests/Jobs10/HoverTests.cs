@@ -32,7 +32,7 @@ namespace Jobs10
             try
             {
                 var image = UiKit.Add<Image>("back", tile);
-                var hovered = (UnityEngine.EventSystems.IPointerEnterHandler)tile.AddComponent(Jobs2Kit.Type("EvravelAssetPanelClipHovered"));
+                var hovered = (UnityEngine.EventSystems.IPointerEnterHandler)tile.AddComponent(UiKit.Type("EvravelAssetPanelClipHovered"));
                 bool? said = null;
                 ((UnityBoolEvent)hovered.GetType().GetField("onHoveredStateChanged").GetValue(hovered)).AddListener(v => said = v);
                 EngineLoop.RunFrame();

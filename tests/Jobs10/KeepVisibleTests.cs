@@ -20,7 +20,7 @@ namespace Jobs10
             typeof(ICanvasLayer).GetField("images", Any).SetValue(layer, new List<VisionImageBehaviour> { image });
             typeof(ICanvasLayer).GetField("texts", Any).SetValue(layer, new List<VisionTextBehaviour>());
             var animator = new CanvasLayerAnimator();
-            Jobs0Kit.Call(animator, "SetCnavas", layer);
+            UiKit.Call(animator, "SetCnavas", layer);
             typeof(Player).GetMethod("RegisterObject", Any).Invoke(null, new object[] { animator });
             try
             {

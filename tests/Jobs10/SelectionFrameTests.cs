@@ -34,12 +34,12 @@ namespace Jobs10
                 var selected = (CanvasLayerSelectorRectangle)System.Activator.CreateInstance(typeof(CanvasLayerSelectorRectangle), true);
                 typeof(CanvasLayerSelectorRectangleGui).GetProperty("Parent").SetValue(frame, selected);
                 selected.targets = new VisionGraphicBehaviour[] { a, b };
-                Jobs0Kit.Call(frame, "Redraw");
+                UiKit.Call(frame, "Redraw");
                 // from (-50,-50) to (400,225), at half size
                 Assert.Equal(new Vector2(87.5f, 43.75f), frame.Rect.anchoredPosition);
                 Assert.Equal(new Vector2(225, 137.5f), frame.Rect.sizeDelta);
                 selected.targets = new VisionGraphicBehaviour[0];
-                Jobs0Kit.Call(frame, "Redraw");
+                UiKit.Call(frame, "Redraw");
                 Assert.False(frame.gameObject.activeSelf);
             }
             finally

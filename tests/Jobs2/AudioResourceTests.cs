@@ -40,7 +40,7 @@ public class AudioResourceTests
             Assert.Equal(TimeSpan.FromSeconds(1.5), entry.Length);
 
             entry.audioType = AudioType.WAV;
-            TalbevikCor.Unity.CoroutineHelper.PushCoroutine((IEnumerator)Jobs2Kit.Call(typeof(ResourceContentAudio), "PrepareAudio", entry));
+            TalbevikCor.Unity.CoroutineHelper.PushCoroutine((IEnumerator)UiKit.Call(entry, "PrepareAudio"));
             var watch = Stopwatch.StartNew();
             while (!entry.AudioClip && watch.ElapsedMilliseconds < 10000)
             {
@@ -84,7 +84,7 @@ public class AudioResourceTests
             root.SetActive(true);
             EngineLoop.RunFrame(0.02f);
 
-            Jobs2Kit.Call(typeof(ResourcesPanelAudioClip), "SetAudioInfo", row, entry);
+            UiKit.Call(row, "SetAudioInfo", entry);
             Assert.Equal("rain", name.text);
             Assert.Equal("00:00:01.500 | 23.48 Kb", info.text);
             Assert.True(play.gameObject.activeSelf);

@@ -10,7 +10,7 @@ public class CameraKeyframeTests
 {
     static readonly Type ConfigFile = typeof(Timeline_Camera).GetNestedType("CameraConfigFile", BindingFlags.NonPublic);
 
-    static IList Flags(object config) => (IList)Jobs2Kit.Get(ConfigFile, "flags", config);
+    static IList Flags(object config) => (IList)UiKit.Get(config, "flags");
 
     [Fact]
     public void ANewProjectGetsAFlashKeyframeAtZeroFromThreeThreeThreeAndSavesIt()
@@ -47,17 +47,17 @@ public class CameraKeyframeTests
         var go = new GameObject("timeline camera");
         var timeline = go.AddComponent<Timeline_Camera>();
         var config = Activator.CreateInstance(ConfigFile, "none.json");
-        Jobs2Kit.Set(ConfigFile, "flags", config, new System.Collections.Generic.List<Timeline_Camera.FlagsDetail>
+        UiKit.Set(config, "flags", new System.Collections.Generic.List<Timeline_Camera.FlagsDetail>
         {
             new Timeline_Camera.FlagsDetail { time = 1 },
             new Timeline_Camera.FlagsDetail { time = 0 },
         });
-        Jobs2Kit.Set(typeof(Timeline_Camera), "m_Config", timeline, config);
+        UiKit.Set(timeline, "m_Config", config);
         foreach (var (mark, expected) in new[] { (0.05f, 0.2f), (0.9f, 0.8f), (1.1f, 1.2f), (1.5f, 1.5f) })
         {
-            Jobs2Kit.Set(typeof(Timeline_Camera), "marktime", timeline, mark);
-            Jobs2Kit.Call(typeof(Timeline_Camera), "checkMarkTimeForKnowFlags", timeline);
-            Assert.Equal(expected, (float)Jobs2Kit.Get(typeof(Timeline_Camera), "marktime", timeline), 4);
+            UiKit.Set(timeline, "marktime", mark);
+            UiKit.Call(timeline, "checkMarkTimeForKnowFlags");
+            Assert.Equal(expected, (float)UiKit.Get(timeline, "marktime"), 4);
         }
         UnityEngine.Object.DestroyImmediate(go);
     }

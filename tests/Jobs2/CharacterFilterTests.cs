@@ -14,8 +14,8 @@ public class CharacterFilterTests
         root.SetActive(false);
         var panel = root.AddComponent<ResourcesPanelCharacter>();
         UiKit.Set(panel, "styleNames", new List<string> { "古风", "现代" });
-        var ds = Jobs2Kit.Get(typeof(ResourcesPanelCharacter), "ds", panel);
-        var tiles = (List<ResourcesPanelCharacterClip>)Jobs2Kit.Get(ds.GetType(), "alreadyDisplay", ds);
+        var ds = UiKit.Get(panel, "ds");
+        var tiles = (List<ResourcesPanelCharacterClip>)UiKit.Get(ds, "alreadyDisplay");
         foreach (var desc in new[] { "红 外套", "蓝 外套", "红 帽子" })
             tiles.Add(UiKit.Add<ResourcesPanelCharacterClip>(desc, root));
 

@@ -18,8 +18,8 @@ public class ContentTimelineFileTests
             Assert.Equal(3, cf.ContainerIndex);
             Assert.Equal("tl_content_3", cf.Name);
 
-            var data = Jobs2Kit.Call(typeof(ContentContainerFile), "GetData", cf);
-            var sound = Assert.Single((SoundClip[])Jobs2Kit.Get(data.GetType(), "Sounds", data));
+            var data = UiKit.Call(cf, "GetData");
+            var sound = Assert.Single((SoundClip[])UiKit.Get(data, "Sounds"));
             Assert.Equal("rain", sound.AudioName);
             Assert.Equal(3.5f, sound.end);
             Assert.Equal(0.5f, sound.volume);

@@ -44,7 +44,7 @@ public class OutlineModuleTests
             var mat = new Material(Shader.Find("TextMeshPro/Distance Field"));
             mat.SetColor("_OutlineColor", Color.red);
             mat.SetFloat("_OutlineWidth", 0.3f);
-            Jobs2Kit.Call(typeof(MaterialSDF_OutlineModule), "SetTargetMaterial", module, mat);
+            UiKit.Call(module, "SetTargetMaterial", mat);
             // 材质没有 _OutlineTex: 贴图栏不显示
             Assert.False(tex.gameObject.activeSelf);
             Assert.Equal(Color.red, swatch.color);

@@ -63,7 +63,7 @@ public class ResourceTabsTests
             Assert.True(empty.gameObject.activeSelf);
             Assert.False(scenePanel.gameObject.activeSelf);
 
-            Jobs2Kit.Call(typeof(ResourcesPanel), "MessageButtonsSetStates", tabs, false, new[] { "Scene", "Nothing" });
+            UiKit.Call(tabs, "MessageButtonsSetStates", false, new[] { "Scene", "Nothing" });
             Assert.True(audio.gameObject.activeSelf);
             Assert.False(scene.gameObject.activeSelf);
         }

@@ -27,11 +27,11 @@ public class RolePathInsertTests
                     new RoleNaviPathKey { time = 6, position = new Vector3(4, 0, 0) },
                 }
             };
-            Jobs2Kit.Call(typeof(RoleNaviPathLineRenderer), "DrawGrey", r, path);
+            UiKit.Call(r, "DrawGrey", path);
             Assert.True(view.enabled);
             Assert.Equal(new Vector3(4, 0.25f, 0), view.GetPosition(1));
 
-            Jobs2Kit.Call(typeof(RoleNaviPathLineRenderer), "Insert", r, 0, 1, new RaycastHit { point = new Vector3(1, 0, 0) });
+            UiKit.Call(r, "Insert", 0, 1, new RaycastHit { point = new Vector3(1, 0, 0) });
             Assert.Equal(3, path.Keys.Count);
             Assert.Equal(3f, path.Keys[1].time, 4);
             Assert.Equal(new Vector3(1, 0, 0), path.Keys[1].position);

@@ -9,7 +9,7 @@ public class SceneHierarchyTests
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent);
-        if (sceneObject) go.AddComponent(Jobs2Kit.Type("invisibleSceneObject"));
+        if (sceneObject) go.AddComponent(UiKit.Type("invisibleSceneObject"));
         return go;
     }
 
@@ -26,7 +26,7 @@ public class SceneHierarchyTests
         try
         {
             var view = new VisionObjectTreeViewElement();
-            Jobs2Kit.Call(typeof(VisionObjectTreeViewElement), "Update", view, root.transform);
+            UiKit.Call(view, "Update", root.transform);
             Assert.Equal(new[] { "a", "b" }, view.Children.Select(c => c.Name));
             Assert.Equal(new[] { 0, 4 }, view.Children.Select(c => c.Index));
             var elementA = view.Children[0];
@@ -36,7 +36,7 @@ public class SceneHierarchyTests
 
             // 再刷新时同一个物体得到同一个元素
             b.transform.SetAsFirstSibling();
-            Jobs2Kit.Call(typeof(VisionObjectTreeViewElement), "Update", view, root.transform);
+            UiKit.Call(view, "Update", root.transform);
             Assert.Equal(new[] { "b", "a" }, view.Children.Select(c => c.Name));
             Assert.Same(elementA, view.Children[1]);
         }

@@ -31,17 +31,17 @@ public class SubtitleClipTests
             var rect = (RectTransform)fits.transform;
             Assert.Equal((2 + Player.Offset) * scale, rect.anchoredPosition.x, 3);
             Assert.Equal(2 * scale, rect.sizeDelta.x, 3);
-            var text = (Text)Jobs2Kit.Get(typeof(Timeline_SubtitleClip), "pretxt", fits);
+            var text = (Text)UiKit.Get(fits, "pretxt");
             Assert.Equal("你好", text.text);
 
             var tiny = Clip(row);
             Show(tiny, new Subtitle { start = 0, end = 0.05f, content = "很短" });
-            Assert.Equal("…", ((Text)Jobs2Kit.Get(typeof(Timeline_SubtitleClip), "pretxt", tiny)).text);
+            Assert.Equal("…", ((Text)UiKit.Get(tiny, "pretxt")).text);
 
             var longText = new string('字', 200);
             var cut = Clip(row);
             Show(cut, new Subtitle { start = 0, end = 1, content = longText });
-            var shown = ((Text)Jobs2Kit.Get(typeof(Timeline_SubtitleClip), "pretxt", cut)).text;
+            var shown = ((Text)UiKit.Get(cut, "pretxt")).text;
             Assert.EndsWith("…", shown);
             Assert.True(shown.Length < longText.Length);
         }
@@ -62,7 +62,7 @@ public class SubtitleClipTests
         {
             var srt = new VisionFileSrt();
             var player = go.AddComponent<SubtitlePlayer>();
-            Jobs2Kit.Call(typeof(SubtitlePlayer), "Init", player);
+            UiKit.Call(player, "Init");
             var caption = player.TryAddSubtitleAt(1f, "移动");
             var clip = Clip(go);
             Show(clip, caption);

@@ -16,7 +16,7 @@ public class SubtitleDisplayTests
         {
             var srt = new VisionFileSrt();
             var player = go.AddComponent<SubtitlePlayer>();
-            Jobs2Kit.Call(typeof(SubtitlePlayer), "Init", player);
+            UiKit.Call(player, "Init");
             var input = player.TMPRo.GetComponent<TMPro.TMP_InputField>();
             player.TryAddSubtitleAt(1f, "你好");
 

@@ -21,7 +21,7 @@ public class SubtitleRetimeTests
             Assert.Equal(4.01f, Player.Time.time, 3);
             Assert.Equal(3, srt.list.Count);
 
-            Jobs2Kit.Call(typeof(SubtitlePlayer), "SetNewEndFor", null, a, 2.5f);
+            UiKit.Call(typeof(SubtitlePlayer), "SetNewEndFor", a, 2.5f);
             Assert.Equal(2.5f, a.end, 3);
             Assert.Equal(3.3f, b.start, 3);
             Assert.Equal(4.5f, b.end, 3);

@@ -13,10 +13,10 @@ public class TTSHistoryItemTests
     [Fact]
     public void AHistoryLineShowsTheStartOfItsTextAndItsDeleteButtonDropsTheRecord()
     {
-        var history = Jobs2Kit.Type("TTSHistory");
-        var records = (IList)Jobs2Kit.Get(history, "records");
+        var history = UiKit.Type("TTSHistory");
+        var records = (IList)UiKit.Get(history, "records");
         var conf = new TTSTaskConfiguration("xiaoyun", "髣髴兮若轻云之蔽月，飘飖兮若流风之回雪。", "local", 50, AudioFormat.wav, 0, false);
-        var record = Activator.CreateInstance(Jobs2Kit.Type("TTSHistoryRecord"), conf, new TTSMixerResult());
+        var record = Activator.CreateInstance(UiKit.Type("TTSHistoryRecord"), conf, new TTSMixerResult());
         records.Add(record);
 
         var root = new GameObject("history line", typeof(RectTransform));
@@ -34,10 +34,10 @@ public class TTSHistoryItemTests
             line.SetItem(record);
             Assert.Equal("髣髴兮若轻云之蔽月，飘飖兮若流...", text.text);
 
-            var version = Jobs2Kit.Get(history, "version");
+            var version = UiKit.Get(history, "version");
             delete.onClick.Invoke();
             Assert.DoesNotContain(record, records.Cast<object>());
-            Assert.NotEqual(version, Jobs2Kit.Get(history, "version"));
+            Assert.NotEqual(version, UiKit.Get(history, "version"));
         }
         finally
         {

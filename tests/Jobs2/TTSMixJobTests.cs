@@ -34,22 +34,22 @@ public class TTSMixJobTests
             var conf = EvravelTTSUtil.CreateTaskConfigutation("xiaoyun", "髣髴兮若轻云之蔽月。", new TTSService { code = "local" }, 50, AudioFormat.wav, 0);
 
             ResponseTTSTask done = null;
-            Jobs2Kit.Call(typeof(TTSHelper), "BeginTTSMix", null, "7", conf, (Action<ResponseTTSTask>)(r => done = r));
+            UiKit.Call(typeof(TTSHelper), "BeginTTSMix", "7", conf, (Action<ResponseTTSTask>)(r => done = r));
             RunUntil(() => done != null);
             Assert.Equal("Completed", done.data.status);
 
-            var res = (TTSMixerResult)Jobs2Kit.Call(typeof(TTSHelper), "CreateResult", null, done, conf.text);
-            var history = Jobs2Kit.Type("TTSHistory");
-            var before = Jobs2Kit.Get(history, "version");
+            var res = (TTSMixerResult)UiKit.Call(typeof(TTSHelper), "CreateResult", done, conf.text);
+            var history = UiKit.Type("TTSHistory");
+            var before = UiKit.Get(history, "version");
             var ready = false;
-            Jobs2Kit.Call(typeof(TTSHelper), "GetReadyCallback", null, res, (Action)(() => ready = true));
-            RunUntil(() => ready && !Jobs2Kit.Get(history, "version").Equals(before));
+            UiKit.Call(typeof(TTSHelper), "GetReadyCallback", res, (Action)(() => ready = true));
+            RunUntil(() => ready && !UiKit.Get(history, "version").Equals(before));
 
             Assert.True(res.isFileReady());
             Assert.Equal(10 * EvravelTTSServerStandIn.SecondsPerChar, res.Audio.length, 2);
-            var last = ((System.Collections.IList)Jobs2Kit.Get(history, "records")).Cast<object>().Last();
-            Assert.Same(res, Jobs2Kit.Get(last.GetType(), "Result", last));
-            Assert.Same(conf, Jobs2Kit.Get(last.GetType(), "Config", last));
+            var last = ((System.Collections.IList)UiKit.Get(history, "records")).Cast<object>().Last();
+            Assert.Same(res, UiKit.Get(last, "Result"));
+            Assert.Same(conf, UiKit.Get(last, "Config"));
         }
     }
 }

@@ -32,7 +32,7 @@ public class TTSSpeakerGroupsTests
             UiKit.Set(groups, "prefab", prefab);
             UiKit.Set(groups, "layout", container);
             Evravel.TTS.Data.Role.TTSSpeckerGroup chosen = null;
-            ((UnityEngine.Events.UnityEvent<Evravel.TTS.Data.Role.TTSSpeckerGroup>)Jobs2Kit.Get(typeof(TTSConfigSpeckerGroup), "onValueChanged", groups)).AddListener(g => chosen = g);
+            ((UnityEngine.Events.UnityEvent<Evravel.TTS.Data.Role.TTSSpeckerGroup>)UiKit.Get(groups, "onValueChanged")).AddListener(g => chosen = g);
             int drawn = 0;
             groups.onDrawListFinished.AddListener(() => drawn++);
             try
@@ -50,7 +50,7 @@ public class TTSSpeakerGroupsTests
                 Assert.Equal(new[] { "女声", "男声" }, shown);
 
                 EngineLoop.RunFrame(0.02f);
-                Assert.Equal("女声", ((Evravel.TTS.Data.Role.TTSSpeckerGroup)Jobs2Kit.Call(typeof(TTSConfigSpeckerGroup), "CheckFirst", groups)).name);
+                Assert.Equal("女声", ((Evravel.TTS.Data.Role.TTSSpeckerGroup)UiKit.Call(groups, "CheckFirst")).name);
                 Assert.Equal("女声", chosen.name);
             }
             finally

@@ -42,7 +42,7 @@ public class TimeLengthFieldTests
         }
         finally
         {
-            Jobs2Kit.Call(typeof(Player), "UnRegisterObject", null, c);
+            UiKit.Call(typeof(Player), "UnRegisterObject", c);
             TalbevikCor.MVC.Core.Facade.instance.RemoveMediator(c.mediatorName);
             Player.CaptureMaxLength = oldLength;
             Object.Destroy(root);

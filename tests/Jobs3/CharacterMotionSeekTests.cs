@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Evravel.Data.Character;
 using UnityEngine;
 using Xunit;
@@ -7,10 +6,6 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class CharacterMotionSeekTests
 {
-    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-    static object Read(Animator a, string p) => typeof(Animator).GetProperty(p, Any).GetValue(a);
-
     [Fact]
     public void SeekingPosesTheMotionFrozenAtItsOffsetLoopsWrapAndOthersHoldTheLastFrame()
     {
@@ -22,21 +17,21 @@ public class CharacterMotionSeekTests
             new AnimationStateInfo { stateName = "Base.Walk", condition = "walk", destinationState = new AnimationClipInfo { length = 2f, isLooping = true } },
             new AnimationStateInfo { stateName = "Base.Wave", condition = "wave", destinationState = new AnimationClipInfo { length = 2f } },
         };
-        typeof(CharacterMotionBehaviour).GetField("states", Any).SetValue(behaviour, states);
+        UiKit.Set(behaviour, "states", states);
         var updator = new UnityAnimatorUpdator(animator, behaviour);
 
         updator.Flash(new CharacterMotion { motion = "walk", loopAnimate = true, start = 10, end = 20 }, 15f);
-        Assert.Equal("Base.Walk", Read(animator, "currentState"));
-        Assert.Equal(0.5f, (float)Read(animator, "normalizedTime"), 4);
+        Assert.Equal("Base.Walk", UiKit.Get(animator, "currentState"));
+        Assert.Equal(0.5f, (float)UiKit.Get(animator, "normalizedTime"), 4);
         Assert.Equal(0f, animator.speed);
 
         updator.Flash(new CharacterMotion { motion = "wave", start = 10, end = 20 }, 15f);
-        Assert.Equal("Base.Wave", Read(animator, "currentState"));
-        Assert.Equal(1f, (float)Read(animator, "normalizedTime"), 4);
+        Assert.Equal("Base.Wave", UiKit.Get(animator, "currentState"));
+        Assert.Equal(1f, (float)UiKit.Get(animator, "normalizedTime"), 4);
 
         // before its start a motion shows its first frame
         updator.Flash(new CharacterMotion { motion = "walk", loopAnimate = true, start = 10, end = 20 }, 3f);
-        Assert.Equal(0f, (float)Read(animator, "normalizedTime"), 4);
+        Assert.Equal(0f, (float)UiKit.Get(animator, "normalizedTime"), 4);
         Object.Destroy(go);
     }
 }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -6,16 +5,6 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class InputableNumberBoxTests
 {
-    static void Set(object o, string field, object value)
-    {
-        for (var t = o.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(o, value); return; }
-        }
-        throw new System.MissingFieldException(field);
-    }
-
     [Fact]
     public void TheButtonsStepTheValueWithinItsRangeAndTypedTextIsClampedOrIgnored()
     {
@@ -26,12 +15,12 @@ public class InputableNumberBoxTests
         var reset = new GameObject("reset").AddComponent<UIButton>();
         box.valueInputField = new GameObject("text").AddComponent<InputField>();
         // the range may be given high first
-        Set(box, "m_MinValue", 2f);
-        Set(box, "m_MaxValue", 0f);
-        Set(box, "m_DefaultValue", 1f);
-        Set(box, "m_Step", 0.5f);
-        Set(box, "__add", add);
-        Set(box, "__setDefault", reset);
+        UiKit.Set(box, "m_MinValue", 2f);
+        UiKit.Set(box, "m_MaxValue", 0f);
+        UiKit.Set(box, "m_DefaultValue", 1f);
+        UiKit.Set(box, "m_Step", 0.5f);
+        UiKit.Set(box, "__add", add);
+        UiKit.Set(box, "__setDefault", reset);
         go.SetActive(true);
         EngineLoop.RunFrame();
         Assert.Equal(1f, box.Value);

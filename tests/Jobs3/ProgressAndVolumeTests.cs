@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,9 +12,6 @@ public class ProgressAndVolumeTests
         return c;
     }
 
-    static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-
     [Fact]
     public void TheProgressPanelShowsClampedProgressAndItsCancelButtonRaisesTheFlag()
     {
@@ -25,10 +21,10 @@ public class ProgressAndVolumeTests
         var cancel = Child<Button>(go, "cancel");
         var slider = Child<Slider>(go, "slider");
         var title = Child<Text>(go, "title");
-        Set(bar, "cancel", cancel);
-        Set(bar, "progress", slider);
-        Set(bar, "title", title);
-        Set(bar, "message", Child<Text>(go, "message"));
+        UiKit.Set(bar, "cancel", cancel);
+        UiKit.Set(bar, "progress", slider);
+        UiKit.Set(bar, "title", title);
+        UiKit.Set(bar, "message", Child<Text>(go, "message"));
         go.SetActive(true);
         Assert.False(go.activeSelf);
 
@@ -55,7 +51,7 @@ public class ProgressAndVolumeTests
         var slider = Child<Slider>(go, "slider");
         var label = Child<Text>(new GameObject("label box", typeof(RectTransform)), "label");
         label.transform.parent.SetParent(go.transform);
-        Set(volume, "volumeTextField", label);
+        UiKit.Set(volume, "volumeTextField", label);
         go.SetActive(true);
         EngineLoop.RunFrame();
         // it hides itself once started, until the music bar opens it

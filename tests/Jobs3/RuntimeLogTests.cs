@@ -21,9 +21,9 @@ public class RuntimeLogTests
             var full = Activator.CreateInstance(asm.GetType("Vision.Reporter.FileLogerFull"), true);
             foreach (var log in new[] { sample, full })
             {
-                TempWorkCache.Call(log, "AppendLog", LogType.Log, "hello", "at Start()");
-                TempWorkCache.Call(log, "AppendLog", LogType.Warning, "careful", "at Update()");
-                TempWorkCache.Call(log, "AppendLog", LogType.Exception, "boom", "at Save()");
+                UiKit.Call(log, "AppendLog", LogType.Log, "hello", "at Start()");
+                UiKit.Call(log, "AppendLog", LogType.Warning, "careful", "at Update()");
+                UiKit.Call(log, "AppendLog", LogType.Exception, "boom", "at Save()");
             }
 
             string Read(string prefix) =>

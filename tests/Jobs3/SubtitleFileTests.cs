@@ -12,13 +12,13 @@ public class SubtitleFileTests
         using (var ws = new TempWorkCache())
         {
             var srt = new VisionFileSrt();
-            TempWorkCache.Call(srt, "SetString", 5f, 7f, "second");
-            TempWorkCache.Call(srt, "SetString", 1f, 3f, "first");
-            TempWorkCache.Call(srt, "SetString", 8f, 9f, "");
+            UiKit.Call(srt, "SetString", 5f, 7f, "second");
+            UiKit.Call(srt, "SetString", 1f, 3f, "first");
+            UiKit.Call(srt, "SetString", 8f, 9f, "");
             // a time inside a caption only replaces its text
-            TempWorkCache.Call(srt, "SetString", 2f, 10f, "first!");
-            Assert.Equal("first!", TempWorkCache.Call(srt, "GetString", 1.5f));
-            Assert.Null(TempWorkCache.Call(srt, "GetString", 3f));
+            UiKit.Call(srt, "SetString", 2f, 10f, "first!");
+            Assert.Equal("first!", UiKit.Call(srt, "GetString", 1.5f));
+            Assert.Null(UiKit.Call(srt, "GetString", 3f));
 
             srt.Flush();
 

@@ -18,19 +18,6 @@ sealed class TempWorkCache : IDisposable
         field.SetValue(null, Cache);
     }
 
-    public static object Call(object target, string name, params object[] args)
-    {
-        var type = target as Type ?? target.GetType();
-        var flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-        for (var t = type; t != null; t = t.BaseType)
-        {
-            foreach (var m in t.GetMethods(flags | BindingFlags.DeclaredOnly))
-                if (m.Name == name && m.GetParameters().Length == args.Length)
-                    return m.Invoke(target is Type ? null : target, args);
-        }
-        throw new MissingMethodException(type.Name, name);
-    }
-
     public void Dispose()
     {
         field.SetValue(null, null);

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Collections.Generic;
-using System.Reflection;
 using com.hinxcor.unity.gui;
 using UnityEngine;
 using UnityEngine.UI;
@@ -39,9 +38,6 @@ public class TreeViewLayoutTests
         }
     }
 
-    static void Set(object o, string field, object value) =>
-        typeof(TreeViewElementDrawer<Node>).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-
     [Fact]
     public void UnfoldingARowLaysOutItsChildrenIndentedBelowItAndFoldingRecyclesThem()
     {
@@ -51,8 +47,8 @@ public class TreeViewLayoutTests
         button.transform.SetParent(prefab.transform);
         var text = new GameObject("label", typeof(RectTransform)).AddComponent<Text>();
         text.transform.SetParent(prefab.transform);
-        Set(prefab, "button", button);
-        Set(prefab, "txtComponent", text);
+        UiKit.Set(prefab, "button", button);
+        UiKit.Set(prefab, "txtComponent", text);
         prefab.gameObject.SetActive(false);
 
         var scene = new Node("scene", new Node("cameras", new Node("cam 1"), new Node("cam 2")), new Node("lights"));

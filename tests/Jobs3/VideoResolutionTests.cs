@@ -1,4 +1,3 @@
-using System.Reflection;
 using RenderHeads.Media.AVProMovieCapture;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,9 +7,6 @@ using Res = RenderHeads.Media.AVProMovieCapture.CaptureBase.Resolution;
 [Collection("UnityEngine loop")]
 public class VideoResolutionTests
 {
-    static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-
     [Fact]
     public void TheCustomOptionShowsTheSizeInputsAndTheVideoTakesTheTypedSize()
     {
@@ -33,9 +29,9 @@ public class VideoResolutionTests
         var y = new GameObject("y").AddComponent<InputField>();
         x.transform.SetParent(inputs.transform);
         y.transform.SetParent(inputs.transform);
-        Set(provider, "toggles", options);
-        Set(provider, "inputx", x);
-        Set(provider, "inputy", y);
+        UiKit.Set(provider, "toggles", options);
+        UiKit.Set(provider, "inputx", x);
+        UiKit.Set(provider, "inputy", y);
         go.SetActive(true);
         EngineLoop.RunFrame();
 

@@ -19,7 +19,7 @@ public class WorkspaceTests
             File.WriteAllText(Path.Combine(ws.Dir, "srt.setting"), "{\"PositionY\":0.25,\"Anchor\":3}");
             File.WriteAllText(Path.Combine(ws.Dir, "project.vproj"), "not a cache file");
 
-            TempWorkCache.Call(ws.Cache, "LoadFilesFromDirectory");
+            UiKit.Call(ws.Cache, "LoadFilesFromDirectory");
 
             var srt = ws.Cache.GetFirst<VisionFileSrt>();
             Assert.Equal("hi", Assert.Single(srt.list).content);

@@ -29,8 +29,8 @@ namespace Jobs4
             {
                 var a = Tile("a", go);
                 var b = Tile("b", go);
-                Jobs0Kit.Call(a, "SetParent", picker);
-                Jobs0Kit.Call(b, "SetParent", picker);
+                UiKit.Call(a, "SetParent", picker);
+                UiKit.Call(b, "SetParent", picker);
                 var thumb = new Texture2D(64, 32);
                 a.SetContent(new ICanvasAnimateData { Name = "淡入", CustomThumbnail = thumb });
                 Assert.Equal("淡入", a.transform.Find("title").GetComponent<Text>().text);

@@ -19,7 +19,7 @@ namespace Jobs4
             typeof(ICanvasLayer).GetField("images", Any).SetValue(layer, new List<VisionImageBehaviour>(images));
             typeof(ICanvasLayer).GetField("texts", Any).SetValue(layer, new List<VisionTextBehaviour>());
             var animator = new CanvasLayerAnimator();
-            Jobs0Kit.Call(animator, "SetCnavas", layer);
+            UiKit.Call(animator, "SetCnavas", layer);
             return animator;
         }
 
@@ -41,7 +41,7 @@ namespace Jobs4
             {
                 var animator = Play(made);
                 var layer = animator.Canvas.gameObject;
-                Jobs0Kit.Call(animator, "SetCnavasAnimate", new ICanvasAnimate { StartTime = 5, Length = 1 }, new ICanvasAnimate { StartTime = 2, Length = 1 });
+                UiKit.Call(animator, "SetCnavasAnimate", new ICanvasAnimate { StartTime = 5, Length = 1 }, new ICanvasAnimate { StartTime = 2, Length = 1 });
                 animator.Seek(1f);
                 Assert.False(layer.activeSelf);
                 animator.Seek(4f);
@@ -67,13 +67,13 @@ namespace Jobs4
             try
             {
                 EngineLoop.RunFrame(0.02f);
-                var graphics = Jobs0Kit.CallOn(typeof(CanvasLayerUtil), null, "GetGraphics");
+                var graphics = UiKit.Call(typeof(CanvasLayerUtil), "GetGraphics");
                 Assert.Equal(new VisionGraphicBehaviour[] { b, a }, graphics);
                 register.Invoke(null, new object[] { second });
-                Assert.Same(graphics, Jobs0Kit.CallOn(typeof(CanvasLayerUtil), null, "GetGraphics"));
+                Assert.Same(graphics, UiKit.Call(typeof(CanvasLayerUtil), "GetGraphics"));
                 Assert.Equal(new VisionGraphicBehaviour[] { b, a }, graphics);
                 EngineLoop.RunFrame(0.02f);
-                Jobs0Kit.CallOn(typeof(CanvasLayerUtil), null, "GetGraphics");
+                UiKit.Call(typeof(CanvasLayerUtil), "GetGraphics");
                 Assert.Equal(new VisionGraphicBehaviour[] { b, a, c }, graphics);
             }
             finally

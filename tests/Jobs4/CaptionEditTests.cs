@@ -19,7 +19,7 @@ namespace Jobs4
             {
                 var srt = new VisionFileSrt();
                 var player = go.AddComponent<SubtitlePlayer>();
-                Jobs2Kit.Call(typeof(SubtitlePlayer), "Init", player);
+                UiKit.Call(player, "Init");
                 var caption = player.TMPRo;
                 var input = caption.GetComponent<TMP_InputField>();
                 Assert.Equal(TextAlignmentOptions.BottomLeft, caption.GetTxtComponent().alignment);
@@ -27,7 +27,7 @@ namespace Jobs4
                 player.TryAddSubtitleAt(1f, "你好");
                 player.Seek(1.5f);
                 caption.GetTxtComponent().color = new Color(1f, 0.8f, 0f);
-                Jobs0Kit.Call(caption, "OnDoubleClick");
+                UiKit.Call(caption, "OnDoubleClick");
                 Assert.True(input.enabled);
                 Assert.True(caption.isFieldEditing);
                 Assert.Equal(0.2f, input.caretColor.g, 4);

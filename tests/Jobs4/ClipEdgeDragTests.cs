@@ -44,8 +44,8 @@ namespace Jobs4
                 Assert.Equal((200f, 100f), (gui.Rect.anchoredPosition.x, gui.Rect.sizeDelta.x));
                 gui.OnDrag(At(500 - 500 * px));
                 Assert.Equal(0f, gui.Rect.anchoredPosition.x, 2);
-                Assert.True((bool)Jobs0Kit.Call(gui, "ShouldClearDirty"));
-                Assert.False((bool)Jobs0Kit.Call(gui, "ShouldClearDirty"));
+                Assert.True((bool)UiKit.Call(gui, "ShouldClearDirty"));
+                Assert.False((bool)UiKit.Call(gui, "ShouldClearDirty"));
             }
             finally
             {

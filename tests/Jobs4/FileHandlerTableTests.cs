@@ -9,16 +9,16 @@ namespace Jobs4
         [Fact]
         public void EachSavedFileTypeHasItsLoaderAndFilesWithoutOneAreNotMarkedHandled()
         {
-            var last = Jobs2Kit.Get(typeof(VisionFileHandlerUtil), "lastInstance");
+            var last = UiKit.Get(typeof(VisionFileHandlerUtil), "lastInstance");
             using (new TempWorkCache())
             try
             {
                 var util = new VisionFileHandlerUtil();
-                object Loader(object type) => Jobs0Kit.Call(util, "GetHandler", type);
-                Assert.Same(util, Jobs2Kit.Get(typeof(VisionFileHandlerUtil), "lastInstance"));
+                object Loader(object type) => UiKit.Call(util, "GetHandler", type);
+                Assert.Same(util, UiKit.Get(typeof(VisionFileHandlerUtil), "lastInstance"));
                 Assert.IsType<VisionFileCreateContentTimeline>(Loader(typeof(ContentContainerFile)));
                 Assert.IsType<VisionFileCreationCanvasLayer>(Loader(typeof(CanvasLayerBehaviour.CanvasLayerProfile).FullName));
-                Assert.IsType<VisionFileCreateTTSAudio>(Loader(Jobs2Kit.Type("Audio_TTS_File")));
+                Assert.IsType<VisionFileCreateTTSAudio>(Loader(UiKit.Type("Audio_TTS_File")));
                 Assert.Null(Loader(typeof(VisionFileSrt)));
 
                 // 没有处理器的文件与 TTS 文件: 不处理, 也不记为已处理
@@ -29,7 +29,7 @@ namespace Jobs4
             }
             finally
             {
-                Jobs2Kit.Set(typeof(VisionFileHandlerUtil), "lastInstance", null, last);
+                UiKit.Set(typeof(VisionFileHandlerUtil), "lastInstance", last);
             }
         }
     }

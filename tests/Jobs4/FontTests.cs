@@ -13,7 +13,7 @@ namespace Jobs4
     {
         const BindingFlags Hidden = BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic;
 
-        static object Dao(string method, params object[] args) => Jobs0Kit.CallOn(typeof(objectDao), null, method, args);
+        static object Dao(string method, params object[] args) => UiKit.Call(typeof(objectDao), method, args);
 
         static object Dao<T>(string method, params object[] args) => typeof(objectDao).GetMethod(method, Hidden).MakeGenericMethod(typeof(T)).Invoke(null, args);
 
@@ -28,7 +28,7 @@ namespace Jobs4
                 Assert.Same(selector, VAeditorFontSelector.instance);
                 Assert.False(selector.gameObject.activeSelf);
                 var picked = new List<UnityFontInfo>();
-                Jobs0Kit.Call(selector, "SetOn", (Action<UnityFontInfo>)picked.Add);
+                UiKit.Call(selector, "SetOn", (Action<UnityFontInfo>)picked.Add);
                 Assert.True(selector.gameObject.activeSelf);
                 var song = new UnityFontInfo { DisplayName = "宋体" };
                 VAeditorFontSelector.SelectFont(song);

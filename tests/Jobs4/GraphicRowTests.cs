@@ -33,15 +33,15 @@ namespace Jobs4
             try
             {
                 EngineLoop.RunFrame(0.02f);
-                Jobs0Kit.Call(row, "SetTarget", logo);
+                UiKit.Call(row, "SetTarget", logo);
                 Assert.Equal(("logo", "logo"), (row.name, title.text));
-                Assert.Same(row, Jobs2Kit.Get(typeof(VisionGraphicBehaviour), "referenceTimeline", logo));
+                Assert.Same(row, UiKit.Get(logo, "referenceTimeline"));
                 Assert.Same(logo.ShowGraphicAnim, bar.StartAnim);
                 Assert.Same(logo.HideGraphicAnim, bar.ExitAnim);
                 Assert.Equal((1f, 3f), (bar.Rect.anchoredPosition.x / Player.Time2Pixel, bar.Rect.sizeDelta.x / Player.Time2Pixel));
 
                 bar.Rect.anchoredPosition += new Vector2(Player.Time2Pixel, 0);
-                Jobs0Kit.Call(bar, "UpdateAnimateInfoImmediately");
+                UiKit.Call(bar, "UpdateAnimateInfoImmediately");
                 Assert.Equal((2f, 5f, 2f), (logo.referenceClip.start, logo.referenceClip.end, logo.ShowGraphicAnim.StartTime));
             }
             finally

@@ -15,9 +15,9 @@ namespace Jobs4
             var emission = new Color(2, 1, 0, 1);
             try
             {
-                Jobs0Kit.Call(row, "SetColorRef", (System.Func<Color>)(() => emission), (System.Action<Color>)(c => emission = c));
+                UiKit.Call(row, "SetColorRef", (System.Func<Color>)(() => emission), (System.Action<Color>)(c => emission = c));
                 EngineLoop.RunFrame(0.02f);
-                Jobs0Kit.Call(row, "UpdateDisplay");
+                UiKit.Call(row, "UpdateDisplay");
                 Assert.Equal(1f, block.Intensity, 3);
                 Assert.True(block.HDRBase == new Color(1, 0.5f, 0, 1));
                 EngineLoop.RunFrame(0.02f);

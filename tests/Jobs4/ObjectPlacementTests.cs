@@ -8,7 +8,7 @@ namespace Jobs4
     [Collection("UnityEngine loop")]
     public class ObjectPlacementTests
     {
-        static Transform Root() => (Transform)Jobs2Kit.Get(typeof(Evravel3DObjectResourceUnit), "root");
+        static Transform Root() => (Transform)UiKit.Get(typeof(Evravel3DObjectResourceUnit), "root");
 
         [Fact]
         public void ALoadedModelLandsWhereTheViewMeetsTheGroundAtMostTenAheadAndIsSelected()
@@ -23,12 +23,12 @@ namespace Jobs4
             UiKit.Set(unit, "activeObject", new TelvarelAssetInfo { name = "木椅", url = "http://127.0.0.1:9/chair.zip", md5 = "c0ffee" });
             try
             {
-                Jobs0Kit.CallOn(typeof(Evravel3DObjectResourceUnit), null, "CheckEnv");
+                UiKit.Call(typeof(Evravel3DObjectResourceUnit), "CheckEnv");
                 view.transform.position = new Vector3(0, 2, 0);
                 view.transform.eulerAngles = new Vector3(30, 0, 0);
                 var chair = GameObject.CreatePrimitive(PrimitiveType.Cube);
                 Object.DestroyImmediate(chair.GetComponent<Collider>());
-                Jobs0Kit.Call(unit, "createCallback", chair);
+                UiKit.Call(unit, "createCallback", chair);
                 Assert.Equal((0f, 3.464f), (chair.transform.position.y, (float)System.Math.Round(chair.transform.position.z, 3)));
                 Assert.Same(Root(), chair.transform.parent);
                 Assert.Equal("木椅", chair.name);
@@ -38,13 +38,13 @@ namespace Jobs4
                 // 几乎水平的视线: 地面交点很远, 只放到前方 10 处
                 view.transform.eulerAngles = new Vector3(1, 0, 0);
                 var lamp = new GameObject("lamp");
-                Jobs0Kit.Call(unit, "createCallback", lamp);
+                UiKit.Call(unit, "createCallback", lamp);
                 Assert.Equal(view.transform.forward.z * 10, lamp.transform.position.z, 3);
             }
             finally
             {
                 var root = Root();
-                Jobs0Kit.CallOn(typeof(Evravel3DObjectResourceUnit), null, "RunClear");
+                UiKit.Call(typeof(Evravel3DObjectResourceUnit), "RunClear");
                 if (root) Object.DestroyImmediate(root.gameObject);
                 Object.DestroyImmediate(unitHost);
                 Object.DestroyImmediate(view);

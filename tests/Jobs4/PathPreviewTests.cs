@@ -43,13 +43,13 @@ namespace Jobs4
             float[] Markers() => preview.GetComponentsInChildren<RecycleableGameObject>().Where(m => m != marker).Select(m => m.transform.position.x).OrderBy(x => x).ToArray();
             try
             {
-                Jobs0Kit.Call(preview, "SetRefer", role);
-                Jobs0Kit.Call(preview, "Refresh");
+                UiKit.Call(preview, "SetRefer", role);
+                UiKit.Call(preview, "Refresh");
                 Assert.Equal(new[] { 2f, 4f, 10f }, Xs(line));
                 Assert.Equal(new[] { 2f, 4f, 10f }, Markers());
                 Assert.Equal(1f, role.TransCtrl.GetList()[0].Keys[0].time);
                 role.TransCtrl.GetList().RemoveAt(1);
-                Jobs0Kit.Call(preview, "Refresh");
+                UiKit.Call(preview, "Refresh");
                 Assert.Equal(0, line.positionCount);
                 Assert.Empty(Markers());
             }
@@ -72,7 +72,7 @@ namespace Jobs4
             foreach (var (field, value) in new (string, object)[] { ("line", line), ("agentFrom", from), ("agentTo", to) }) UiKit.Set(preview, field, value);
             try
             {
-                Jobs0Kit.Call(preview, "DisplayMotion", new CharacterMotion { start = 3, end = 5 }, role, (System.Func<bool>)(() => false));
+                UiKit.Call(preview, "DisplayMotion", new CharacterMotion { start = 3, end = 5 }, role, (System.Func<bool>)(() => false));
                 Assert.Equal(new[] { 2f, 4f, 6f }, Xs(line));
                 Assert.Equal(0.1f, line.GetPosition(0).y, 4);
                 Assert.Equal((3f, 5f), (from.position.x, to.position.x));

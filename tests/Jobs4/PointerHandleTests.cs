@@ -19,7 +19,7 @@ namespace Jobs4
             {
                 var moves = 0;
                 var binder = new PointBinder { point = new Vector3(1, 2, 3), changeCallback = p => moves++ };
-                Jobs0Kit.Call(pointer, "SetBinder", binder);
+                UiKit.Call(pointer, "SetBinder", binder);
                 Assert.Equal(new Vector3(1, 2, 3), pointer.GetPosition());
                 pointer.SetPosition(new Vector3(4, 0, 4));
                 pointer.SetEulerAngles(new Vector3(0, 45, 0));

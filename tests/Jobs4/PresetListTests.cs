@@ -31,16 +31,16 @@ namespace Jobs4
             {
                 data.CharacterSelections = new CharacterOptions[6];
                 data.CharacterDesciptions = new[] { "学生", "教师", "医生", "厨师", "警察", "司机" };
-                Jobs0Kit.Call(box, "DrawData", data);
+                UiKit.Call(box, "DrawData", data);
                 Assert.NotNull(GameObject.Find("教师"));
                 // 6 行 x 50 + 20 = 320, 盒子 200
                 Assert.True(scrollbar.gameObject.activeSelf);
                 Assert.Equal(200f / 320f, scrollbar.size, 4);
                 scrollbar.value = 0.5f;
-                Jobs0Kit.Call(box, "ScrollChanged", 0.5f);
+                UiKit.Call(box, "ScrollChanged", 0.5f);
                 Assert.Equal(-60 + box.TopSpacing, layout.padding.top);
                 data.CharacterSelections = new CharacterOptions[2];
-                Jobs0Kit.Call(box, "DrawData", data);
+                UiKit.Call(box, "DrawData", data);
                 Assert.False(scrollbar.gameObject.activeSelf);
                 Assert.Null(GameObject.Find("医生"));
             }

@@ -10,7 +10,7 @@ namespace Jobs4
     {
         const BindingFlags Hidden = BindingFlags.Static | BindingFlags.NonPublic;
 
-        static string Label(TextClip clip) => (string)Jobs0Kit.Call(clip, "GetDisplayText");
+        static string Label(TextClip clip) => (string)UiKit.Call(clip, "GetDisplayText");
 
         [Fact]
         public void ANewTextClipLastsOneSecondFromThePlayheadAndListsByItsFirstTenCharacters()

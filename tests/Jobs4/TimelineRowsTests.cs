@@ -15,10 +15,10 @@ namespace Jobs4
                 var panel = Jobs4Kit.TimelinePanel(prefab);
                 try
                 {
-                    var first = (TimelineContent)Jobs0Kit.CallOn(typeof(TimelineGUIManager), null, "TryGetTimelineByFreeTime", 1f, 2f);
+                    var first = (TimelineContent)UiKit.Call(typeof(TimelineGUIManager), "TryGetTimelineByFreeTime", 1f, 2f);
                     Assert.Equal(0, first.TimelineIndex);
                     Assert.True(first.transform.parent == panel.transform && first.gameObject.activeSelf);
-                    Assert.Same(first, Jobs0Kit.CallOn(typeof(TimelineGUIManager), null, "TryGetTimelineByFreeTime", 1.5f, 3f));
+                    Assert.Same(first, UiKit.Call(typeof(TimelineGUIManager), "TryGetTimelineByFreeTime", 1.5f, 3f));
 
                     var second = TimelineGUIManager.CreateNewTimeline();
                     Assert.Equal(1, second.TimelineIndex);
@@ -26,7 +26,7 @@ namespace Jobs4
                     Assert.Same(second, TimelineGUIManager.FindTimeline(second.timelineID));
                     Assert.Equal(2, TimelineGUIManager.GetAllTimeline().Length);
 
-                    Jobs0Kit.CallOn(typeof(TimelineGUIManager), null, "UnRegisterTimeline", first);
+                    UiKit.Call(typeof(TimelineGUIManager), "UnRegisterTimeline", first);
                     Assert.Null(TimelineGUIManager.FindTimeline(first.timelineID));
                 }
                 finally

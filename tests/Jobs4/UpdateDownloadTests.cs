@@ -32,7 +32,7 @@ namespace Jobs4
                     }
                     Assert.Equal(body.Length, new FileInfo(saved).Length);
                     Assert.Matches(@"^下载更新 \[.*\] \d+ Mb$", title.text);
-                    Assert.Equal("3 Mb", Jobs0Kit.Call(window, "GetDisplayString", (ulong)(3 * 1024 * 1024 + 5)));
+                    Assert.Equal("3 Mb", UiKit.Call(window, "GetDisplayString", (ulong)(3 * 1024 * 1024 + 5)));
 
                     cancel.onClick.Invoke();
                     Assert.Equal((false, 0f), (window.gameObject.activeSelf, progress.value));

@@ -11,8 +11,8 @@ namespace Jobs5
         static void AddAt(AnimateTransformAnimate anim, float time, string type, string cls, string name)
         {
             Player.Time.time = time;
-            Kit.Call(anim, "Mark");
-            Kit.Call(anim, "UpdateAnimate", new AnimationInfo { Type = type, Class = cls, Name = name });
+            UiKit.Call(anim, "Mark");
+            UiKit.Call(anim, "UpdateAnimate", new AnimationInfo { Type = type, Class = cls, Name = name });
         }
 
         [Fact]
@@ -22,7 +22,7 @@ namespace Jobs5
             var colours = ScriptableObject.CreateInstance<ColorProfile>();
             colours.colors = new[] { "entry_anim", "strong_anim", "exit_anim" }
                 .Select((n, i) => new ColorProfile.NamedColor { name = "anim_3d_color_" + n, color = new Color(i * 0.5f, 1, 0, 1) }).ToArray();
-            Kit.Set(typeof(TimelineAutoType), "colorProfile", colours);
+            UiKit.Set(typeof(TimelineAutoType), "colorProfile", colours);
             var box = new GameObject("宝箱");
             var rowGo = new GameObject("animation row", typeof(RectTransform));
             rowGo.SetActive(false);
@@ -36,20 +36,20 @@ namespace Jobs5
             var binder = rowGo.AddComponent<AnimateTransformAnimateTimelineBinder>();
             // the clip editor every row asks whether a clip is being edited (none is)
             var keptEditor = ContentEditor.Singleton;
-            Kit.Set(typeof(ContentEditor), "singleton", rowGo.AddComponent<ContentEditor>());
+            UiKit.Set(typeof(ContentEditor), "singleton", rowGo.AddComponent<ContentEditor>());
             try
             {
                 var anim = new AnimateTransformAnimate(box.transform);
                 AddAt(anim, 2f, "出场动画", nameof(AnimSc_T01_ActiveGameObject), "淡入");
                 AddAt(anim, 4f, "强调动画", nameof(AnimSc_T01_MoveGameobjects), "移动");
                 AddAt(anim, 3f, "退场动画", nameof(AnimSc_T01_DeactiveGameObject), "淡出");
-                Kit.Call(binder, "SetTimeline", row);
-                Kit.Call(binder, "SetTarget", anim);
-                Assert.Equal("宝箱", ((InputField)Kit.Get(row, "titleInputField")).text);
+                UiKit.Call(binder, "SetTimeline", row);
+                UiKit.Call(binder, "SetTarget", anim);
+                Assert.Equal("宝箱", ((InputField)UiKit.Get(row, "titleInputField")).text);
 
-                Kit.Call(binder, "SetDirty");
+                UiKit.Call(binder, "SetDirty");
                 var clips = rowGo.GetComponentsInChildren<TimelineAutoTypeClip>(true).Where(c => c != prefab).ToArray();
-                Assert.Equal(new[] { "淡入", "移动", "淡出" }, clips.Select(c => ((Text)Kit.Get(c, "txtField")).text));
+                Assert.Equal(new[] { "淡入", "移动", "淡出" }, clips.Select(c => ((Text)UiKit.Get(c, "txtField")).text));
                 Assert.Equal(colours.colors[1].color, clips[1].GetComponent<Image>().color);
                 Assert.Same(anim.Strong[0].AnimateClip, clips[1].Clip);
                 Assert.Equal((2 + Player.Offset) * Player.Time2AnchoredPosition, clips[0].Rect.anchoredPosition.x, 2);
@@ -58,18 +58,18 @@ namespace Jobs5
                 Assert.All(clips, c => Assert.False(c.Interactable));
                 row.Interactable = true;
 
-                Kit.Call(row, "Delete", clips[1]);
+                UiKit.Call(row, "Delete", clips[1]);
                 Assert.Empty(anim.Strong);
                 Assert.Empty(anim.StrongProperties);
                 Assert.False(clips[1].gameObject.activeSelf);
-                Kit.Call(binder, "SetDirty");
+                UiKit.Call(binder, "SetDirty");
                 Assert.Equal(2, rowGo.GetComponentsInChildren<TimelineAutoTypeClip>(true).Count(c => c.gameObject.activeSelf && c != prefab));
             }
             finally
             {
                 Player.Time.time = 0;
-                Kit.Set(typeof(TimelineAutoType), "colorProfile", null);
-                Kit.Set(typeof(ContentEditor), "singleton", keptEditor);
+                UiKit.Set(typeof(TimelineAutoType), "colorProfile", null);
+                UiKit.Set(typeof(ContentEditor), "singleton", keptEditor);
                 Object.DestroyImmediate(rowGo);
                 Object.DestroyImmediate(box);
             }

@@ -26,7 +26,7 @@ namespace Jobs5
             var project = Vision.MovieDirector.Editor.Project;
             var keptMusic = project.bgmAudios.ToList();
             var keptLoop = project.bgmLoop;
-            var keptPanel = Kit.Get(typeof(backgroundMusicUtility), "listPanel");
+            var keptPanel = UiKit.Get(typeof(backgroundMusicUtility), "listPanel");
             var panel = new GameObject("bgm list", typeof(RectTransform));
             panel.SetActive(false);
             ((RectTransform)panel.transform).sizeDelta = new Vector2(300, 200);
@@ -42,7 +42,7 @@ namespace Jobs5
                 panel.SetActive(true);
                 var rows = panel.GetComponentsInChildren<backgroundMusicListLi>().Where(r => r.isActiveAndEnabled).ToArray();
                 Assert.Equal(2, rows.Length);
-                var names = rows.Select(r => ((Text)Kit.Get(r, "clipNameField")).text).ToArray();
+                var names = rows.Select(r => ((Text)UiKit.Get(r, "clipNameField")).text).ToArray();
                 Assert.Equal("片头音乐", names[0]);
                 Assert.Equal(VisionHelper.Ellipsis("一首名字非常非常长的背景音乐一首名字", 16), names[1]);
                 Assert.True(loop.isOn);
@@ -68,7 +68,7 @@ namespace Jobs5
                 project.bgmAudios.Clear();
                 project.bgmAudios.AddRange(keptMusic);
                 project.bgmLoop = keptLoop;
-                Kit.Set(typeof(backgroundMusicUtility), "listPanel", keptPanel);
+                UiKit.Set(typeof(backgroundMusicUtility), "listPanel", keptPanel);
                 Object.DestroyImmediate(panel);
             }
         }

@@ -24,12 +24,12 @@ namespace Jobs5
 
         static void Drop(ICanvasLayer layer)
         {
-            Kit.Call(typeof(Player), "UnRegisterObject", Kit.Get(layer, "animator"));
+            UiKit.Call(typeof(Player), "UnRegisterObject", UiKit.Get(layer, "animator"));
             CanvasLayerEditor.unRegister(layer);
             Object.DestroyImmediate(layer.gameObject);
         }
 
-        static ICanvasAnimate Phase(ICanvasLayer layer, string name) => (ICanvasAnimate)Kit.Get(layer, name);
+        static ICanvasAnimate Phase(ICanvasLayer layer, string name) => (ICanvasAnimate)UiKit.Get(layer, name);
 
         [Fact]
         public void ANewLayerShowsFromNowWithOneSecondFadesAndItsWindowLaysTheFivePhasesEndToEnd()
@@ -43,7 +43,7 @@ namespace Jobs5
                     Assert.Equal(1f, Phase(layer, "CanvasShown").Length);
                     Assert.Equal(Player.CaptureMaxLength - 2, Phase(layer, "CanvasHide").StartTime, 3);
 
-                    Kit.Call(layer, "UpdateAnimateInfo", 2f, 10f, 1f, 1f);
+                    UiKit.Call(layer, "UpdateAnimateInfo", 2f, 10f, 1f, 1f);
                     var expected = new[] { ("CanvasInvisible", 0f, 2f), ("CanvasShown", 2f, 1f), ("CanvasUpdating", 3f, 6f), ("CanvasHide", 9f, 1f), ("CanvasWasHidden", 10f, 65535f) };
                     foreach (var (name, start, length) in expected)
                     {
@@ -77,21 +77,21 @@ namespace Jobs5
                 float px = Player.Time2Pixel;
                 try
                 {
-                    Kit.Call(layer, "UpdateAnimateInfo", 2f, 10f, 1f, 1.5f);
-                    Kit.Call(row, "SetActive", layer);
+                    UiKit.Call(layer, "UpdateAnimateInfo", 2f, 10f, 1f, 1.5f);
+                    UiKit.Call(row, "SetActive", layer);
                     Kit.Frames();
                     // an offset change redraws the row: the bar spans the window, its end blocks are the fades
                     TalbevikCor.MVC.Core.Facade.instance.SendNotification("TimelineOffsetChanged", null);
                     Assert.Equal(2 * px, bar.Rect.anchoredPosition.x, 3);
                     Assert.Equal(8 * px, bar.Rect.sizeDelta.x, 3);
-                    var left = (CanvasLayerAnimateInfoClipBlock)Kit.Get(bar, "left");
+                    var left = (CanvasLayerAnimateInfoClipBlock)UiKit.Get(bar, "left");
                     Assert.Equal(1 * px, left.GetLength(), 3);
                     Assert.Equal("显示", left.GetComponentInChildren<Text>().text);
-                    Assert.Equal(new Vector2(1 * px, 0), ((RectTransform)Kit.Get(bar, "body")).offsetMin);
+                    Assert.Equal(new Vector2(1 * px, 0), ((RectTransform)UiKit.Get(bar, "body")).offsetMin);
 
                     // the bar dragged one second later keeps its length and its fades
                     bar.Rect.anchoredPosition = new Vector2(3 * px, 0);
-                    Kit.Call(bar, "UpdateAnimateInfoImmediately");
+                    UiKit.Call(bar, "UpdateAnimateInfoImmediately");
                     Assert.Equal(3f, Phase(layer, "CanvasShown").StartTime, 3);
                     Assert.Equal(4f, Phase(layer, "CanvasUpdating").StartTime, 3);
                     Assert.Equal(9.5f, Phase(layer, "CanvasHide").StartTime, 3);

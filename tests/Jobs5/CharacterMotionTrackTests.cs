@@ -19,12 +19,12 @@ namespace Jobs5
             var character = go.AddComponent<CharacterBehaviour>();
             var motions = go.AddComponent<CharacterMotionBehaviour>();
             motions.Init(character);
-            Kit.Set(motions, "states", new List<AnimationStateInfo>
+            UiKit.Set(motions, "states", new List<AnimationStateInfo>
             {
                 new AnimationStateInfo { stateName = "Base.Wave", condition = "wave", destinationState = new AnimationClipInfo { length = 2f } },
                 new AnimationStateInfo { stateName = "Base.Nod", condition = "nod", destinationState = new AnimationClipInfo { length = 0.1f } },
             });
-            Kit.Set(character, "animCtrl", motions);
+            UiKit.Set(character, "animCtrl", motions);
             character.Modules.Add(typeof(CharacterMotion), motions);
             return character;
         }
@@ -38,9 +38,9 @@ namespace Jobs5
             Kit.Put<Button>(track, "add");
             var prefab = UiKit.Add<TimelineCharacter_MotionsClip>("motion", root);
             UiKit.Add<Text>("label", prefab.gameObject);
-            var ds = Activator.CreateInstance(Kit.Get(track, "ds")?.GetType() ?? typeof(TimelineCharacter_).GetNestedType("DataStruct", System.Reflection.BindingFlags.NonPublic));
-            Kit.Set(ds, "prefab", prefab);
-            Kit.Set(track, "ds", ds);
+            var ds = Activator.CreateInstance(UiKit.Get(track, "ds")?.GetType() ?? typeof(TimelineCharacter_).GetNestedType("DataStruct", System.Reflection.BindingFlags.NonPublic));
+            UiKit.Set(ds, "prefab", prefab);
+            UiKit.Set(track, "ds", ds);
             prefab.gameObject.SetActive(false);
             root.SetActive(true);
             return track;
@@ -52,20 +52,20 @@ namespace Jobs5
             Kit.PutEditorData();
             var character = Character();
             var track = Track(out var root);
-            var before = Kit.Get(typeof(TimelineCharacter_Motions), "representTime");
+            var before = UiKit.Get(typeof(TimelineCharacter_Motions), "representTime");
             try
             {
                 character.AnimCtrl.GetList().Add(new CharacterMotion { motion = "walk", start = 0, end = 1 });
                 character.AnimCtrl.GetList().Add(new CharacterMotion { motion = "sit", start = 4, end = 6 });
-                Kit.Call(track, "Redraw", character);
+                UiKit.Call(track, "Redraw", character);
                 Kit.Frames();
                 Assert.Equal(2, track.getClips().Count);
 
                 // a two-second wave chosen at 3 s ends where sitting starts; a nod still gets its 0.2 s
-                Kit.Call(track, "SetRepresentTime", 3f);
-                Kit.Call(track, "AddMotion", "wave");
-                Kit.Call(track, "SetRepresentTime", 1f);
-                Kit.Call(track, "AddMotion", "nod");
+                UiKit.Call(track, "SetRepresentTime", 3f);
+                UiKit.Call(track, "AddMotion", "wave");
+                UiKit.Call(track, "SetRepresentTime", 1f);
+                UiKit.Call(track, "AddMotion", "nod");
                 var list = character.AnimCtrl.GetList();
                 var wave = list.Single(m => m.motion == "wave");
                 Assert.Equal((3f, 4f), (wave.start, wave.end));
@@ -76,14 +76,14 @@ namespace Jobs5
                 var sit = list.Single(m => m.motion == "sit");
                 sit.start = 3.5f;
                 sit.end = 5.5f;
-                Kit.Call(track, "RedrawContent", (ClipRange)sit);
+                UiKit.Call(track, "RedrawContent", (ClipRange)sit);
                 Assert.Equal((4f, 5.5f), (sit.start, sit.end));
                 Kit.Frames();
                 Assert.Equal(4, track.getClips().Count);
             }
             finally
             {
-                Kit.Set(typeof(TimelineCharacter_Motions), "representTime", before);
+                UiKit.Set(typeof(TimelineCharacter_Motions), "representTime", before);
                 UnityEngine.Object.DestroyImmediate(root);
                 UnityEngine.Object.DestroyImmediate(character.gameObject);
             }

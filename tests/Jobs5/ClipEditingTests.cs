@@ -23,7 +23,7 @@ namespace Jobs5
         {
             var clip = UiKit.Add<TimelineAutoTypeClip>("clip " + start, row);
             clip.SetItem(new Subtitle { start = start, end = end, content = "x" });
-            Kit.Set(clip, "isGraphicStateChanged", false); // no hover highlight in this row
+            UiKit.Set(clip, "isGraphicStateChanged", false); // no hover highlight in this row
             return clip;
         }
 
@@ -74,7 +74,7 @@ namespace Jobs5
                 Object.DestroyImmediate(holder);
                 Object.DestroyImmediate(row);
                 typeof(VisionEditor).GetProperty("Editor").SetValue(null, before);
-                Kit.Set(typeof(ContentEditor), "singleton", keptEditor);
+                UiKit.Set(typeof(ContentEditor), "singleton", keptEditor);
             }
         }
     }

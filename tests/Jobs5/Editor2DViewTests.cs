@@ -13,22 +13,22 @@ namespace Jobs5
             var videoGo = new GameObject("video output");
             videoGo.SetActive(false);
             var video = videoGo.AddComponent<VideoOutputWindow>();
-            var keptVideo = Kit.Get(typeof(VideoOutputWindow), "singleton");
-            Kit.Set(typeof(VideoOutputWindow), "singleton", video);
+            var keptVideo = UiKit.Get(typeof(VideoOutputWindow), "singleton");
+            UiKit.Set(typeof(VideoOutputWindow), "singleton", video);
             var camGo = new GameObject("2d camera");
             var cam2d = camGo.AddComponent<Camera>();
             camGo.AddComponent<SceneCameraPropertiesSyncor>();
             var viewport = new GameObject("viewport", typeof(RectTransform));
             try
             {
-                var view = (VisionEditorRoot2DView)Kit.Call(typeof(VisionEditorRoot2DView), "InitAsContainer", viewport.transform);
+                var view = (VisionEditorRoot2DView)UiKit.Call(typeof(VisionEditorRoot2DView), "InitAsContainer", viewport.transform);
                 var rect = (RectTransform)view.transform;
                 Assert.Same(viewport.transform, rect.parent);
                 Assert.Equal((Vector2.zero, Vector2.one), (rect.anchorMin, rect.anchorMax));
                 Kit.Frames(3);
                 Assert.Equal(2, cam2d.targetDisplay);
 
-                Kit.Call(view, "UpdateViewRect", 640, 360);
+                UiKit.Call(view, "UpdateViewRect", 640, 360);
                 Assert.Equal((640, 360), (cam2d.targetTexture.width, cam2d.targetTexture.height));
                 Assert.Same(cam2d.targetTexture, view.GetComponent<RawImage>().texture);
                 Assert.Equal(CameraClearFlags.SolidColor, cam2d.clearFlags);
@@ -41,7 +41,7 @@ namespace Jobs5
             }
             finally
             {
-                Kit.Set(typeof(VideoOutputWindow), "singleton", keptVideo);
+                UiKit.Set(typeof(VideoOutputWindow), "singleton", keptVideo);
                 Object.DestroyImmediate(viewport);
                 Object.DestroyImmediate(camGo);
                 Object.DestroyImmediate(videoGo);

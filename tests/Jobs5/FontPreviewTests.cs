@@ -11,7 +11,7 @@ namespace Jobs5
         {
             Jobs2Kit.PutEditorData();
             var details = new SystemWindowsFontDetails { FontFamilyName = "Hei", fontThumb = new byte[] { 1, 2, 3 } };
-            var font = (IFontDetailsProvider)System.Activator.CreateInstance(Jobs2Kit.Type("localFileDetail"), details);
+            var font = (IFontDetailsProvider)System.Activator.CreateInstance(UiKit.Type("localFileDetail"), details);
 
             // not an image: the error picture (none in this data asset), and nothing is kept
             Assert.Null(font.GetPreviewImage());

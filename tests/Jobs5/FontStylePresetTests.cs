@@ -14,7 +14,7 @@ namespace Jobs5
             style.SetFloat("_OutlineWidth", 0.25f);
             style.SetColor("_FaceColor", Color.red);
             var preset = new ResourceContentFontPreset(style);
-            Assert.Equal("OUTLINE_ON,UNDERLAY_ON", Kit.Get(Kit.Get(preset, "Info"), "tags"));
+            Assert.Equal("OUTLINE_ON,UNDERLAY_ON", UiKit.Get(UiKit.Get(preset, "Info"), "tags"));
             // the preset keeps its own copy: later changes to the source do not reach it
             style.SetFloat("_OutlineWidth", 0.5f);
 

@@ -25,7 +25,7 @@ namespace Jobs5
             UiKit.Set(tile, "downloadProgressImage", UiKit.Add<Image>("progress", UiKit.Add<RectTransform>("bar", download).gameObject));
             try
             {
-                Kit.Call(tile, "SetItem", new ResourceContentObjectFile(model));
+                UiKit.Call(tile, "SetItem", new ResourceContentObjectFile(model));
                 Assert.Equal(".FBX", type.text);
                 Assert.True(type.gameObject.activeSelf);
                 Assert.False(picture.gameObject.activeSelf);
@@ -33,7 +33,7 @@ namespace Jobs5
 
                 // with a picture beside the model, the picture replaces the type once it is read
                 File.WriteAllBytes(Path.Combine(dir, "chair.png"), new Texture2D(4, 3).EncodeToPNG());
-                Kit.Call(tile, "SetItem", new ResourceContentObjectFile(model));
+                UiKit.Call(tile, "SetItem", new ResourceContentObjectFile(model));
                 for (int i = 0; i < 50 && !picture.gameObject.activeSelf; i++)
                 {
                     System.Threading.Thread.Sleep(10);

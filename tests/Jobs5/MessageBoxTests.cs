@@ -10,7 +10,7 @@ namespace Jobs5
         [Fact]
         public void AMessageOpensTheBoxOverTheGreyMaskAndItsButtonClosesItBeforeTheCallbackRuns()
         {
-            var before = Kit.Get(typeof(MessageBox), "messageBoxInstance");
+            var before = UiKit.Get(typeof(MessageBox), "messageBoxInstance");
             var mask = UiKit.Add<UnityWindowManage>("grey mask");
             var box = UiKit.Add<MessageBox>("message box", mask.gameObject);
             var text = Kit.Put<Text>(box, "label");
@@ -46,7 +46,7 @@ namespace Jobs5
             finally
             {
                 Object.DestroyImmediate(mask.gameObject);
-                Kit.Set(typeof(MessageBox), "messageBoxInstance", before);
+                UiKit.Set(typeof(MessageBox), "messageBoxInstance", before);
             }
         }
     }

@@ -16,7 +16,7 @@ namespace Jobs5
             var clip = go.AddComponent<RemoteFontAssetClip>();
             try
             {
-                Kit.Set(clip, "activeObject", new TelvarelAssetInfo { name = "思源黑体", url = "http://127.0.0.1:1/fonts/a1b2c3.otf" });
+                UiKit.Set(clip, "activeObject", new TelvarelAssetInfo { name = "思源黑体", url = "http://127.0.0.1:1/fonts/a1b2c3.otf" });
                 Assert.Equal(Path.Combine(Storage.DocumentRoot, "Fonts", "思源黑体.otf"), clip.GetLocalFileName());
             }
             finally

@@ -22,18 +22,18 @@ namespace Jobs5
             {
                 Assert.Null(ResourceContentSceneLocalPureAB.CreateFromFile(file + ".missing"));
                 var content = ResourceContentSceneLocalPureAB.CreateFromFile(file);
-                Kit.Call(content, "Load");
+                UiKit.Call(content, "Load");
                 Assert.Same(scene, content.Scene);
                 Assert.False(scene.activeSelf);
                 Assert.Equal("town", content.Config.scene);
                 Assert.Equal(0.5f, content.Config.environment.haloStrength);
 
                 // a wide picture fills the 128 px width, a tall one the 75 px height
-                Kit.Call(content, "TryGetTexture", tile);
+                UiKit.Call(content, "TryGetTexture", tile);
                 Assert.Equal(new Vector2(128, 50), tile.rectTransform.sizeDelta);
                 var tall = ResourceContentSceneLocalPureAB.CreateFromFile(file);
                 File.WriteAllBytes(file + ".png", new Texture2D(50, 100).EncodeToPNG());
-                Kit.Call(tall, "TryGetTexture", tile);
+                UiKit.Call(tall, "TryGetTexture", tile);
                 Assert.Equal(new Vector2(37.5f, 75), tile.rectTransform.sizeDelta);
             }
             finally

@@ -13,7 +13,7 @@ namespace Jobs5
         {
             var go = new GameObject("2d editor");
             go.SetActive(false);
-            Kit.Set(typeof(VAEditor2D), "<singleton>k__BackingField", go.AddComponent<VAEditor2D>());
+            UiKit.Set(typeof(VAEditor2D), "<singleton>k__BackingField", go.AddComponent<VAEditor2D>());
             return go;
         }
 
@@ -27,7 +27,7 @@ namespace Jobs5
         static void Cleanup(params GameObject[] gos)
         {
             Selection.Clear();
-            Kit.Set(typeof(VAEditor2D), "<singleton>k__BackingField", null);
+            UiKit.Set(typeof(VAEditor2D), "<singleton>k__BackingField", null);
             foreach (var go in gos) Object.DestroyImmediate(go);
         }
 

@@ -19,11 +19,11 @@ namespace Jobs5
             Kit.Put<Text>(clip, "pretxt");
             Kit.Put<Image>(clip, "Icon");
             var ds = Activator.CreateInstance(typeof(Timeline_Subtitle).GetNestedType("DataStruct", BindingFlags.NonPublic));
-            Kit.Set(ds, "prefab", clip);
-            Kit.Set(track, "ds", ds);
-            Kit.Set(track, "addButton", UiKit.Add<Button>("add", go));
-            Kit.Set(track, "timeline", go.AddComponent(typeof(Timeline_Subtitle).GetNestedType("timelinereference", BindingFlags.NonPublic)));
-            Kit.Set(typeof(Timeline_Subtitle), "<singleton>k__BackingField", track);
+            UiKit.Set(ds, "prefab", clip);
+            UiKit.Set(track, "ds", ds);
+            UiKit.Set(track, "addButton", UiKit.Add<Button>("add", go));
+            UiKit.Set(track, "timeline", go.AddComponent(typeof(Timeline_Subtitle).GetNestedType("timelinereference", BindingFlags.NonPublic)));
+            UiKit.Set(typeof(Timeline_Subtitle), "<singleton>k__BackingField", track);
             return go;
         }
 
@@ -54,7 +54,7 @@ namespace Jobs5
             {
                 new VisionFileSrt();
                 var player = go.AddComponent<SubtitlePlayer>();
-                Jobs2Kit.Call(typeof(SubtitlePlayer), "Init", player);
+                UiKit.Call(player, "Init");
                 var line = player.TryAddSubtitleAt(1f, "你好世界，再见朋友");
                 var later = player.TryAddSubtitleAt(4f, "later");
 
@@ -70,8 +70,8 @@ namespace Jobs5
                 list.gameObject.SetActive(true);
                 Kit.Frames();
 
-                Kit.Call(row, "SetParagraph", line);
-                Kit.Call(row, "SetTimeClamp", 0.5f, 2f);
+                UiKit.Call(row, "SetParagraph", line);
+                UiKit.Call(row, "SetTimeClamp", 0.5f, 2f);
                 Assert.Equal("你好世界，再见朋友", text.text);
                 // 9 characters and one pause inside: (9 × 0.33 + 0.67) × 0.6 s
                 Assert.Equal("语音估算:2.18 s", tips.text);
@@ -87,13 +87,13 @@ namespace Jobs5
                 Assert.Equal(0.5f, line.start);
 
                 // the estimate reaches past the bound: the line grows to it and pushes the later lines back
-                ((Button)Kit.Get(row, "applyTimeCalculate")).onClick.Invoke();
+                ((Button)UiKit.Get(row, "applyTimeCalculate")).onClick.Invoke();
                 Assert.Equal(0.5f + 2.184f, line.end, 3);
                 Assert.Equal(4f + 2.184f - 0.75f, later.start, 3);
             }
             finally
             {
-                Kit.Set(typeof(Timeline_Subtitle), "<singleton>k__BackingField", keptTrack);
+                UiKit.Set(typeof(Timeline_Subtitle), "<singleton>k__BackingField", keptTrack);
                 UnityEngine.Object.DestroyImmediate(list.gameObject);
                 UnityEngine.Object.DestroyImmediate(bar.gameObject);
                 UnityEngine.Object.DestroyImmediate(track);

@@ -15,10 +15,10 @@ namespace Jobs5
                 var voice = Path.Combine(ws.Dir, "voice.wav");
                 File.WriteAllBytes(voice, new byte[] { 82, 73, 70, 70, 1, 2, 3, 4 });
                 var res = new TTSMixerResult { localFile = voice, Content = "你好", Audio = AudioClip.Create("voice", 22050 * 5, 1, 44100, false) };
-                var type = Jobs2Kit.Type("Audio_TTS_File");
+                var type = UiKit.Type("Audio_TTS_File");
 
-                var file = Kit.Call(type, "CreateFrom", res, 3f);
-                var clip = (TTSAudioClip)Kit.Get(file, "clip");
+                var file = UiKit.Call(type, "CreateFrom", res, 3f);
+                var clip = (TTSAudioClip)UiKit.Get(file, "clip");
                 Assert.Equal(3f, clip.start);
                 Assert.Equal(5.5f, clip.end, 3);
                 Assert.Equal("你好", clip.content);
@@ -27,17 +27,17 @@ namespace Jobs5
                 Assert.Equal(20, name.Length);
                 // the voice is kept with the project under its md5 name, the file's one dependency
                 var md5 = CryptographyUtil.GetMD5(voice);
-                Assert.Equal(new[] { md5 }, Kit.Call(file, "ListDependence"));
+                Assert.Equal(new[] { md5 }, UiKit.Call(file, "ListDependence"));
                 Assert.True(File.Exists(Path.Combine(ws.Cache.Root.Path, "raw", md5 + ".wav")));
 
                 // saved and read back: the text, the voice's key and the times
                 var vf = (Vision.MovieDirector.VisionFile)file;
                 vf.Flush();
                 var back = System.Activator.CreateInstance(type, true);
-                Kit.Call(back, "ReadFile", vf.Path);
-                Assert.Equal("你好", Kit.Get(back, "content"));
-                Assert.Equal(md5, Kit.Get(back, "sourceMD5"));
-                Assert.Equal(5.5f, ((TTSAudioClip)Kit.Get(back, "clip")).end, 3);
+                UiKit.Call(back, "ReadFile", vf.Path);
+                Assert.Equal("你好", UiKit.Get(back, "content"));
+                Assert.Equal(md5, UiKit.Get(back, "sourceMD5"));
+                Assert.Equal(5.5f, ((TTSAudioClip)UiKit.Get(back, "clip")).end, 3);
             }
         }
     }

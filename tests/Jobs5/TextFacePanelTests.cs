@@ -37,7 +37,7 @@ namespace Jobs5
                 var mat = new Material(Shader.Find("TextMeshPro/Distance Field"));
                 mat.SetColor("_FaceColor", Color.yellow);
                 mat.SetFloat("_FaceDilate", 0.2f);
-                Kit.Call(panel, "SetTargetMaterial", mat);
+                UiKit.Call(panel, "SetTargetMaterial", mat);
                 Assert.Equal(Color.yellow, swatch.color);
                 Assert.Equal(0.2f, dilate.Value);
                 // no face texture on this material: its slot is hidden and left out of the height

@@ -12,8 +12,8 @@ namespace Jobs5
         {
             Kit.PutEditorData();
             var data = UnityEngine.Resources.Load("Data/Data");
-            var before = Kit.Get(data, "DefaultFont");
-            Kit.Set(data, "DefaultFont", TMP_FontAsset.CreateFontAsset(new Font("default")));
+            var before = UiKit.Get(data, "DefaultFont");
+            UiKit.Set(data, "DefaultFont", TMP_FontAsset.CreateFontAsset(new Font("default")));
             var go = new GameObject("text", typeof(RectTransform));
             go.SetActive(false);
             var text = go.AddComponent<VisionTextBehaviourTMPro>();
@@ -33,7 +33,7 @@ namespace Jobs5
                 clip.ExtraData.FontName = "黑体";
                 clip.ExtraData.Style = VisionHelper.ToJson(new VisionTextStyleData(mat));
 
-                Kit.Call(text, "SetText", clip);
+                UiKit.Call(text, "SetText", clip);
                 Assert.Equal("片头字幕", tmp.text);
                 Assert.Equal(48f, tmp.fontSize);
                 Assert.Equal(FontStyles.Bold, tmp.fontStyle);
@@ -46,7 +46,7 @@ namespace Jobs5
             }
             finally
             {
-                Kit.Set(data, "DefaultFont", before);
+                UiKit.Set(data, "DefaultFont", before);
                 Object.DestroyImmediate(go);
             }
         }

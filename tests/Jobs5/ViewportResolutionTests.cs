@@ -12,8 +12,8 @@ namespace Jobs5
         // The 2D view the viewport starts waits for the scene's 2D camera, which this test has none of.
         static int StopWaitingFor2DCamera()
         {
-            var helper = (TalbevikCor.Unity.CoroutineHelper)Kit.Get(typeof(TalbevikCor.Unity.CoroutineHelper), "s_Instance");
-            var running = (IDictionary)Kit.Get(helper, "m_Running");
+            var helper = (TalbevikCor.Unity.CoroutineHelper)UiKit.Get(typeof(TalbevikCor.Unity.CoroutineHelper), "s_Instance");
+            var running = (IDictionary)UiKit.Get(helper, "m_Running");
             var waiting = running.Keys.Cast<IEnumerator>().Where(r => r.GetType().Name.Contains("initComponentWhileWaited")).ToArray();
             foreach (var routine in waiting)
                 TalbevikCor.Unity.CoroutineHelper.Kill(routine);
@@ -23,7 +23,7 @@ namespace Jobs5
         [Fact]
         public void TheViewportRendersAtItsOwnSizeWithinTheProjectAspectOrAtAChosenSizeOnceNoKeyIsHeld()
         {
-            var keptSize = Kit.Get(typeof(SceneMainRectToCamera), "renderSize");
+            var keptSize = UiKit.Get(typeof(SceneMainRectToCamera), "renderSize");
             var cam = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             var panel = new GameObject("viewport panel", typeof(RectTransform));
             var go = new GameObject("viewport", typeof(RectTransform));
@@ -65,7 +65,7 @@ namespace Jobs5
             finally
             {
                 Input.SetKey(KeyCode.LeftShift, false);
-                Kit.Set(typeof(SceneMainRectToCamera), "renderSize", keptSize);
+                UiKit.Set(typeof(SceneMainRectToCamera), "renderSize", keptSize);
                 Object.DestroyImmediate(panel);
                 Object.DestroyImmediate(cam.gameObject);
             }

@@ -33,12 +33,12 @@ namespace Jobs6
             UiKit.Set(panel, "fovSlider", fovSlider);
             UiKit.Set(panel, "angleSlider", angleSlider);
             UiKit.Set(panel, "container", UiKit.Add<RectTransform>("container", root));
-            var editor = Jobs6Kit.Get(typeof(CamerasGroupEditor), "SingltInstance");
+            var editor = UiKit.Get(typeof(CamerasGroupEditor), "SingltInstance");
             try
             {
                 root.SetActive(true);
                 EngineLoop.RunFrame(0.02f);
-                Assert.Same(panel, Jobs6Kit.Get(typeof(CamerasGroupEditor), "UIRoot"));
+                Assert.Same(panel, UiKit.Get(typeof(CamerasGroupEditor), "UIRoot"));
                 Assert.Equal(160, panel.RT.width);
                 Assert.False(buttons.gameObject.activeSelf);
 
@@ -61,10 +61,10 @@ namespace Jobs6
             }
             finally
             {
-                var ui = (Component)Jobs6Kit.Get(editor, "uiObj");
-                if (ui) Object.DestroyImmediate(((Camera)Jobs6Kit.Get(ui, "targetCamera")).gameObject);
-                Jobs6Kit.Set(editor, "uiRoot", null);
-                Jobs6Kit.Set(editor, "uiObj", null);
+                var ui = (Component)UiKit.Get(editor, "uiObj");
+                if (ui) Object.DestroyImmediate(((Camera)UiKit.Get(ui, "targetCamera")).gameObject);
+                UiKit.Set(editor, "uiRoot", null);
+                UiKit.Set(editor, "uiObj", null);
                 Object.DestroyImmediate(root);
             }
         }

@@ -30,8 +30,8 @@ namespace Jobs6
                 var configType = typeof(Timeline_Camera).GetNestedType("CameraConfigFile", BindingFlags.NonPublic);
                 var config = Activator.CreateInstance(configType, Path.Combine(work.Dir, "CameraGroups.json"));
                 var detail = new Timeline_Camera.FlagsDetail { time = 2, type = CameraFlag.Flash };
-                Jobs6Kit.Set(config, "flags", new List<Timeline_Camera.FlagsDetail> { detail });
-                Jobs6Kit.Set(timeline, "m_Config", config);
+                UiKit.Set(config, "flags", new List<Timeline_Camera.FlagsDetail> { detail });
+                UiKit.Set(timeline, "m_Config", config);
                 var go = new GameObject("marker", typeof(RectTransform));
                 go.SetActive(false);
                 go.transform.SetParent(host.transform, false);
@@ -39,7 +39,7 @@ namespace Jobs6
                 UiKit.Set(marker, "images", new Image[] { UiKit.Add<Image>("undefine", go), UiKit.Add<Image>("roam", go), UiKit.Add<Image>("flash", go) });
                 try
                 {
-                    Jobs6Kit.Call(marker, "SetReference", detail, timeline);
+                    UiKit.Call(marker, "SetReference", detail, timeline);
                     Assert.Equal(CameraFlag.Flash, marker.Flag);
                     var px = Player.Time2AnchoredPosition;
                     marker.Rect.anchoredPosition = new Vector2((2 + Player.Offset) * px, 7);
@@ -60,7 +60,7 @@ namespace Jobs6
                     Assert.Equal(3f, detail.time, 3);
 
                     // 初始位置锁定: 拖不动
-                    Jobs6Kit.Call(marker, "SetLock", true);
+                    UiKit.Call(marker, "SetLock", true);
                     marker.OnBeginDrag(Drag(0, 0));
                     marker.OnDrag(Drag(px, 0));
                     marker.OnEndDrag(Drag(px, 0));

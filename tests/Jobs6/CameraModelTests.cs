@@ -17,25 +17,25 @@ namespace Jobs6
             var key = new Timeline_Camera.FlagsDetail { position = new Vector3(1, 2, 3), rotation = Quaternion.Euler(0, 90, 0) };
             try
             {
-                Jobs6Kit.Call(model, "bind", key);
-                Jobs6Kit.Call(model, "UpdatePosition");
+                UiKit.Call(model, "bind", key);
+                UiKit.Call(model, "UpdatePosition");
                 Assert.Equal(key.position, model.transform.position);
 
                 model.Show();
                 Assert.False(lens.enabled);
-                Jobs6Kit.Set(typeof(Timeline_CameraFlagVisibleModel), "HideCamera3DModelRunning", false);
+                UiKit.Set(typeof(Timeline_CameraFlagVisibleModel), "HideCamera3DModelRunning", false);
                 model.Show();
                 Assert.True(lens.enabled && model.isVisible);
 
                 model.transform.position = new Vector3(4, 5, 6);
-                Jobs6Kit.Set(timeline, "isDirty", false);
-                Jobs6Kit.Call(model, "Flush");
+                UiKit.Set(timeline, "isDirty", false);
+                UiKit.Call(model, "Flush");
                 Assert.Equal(new Vector3(4, 5, 6), key.position);
-                Assert.True((bool)Jobs6Kit.Get(timeline, "isDirty"));
+                Assert.True((bool)UiKit.Get(timeline, "isDirty"));
             }
             finally
             {
-                Jobs6Kit.Set(typeof(Timeline_CameraFlagVisibleModel), "HideCamera3DModelRunning", true);
+                UiKit.Set(typeof(Timeline_CameraFlagVisibleModel), "HideCamera3DModelRunning", true);
                 Object.DestroyImmediate(model.gameObject);
                 Object.DestroyImmediate(host);
             }

@@ -24,7 +24,7 @@ namespace Jobs6
                 try
                 {
                     layer.PrecheckComponents();
-                    Jobs6Kit.Call(layer, "OnCreateNew");
+                    UiKit.Call(layer, "OnCreateNew");
                     var profile = layer.File;
                     layer.Component.OnSaveFlush();
                     var json = File.ReadAllText(profile.Path);
@@ -36,7 +36,7 @@ namespace Jobs6
                     File.Delete(profile.Path);
                     layer.Component.OnSaveFlush();
                     Assert.False(File.Exists(profile.Path));
-                    Jobs6Kit.Set(layer, "changes", 5);
+                    UiKit.Set(layer, "changes", 5);
                     layer.Component.OnSaveFlush();
                     Assert.True(File.Exists(profile.Path));
 
@@ -47,7 +47,7 @@ namespace Jobs6
                 }
                 finally
                 {
-                    Jobs6Kit.Call(typeof(Player), "UnRegisterObject", Jobs6Kit.Get(layer, "animator"));
+                    UiKit.Call(typeof(Player), "UnRegisterObject", UiKit.Get(layer, "animator"));
                     Object.DestroyImmediate(go);
                 }
             }

@@ -17,9 +17,9 @@ namespace Jobs6
         {
             EditorAssets.Put();
             var data = Resources.Load("Data/Data");
-            var oldPrefabs = Jobs6Kit.Get(data, "NamedPrefabs");
+            var oldPrefabs = UiKit.Get(data, "NamedPrefabs");
             var mesh = new GameObject("placeCharacterMesh");
-            Jobs6Kit.Set(data, "NamedPrefabs", new[] { mesh });
+            UiKit.Set(data, "NamedPrefabs", new[] { mesh });
             var cam = new GameObject("Main Camera") { tag = "MainCamera" };
             cam.AddComponent<Camera>();
             cam.transform.position = new Vector3(0, 10, -10);
@@ -65,7 +65,7 @@ namespace Jobs6
                 Input.mousePosition = Vector3.zero;
                 EngineLoop.RunFrame(0.02f);
                 foreach (var h in Object.FindObjectsOfType<CharacterDeployHelper>()) Object.DestroyImmediate(h.gameObject);
-                Jobs6Kit.Set(data, "NamedPrefabs", oldPrefabs);
+                UiKit.Set(data, "NamedPrefabs", oldPrefabs);
                 Object.DestroyImmediate(mesh);
                 Object.DestroyImmediate(cam);
             }

@@ -100,7 +100,7 @@ namespace Jobs6
             }
             finally
             {
-                Jobs6Kit.Set(typeof(ColorPickerHDR), "activeHDR", null);
+                UiKit.Set(typeof(ColorPickerHDR), "activeHDR", null);
                 Object.DestroyImmediate(canvas);
             }
         }

@@ -21,7 +21,7 @@ namespace Jobs6
 
         static void Cut(RoleNaviPath_2_0 path, float begin, float end)
         {
-            Jobs6Kit.Call(Jobs6Kit.Type("Vision.MovieDirector.Role.AI.RoleNaviPath_2_0_Editor"), "CutTo", path, begin, end);
+            UiKit.Call(UiKit.Type("Vision.MovieDirector.Role.AI.RoleNaviPath_2_0_Editor"), "CutTo", path, begin, end);
         }
 
         [Fact]

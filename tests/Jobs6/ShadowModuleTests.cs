@@ -44,21 +44,21 @@ namespace Jobs6
                 mat.SetFloat("_UnderlayOffsetX", 0);
                 mat.SetFloat("_UnderlayOffsetY", -0.5f);
                 mat.SetColor("_UnderlayColor", Color.blue);
-                Jobs6Kit.Call(module, "SetTargetMaterial", mat);
+                UiKit.Call(module, "SetTargetMaterial", mat);
                 Assert.Equal(270f, angle.Value, 2);
                 Assert.Equal(0.5f, distance.Value, 4);
                 Assert.Equal(Color.blue, swatch.color);
 
-                ((Slider)Jobs6Kit.Get(angle, "slider")).value = 90;
+                ((Slider)UiKit.Get(angle, "slider")).value = 90;
                 Assert.Equal(0f, mat.GetFloat("_UnderlayOffsetX"), 4);
                 Assert.Equal(0.5f, mat.GetFloat("_UnderlayOffsetY"), 4);
-                ((Slider)Jobs6Kit.Get(distance, "slider")).value = 0.2f;
+                ((Slider)UiKit.Get(distance, "slider")).value = 0.2f;
                 Assert.Equal(0.2f, mat.GetFloat("_UnderlayOffsetY"), 4);
 
                 // 超过 1 的偏移读成距离 1, 角度照旧 (第一象限 45°)
                 mat.SetFloat("_UnderlayOffsetX", 3);
                 mat.SetFloat("_UnderlayOffsetY", 3);
-                Jobs6Kit.Call(module, "SetTargetMaterial", mat);
+                UiKit.Call(module, "SetTargetMaterial", mat);
                 Assert.Equal(1f, distance.Value, 4);
                 Assert.Equal(45f, angle.Value, 2);
             }

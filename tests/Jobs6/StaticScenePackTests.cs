@@ -19,7 +19,7 @@ namespace Jobs6
                 editor.root = root.AddComponent<VisionStaticObject>();
                 try
                 {
-                    Assert.False((bool)Jobs6Kit.Call(editor, "hasToSave"));
+                    Assert.False((bool)UiKit.Call(editor, "hasToSave"));
                     var tree = Path.Combine(work.Dir, "tree.obj");
                     var rock = Path.Combine(work.Dir, "rock.obj");
                     File.WriteAllText(tree, "v 0 0 0");
@@ -30,15 +30,15 @@ namespace Jobs6
                     {
                         var model = new GameObject("model").AddComponent<VisionStaticSceneElement>();
                         model.transform.SetParent(parent.transform);
-                        Jobs6Kit.Call(model, "SetFile", file);
+                        UiKit.Call(model, "SetFile", file);
                     }
-                    var packed = (Stream)Jobs6Kit.Call(editor, "SaveToTemp");
+                    var packed = (Stream)UiKit.Call(editor, "SaveToTemp");
                     packed.Position = 0;
                     var zip = ZipFile.Read(packed);
                     var names = zip.Entries.Select(e => e.FileName).OrderBy(n => n).ToArray();
                     var md5 = new[] { tree, rock }.Select(ProjectSaver.CheckMD5NameForFile);
                     Assert.Equal(md5.Select(m => "dependence/" + m).Concat(new[] { "StaticScene.json" }).OrderBy(n => n), names);
-                    Assert.True((bool)Jobs6Kit.Call(editor, "hasToSave"));
+                    Assert.True((bool)UiKit.Call(editor, "hasToSave"));
                 }
                 finally
                 {

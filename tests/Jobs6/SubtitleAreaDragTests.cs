@@ -28,7 +28,7 @@ namespace Jobs6
             {
                 new VisionFileSrt();
                 var player = go.AddComponent<SubtitlePlayer>();
-                Jobs2Kit.Call(typeof(SubtitlePlayer), "Init", player);
+                UiKit.Call(player, "Init");
                 SubtitlePlayer.SrtSetting.PositionY = 200;
                 var area = go.transform.Find("[Area]");
                 var strip = area.gameObject.AddComponent<SubtitlePlayerEditor>();

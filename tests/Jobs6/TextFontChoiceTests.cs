@@ -21,7 +21,7 @@ namespace Jobs6
                 var prop = new GaldaNix_TextInfo(text);
                 int changed = 0;
                 prop.OnValueChanged += () => changed++;
-                Jobs6Kit.Call(prop, "SetFontFile", info);
+                UiKit.Call(prop, "SetFontFile", info);
                 var asset = text.font;
                 Assert.Equal("测试黑体", asset.name);
                 Assert.Equal(2048, asset.atlas.height);
@@ -29,15 +29,15 @@ namespace Jobs6
                 Assert.Equal(1, changed);
 
                 // 同一文件再选: 同一个字体资源; 存盘时按字体找回文件
-                Jobs6Kit.Call(prop, "SetFontFile", new UnityFontInfo { DisplayName = "别名", SourceFile = file });
+                UiKit.Call(prop, "SetFontFile", new UnityFontInfo { DisplayName = "别名", SourceFile = file });
                 Assert.Same(asset, text.font);
-                Assert.Equal(file, Jobs6Kit.Call(typeof(VisionFontCenter), "GetFontRefer", asset.sourceFontFile));
-                Assert.Equal(file, Jobs6Kit.Call(typeof(VisionFontCenter), "GetFontRefer", asset));
+                Assert.Equal(file, UiKit.Call(typeof(VisionFontCenter), "GetFontRefer", asset.sourceFontFile));
+                Assert.Equal(file, UiKit.Call(typeof(VisionFontCenter), "GetFontRefer", asset));
 
                 // 没有指定字体: 默认字体
                 var data = Resources.Load("Data/Data");
-                Assert.Same(Jobs6Kit.Get(data, "DefaultFont"), Jobs6Kit.Call(typeof(VisionFontCenter), "CreateFontByMd5", ""));
-                Assert.Equal(string.Empty, Jobs6Kit.Call(typeof(VisionFontCenter), "GetFontRefer", ScriptableObject.CreateInstance<TMP_FontAsset>()));
+                Assert.Same(UiKit.Get(data, "DefaultFont"), UiKit.Call(typeof(VisionFontCenter), "CreateFontByMd5", ""));
+                Assert.Equal(string.Empty, UiKit.Call(typeof(VisionFontCenter), "GetFontRefer", ScriptableObject.CreateInstance<TMP_FontAsset>()));
             }
             finally
             {

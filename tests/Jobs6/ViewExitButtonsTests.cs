@@ -7,9 +7,9 @@ namespace Jobs6
     [Collection("UnityEngine loop")]
     public class ViewExitButtonsTests
     {
-        static void Enable(string label, System.Action exit) => Jobs6Kit.Call(typeof(EditorViewManager), "EnableExitStyleButton", label, exit, "");
+        static void Enable(string label, System.Action exit) => UiKit.Call(typeof(EditorViewManager), "EnableExitStyleButton", label, exit, "");
 
-        static void Clear(string label, bool runExit) => Jobs6Kit.Call(typeof(EditorViewManager), "ClearExitStyleButton", label, runExit);
+        static void Clear(string label, bool runExit) => UiKit.Call(typeof(EditorViewManager), "ClearExitStyleButton", label, runExit);
 
         [Fact]
         public void AnEditingModePutsOneExitButtonUnderTheViewBarAndClosingItCanRunItsExit()
@@ -33,24 +33,24 @@ namespace Jobs6
                 var shown = bar.GetComponentsInChildren<EditorViewExitButton>();
                 var exit = Assert.Single(shown);
                 Assert.NotSame(template, exit);
-                Assert.True((bool)Jobs6Kit.Call(exit, "CheckLabel", "退出画布编辑器"));
+                Assert.True((bool)UiKit.Call(exit, "CheckLabel", "退出画布编辑器"));
 
                 // 关闭时可以顺带执行它的退出
                 Clear("退出画布编辑器", true);
                 Assert.Equal(1, canvasExits);
                 Assert.Equal(0, otherExits);
                 Assert.False(exit.gameObject.activeSelf);
-                Assert.Empty((System.Collections.IList)Jobs6Kit.Get(manager, "frontEvents"));
+                Assert.Empty((System.Collections.IList)UiKit.Get(manager, "frontEvents"));
 
                 Enable("退出镜头编辑", () => otherExits++);
                 Clear("退出镜头编辑", false);
                 Assert.Equal(0, otherExits);
-                Assert.Empty((System.Collections.IList)Jobs6Kit.Get(manager, "frontEvents"));
+                Assert.Empty((System.Collections.IList)UiKit.Get(manager, "frontEvents"));
             }
             finally
             {
                 Object.DestroyImmediate(bar);
-                Jobs6Kit.Call(typeof(EditorViewEvents), "Init");
+                UiKit.Call(typeof(EditorViewEvents), "Init");
             }
             // 没有视图栏时什么也不做
             Enable("退出", () => canvasExits++);

@@ -37,7 +37,7 @@ namespace Jobs6
                 Assert.Equal(Vector3.one, a.transform.localScale);
 
                 point.transform.position = new Vector3(0, 0, -5);
-                Jobs6Kit.Call(a, "Update");
+                UiKit.Call(a, "Update");
                 Assert.Equal(Vector3.zero, a.transform.localScale);
                 Assert.False(a.markAsClear());
 
@@ -59,7 +59,7 @@ namespace Jobs6
                 Assert.Equal(normal, ringB.color);
 
                 Object.DestroyImmediate(point);
-                Jobs6Kit.Call(a, "Update");
+                UiKit.Call(a, "Update");
                 Assert.True(a.markAsClear());
                 a.Enable();
                 Assert.False(a.markAsClear());
@@ -67,7 +67,7 @@ namespace Jobs6
             finally
             {
                 if (point) Object.DestroyImmediate(point);
-                Jobs6Kit.Set(typeof(w2sIndexField4RoleNavAgent), "lastActived", null);
+                UiKit.Set(typeof(w2sIndexField4RoleNavAgent), "lastActived", null);
                 Object.DestroyImmediate(a.gameObject);
                 Object.DestroyImmediate(b.gameObject);
                 Object.DestroyImmediate(cam);

@@ -30,8 +30,8 @@ namespace Jobs7
             var data = UnityEngine.Resources.Load("Data/Data");
             var textures = typeof(Vision.Config.EditorConfig).GetField("GlobalTextures", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
             if (textures.GetValue(data) == null) textures.SetValue(data, Array.CreateInstance(textures.FieldType.GetElementType(), 0));
-            var show = ((System.Collections.Generic.ICollection<ICanvasAnimateData>)Jobs0Kit.CallOn(typeof(CanvasAnimateDataUtil), null, "GetShowGraphicAnimates")).Single();
-            var exit = ((System.Collections.Generic.ICollection<ICanvasAnimateData>)Jobs0Kit.CallOn(typeof(CanvasAnimateDataUtil), null, "GetExitGraphicAnimates")).Single();
+            var show = ((System.Collections.Generic.ICollection<ICanvasAnimateData>)UiKit.Call(typeof(CanvasAnimateDataUtil), "GetShowGraphicAnimates")).Single();
+            var exit = ((System.Collections.Generic.ICollection<ICanvasAnimateData>)UiKit.Call(typeof(CanvasAnimateDataUtil), "GetExitGraphicAnimates")).Single();
             Assert.Equal("icanim_InstanceShow", show.GUID);
             Assert.IsType<icanim_InstanceShow>(show.sampleInstance);
             Assert.Equal(0.2f, show.sampleInstance.Length);

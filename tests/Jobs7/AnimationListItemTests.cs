@@ -22,7 +22,7 @@ namespace Jobs7
                 var wave = new AnimationInfo { Name = "挥手", Icon = "wave" };
                 item.SetItem(wave);
                 AnimationInfo clicked = null;
-                Jobs0Kit.Call(item, "SetCallback", (System.Action<AnimationInfo>)(a => clicked = a));
+                UiKit.Call(item, "SetCallback", (System.Action<AnimationInfo>)(a => clicked = a));
                 EngineLoop.RunFrame();
                 Assert.Equal("挥手", title.text);
                 Assert.Equal(0f, outline.color.a);

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,11 +15,11 @@ namespace Jobs7
             {
                 var graphic = go.AddComponent<VisionGraphicBehaviour>();
                 typeof(VisionGraphicBehaviour).GetProperty("referenceClip").SetValue(graphic, new TextClip { start = 1, end = 5 });
-                var steps = (System.Collections.Generic.List<ICanvasAnimate>)Jobs0Kit.Call(graphic, "GetAnimatesFullList");
+                var steps = (System.Collections.Generic.List<ICanvasAnimate>)UiKit.Call(graphic, "GetAnimatesFullList");
                 var spans = steps.ToArray();
                 Assert.Equal(new[] { 0f, 1f, 1.2f, 4.8f, 5f }, spans.Select(s => s.StartTime));
 
-                Jobs0Kit.Call(graphic, "UpdateAnimateInfo", 2f, 8f, 0.5f, 1f);
+                UiKit.Call(graphic, "UpdateAnimateInfo", 2f, 8f, 0.5f, 1f);
                 Assert.Same(spans[0], steps[0]);
                 Assert.Equal(new[] { 0f, 2f, 2.5f, 7f, 8f }, spans.Select(s => s.StartTime));
                 Assert.Equal(new[] { 2f, 0.5f, 4.5f, 1f, 65535f }, spans.Select(s => s.Length));

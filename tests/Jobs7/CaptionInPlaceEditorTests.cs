@@ -37,7 +37,7 @@ namespace Jobs7
                 Assert.Equal((new Vector2(100, 50) + new Vector2(-5, 5)) / scale, box.anchoredPosition);
                 Assert.Equal((new Vector2(200, 20) + new Vector2(0, 10)) / scale, box.sizeDelta);
 
-                Jobs0Kit.Call(editor, "TryUpdateTxt", "一行\n两行\n三行");
+                UiKit.Call(editor, "TryUpdateTxt", "一行\n两行\n三行");
                 Assert.Equal("一行\n两行\n三行", caption.text);
                 Assert.Equal(200f, rect.sizeDelta.x);
                 Assert.True(rect.sizeDelta.y > 20);
@@ -59,7 +59,7 @@ namespace Jobs7
         [InlineData("粗体", "", true)]
         public void AStyleCountsAsAppliedOnlyWhenItsTagWrapsTheWholeText(string text, string tag, bool wrapped)
         {
-            Assert.Equal(wrapped, (bool)Jobs0Kit.CallOn(typeof(ScreenAreaTextEditor), null, "SealWith", text, tag));
+            Assert.Equal(wrapped, (bool)UiKit.Call(typeof(ScreenAreaTextEditor), "SealWith", text, tag));
         }
     }
 }

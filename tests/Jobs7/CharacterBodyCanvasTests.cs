@@ -26,7 +26,7 @@ namespace Jobs7
                 var character = role.AddComponent<CharacterBehaviour>();
                 character.enabled = false;
                 var follow = role.AddComponent<CharacterBodyFollowCanvas>();
-                Jobs0Kit.Call(follow, "SetCharacter", character);
+                UiKit.Call(follow, "SetCharacter", character);
                 EngineLoop.RunFrame();
                 EngineLoop.RunFrame();
 

@@ -27,19 +27,19 @@ namespace Jobs7
                     var name = Add<InputField>("characterNameField");
                     var expand = Add<Button>("expandButton");
                     var character = role.AddComponent<CharacterBehaviour>();
-                    var file = (VisionFileCharacter)Jobs0Kit.CallOn(typeof(VisionFileCharacter), null, "CreateEmpty");
+                    var file = (VisionFileCharacter)UiKit.Call(typeof(VisionFileCharacter), "CreateEmpty");
                     UiKit.Set(character, "referenceFile", file);
                     typeof(VisionFileCharacter).GetProperty("Role").SetValue(file, character);
 
-                    Jobs0Kit.Call(track, "SetController", character);
+                    UiKit.Call(track, "SetController", character);
                     Assert.Same(track, character.ReferenceTimeline);
                     Assert.Equal("charater_小明", track.name);
                     Assert.Equal("小明", name.text);
-                    Assert.Null(Jobs2Kit.Get(typeof(TimelineCharacter), "motion_sec", track));
+                    Assert.Null(UiKit.Get(track, "motion_sec"));
                     var rect = (RectTransform)row.transform;
                     Assert.Equal(113f, rect.sizeDelta.y);
 
-                    Jobs0Kit.Call(track, "expandChannels");
+                    UiKit.Call(track, "expandChannels");
                     Assert.Equal(31f, rect.sizeDelta.y);
                     Assert.False(motion.gameObject.activeSelf);
                     Assert.Equal(90f, expand.transform.localEulerAngles.z, 3);

@@ -25,7 +25,7 @@ namespace Jobs7
             return clip;
         }
 
-        static void SetItem(TimelineContentClip clip, ContentRange range) => Jobs0Kit.Call(clip, "SetItem", range, null);
+        static void SetItem(TimelineContentClip clip, ContentRange range) => UiKit.Call(clip, "SetItem", range, null);
 
         [Fact]
         public void AContentBlockSitsAtItsTimeTakesItsTypesColourAndItsDurationFieldMovesOnlyTheEnd()
@@ -40,7 +40,7 @@ namespace Jobs7
                 Assert.Equal((1 + Player.Offset) * scale, rect.anchoredPosition.x, 3);
                 Assert.Equal(2 * scale, rect.sizeDelta.x, 3);
                 Assert.Equal(Color.red, sound.GetComponent<Image>().color);
-                Assert.Equal("雨声", ((Text)Jobs2Kit.Get(typeof(TimelineContentClip), "txt", sound)).text);
+                Assert.Equal("雨声", ((Text)UiKit.Get(sound, "txt")).text);
 
                 var props = sound.GetProperties();
                 Assert.Equal(2f, ((GaldaNix_float)props[1]).Value, 3);
@@ -51,7 +51,7 @@ namespace Jobs7
                 var text = Block(row, "localaudioclip", Color.red);
                 SetItem(text, new TextClip { start = 0, end = 0.001f });
                 Assert.Equal(Color.gray, text.GetComponent<Image>().color);
-                Assert.Equal("未输入文本", ((Text)Jobs2Kit.Get(typeof(TimelineContentClip), "txt", text)).text);
+                Assert.Equal("未输入文本", ((Text)UiKit.Get(text, "txt")).text);
                 Assert.Equal(Vision.MovieDirector.Editor.Setting.TimelineClipMiniwidth, ((RectTransform)text.transform).sizeDelta.x, 3);
                 Assert.Equal(0.001f, text.Clip.end, 4);
             }

@@ -45,8 +45,8 @@ namespace Jobs7
             }
             finally
             {
-                Jobs0Kit.Call(project, "SetFadeIn", fadeIn);
-                Jobs0Kit.Call(project, "SetFadeOut", fadeOut);
+                UiKit.Call(project, "SetFadeIn", fadeIn);
+                UiKit.Call(project, "SetFadeOut", fadeOut);
                 registered.SetValue(null, before);
                 Object.DestroyImmediate(panel.gameObject);
             }

@@ -17,7 +17,7 @@ namespace Jobs7
                 UiKit.Set(box, "InputField", UiKit.Add<InputField>("input", box.gameObject));
                 UiKit.Set(box, "Slider", slider);
                 EngineLoop.RunFrame();
-                Jobs0Kit.Call(box, "SetRange", 10f, 2f);
+                UiKit.Call(box, "SetRange", 10f, 2f);
                 Assert.Equal((2f, 10f), (slider.minValue, slider.maxValue));
                 box.SetValue(20);
                 Assert.Equal(10f, box.Value);

@@ -16,12 +16,12 @@ namespace Jobs7
                 eye.AddComponent<Camera>().depth = -100;
                 eye.transform.position = new Vector3(0, 20, 0);
                 var hit = new RaycastHit { point = Vector3.zero, normal = Vector3.up };
-                Jobs0Kit.CallOn(typeof(Editor3D_RolePath), null, "UpdateNavPointLocation", marker, hit);
+                UiKit.Call(typeof(Editor3D_RolePath), "UpdateNavPointLocation", marker, hit);
                 Assert.Equal(new Vector3(0, 1, 0), marker.transform.position);
                 Assert.True(Vector3.Distance(Vector3.down, marker.transform.up) < 1e-4f);
 
                 hit = new RaycastHit { point = new Vector3(0, 10, 0), normal = Vector3.right };
-                Jobs0Kit.CallOn(typeof(Editor3D_RolePath), null, "UpdateNavPointLocation", marker, hit);
+                UiKit.Call(typeof(Editor3D_RolePath), "UpdateNavPointLocation", marker, hit);
                 Assert.Equal(new Vector3(0.5f, 10, 0), marker.transform.position);
             }
             finally

@@ -17,16 +17,16 @@ namespace Jobs7
                 var track = row.AddComponent<Timeline_SubtitleAudio>();
                 var source = new GameObject("source").AddComponent<VisionAudioSource>();
                 source.transform.SetParent(row.transform);
-                Jobs0Kit.Call(source, "Init", track);
+                UiKit.Call(source, "Init", track);
                 source.Prepare();
                 UiKit.Set(track, "vAudioSource", source);
                 UiKit.Set(track, "loadedTTSAudio", AudioClip.Create("speech", 5 * 8000, 1, 8000, false));
 
                 var block = UiKit.Add<Timeline_SubtitleAudioClip>("block", row);
                 UiKit.Set(block, "txtcomponent", UiKit.Add<Text>("text", block.gameObject));
-                Jobs0Kit.Call(block, "SetParent", track);
+                UiKit.Call(block, "SetParent", track);
                 var speech = new TTSAudioClip { start = 2, end = 7, content = "你好" };
-                Jobs0Kit.Call(block, "SetReference", speech);
+                UiKit.Call(block, "SetReference", speech);
                 Assert.Equal(5 * Player.Time2AnchoredPosition, ((RectTransform)block.transform).sizeDelta.x, 3);
 
                 var props = block.GetProperties();

@@ -39,7 +39,7 @@ namespace Jobs7
             try
             {
                 var player = srt.AddComponent<SubtitlePlayer>();
-                Jobs2Kit.Call(typeof(SubtitlePlayer), "Init", player);
+                UiKit.Call(player, "Init");
                 panel.SetActive(false);
                 var drawer = panel.AddComponent<HiePropertties_SubtitleDrawer>();
                 var list = UiKit.Add<GridLayoutCustom>("list", panel);
@@ -57,14 +57,14 @@ namespace Jobs7
                 lines.Add(new Subtitle { start = 6, end = 8, content = "三" });
                 lines.Add(new Subtitle { start = 0, end = 2, content = "一" });
                 lines.Add(new Subtitle { start = 3, end = 5, content = "二" });
-                Jobs0Kit.Call(drawer, "Refresh");
+                UiKit.Call(drawer, "Refresh");
                 EngineLoop.RunFrame();
 
                 Assert.Equal(new[] { "一", "二", "三" }, lines.Select(l => l.content));
                 Assert.Equal(new[] { 1, 2, 3 }, lines.Select(l => l.index));
                 HiePropertties_SubtitleDrawerClip[] Shown()
                 {
-                    var ds = Jobs2Kit.Get(typeof(HiePropertties_SubtitleDrawer), "ds", drawer);
+                    var ds = UiKit.Get(drawer, "ds");
                     return ((IEnumerable<HiePropertties_SubtitleDrawerClip>)ds.GetType().GetField("alreadyDisplay").GetValue(ds)).ToArray();
                 }
                 var shown = Shown();
@@ -74,7 +74,7 @@ namespace Jobs7
 
                 // a lone line may run from 0 to the end of the film
                 lines.RemoveRange(1, 2);
-                Jobs0Kit.Call(drawer, "Refresh");
+                UiKit.Call(drawer, "Refresh");
                 EngineLoop.RunFrame();
                 var lone = Shown().Single();
                 Assert.Equal((0f, (float)Player.CaptureMaxLength), (lone.minTime, lone.maxTime));

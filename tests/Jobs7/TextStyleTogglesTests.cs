@@ -47,9 +47,9 @@ namespace Jobs7
                 toggles["align_right"].isOn = true;
                 Assert.Equal(new[] { (int)TextAlignmentOptions.TopRight }, aligns);
                 // a shown text's alignment lights its toggle; one with no toggle is still taken
-                Jobs0Kit.Call(panel, "SetAlign", TextAlignmentOptions.Top);
+                UiKit.Call(panel, "SetAlign", TextAlignmentOptions.Top);
                 Assert.True(toggles["align_center"].isOn);
-                Jobs0Kit.Call(panel, "SetAlign", TextAlignmentOptions.BottomLeft);
+                UiKit.Call(panel, "SetAlign", TextAlignmentOptions.BottomLeft);
                 Assert.Equal((int)TextAlignmentOptions.BottomLeft, panel.Align);
                 Assert.Equal(3, aligns.Count);
             }

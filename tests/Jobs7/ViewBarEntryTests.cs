@@ -17,8 +17,8 @@ namespace Jobs7
             var managerObject = new GameObject("view manager", typeof(RectTransform));
             var bar = new GameObject("view bar", typeof(RectTransform));
             int ran = 0;
-            var events = Jobs2Kit.Type("Global").GetProperty("Event", BindingFlags.Public | BindingFlags.Static).GetValue(null);
-            Jobs0Kit.Call(events, "AddEvent", "jobs7-camera-view", (System.Action)(() => ran++));
+            var events = UiKit.Type("Global").GetProperty("Event", BindingFlags.Public | BindingFlags.Static).GetValue(null);
+            UiKit.Call(events, "AddEvent", "jobs7-camera-view", (System.Action)(() => ran++));
             try
             {
                 managerObject.SetActive(false);
@@ -45,9 +45,9 @@ namespace Jobs7
             }
             finally
             {
-                Jobs0Kit.CallOn(typeof(EditorViewManager), null, "SetActiveState", state);
+                UiKit.Call(typeof(EditorViewManager), "SetActiveState", state);
                 managerField.SetValue(null, null);
-                Jobs0Kit.Call(events, "RemoveEvent", "jobs7-camera-view");
+                UiKit.Call(events, "RemoveEvent", "jobs7-camera-view");
                 Object.DestroyImmediate(bar);
                 Object.DestroyImmediate(managerObject);
             }

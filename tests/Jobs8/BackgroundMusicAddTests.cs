@@ -14,14 +14,14 @@ namespace Jobs8
         {
             var u = typeof(backgroundMusicUtility);
             var names = new[] { "setting", "floatBar", "listPanel", "floatButton" };
-            var kept = names.Select(n => Kit.Get(u, n)).ToArray();
+            var kept = names.Select(n => UiKit.Get(u, n)).ToArray();
             var project = Vision.MovieDirector.Editor.Project;
             var music = project.bgmAudios.ToList();
             var panels = new GameObject("bgm panels");
             panels.SetActive(false);
-            Kit.Set(u, "setting", panels.AddComponent<backgroundMusicSetting>());
-            Kit.Set(u, "floatBar", panels.AddComponent<backgroundMusicFloatingBar>());
-            Kit.Set(u, "listPanel", panels.AddComponent<backgroundMusicList>());
+            UiKit.Set(u, "setting", panels.AddComponent<backgroundMusicSetting>());
+            UiKit.Set(u, "floatBar", panels.AddComponent<backgroundMusicFloatingBar>());
+            UiKit.Set(u, "listPanel", panels.AddComponent<backgroundMusicList>());
             var corner = UiKit.Add<backgroundMusicQuickButton>("bgm button");
             corner.gameObject.AddComponent<Image>();
             UiKit.Set(corner, "button", corner.gameObject.AddComponent<Button>());
@@ -31,7 +31,7 @@ namespace Jobs8
             {
                 project.bgmAudios.Clear();
                 Kit.Frames(1);
-                Assert.Same(corner, Kit.Get(u, "floatButton"));
+                Assert.Same(corner, UiKit.Get(u, "floatButton"));
                 Assert.False(corner.gameObject.activeSelf);
                 Assert.Equal(new Vector2(-306, -156), corner.Rect.anchoredPosition);
 
@@ -46,7 +46,7 @@ namespace Jobs8
 
                 // 删掉最后一首: 角上的按钮缩到六成后隐藏
                 File.Delete(ProjectSaver.md52LocalFile(bgm.md5));
-                Kit.Call(u, "Delete", bgm);
+                UiKit.Call(u, "Delete", bgm);
                 Kit.Frames(60);
                 Assert.False(corner.gameObject.activeSelf);
                 Assert.Equal(Vector3.one * 0.6f, corner.transform.localScale);
@@ -57,7 +57,7 @@ namespace Jobs8
                 project.bgmAudios.Clear();
                 project.bgmAudios.AddRange(music);
                 backgroundMusicUtility.Clear();
-                for (int i = 0; i < names.Length; i++) Kit.Set(u, names[i], kept[i]);
+                for (int i = 0; i < names.Length; i++) UiKit.Set(u, names[i], kept[i]);
                 Kit.Destroy(panels, corner);
                 File.Delete(file);
             }

@@ -17,8 +17,8 @@ namespace Jobs8
             var holder = UiKit.Add<SingleInstanceSpriteHolder>("holder");
             var highlight = UiKit.Add<Image>("highlight", holder.gameObject);
             var pair = Activator.CreateInstance(typeof(SingleInstanceSpriteHolder).GetNestedType("Pair", System.Reflection.BindingFlags.NonPublic));
-            Kit.Set(pair, "ItemName", "editorableclip");
-            Kit.Set(pair, "Image", highlight);
+            UiKit.Set(pair, "ItemName", "editorableclip");
+            UiKit.Set(pair, "Image", highlight);
             var items = Array.CreateInstance(pair.GetType(), 1);
             items.SetValue(pair, 0);
             UiKit.Set(holder, "Items", items);
@@ -26,7 +26,7 @@ namespace Jobs8
             clips.SetActive(false);
             var subtitle = UiKit.Add<Timeline_SubtitleClip>("subtitle", clips);
             var content = UiKit.Add<TimelineContentClip>("content", clips);
-            void State(Timeline_Clip c, bool on) => Kit.Call(hover, "UpdateState", c, on, c.State);
+            void State(Timeline_Clip c, bool on) => UiKit.Call(hover, "UpdateState", c, on, c.State);
             try
             {
                 Kit.Frames(1);
@@ -43,7 +43,7 @@ namespace Jobs8
                 State(subtitle, true);
                 Assert.Same(content.transform, highlight.transform.parent);
                 content.State.isDraging = false;
-                Kit.Call(hover, "processing");
+                UiKit.Call(hover, "processing");
                 Assert.Same(subtitle, hover.LastActived);
                 Assert.Same(subtitle.transform, highlight.transform.parent);
             }

@@ -49,7 +49,7 @@ namespace Jobs8
             {
                 Kit.Destroy(points);
                 Kit.Destroy(readout, camera, sceneRect);
-                Kit.Set(typeof(SingleInstanceMesureDistanceGrahpic), "instance", null);
+                UiKit.Set(typeof(SingleInstanceMesureDistanceGrahpic), "instance", null);
             }
         }
     }

@@ -32,7 +32,7 @@ namespace Jobs8
                 mat.SetColor("_GlowColor", Color.green);
                 mat.SetFloat("_GlowOffset", -0.5f);
                 mat.SetFloat("_GlowOuter", 0.25f);
-                Kit.Call(module, "SetTargetMaterial", mat);
+                UiKit.Call(module, "SetTargetMaterial", mat);
                 Assert.Equal(Color.green, root.transform.Find("swatch").GetComponent<Image>().color);
                 Assert.Equal((-0.5f, 0.25f), (fields["Offset"].Value, fields["Outer"].Value));
                 Assert.Equal(-0.5f, mat.GetFloat("_GlowOffset"));

@@ -2,13 +2,9 @@ using System;
 
 namespace Jobs8
 {
-    // Jobs6's kit reaches private members; this names it once for Jobs8 and runs frames.
+    // Runs frames, wires serialized children and destroys what a test made.
     static class Kit
     {
-        public static object Call(object target, string name, params object[] args) => Jobs6.Jobs6Kit.Call(target, name, args);
-        public static object Get(object target, string name) => Jobs6.Jobs6Kit.Get(target, name);
-        public static void Set(object target, string name, object value) => Jobs6.Jobs6Kit.Set(target, name, value);
-
         // Frames of 0.02 s, n of them or until done (at most 20 s).
         public static void Frames(int n, Func<bool> done = null)
         {

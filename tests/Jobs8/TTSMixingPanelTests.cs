@@ -30,10 +30,10 @@ namespace Jobs8
                 toggle.isOn = false;
                 Assert.False(setting.AutoConfigSubtitleWhileTTSGen);
 
-                Kit.Set(config, "activedSpecker", new TTSSpecker { name = "云希" });
-                Kit.Call(panel, "CheckVoice", (System.Action<bool>)answers.Add);
+                UiKit.Set(config, "activedSpecker", new TTSSpecker { name = "云希" });
+                UiKit.Call(panel, "CheckVoice", (System.Action<bool>)answers.Add);
                 Assert.False(panel.gameObject.activeSelf);
-                Kit.Call(panel, "ConfigTTS", (System.Action<bool>)answers.Add);
+                UiKit.Call(panel, "ConfigTTS", (System.Action<bool>)answers.Add);
                 config.onPanelClosed.Invoke(false);
                 Assert.Equal(new[] { true, false }, answers);
             }

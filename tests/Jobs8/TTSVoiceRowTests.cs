@@ -20,7 +20,7 @@ namespace Jobs8
             return ms.ToArray();
         }
 
-        static string SaveName(string url) => (string)Kit.Call(typeof(Player).Assembly.GetType("Global+Environment"), "GetSaveName", url);
+        static string SaveName(string url) => (string)UiKit.Call(typeof(Player).Assembly.GetType("Global+Environment"), "GetSaveName", url);
 
         [Fact]
         public void AVoiceRowShowsTheSpeakersNameAndPortraitAndPlaysItsAuditionFromTheDownloadedFile()

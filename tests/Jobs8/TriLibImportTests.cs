@@ -13,7 +13,7 @@ namespace Jobs8
         {
             var file = Path.GetTempFileName();
             File.WriteAllText(file, "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
-            var prefabs = (System.Collections.Generic.Dictionary<string, GameObject>)Kit.Get(typeof(Vision.MovieDirector.Editor.Importer), "loadedPrefabs");
+            var prefabs = (System.Collections.Generic.Dictionary<string, GameObject>)UiKit.Get(typeof(Vision.MovieDirector.Editor.Importer), "loadedPrefabs");
             var bar = UiKit.Add<VisionProgressBar>("progress");
             foreach (var f in new[] { "title", "message" }) Kit.Put<Text>(bar, f);
             Kit.Put<Slider>(bar, "progress");

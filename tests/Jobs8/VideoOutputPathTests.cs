@@ -26,8 +26,8 @@ namespace Jobs8
             // 没有分辨率和帧率选项: 用免费的默认 768x576, 25fps
             UiKit.Set(window, "fps", parts.AddComponent<VideoOutputWindowFPSProvider>());
             UiKit.Set(window, "resolution", parts.AddComponent<VideoOutputWindowResolutionProvider>());
-            Kit.Set(Kit.Get(window, "fps"), "FPSs", new VideoOutputWindowFPSProvider.frameRateToggle[0]);
-            Kit.Set(Kit.Get(window, "resolution"), "toggles", new VideoOutputWindowResolutionProvider.resolutionToggle[0]);
+            UiKit.Set(UiKit.Get(window, "fps"), "FPSs", new VideoOutputWindowFPSProvider.frameRateToggle[0]);
+            UiKit.Set(UiKit.Get(window, "resolution"), "toggles", new VideoOutputWindowResolutionProvider.resolutionToggle[0]);
             var info = parts.AddComponent<VideoOutputWindowOutputInfoProvider>();
             UiKit.Set(window, "info", info);
             var path = Kit.Put<InputField>(info, "fileDirInputField");
@@ -40,7 +40,7 @@ namespace Jobs8
                 Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "未命名工程 768x576@25fps.mp4"), path.text);
 
                 path.text = Path.Combine(dir, "take");
-                var config = (VideoOutputConfig)Kit.Call(window, "CreateConfig");
+                var config = (VideoOutputConfig)UiKit.Call(window, "CreateConfig");
                 Assert.Equal(Path.Combine(dir, "take.mp4"), config.outputDir);
                 Assert.True(Directory.Exists(dir));
                 Assert.Equal((768, 576, CaptureBase.FrameRate._25fps, VideoFormat.Mp4), (config.Width, config.Height, config.frameRate, config.videoType));

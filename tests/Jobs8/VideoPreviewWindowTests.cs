@@ -21,11 +21,11 @@ namespace Jobs8
             player.source = VideoSource.Url;
             try
             {
-                Kit.Call(window, "Init");
+                UiKit.Call(window, "Init");
                 Assert.Equal((320, 180), (player.targetTexture.width, player.targetTexture.height));
                 Assert.Same(player.targetTexture, window.displayer.texture);
                 bool applied = false;
-                Kit.Call(window, "ApplyConfig", new TelvarelAssetInfo { name = "海浪" }, "file:///tmp/wave.mp4", (System.Action)(() => applied = true));
+                UiKit.Call(window, "ApplyConfig", new TelvarelAssetInfo { name = "海浪" }, "file:///tmp/wave.mp4", (System.Action)(() => applied = true));
                 Kit.Frames(1);
                 Assert.Equal(("海浪 - 预览", "file:///tmp/wave.mp4"), (window.Title, player.url));
                 Assert.True(!play.gameObject.activeSelf && pause.gameObject.activeSelf);

@@ -26,14 +26,14 @@ namespace Jobs9
                 {
                     var image = UiKit.Add<VisionImageBehaviour>("image", go);
                     typeof(VisionGraphicBehaviour).GetProperty("referenceClip").SetValue(image, new TextClip { GUID = "image-1", start = 1, end = 5 });
-                    ((List<VisionImageBehaviour>)Kit.Get(layer, "images")).Add(image);
+                    ((List<VisionImageBehaviour>)UiKit.Get(layer, "images")).Add(image);
                     go.SetActive(true);
                     // the graphics list is gathered once a frame
                     Kit.Frames();
                     Assert.True(layer.Visible && image.gameObject.activeSelf);
 
                     // the graphic's first step keeps it hidden until its clip starts
-                    var standby = ((List<ICanvasAnimate>)Kit.Call(image, "GetAnimatesFullList"))[0];
+                    var standby = ((List<ICanvasAnimate>)UiKit.Call(image, "GetAnimatesFullList"))[0];
                     Assert.IsType<icanim_KeepInVisible>(standby);
                     standby.Seek(0.5f);
                     Assert.False(image.gameObject.activeSelf);
@@ -45,8 +45,8 @@ namespace Jobs9
                     Assert.Contains("(layer)", hide.ToString());
 
                     go.SetActive(true);
-                    Kit.Call(layer, "UpdateAnimateInfo", 2f, 10f, 1f, 1f);
-                    var before = (ICanvasAnimate)Kit.Get(layer, "CanvasInvisible");
+                    UiKit.Call(layer, "UpdateAnimateInfo", 2f, 10f, 1f, 1f);
+                    var before = (ICanvasAnimate)UiKit.Get(layer, "CanvasInvisible");
                     Assert.IsType<icanim_KeepCanvasInvisible>(before);
                     before.Seek(1f);
                     Assert.False(go.activeSelf);
@@ -55,7 +55,7 @@ namespace Jobs9
                 }
                 finally
                 {
-                    Kit.Call(typeof(Player), "UnRegisterObject", Kit.Get(layer, "animator"));
+                    UiKit.Call(typeof(Player), "UnRegisterObject", UiKit.Get(layer, "animator"));
                     CanvasLayerEditor.unRegister(layer);
                     Object.DestroyImmediate(go);
                 }

@@ -34,7 +34,7 @@ namespace Jobs9
         public void AnAnimationEntryKeepsTheClipNameAndShowsItsTranslation()
         {
             Kit.PutEditorData();
-            var words = (List<TalbevikCor.Tools.WordsTranslate>)Kit.Get(Resources.Load("Data/Data"), "Chinese");
+            var words = (List<TalbevikCor.Tools.WordsTranslate>)UiKit.Get(Resources.Load("Data/Data"), "Chinese");
             var idle = new TalbevikCor.Tools.WordsTranslate { Key = "idle", Words = "待机" };
             words.Add(idle);
             var entry = UiKit.Add<HieProperties_CharacterAnimationClips>("entry");
@@ -65,9 +65,9 @@ namespace Jobs9
                 style.SetFloat("_OutlineWidth", 0.3f);
                 var preset = new ResourceContentFontPreset(style);
                 var font = new Font("Hei");
-                Kit.Call(entry, "setTextPreset", preset, font);
+                UiKit.Call(entry, "setTextPreset", preset, font);
                 PropertyPop_TextStyleSelectionsClip clicked = null;
-                Kit.Set(entry, "onClickNotify", (System.Action<PropertyPop_TextStyleSelectionsClip>)(c => clicked = c));
+                UiKit.Set(entry, "onClickNotify", (System.Action<PropertyPop_TextStyleSelectionsClip>)(c => clicked = c));
                 EngineLoop.RunFrame();
                 Assert.Equal("金色描边", entry.name);
                 Assert.Same(text.font, entry.GetDisplayFontAsset());

@@ -19,8 +19,8 @@ namespace Jobs9
                 var box = go.AddComponent<UINumberBoxSliderF>();
                 box.valueSlider = UiKit.Add<Slider>("slider", go);
                 box.valueInputField = UiKit.Add<InputField>("text", go);
-                Kit.Set(box, "m_MaxValue", 10f);
-                Kit.Set(box, "m_DefaultValue", 4f);
+                UiKit.Set(box, "m_MaxValue", 10f);
+                UiKit.Set(box, "m_DefaultValue", 4f);
                 go.SetActive(true);
                 EngineLoop.RunFrame();
                 Assert.Equal((0f, 10f, 4f), (box.valueSlider.minValue, box.valueSlider.maxValue, box.valueSlider.value));

@@ -23,7 +23,7 @@ namespace Jobs9
             bool resumed = false;
             IEnumerator Wait() { yield return op; resumed = true; }
             TalbevikCor.Unity.CoroutineHelper.PushCoroutine(Wait());
-            ((Action<float>)Kit.Get(mixer, "m_ProgressHandler"))(0.4f);
+            ((Action<float>)UiKit.Get(mixer, "m_ProgressHandler"))(0.4f);
             for (int i = 0; i < 3; i++) EngineLoop.RunFrame(0.02f);
             Assert.Equal((0.4f, false, false), (op.progress, op.isDone, resumed));
 

@@ -59,10 +59,10 @@ namespace Jobs9
         [Fact]
         public void ResourceHashesAreDashedUpperHexAndRandomNamesUseOnlyTheGivenLetters()
         {
-            var tools = Jobs2Kit.Type("InternalTools");
+            var tools = UiKit.Type("InternalTools");
             Assert.Equal("A9-99-3E-36-47-06-81-6A-BA-3E-25-71-78-50-C2-6C-9C-D0-D8-9D",
-                Kit.Call(tools, "Get_SHA1", System.Text.Encoding.ASCII.GetBytes("abc")));
-            Assert.Matches("^[xy]{40}$", (string)Kit.Call(tools, "RandonString", 40, "xy"));
+                UiKit.Call(tools, "Get_SHA1", System.Text.Encoding.ASCII.GetBytes("abc")));
+            Assert.Matches("^[xy]{40}$", (string)UiKit.Call(tools, "RandonString", 40, "xy"));
         }
 
         [Fact]
@@ -79,8 +79,8 @@ namespace Jobs9
                 for (int i = 0; i < 2; i++)
                 {
                     object pair = items.GetValue(i);
-                    Kit.Set(pair, "ItemName", images[i].name);
-                    Kit.Set(pair, "Image", images[i]);
+                    UiKit.Set(pair, "ItemName", images[i].name);
+                    UiKit.Set(pair, "Image", images[i]);
                     items.SetValue(pair, i);
                 }
                 field.SetValue(holder, items);
@@ -100,7 +100,7 @@ namespace Jobs9
         {
             Jobs2Kit.PutEditorData();
             var data = Resources.Load("Data/Data");
-            var named = (UnityEngine.Object[])Kit.Get(data, "NamedAssets");
+            var named = (UnityEngine.Object[])UiKit.Get(data, "NamedAssets");
             var map = ScriptableObject.CreateInstance<CanvasLayerBuiltInMap>();
             map.name = "canvaslayerprefabs";
             var fallback = new GameObject("plain layer").AddComponent<CanvasLayerCustom>();
@@ -111,11 +111,11 @@ namespace Jobs9
                 var pairType = typeof(CanvasLayerBuiltInMap).GetNestedType("pair", BindingFlags.NonPublic);
                 var pairs = Array.CreateInstance(pairType, 1);
                 var pair = Activator.CreateInstance(pairType, true);
-                Kit.Set(pair, "name", "text");
-                Kit.Set(pair, "prefab", text);
+                UiKit.Set(pair, "name", "text");
+                UiKit.Set(pair, "prefab", text);
                 pairs.SetValue(pair, 0);
-                Kit.Set(map, "builtin", pairs);
-                Kit.Set(data, "NamedAssets", named.Concat(new[] { map }).ToArray());
+                UiKit.Set(map, "builtin", pairs);
+                UiKit.Set(data, "NamedAssets", named.Concat(new[] { map }).ToArray());
 
                 var factory = new CanvasLayerFactory().GetFactory("text");
                 Assert.Same(text, factory.GetCanvasLayer("text"));
@@ -126,7 +126,7 @@ namespace Jobs9
             }
             finally
             {
-                Kit.Set(data, "NamedAssets", named);
+                UiKit.Set(data, "NamedAssets", named);
                 Object.DestroyImmediate(fallback.gameObject);
                 if (text) Object.DestroyImmediate(text.gameObject);
             }

@@ -64,13 +64,13 @@ namespace Jobs9
                 var edge = UiKit.Add<EulerImage>("edge", ruler.gameObject);
                 UiKit.Set(ruler, "small", small);
                 UiKit.Set(ruler, "edge", edge);
-                Kit.Call(ruler, "SetUnit", 100.9f);
-                Assert.Equal(100f, (float)Kit.Get(small, "m_LineCount"), 3);
-                Assert.Equal(10f, (float)Kit.Get(edge, "m_LineCount"), 3);
-                Kit.Call(ruler, "SetUnit", 500f);
-                Assert.Equal(10000f / 130, (float)Kit.Get(small, "m_LineCount"), 3);
-                Kit.Call(ruler, "SetUnit", 5f);
-                Assert.Equal(10000f / 30, (float)Kit.Get(small, "m_LineCount"), 3);
+                UiKit.Call(ruler, "SetUnit", 100.9f);
+                Assert.Equal(100f, (float)UiKit.Get(small, "m_LineCount"), 3);
+                Assert.Equal(10f, (float)UiKit.Get(edge, "m_LineCount"), 3);
+                UiKit.Call(ruler, "SetUnit", 500f);
+                Assert.Equal(10000f / 130, (float)UiKit.Get(small, "m_LineCount"), 3);
+                UiKit.Call(ruler, "SetUnit", 5f);
+                Assert.Equal(10000f / 30, (float)UiKit.Get(small, "m_LineCount"), 3);
             }
             finally { Object.DestroyImmediate(ruler.gameObject); }
         }
@@ -82,11 +82,11 @@ namespace Jobs9
             try
             {
                 var prefab = UiKit.Add<CameraEditorTimelineRulerTextClip>("label", drawer.gameObject);
-                var ds = Kit.Get(drawer, "ds");
-                Kit.Set(ds, "prefab", prefab);
+                var ds = UiKit.Get(drawer, "ds");
+                UiKit.Set(ds, "prefab", prefab);
                 drawer.Refresh();
                 drawer.Refresh();
-                var shown = (System.Collections.IList)Kit.Get(ds, "alreadyDisplay");
+                var shown = (System.Collections.IList)UiKit.Get(ds, "alreadyDisplay");
                 Assert.Equal(10, shown.Count);
                 Assert.Equal(11, drawer.GetComponentsInChildren<CameraEditorTimelineRulerTextClip>(true).Length);
                 foreach (CameraEditorTimelineRulerTextClip label in shown) Assert.True(label.gameObject.activeSelf);

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,8 +9,8 @@ public class PreviewTests
         var preview = new GameObject("preview").AddComponent<VisionRuntimePreview>();
         var root = new GameObject("root").transform;
         var camera = new GameObject("camera").AddComponent<Camera>();
-        Set(preview, "prefabRoot", root);
-        Set(preview, "renderCamera", camera);
+        UiKit.Set(preview, "prefabRoot", root);
+        UiKit.Set(preview, "renderCamera", camera);
         var model = new GameObject("model");
         new GameObject("body").transform.SetParent(model.transform);
         model.transform.Find("body").gameObject.AddComponent<MeshRenderer>();
@@ -35,7 +34,4 @@ public class PreviewTests
                 Object.DestroyImmediate(go);
         }
     }
-
-    static void Set(object target, string field, object value)
-        => target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using TalbevikCor.Tools;
 using UnityEngine;
 using Xunit;
@@ -7,18 +6,12 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class VisionNamespaceTests
 {
-    // Unity's serializer fills the asset's private lists; the test sets them the same way.
-    static void SetField(object target, string name, object value)
-    {
-        target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-    }
-
     [Fact]
     public void TranslateSplitsAnUnknownKeyAndRemembersTheUntranslatedPart()
     {
         var config = ScriptableObject.CreateInstance<Vision.Config.EditorConfig>();
         var words = new List<WordsTranslate> { new WordsTranslate { Key = "move", Words = "移动" } };
-        SetField(config, "Chinese", words);
+        UiKit.Set(config, "Chinese", words);
 
         Assert.Equal("移动 left", config.GetTranslateCH("move_left"));
         Assert.Contains(words, w => w.Key == "left" && w.Words == "left");
@@ -32,7 +25,7 @@ public class VisionNamespaceTests
         var config = ScriptableObject.CreateInstance<Vision.Config.EditorConfig>();
         var first = new Texture2D(1, 1);
         var missing = new Texture2D(2, 2);
-        SetField(config, "GlobalErrorTextures", new[]
+        UiKit.Set(config, "GlobalErrorTextures", new[]
         {
             new Vision.Config.TextureReference { TextureTag = "default", Texture = first },
             new Vision.Config.TextureReference { TextureTag = "missing", Texture = missing },
