@@ -141,16 +141,20 @@ public class EngineLoopJobsTests
         prefab.SetActive(false);
         var root = new GameObject("root").transform;
         var preview = new GameObject("preview").AddComponent<VisionRuntimePreview>();
-        var fields = typeof(VisionRuntimePreview).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-        System.Array.Find(fields, f => f.Name == "prefabRoot").SetValue(preview, root);
-        System.Array.Find(fields, f => f.Name == "renderCamera").SetValue(preview, new GameObject("cam").AddComponent<Camera>());
+        var camera = new GameObject("cam").AddComponent<Camera>();
+        UiKit.Set(preview, "prefabRoot", root);
+        UiKit.Set(preview, "renderCamera", camera);
 
         GameObject first = null, second = null;
         preview.SetOn(prefab, 64, 64, ref first);
-        preview.SetOn(prefab, 64, 64, ref second);
+        var texture = preview.SetOn(prefab, 64, 32, ref second);
         EngineLoop.RunFrame(0.02f);
 
         Assert.True(first == null);
+        Assert.NotSame(prefab, second);
+        Assert.Same(texture, camera.targetTexture);
+        Assert.Equal(64, texture.width);
+        Assert.Equal(32, texture.height);
         Assert.Same(root, second.transform.parent);
         Assert.True(second.activeSelf && !prefab.activeSelf);
         Assert.Equal(new Vector3(5f, 5f, 5f), second.transform.localScale);

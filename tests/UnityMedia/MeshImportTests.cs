@@ -58,8 +58,10 @@ public class MeshImportTests
             Assert.Equal("root_" + Path.GetFileNameWithoutExtension(file), root.name);
             var node = root.transform.GetChild(0);
             var mesh = node.GetComponent<MeshFilter>().sharedMesh;
+            Assert.Equal("quad", mesh.name);
             Assert.Equal(4, mesh.vertexCount);
-            Assert.Equal(6, mesh.triangles.Length);
+            // the quad is cut into two triangles: 0-1-2 and 2-3-0
+            Assert.Equal(new[] { 0, 1, 2, 2, 3, 0 }, mesh.triangles);
             Assert.Equal(4, mesh.normals.Length);
             Assert.Same(material, node.GetComponent<MeshRenderer>().sharedMaterial);
             UnityEngine.Object.DestroyImmediate(root);
