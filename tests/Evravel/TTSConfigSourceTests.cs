@@ -25,7 +25,7 @@ public class TTSConfigSourceTests
 
     private static UnityEvent<TTSService> ServiceChanged(TTSConfigSource source)
     {
-        return (UnityEvent<TTSService>)typeof(TTSConfigSource).GetField("onServiceChanged", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(source);
+        return (UnityEvent<TTSService>)UiKit.Get(source, "onServiceChanged");
     }
 
     [Fact]

@@ -242,7 +242,7 @@ public class GlobalUiTests
     {
         var window = UiKit.Add<VisionAssetBrowserWindow>("asset browser");
         var content = new GameObject("content", typeof(RectTransform));
-        var ds = typeof(VisionAssetBrowserWindow).GetField("ds", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window);
+        var ds = UiKit.Get(window, "ds");
         UiKit.Set(ds, "prefab", UiKit.Add<VisionAssetPreview>("prefab", content));
         var searchObject = new GameObject("search", typeof(RectTransform));
         searchObject.SetActive(false);

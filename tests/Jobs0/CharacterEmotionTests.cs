@@ -10,12 +10,11 @@ public class CharacterEmotionTests
         var animator = go.AddComponent<Animator>();
         var face = go.AddComponent<CharacterEmotionBehaviour>();
         face.Init((CharacterBehaviour)null);
-        typeof(CharacterEmotionBehaviour).GetField("faceEmotions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .SetValue(face, new[]
-            {
-                new EmotionDetail { name = "happy", values = new[] { new ConfigValue { Name = CharacterEmotionBehaviour.k_happy, value = 1 } } },
-                new EmotionDetail { name = "angry", values = new[] { new ConfigValue { Name = CharacterEmotionBehaviour.k_angry, value = 0.8f } } },
-            });
+        UiKit.Set(face, "faceEmotions", new[]
+        {
+            new EmotionDetail { name = "happy", values = new[] { new ConfigValue { Name = CharacterEmotionBehaviour.k_happy, value = 1 } } },
+            new EmotionDetail { name = "angry", values = new[] { new ConfigValue { Name = CharacterEmotionBehaviour.k_angry, value = 0.8f } } },
+        });
         return face;
     }
 

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -6,7 +5,7 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class CursorDriverTests
 {
-    static Texture2D SystemCursorImage => (Texture2D)typeof(Cursor).GetProperty("texture", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+    static Texture2D SystemCursorImage => (Texture2D)UiKit.Get(typeof(Cursor), "texture");
 
     [Fact]
     public void AControlUnderThePointerSetsTheCursorUntilThePointerLeavesIt()
@@ -15,7 +14,7 @@ public class CursorDriverTests
         var overlay = UiKit.Add<Animator>("overlay", go);
         var cursor = go.AddComponent<CustomCursor>();
         UiKit.Call(cursor, "Reset");
-        var styles = (CursorItem[])typeof(CustomCursor).GetField("Styles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cursor);
+        var styles = (CursorItem[])UiKit.Get(cursor, "Styles");
         styles[(int)CursorType.Normal + 1].cursor = new Texture2D(2, 2) { name = "arrow" };
         styles[(int)CursorType.Hand_Point + 1].cursor = new Texture2D(2, 2) { name = "hand" };
         UiKit.Set(cursor, "cursorAnimator", overlay);

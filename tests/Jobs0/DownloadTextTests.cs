@@ -10,8 +10,9 @@ public class DownloadTextTests
     public void AnAnnouncementIsFetchedAsText()
     {
         string text = null;
-        using (var server = new Jobs0Kit.OneAnswerServer("新版本：字幕支持描边", "text/plain; charset=utf-8"))
+        using (var server = new LocalHttp())
         {
+            server.Route("/notice.txt", 200, "新版本：字幕支持描边", "Content-Type: text/plain; charset=utf-8");
             DownloadCenter.DownloadText(server.Address + "notice.txt", t => text = t);
             var until = DateTime.Now.AddSeconds(20);
             while (text == null && DateTime.Now < until)

@@ -9,7 +9,7 @@ public class EditorViewStateEventsTests
     static void Listen(EditorViewState state, Action<bool> callback)
     {
         var type = typeof(EditorViewEvents).Assembly.GetType("EditorViewEvent");
-        var events = (IList)typeof(EditorViewEvents).GetField("Events", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        var events = (IList)UiKit.Get(typeof(EditorViewEvents), "Events");
         events.Add(Activator.CreateInstance(type, state, callback));
     }
 

@@ -5,8 +5,9 @@ public class ResourceCategoryDownloadTests
     [Fact]
     public void ACategoryListIsFetchedFromItsServerAndLookedUpByNameAndId()
     {
-        using (var server = new Jobs0Kit.OneAnswerServer("[{\"name\":\"人物\",\"id\":3,\"count\":12},{\"name\":\"道具\",\"id\":7,\"count\":4}]"))
+        using (var server = new LocalHttp())
         {
+            server.Route("/category", 200, "[{\"name\":\"人物\",\"id\":3,\"count\":12},{\"name\":\"道具\",\"id\":7,\"count\":4}]", "Content-Type: application/json");
             Category category = Category.FromUrl(server.Address + "category");
             Assert.Equal(new[] { "人物", "道具" }, category.GetNames());
             Assert.Equal("人物", category.Default.name);
@@ -22,7 +23,7 @@ public class ResourceCategoryDownloadTests
     public void AServerThatCannotBeReachedGivesNoCategory()
     {
         string address;
-        using (var server = new Jobs0Kit.OneAnswerServer("[]")) address = server.Address;
+        using (var server = new LocalHttp()) address = server.Address;
         Assert.Null(Category.FromUrl(address + "category"));
     }
 }

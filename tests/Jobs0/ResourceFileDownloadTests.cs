@@ -34,8 +34,9 @@ public class ResourceFileDownloadTests
         string body = new string('x', 5000) + "模型";
         try
         {
-            using (var server = new Jobs0Kit.OneAnswerServer(body, "application/octet-stream") { ETag = "\"40e1a90e65a1\"" })
+            using (var server = new LocalHttp())
             {
+                server.Route("/model.bundle", 200, body, "Content-Type: application/octet-stream", "ETag: \"40e1a90e65a1\"");
                 var first = Download(server.Address + "model.bundle");
                 Assert.False(first.skip);
                 Assert.Equal(DownloadHandlerTelvarelFile.etagToStoredFile("40e1a90e65a1"), first.LocalFile);

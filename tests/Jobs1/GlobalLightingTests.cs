@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,7 +24,7 @@ public class GlobalLightingTests
             lighting.MainLight.intensity = 5;
             lighting.MainLight.transform.position = new Vector3(9, 9, 9);
             var before = Vision.MovieDirector.Editor.Project.GlobalLighting;
-            typeof(MD_GlobalLighting).GetMethod("Restore", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lighting, null);
+            UiKit.Call(lighting, "Restore");
             var restored = Vision.MovieDirector.Editor.Project.GlobalLighting;
             Assert.NotSame(before, restored);
             Assert.Equal(restored.light.intensity, lighting.MainLight.intensity);

@@ -56,7 +56,7 @@ public class PlayerButtonTests
             Object.Destroy(bar.gameObject);
             EngineLoop.RunFrame();
             // the next test starts with the editor's default project again
-            typeof(Vision.MovieDirector.Editor).GetField("__projFile", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            UiKit.Set(typeof(Vision.MovieDirector.Editor), "__projFile", null);
             Directory.Delete(dir, true);
         }
     }

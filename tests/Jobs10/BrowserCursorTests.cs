@@ -7,7 +7,7 @@ namespace Jobs10
     [Collection("UnityEngine loop")]
     public class BrowserCursorTests
     {
-        static object Driver => typeof(CustomCursor).GetProperty("Driver", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        static object Driver => UiKit.Get(typeof(CustomCursor), "Driver");
 
         [Fact]
         public void ABrowserCursorChangeTakesOverTheCursorWithTheMatchingAppCursor()

@@ -24,8 +24,7 @@ public class ClipTimeFieldTests
         var from = Input(panel, "from");
         var to = Input(panel, "to");
         var length = Input(panel, "length");
-        typeof(VisionClipTimeField).GetField("submitButton", BindingFlags.Instance | BindingFlags.NonPublic)
-            .SetValue(panel, new GameObject("ok").AddComponent<Button>());
+        UiKit.Set(panel, "submitButton", new GameObject("ok").AddComponent<Button>());
         go.SetActive(true);
         EngineLoop.RunFrame();
 

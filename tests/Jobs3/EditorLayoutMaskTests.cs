@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,7 +12,7 @@ public class EditorLayoutMaskTests
         go.SetActive(false);
         var layout = go.AddComponent<VisionEditorLayoutTopmostLow>();
         var mask = new GameObject("mask").AddComponent<Button>();
-        typeof(VisionEditorLayoutTopmostLow).GetField("lowestMask", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(layout, mask);
+        UiKit.Set(layout, "lowestMask", mask);
         go.SetActive(true);
         EngineLoop.RunFrame();
         Assert.False(mask.gameObject.activeSelf);

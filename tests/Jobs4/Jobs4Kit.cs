@@ -21,7 +21,7 @@ namespace Jobs4
             cam.tag = "MainCamera";
             Camera = cam.AddComponent<Camera>();
             new GameObject("view controller").AddComponent<ViewController>();
-            Ball = (Transform)typeof(ViewController).GetProperty("ViewControlBall", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Ball = (Transform)UiKit.Get(typeof(ViewController), "ViewControlBall");
             for (int i = 0; i < 4; i++) EngineLoop.RunFrame(0.5f);
         }
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Vision.MovieDirector.Role.AI;
 using Xunit;
@@ -15,7 +14,7 @@ namespace Jobs4
             var character = new GameObject("role").AddComponent<CharacterBehaviour>();
             var moves = character.gameObject.AddComponent<CharacterTransformBehaviour>();
             moves.Init(character);
-            typeof(CharacterBehaviour).GetField("transCtrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(character, moves);
+            UiKit.Set(character, "transCtrl", moves);
             foreach (var keys in paths)
             {
                 var path = new CharacterMotivate();
@@ -38,7 +37,7 @@ namespace Jobs4
             UiKit.Set(preview, "line", line);
             var marker = new GameObject("marker").AddComponent<RecycleableGameObject>();
             marker.transform.SetParent(preview.transform);
-            var ds = typeof(PathPreviewInstance).GetField("ds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(preview);
+            var ds = UiKit.Get(preview, "ds");
             ds.GetType().GetField("prefab").SetValue(ds, marker);
             float[] Markers() => preview.GetComponentsInChildren<RecycleableGameObject>().Where(m => m != marker).Select(m => m.transform.position.x).OrderBy(x => x).ToArray();
             try

@@ -26,7 +26,7 @@ public class AltImageTests
         alt.InstantiateAltObject();
         EngineLoop.RunFrame();
         Assert.False(target.activeSelf);
-        var copy = (GameObject)typeof(alt_Image).GetField("target", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(alt);
+        var copy = (GameObject)UiKit.Get(alt, "target");
         Assert.True(copy.activeSelf);
         Object.DestroyImmediate(copy);
         Object.DestroyImmediate(host);

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +7,7 @@ public class TimeLineGridDrawerTests
 {
     private static (float x, float alpha)[] Lines(TimeLineStepLinesDrawer drawer)
     {
-        var lines = (Array)typeof(TimeLineStepLinesDrawer).GetField("Lines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(drawer);
+        var lines = (Array)UiKit.Get(drawer, "Lines");
         var type = lines.GetType().GetElementType();
         return lines.Cast<object>().Select(l => (((Vector3)type.GetField("Start").GetValue(l)).x, ((Color)type.GetField("Color").GetValue(l)).a)).ToArray();
     }

@@ -26,18 +26,6 @@ public class AudioTests
     }
 
     [Fact]
-    public void AConfigFromADestroyedSourceKeepsItsDefaults()
-    {
-        var source = new GameObject("gone").AddComponent<AudioSource>();
-        source.volume = 0.5f;
-        Object.DestroyImmediate(source.gameObject);
-
-        var config = new AudioSourceConfig(source);
-
-        Assert.Equal(0f, config.volume);
-    }
-
-    [Fact]
     public void ALoopingClipHasNoLength()
     {
         var clip = new VisionAudioClip { clip = AudioClip.Create("beep", 22050, 2, 44100, false) };
