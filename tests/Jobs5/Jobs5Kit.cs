@@ -1,12 +1,14 @@
 namespace Jobs5
 {
-    // Frames, serialized children and the editor data, as the scene would give them.
+    // Frames, serialized children and the editor data, as the scene would give them; and the clean-up after.
     static class Kit
     {
-        // Frames of a fiftieth of a second, so times and timers in the tests do not follow the machine's clock.
-        public static void Frames(int n = 1)
+        // Frames of a fiftieth of a second, so times and timers in the tests do not follow the machine's clock:
+        // n of them, then more until done (at most 20 s).
+        public static void Frames(int n = 1, System.Func<bool> done = null)
         {
-            for (int i = 0; i < n; i++) UnityEngine.EngineLoop.RunFrame(0.02f);
+            var until = System.DateTime.Now.AddSeconds(20);
+            for (int i = 0; i < n || done != null && !done() && System.DateTime.Now < until; i++) UnityEngine.EngineLoop.RunFrame(0.02f);
         }
 
         // A child named after the serialized field it fills, as the scene would wire it.
@@ -23,6 +25,11 @@ namespace Jobs5
             Jobs2Kit.PutEditorData();
             var data = UnityEngine.Resources.Load("Data/Data");
             if (UiKit.Get(data, "Chinese") == null) UiKit.Set(data, "Chinese", new System.Collections.Generic.List<TalbevikCor.Tools.WordsTranslate>());
+        }
+
+        public static void Destroy(params UnityEngine.Object[] all)
+        {
+            foreach (var o in all) UnityEngine.Object.DestroyImmediate(o is UnityEngine.Component c ? c.gameObject : o);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Kit = Jobs5.Kit;
 
 namespace Jobs8
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Kit = Jobs5.Kit;
 
 namespace Jobs8
 {

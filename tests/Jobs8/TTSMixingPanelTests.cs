@@ -3,6 +3,7 @@ using Evravel.TTS.Data.Role;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Kit = Jobs5.Kit;
 
 namespace Jobs8
 {

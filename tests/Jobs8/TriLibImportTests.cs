@@ -2,6 +2,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Kit = Jobs5.Kit;
 
 namespace Jobs8
 {

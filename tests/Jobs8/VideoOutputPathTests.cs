@@ -4,6 +4,7 @@ using RenderHeads.Media.AVProMovieCapture;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Kit = Jobs5.Kit;
 
 namespace Jobs8
 {

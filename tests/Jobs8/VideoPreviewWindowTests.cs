@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
+using Kit = Jobs5.Kit;
 
 namespace Jobs8
 {
