@@ -30,7 +30,7 @@ public class MultiTypeResourcePanelTests : IDisposable
         server.Route("/fsv.1/taxonomy", 200, "{\"code\":\"OK\",\"data\":{\"categories\":[{\"id\":7,\"name\":\"weather\"},{\"id\":8,\"name\":\"city\"}]}}");
         // "全部" holds both libraries' roots: the same query twice, its assets listed once
         server.Route("/fsv.0?page=1&pagesize=65535", 200,
-            "{\"code\":\"OK\",\"data\":{\"total\":2,\"list\":[{\"name\":\"rain\",\"url\":\"http://x.example/rain\"},{\"name\":\"wind\",\"url\":\"http://x.example/wind\"}]}}");
+            "{\"code\":\"OK\",\"data\":{\"total\":2,\"list\":[{\"name\":\"rain\",\"url\":\"" + server.Address + "rain\"},{\"name\":\"wind\",\"url\":\"" + server.Address + "wind\"}]}}");
 
         var panel = UiKit.Add<EvravelAssetPanelMultipleTypies>("panel");
         panel.gameObject.SetActive(false);

@@ -21,9 +21,9 @@ public class ResourcePanelTests : IDisposable
         server.Dispose();
     }
 
-    static string Items(int total, params string[] names) =>
+    string Items(int total, params string[] names) =>
         "{\"code\":\"OK\",\"data\":{\"total\":" + total + ",\"list\":[" +
-        string.Join(",", names.Select(n => "{\"name\":\"" + n + "\",\"url\":\"http://x.example/" + n + "\",\"md5\":\"" + n + "md5\"}")) + "]}}";
+        string.Join(",", names.Select(n => "{\"name\":\"" + n + "\",\"url\":\"" + server.Address + n + "\",\"md5\":\"" + n + "md5\"}")) + "]}}";
 
     static void RunUntil(Func<bool> done)
     {
