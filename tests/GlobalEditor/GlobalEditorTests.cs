@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -51,9 +50,8 @@ public class GlobalEditorTests
         go.AddComponent<UserHoveredObject>();
         var anim = go.AddComponent<Animator>();
         var button = go.AddComponent<EditorHelpButton>();
-        const BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
-        typeof(EditorHelpButton).GetField("anim", field).SetValue(button, anim);
-        typeof(EditorHelpButton).GetField("animParam", field).SetValue(button, "hide");
+        UiKit.Set(button, "anim", anim);
+        UiKit.Set(button, "animParam", "hide");
         try
         {
             Input.SetKey(KeyCode.H, true);
@@ -114,9 +112,8 @@ public class GlobalEditorTests
         button.interactable = false;
         var tint = go.AddComponent<ButtonColor>();
         var style = go.AddComponent<UserButtonStyle>();
-        const BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
-        typeof(UserButtonStyle).GetField("_btn", field).SetValue(style, button);
-        typeof(UserButtonStyle).GetField("ColorItems", field).SetValue(style, new[] { tint });
+        UiKit.Set(style, "_btn", button);
+        UiKit.Set(style, "ColorItems", new[] { tint });
         try
         {
             EngineLoop.RunFrame();

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,17 +10,16 @@ namespace Jobs10
         [Fact]
         public void AKeepVisibleStepFindsItsGraphicByIdAmongThePlayingLayersAndShowsItAgain()
         {
-            const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
             Jobs2Kit.PutEditorData();
             Jobs2Kit.PrepareProject();
             var layer = UiKit.Add<CanvasLayerCustom>("layer");
             var image = UiKit.Add<VisionImageBehaviour>("image", layer.gameObject);
-            typeof(VisionGraphicBehaviour).GetProperty("referenceClip").SetValue(image, new RawImageClip { GUID = "kept" });
-            typeof(ICanvasLayer).GetField("images", Any).SetValue(layer, new List<VisionImageBehaviour> { image });
-            typeof(ICanvasLayer).GetField("texts", Any).SetValue(layer, new List<VisionTextBehaviour>());
+            UiKit.Set(image, "referenceClip", new RawImageClip { GUID = "kept" });
+            UiKit.Set(layer, "images", new List<VisionImageBehaviour> { image });
+            UiKit.Set(layer, "texts", new List<VisionTextBehaviour>());
             var animator = new CanvasLayerAnimator();
             UiKit.Call(animator, "SetCnavas", layer);
-            typeof(Player).GetMethod("RegisterObject", Any).Invoke(null, new object[] { animator });
+            UiKit.Call(typeof(Player), "RegisterObject", animator);
             try
             {
                 EngineLoop.RunFrame(0.02f);
@@ -31,7 +29,7 @@ namespace Jobs10
             }
             finally
             {
-                typeof(Player).GetMethod("UnRegisterObject", Any).Invoke(null, new object[] { animator });
+                UiKit.Call(typeof(Player), "UnRegisterObject", animator);
                 Object.DestroyImmediate(layer.gameObject);
             }
         }

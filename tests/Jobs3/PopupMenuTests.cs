@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,7 +6,6 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class PopupMenuTests
 {
-    const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
     [Fact]
     public void TheMenuListsItemsInSortOrderSizesItselfAndAClickRunsTheActionAndCloses()
@@ -20,10 +18,10 @@ public class PopupMenuTests
         logo.transform.SetParent(item.transform);
         var label = new GameObject("label").AddComponent<Text>();
         label.transform.SetParent(item.transform);
-        typeof(VisionPopupMenuItem).GetField("logoImg", Any).SetValue(item, logo);
-        typeof(VisionPopupMenuItem).GetField("txtField", Any).SetValue(item, label);
-        var ds = typeof(VisionPopupMenu).GetField("ds", Any).GetValue(menu);
-        ds.GetType().GetField("prefab", Any).SetValue(ds, item);
+        UiKit.Set(item, "logoImg", logo);
+        UiKit.Set(item, "txtField", label);
+        var ds = UiKit.Get(menu, "ds");
+        UiKit.Set(ds, "prefab", item);
         EngineLoop.RunFrame();
         Assert.False(menu.gameObject.activeSelf);
 

@@ -5,26 +5,19 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class ProgressAndVolumeTests
 {
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        var c = new GameObject(name, typeof(RectTransform)).AddComponent<T>();
-        c.transform.SetParent(parent.transform);
-        return c;
-    }
-
     [Fact]
     public void TheProgressPanelShowsClampedProgressAndItsCancelButtonRaisesTheFlag()
     {
         var go = new GameObject("progress", typeof(RectTransform));
         go.SetActive(false);
         var bar = go.AddComponent<VisionProgressBar>();
-        var cancel = Child<Button>(go, "cancel");
-        var slider = Child<Slider>(go, "slider");
-        var title = Child<Text>(go, "title");
+        var cancel = UiKit.Add<Button>("cancel", go);
+        var slider = UiKit.Add<Slider>("slider", go);
+        var title = UiKit.Add<Text>("title", go);
         UiKit.Set(bar, "cancel", cancel);
         UiKit.Set(bar, "progress", slider);
         UiKit.Set(bar, "title", title);
-        UiKit.Set(bar, "message", Child<Text>(go, "message"));
+        UiKit.Set(bar, "message", UiKit.Add<Text>("message", go));
         go.SetActive(true);
         Assert.False(go.activeSelf);
 
@@ -48,8 +41,8 @@ public class ProgressAndVolumeTests
         var go = new GameObject("volume", typeof(RectTransform));
         go.SetActive(false);
         var volume = go.AddComponent<backgroundMusicFloatingBarVolume>();
-        var slider = Child<Slider>(go, "slider");
-        var label = Child<Text>(new GameObject("label box", typeof(RectTransform)), "label");
+        var slider = UiKit.Add<Slider>("slider", go);
+        var label = UiKit.Add<Text>("label", new GameObject("label box", typeof(RectTransform)));
         label.transform.parent.SetParent(go.transform);
         UiKit.Set(volume, "volumeTextField", label);
         go.SetActive(true);

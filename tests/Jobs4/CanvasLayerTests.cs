@@ -16,8 +16,8 @@ namespace Jobs4
         {
             var layer = UiKit.Add<CanvasLayerCustom>("layer");
             made.Add(layer.gameObject);
-            typeof(ICanvasLayer).GetField("images", Any).SetValue(layer, new List<VisionImageBehaviour>(images));
-            typeof(ICanvasLayer).GetField("texts", Any).SetValue(layer, new List<VisionTextBehaviour>());
+            UiKit.Set(layer, "images", new List<VisionImageBehaviour>(images));
+            UiKit.Set(layer, "texts", new List<VisionTextBehaviour>());
             var animator = new CanvasLayerAnimator();
             UiKit.Call(animator, "SetCnavas", layer);
             return animator;
@@ -27,7 +27,7 @@ namespace Jobs4
         {
             var image = UiKit.Add<VisionImageBehaviour>("image" + order);
             made.Add(image.gameObject);
-            if (order >= 0) typeof(VisionGraphicBehaviour).GetProperty("referenceClip").SetValue(image, new RawImageClip { HierarchyIndex = order });
+            if (order >= 0) UiKit.Set(image, "referenceClip", new RawImageClip { HierarchyIndex = order });
             return image;
         }
 
@@ -78,7 +78,7 @@ namespace Jobs4
             }
             finally
             {
-                foreach (var animator in new[] { first, second }) typeof(Player).GetMethod("UnRegisterObject", Any).Invoke(null, new object[] { animator });
+                foreach (var animator in new[] { first, second }) UiKit.Call(typeof(Player), "UnRegisterObject", animator);
                 made.ForEach(Object.DestroyImmediate);
             }
         }

@@ -68,7 +68,7 @@ namespace Jobs4
             finally
             {
                 database.SetValue(null, before);
-                ((SQLiteConnection)typeof(objectDao).GetField("Conn", Hidden).GetValue(dao)).Close();
+                ((SQLiteConnection)UiKit.Get(dao, "Conn")).Close();
                 Directory.Delete(dir, true);
             }
         }

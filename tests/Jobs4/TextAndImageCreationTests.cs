@@ -20,7 +20,7 @@ namespace Jobs4
             Player.Seek(2f);
             try
             {
-                var clip = (TextClip)typeof(VAEditor2D).GetMethod("CreateBaseTextClip", Hidden).Invoke(null, new object[] { "你好世界，这是一段较长的字幕" });
+                var clip = (TextClip)UiKit.Call(typeof(VAEditor2D), "CreateBaseTextClip", "你好世界，这是一段较长的字幕");
                 Assert.Equal((2f, 3f), (clip.start, clip.end));
                 Assert.Equal("Arial", clip.ExtraData.FontRefer);
                 Assert.Equal("你好世界，这是一段较", Label(clip));
@@ -62,7 +62,7 @@ namespace Jobs4
             Vector2 Clamp(float x, float y)
             {
                 var data = new VisionGraphicData { Size = new Vector2(x, y) };
-                typeof(VAEditor2D).GetMethod("clampSize", Hidden).Invoke(null, new object[] { data, image });
+                UiKit.Call(typeof(VAEditor2D), "clampSize", data, image);
                 return data.Size;
             }
             try

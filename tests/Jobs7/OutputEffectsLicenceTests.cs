@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,7 +10,6 @@ namespace Jobs7
         [Fact]
         public void WithoutAProLicenceTurningOnTheOutputEffectsIsRefusedTheSwitchGoesBackAndANoticeShows()
         {
-            const BindingFlags any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
             var mask = UiKit.Add<UnityWindowManage>("mask");
             var effects = new GameObject("output effects");
             var ae = UiKit.Add<Toggle>("ae switch");
@@ -36,9 +34,9 @@ namespace Jobs7
             }
             finally
             {
-                typeof(PostProcessingEditor).GetProperty("AeSwitch", any).SetValue(null, null);
-                typeof(PostProcessingEditor).GetField("editor", any).SetValue(null, null);
-                typeof(MessageBox).GetField("messageBoxInstance", any).SetValue(null, null);
+                UiKit.Set(typeof(PostProcessingEditor), "AeSwitch", null);
+                UiKit.Set(typeof(PostProcessingEditor), "editor", null);
+                UiKit.Set(typeof(MessageBox), "messageBoxInstance", null);
                 Object.DestroyImmediate(ae.gameObject);
                 Object.DestroyImmediate(effects);
                 Object.DestroyImmediate(mask.gameObject);
