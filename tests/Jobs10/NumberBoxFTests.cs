@@ -29,6 +29,8 @@ namespace Jobs10
                 UiKit.Set(box, "m_MaxValue", 2f);
                 add.OnClick.Invoke();
                 Assert.Equal(1.1f, box.Value, 4);
+                box.SetValue(-5f);
+                Assert.Equal(1f, said);
             }
             finally { Object.DestroyImmediate(box.gameObject); }
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -205,36 +204,6 @@ public class UiPanelTests
         {
             Object.DestroyImmediate(logger.gameObject);
             Object.DestroyImmediate(text.gameObject);
-        }
-    }
-
-    class StepBox : AbstractNumberBox<int>
-    {
-        public readonly UnityEvent<int> Changed = new UnityEvent<int>();
-        protected override __dabnProperties ___dRanged => new __dabnProperties(10f, 0f, 4f, 3f);
-        protected override float toD(int value) => value;
-        protected override int toT(float value) => (int)value;
-        protected override UnityEvent<int> __OnValueChanged => Changed;
-        public void Up() => ___stepUp();
-    }
-
-    [Fact]
-    public void NumberBoxStartsAtItsDefaultAndClampsEveryStepToItsRange()
-    {
-        var box = new GameObject("box").AddComponent<StepBox>();
-        var values = new System.Collections.Generic.List<int>();
-        box.Changed.AddListener(values.Add);
-        try
-        {
-            EngineLoop.RunFrame(0.03125f);
-            box.Up();
-            box.Up();
-            box.SetValue(-5);
-            Assert.Equal(new[] { 4, 7, 10, 0 }, values);
-        }
-        finally
-        {
-            Object.DestroyImmediate(box.gameObject);
         }
     }
 }
