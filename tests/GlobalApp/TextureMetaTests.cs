@@ -15,6 +15,7 @@ public class TextureMetaTests
             for (int x = 0; x < 4; x++)
                 for (int y = 0; y < 2; y++)
                     bmp.SetPixel(x, y, x < 2 ? System.Drawing.Color.Red : System.Drawing.Color.Blue);
+            bmp.SetPixel(3, 0, System.Drawing.Color.Lime);   // top right of the image
             bmp.Save(sheet, System.Drawing.Imaging.ImageFormat.Png);
         }
         const string cuts = "[{\"x\":0,\"y\":0,\"width\":2,\"height\":2},{\"x\":2,\"y\":0,\"width\":2,\"height\":2}]";
@@ -29,6 +30,8 @@ public class TextureMetaTests
         var right = (UnityEngine.Texture2D)meta.cuts["sheet_2"];
         Assert.Equal(2, right.width);
         Assert.Equal(new UnityEngine.Color32(0, 0, 255, 255), (UnityEngine.Color32)right.GetPixel(0, 0));
+        // Unity's rows run bottom-up, so the image's top row is y = 1.
+        Assert.Equal(new UnityEngine.Color32(0, 255, 0, 255), (UnityEngine.Color32)right.GetPixel(1, 1));
         Assert.Equal(meta.md5, new TextureMeta(Path.Combine(copyDir, "sheet.png.json")).md5);
     }
 }

@@ -1,42 +1,9 @@
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class TextureFileTests
 {
-    [Fact]
-    public void CutTexturesMakesOneTexturePerCutWithItsPixels()
-    {
-        var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
-        using (var bmp = new Bitmap(4, 2))
-        {
-            using (var g = System.Drawing.Graphics.FromImage(bmp))
-                g.Clear(System.Drawing.Color.Blue);
-            bmp.SetPixel(3, 0, System.Drawing.Color.Red);   // top right of the image
-            bmp.Save(file, ImageFormat.Png);
-        }
-        try
-        {
-            var cuts = new[] { new TextureCutInfo { x = 0, y = 0, width = 1, height = 2 }, new TextureCutInfo { x = 2, y = 0, width = 2, height = 2 } };
-
-            var textures = MultipleTextureProvider.CutTextures(file, cuts);
-
-            Assert.Equal(2, textures.Length);
-            var right = (Texture2D)textures[1];
-            Assert.Equal(2, right.width);
-            Assert.Equal(2, right.height);
-            // Unity's rows run bottom-up, so the image's top row is y = 1.
-            Assert.Equal(new Color32(255, 0, 0, 255), right.GetPixels32()[1 * 2 + 1]);
-            Assert.Equal(new Color32(0, 0, 255, 255), ((Texture2D)textures[0]).GetPixels32()[0]);
-        }
-        finally
-        {
-            File.Delete(file);
-        }
-    }
-
     [Fact]
     public void TgaPixelsAreReadWithTheFirstByteAsBlue()
     {
