@@ -18,7 +18,7 @@ namespace Jobs5
         [Fact]
         public void AnObjectsEntryEmphasisAndExitAreDrawnInTheirColoursAndDeletingOneOnTheRowRemovesItsAnimation()
         {
-            Kit.PutEditorData();
+            Jobs2Kit.PutEditorData();
             var colours = ScriptableObject.CreateInstance<ColorProfile>();
             colours.colors = new[] { "entry_anim", "strong_anim", "exit_anim" }
                 .Select((n, i) => new ColorProfile.NamedColor { name = "anim_3d_color_" + n, color = new Color(i * 0.5f, 1, 0, 1) }).ToArray();

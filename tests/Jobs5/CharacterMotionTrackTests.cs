@@ -49,7 +49,7 @@ namespace Jobs5
         [Fact]
         public void ANewMotionFitsTheGapBeforeTheNextOneAndADraggedMotionIsPulledBackBetweenItsNeighbours()
         {
-            Kit.PutEditorData();
+            Jobs2Kit.PutEditorData();
             var character = Character();
             var track = Track(out var root);
             var before = UiKit.Get(typeof(TimelineCharacter_Motions), "representTime");

@@ -1,6 +1,6 @@
 namespace Jobs5
 {
-    // Frames, serialized children and the editor data, as the scene would give them; and the clean-up after.
+    // Frames and serialized children, as the scene would give them; and the clean-up after.
     static class Kit
     {
         // Frames of a fiftieth of a second, so times and timers in the tests do not follow the machine's clock:
@@ -17,14 +17,6 @@ namespace Jobs5
             var child = UiKit.Add<T>(field, owner.gameObject);
             UiKit.Set(owner, field, child);
             return child;
-        }
-
-        // The shared editor data asset (EditorAssets), with the translation list Unity's serialisation never leaves null.
-        public static void PutEditorData()
-        {
-            Jobs2Kit.PutEditorData();
-            var data = UnityEngine.Resources.Load("Data/Data");
-            if (UiKit.Get(data, "Chinese") == null) UiKit.Set(data, "Chinese", new System.Collections.Generic.List<TalbevikCor.Tools.WordsTranslate>());
         }
 
         public static void Destroy(params UnityEngine.Object[] all)

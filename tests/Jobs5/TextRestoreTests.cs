@@ -10,7 +10,7 @@ namespace Jobs5
         [Fact]
         public void ASavedTextClipComesBackWithItsWordsSizeStyleAlignmentPlaceAndOutline()
         {
-            Kit.PutEditorData();
+            Jobs2Kit.PutEditorData();
             var data = UnityEngine.Resources.Load("Data/Data");
             var before = UiKit.Get(data, "DefaultFont");
             UiKit.Set(data, "DefaultFont", TMP_FontAsset.CreateFontAsset(new Font("default")));

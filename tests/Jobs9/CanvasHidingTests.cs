@@ -11,7 +11,7 @@ namespace Jobs9
         [Fact]
         public void HideAndKeepHiddenStepsFindTheirLayerOrGraphicByGuidAndHideIt()
         {
-            Kit.PutEditorData();
+            Jobs2Kit.PutEditorData();
             Jobs2Kit.PrepareProject();
             using (new TempWorkCache())
             {

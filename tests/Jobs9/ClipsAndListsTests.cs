@@ -33,7 +33,7 @@ namespace Jobs9
         [Fact]
         public void AnAnimationEntryKeepsTheClipNameAndShowsItsTranslation()
         {
-            Kit.PutEditorData();
+            Jobs2Kit.PutEditorData();
             var words = (List<TalbevikCor.Tools.WordsTranslate>)UiKit.Get(Resources.Load("Data/Data"), "Chinese");
             var idle = new TalbevikCor.Tools.WordsTranslate { Key = "idle", Words = "待机" };
             words.Add(idle);
