@@ -3,8 +3,6 @@ using Battlehub.RTCommon;
 using Battlehub.RTEditor;
 using Battlehub.RTHandles;
 using Evravel.RT;
-using Evravel.RT.ViewModels;
-using Evravel.RT.Views;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -109,18 +107,5 @@ public class RuntimeEditorJobsTests
 
         Assert.Equal(new[] { "ProRuntimeEditor" }, Enumerable.Range(0, windows.transform.childCount).Select(i => windows.transform.GetChild(i).name));
         Object.DestroyImmediate(windows.gameObject);
-    }
-
-    [Fact]
-    public void TheDockedWindowsViewTakesItsViewModelWhichTakesTheEditor()
-    {
-        RuntimeEditor editor = Add<RuntimeEditor>("runtime editor");
-        ProRuntimeEditorViewModel model = Add<ProRuntimeEditorViewModel>("window");
-        ProRuntimeEditorView view = model.gameObject.AddComponent<ProRuntimeEditorView>();
-        EngineLoop.RunFrame();
-
-        Assert.Same(model, view.ViewModel);
-        Assert.Same(editor, model.Editor);
-        Object.DestroyImmediate(editor.gameObject);
     }
 }

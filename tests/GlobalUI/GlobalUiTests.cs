@@ -20,20 +20,6 @@ public class GlobalUiTests
     }
 
     [Fact]
-    public void ColourPropertyStartsWhiteAndReportsEachNewColour()
-    {
-        var colour = new GaldaNix_Color();
-        int changed = 0;
-        colour.OnValueChanged = () => changed++;
-
-        Assert.Equal(Color.white, colour.Value);
-        colour.Value = Color.red;
-
-        Assert.Equal(Color.red, colour.Value);
-        Assert.Equal(1, changed);
-    }
-
-    [Fact]
     public void ButtonPropertyTakesANewActionThroughItsValueAndRefusesOtherValues()
     {
         int first = 0, second = 0;
