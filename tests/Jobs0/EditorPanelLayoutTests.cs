@@ -24,7 +24,7 @@ public class EditorPanelLayoutTests
         {
             EngineLoop.RunFrame(0.05f);
             timeline.Rect.offsetMax = new Vector2(0, 120);
-            typeof(EditorUIAnimation).GetProperty("IsRunning").SetValue(null, true);
+            UiKit.Set(typeof(EditorUIAnimation), "IsRunning", true);
             UiKit.Call(animation, "SetCustomLayout", snap);
             EngineLoop.RunFrame(0.05f);
             EngineLoop.RunFrame(0.1f);
@@ -36,7 +36,7 @@ public class EditorPanelLayoutTests
         }
         finally
         {
-            typeof(EditorUIAnimation).GetProperty("IsRunning").SetValue(null, false);
+            UiKit.Set(typeof(EditorUIAnimation), "IsRunning", false);
             Object.DestroyImmediate(root);
         }
     }

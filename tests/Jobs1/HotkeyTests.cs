@@ -42,7 +42,7 @@ public class HotkeyTests
         UiKit.Set(editors, "hotkeys", new List<Hotkey>());
         UiKit.Set(editors, "keys", new List<KeyCode>());
         UiKit.Set(editors, "m_editors", new IEditor[0]);
-        typeof(VisionEditor).GetProperty("Editor").SetValue(null, editors);
+        UiKit.Set(typeof(VisionEditor), "Editor", editors);
         return editors;
     }
 

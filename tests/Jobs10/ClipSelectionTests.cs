@@ -14,7 +14,7 @@ namespace Jobs10
             var b = UiKit.Add<Timeline_SubtitleClip>("b");
             try
             {
-                foreach (var c in new[] { a, b }) typeof(Timeline_SubtitleClip).GetProperty("ReferenceParagraph").SetValue(c, new Subtitle());
+                foreach (var c in new[] { a, b }) UiKit.Set(c, "ReferenceParagraph", new Subtitle());
                 var selection = new ContentEditorSelection();
                 var said = new List<string>();
                 selection.OnItemSelect.AddListener(c => said.Add("+" + c.name));

@@ -15,7 +15,7 @@ namespace Jobs10
             var editors = (VisionEditor)FormatterServices.GetUninitializedObject(typeof(VisionEditor));
             var canvasEditor = new CanvasLayerEditor();
             UiKit.Set(editors, "normalEditors", new List<IEditor> { canvasEditor });
-            typeof(VisionEditor).GetProperty("Editor").SetValue(null, editors);
+            UiKit.Set(typeof(VisionEditor), "Editor", editors);
             var layer = UiKit.Add<CanvasLayerCustom>("layer");
             var view = new GameObject("view", typeof(RectTransform));
             try
@@ -32,7 +32,7 @@ namespace Jobs10
                 b.Rect.sizeDelta = new Vector2(200, 50);
                 b.Rect.anchoredPosition = new Vector2(300, 200);
                 var selected = (CanvasLayerSelectorRectangle)System.Activator.CreateInstance(typeof(CanvasLayerSelectorRectangle), true);
-                typeof(CanvasLayerSelectorRectangleGui).GetProperty("Parent").SetValue(frame, selected);
+                UiKit.Set(frame, "Parent", selected);
                 selected.targets = new VisionGraphicBehaviour[] { a, b };
                 UiKit.Call(frame, "Redraw");
                 // from (-50,-50) to (400,225), at half size
@@ -44,7 +44,7 @@ namespace Jobs10
             }
             finally
             {
-                typeof(VisionEditor).GetProperty("Editor").SetValue(null, before);
+                UiKit.Set(typeof(VisionEditor), "Editor", before);
                 Object.DestroyImmediate(layer.gameObject);
                 Object.DestroyImmediate(view);
             }

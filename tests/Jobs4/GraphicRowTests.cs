@@ -17,7 +17,7 @@ namespace Jobs4
             var holder = new GameObject("graphic holder", typeof(RectTransform));
             holder.SetActive(false);
             var logo = UiKit.Add<VisionImageBehaviour>("logo", holder);
-            typeof(VisionGraphicBehaviour).GetProperty("referenceClip").SetValue(logo, new RawImageClip { start = 1, end = 4 });
+            UiKit.Set(logo, "referenceClip", new RawImageClip { start = 1, end = 4 });
             var row = UiKit.Add<Timeline_CanvasGraphic>("row");
             var bar = UiKit.Add<CanvasLayerAnimateInfoClip>("bar", row.gameObject);
             foreach (var side in new[] { "left", "right" })

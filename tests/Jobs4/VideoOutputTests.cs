@@ -55,7 +55,7 @@ namespace Jobs4
                 EngineLoop.RunFrame(0.02f);
                 Assert.Same(window, VideoOutputProgressWindow.instance);
                 Assert.False(window.gameObject.activeSelf);
-                typeof(VideoOutputProgressWindow).GetProperty("StartTime").SetValue(null, DateTime.Now.AddSeconds(-90.5));
+                UiKit.Set(typeof(VideoOutputProgressWindow), "StartTime", DateTime.Now.AddSeconds(-90.5));
                 Player.Seek(Player.CaptureMaxLength * 0.25f);
                 window.UpdateValue();
                 Assert.Equal(0.25f, slider.value, 3);

@@ -15,7 +15,7 @@ namespace Jobs5
             var editors = (VisionEditor)FormatterServices.GetUninitializedObject(typeof(VisionEditor));
             UiKit.Set(editors, "normalEditors", new List<IEditor>());
             UiKit.Set(editors, "m_editors", new IEditor[0]);
-            typeof(VisionEditor).GetProperty("Editor").SetValue(null, editors);
+            UiKit.Set(typeof(VisionEditor), "Editor", editors);
             return editors;
         }
 
@@ -73,7 +73,7 @@ namespace Jobs5
                 TalbevikCor.MVC.Core.Facade.instance.RemoveMediator(editor.mediatorName);
                 Object.DestroyImmediate(holder);
                 Object.DestroyImmediate(row);
-                typeof(VisionEditor).GetProperty("Editor").SetValue(null, before);
+                UiKit.Set(typeof(VisionEditor), "Editor", before);
                 UiKit.Set(typeof(ContentEditor), "singleton", keptEditor);
             }
         }

@@ -14,7 +14,7 @@ namespace Jobs7
             try
             {
                 var graphic = go.AddComponent<VisionGraphicBehaviour>();
-                typeof(VisionGraphicBehaviour).GetProperty("referenceClip").SetValue(graphic, new TextClip { start = 1, end = 5 });
+                UiKit.Set(graphic, "referenceClip", new TextClip { start = 1, end = 5 });
                 var steps = (System.Collections.Generic.List<ICanvasAnimate>)UiKit.Call(graphic, "GetAnimatesFullList");
                 var spans = steps.ToArray();
                 Assert.Equal(new[] { 0f, 1f, 1.2f, 4.8f, 5f }, spans.Select(s => s.StartTime));

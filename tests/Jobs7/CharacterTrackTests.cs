@@ -29,7 +29,7 @@ namespace Jobs7
                     var character = role.AddComponent<CharacterBehaviour>();
                     var file = (VisionFileCharacter)UiKit.Call(typeof(VisionFileCharacter), "CreateEmpty");
                     UiKit.Set(character, "referenceFile", file);
-                    typeof(VisionFileCharacter).GetProperty("Role").SetValue(file, character);
+                    UiKit.Set(file, "Role", character);
 
                     UiKit.Call(track, "SetController", character);
                     Assert.Same(track, character.ReferenceTimeline);

@@ -25,7 +25,7 @@ namespace Jobs9
                 try
                 {
                     var image = UiKit.Add<VisionImageBehaviour>("image", go);
-                    typeof(VisionGraphicBehaviour).GetProperty("referenceClip").SetValue(image, new TextClip { GUID = "image-1", start = 1, end = 5 });
+                    UiKit.Set(image, "referenceClip", new TextClip { GUID = "image-1", start = 1, end = 5 });
                     ((List<VisionImageBehaviour>)UiKit.Get(layer, "images")).Add(image);
                     go.SetActive(true);
                     // the graphics list is gathered once a frame

@@ -96,7 +96,7 @@ namespace Jobs9
                 Assert.Equal(Vector2.zero, box.Rect.anchoredPosition);
 
                 editor2D.SetActive(false);
-                typeof(VAEditor2D).GetProperty("singleton").SetValue(null, editor2D.AddComponent<VAEditor2D>());
+                UiKit.Set(typeof(VAEditor2D), "singleton", editor2D.AddComponent<VAEditor2D>());
                 clickable.OnBeginDrag(drag);
                 clickable.OnDrag(drag);
                 clickable.OnEndDrag(drag);
@@ -105,7 +105,7 @@ namespace Jobs9
             }
             finally
             {
-                typeof(VAEditor2D).GetProperty("singleton").SetValue(null, null);
+                UiKit.Set(typeof(VAEditor2D), "singleton", null);
                 Object.DestroyImmediate(area);
                 Object.DestroyImmediate(editor2D);
             }
