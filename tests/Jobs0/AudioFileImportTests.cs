@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -31,12 +30,7 @@ public class AudioFileImportTests
         {
             AudioClip loaded = null;
             AudioClipUtil.LoadOrGetAudioAsync(file, c => loaded = c);
-            var until = DateTime.Now.AddSeconds(20);
-            while (loaded == null && DateTime.Now < until)
-            {
-                EngineLoop.RunFrame();
-                Thread.Sleep(10);
-            }
+            UiKit.RunUntil(() => loaded != null);
             Assert.NotNull(loaded);
             Assert.Equal(0.5f, loaded.length, 3);
             Assert.Equal((1, 8000), (loaded.channels, loaded.frequency));

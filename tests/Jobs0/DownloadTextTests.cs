@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -14,12 +13,7 @@ public class DownloadTextTests
         {
             server.Route("/notice.txt", 200, "新版本：字幕支持描边", "Content-Type: text/plain; charset=utf-8");
             DownloadCenter.DownloadText(server.Address + "notice.txt", t => text = t);
-            var until = DateTime.Now.AddSeconds(20);
-            while (text == null && DateTime.Now < until)
-            {
-                EngineLoop.RunFrame();
-                Thread.Sleep(10);
-            }
+            UiKit.RunUntil(() => text != null);
         }
         Assert.Equal("新版本：字幕支持描边", text);
     }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -15,12 +14,7 @@ public class ResourceFileDownloadTests
         var handler = new DownloadHandlerTelvarelFile(request);
         request.downloadHandler = handler;
         request.SendWebRequest();
-        var until = DateTime.Now.AddSeconds(20);
-        while (!request.isDone && DateTime.Now < until)
-        {
-            EngineLoop.RunFrame();
-            Thread.Sleep(5);
-        }
+        UiKit.RunUntil(() => request.isDone);
         Assert.True(request.isDone);
         return handler;
     }

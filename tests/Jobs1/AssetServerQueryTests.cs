@@ -25,8 +25,7 @@ public class AssetServerQueryTests : IDisposable
             .MakeGenericMethod(typeof(TelvarelResponse));
         load.Invoke(null, new object[] { new TelvarelAsset(code), new QueryInfo { page = 2, keyword = keyword }, new Action<TelvarelResponse>(r => got = r) });
         // the request runs on its own thread: frames go on in real time until it has answered
-        var until = DateTime.Now.AddSeconds(10);
-        while (got == null && DateTime.Now < until) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
+        UiKit.RunUntil(() => got != null);
         Assert.NotNull(got);
         return got;
     }

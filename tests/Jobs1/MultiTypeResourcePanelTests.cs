@@ -46,8 +46,7 @@ public class MultiTypeResourcePanelTests : IDisposable
         try
         {
             Func<string[]> shown = () => list.GetComponentsInChildren<EvravelAssetPanelClip>().Select(c => c.loadedAssetInfo?.name).ToArray();
-            var until = DateTime.Now.AddSeconds(10);
-            while ((categories.options.Count < 3 || shown().Length < 2) && DateTime.Now < until) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
+            UiKit.RunUntil(() => categories.options.Count >= 3 && shown().Length >= 2);
             for (int i = 0; i < 20; i++) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
 
             Assert.Equal("全部", categories.options[0].text);

@@ -38,8 +38,7 @@ public class RemoteFileDownloadTests : IDisposable
         try
         {
             click.OnPointerClick(UiKit.Pointer());
-            var until = DateTime.Now.AddSeconds(10);
-            while (checker.Status != RemoteAssetStatus.Ready && DateTime.Now < until) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
+            UiKit.RunUntil(() => checker.Status == RemoteAssetStatus.Ready);
 
             Assert.Equal(new[] { RemoteAssetStatus.Downloading, RemoteAssetStatus.Ready }, seen.ToArray());
             Assert.Equal("chair model bytes", File.ReadAllText(Local));

@@ -25,12 +25,6 @@ public class ResourcePanelTests : IDisposable
         "{\"code\":\"OK\",\"data\":{\"total\":" + total + ",\"list\":[" +
         string.Join(",", names.Select(n => "{\"name\":\"" + n + "\",\"url\":\"" + server.Address + n + "\",\"md5\":\"" + n + "md5\"}")) + "]}}";
 
-    static void RunUntil(Func<bool> done)
-    {
-        var until = DateTime.Now.AddSeconds(10);
-        while (!done() && DateTime.Now < until) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
-    }
-
     [Fact]
     public void APanelLoadsItsCategoriesListsThePageAndSearchesAKeywordBothWays()
     {
@@ -56,7 +50,7 @@ public class ResourcePanelTests : IDisposable
         try
         {
             Func<string[]> shown = () => list.GetComponentsInChildren<EvravelAssetPanelClip>().Select(c => c.loadedAssetInfo?.name).ToArray();
-            RunUntil(() => shown().Length == 2);
+            UiKit.RunUntil(() => shown().Length == 2);
             Assert.Equal(new[] { "全部", "weather" }, categories.options.Select(o => o.text));
             Assert.Equal(new[] { "rain", "wind" }, shown());
             // 43 items at 21 a page
@@ -65,7 +59,7 @@ public class ResourcePanelTests : IDisposable
             input.text = "rain ";
             input.onEndEdit.Invoke(input.text);
             // a keyword is searched for twice: as a search term and as a part of names
-            RunUntil(() => server.Requested.Count == 4);
+            UiKit.RunUntil(() => server.Requested.Count == 4);
             Assert.Contains("/fsv.0?page=1&pagesize=21&search=rain", server.Requested);
             Assert.Contains("/fsv.0?page=1&pagesize=21&contain=rain", server.Requested);
         }

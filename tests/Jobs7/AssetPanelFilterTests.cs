@@ -10,8 +10,7 @@ namespace Jobs7
     {
         static void Until(Func<bool> done)
         {
-            var until = DateTime.Now.AddSeconds(10);
-            while (!done() && DateTime.Now < until) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
+            UiKit.RunUntil(done);
             Assert.True(done());
         }
 

@@ -23,12 +23,7 @@ namespace Jobs7
                 var animz = typeof(Player).Assembly.GetType("ResourceContentAnimzAsset", true);
                 Assert.Empty(Get(animz));
 
-                var until = DateTime.Now.AddSeconds(10);
-                while ((Get(animz).Length < 2 || type.GetProperty("Tax").GetValue(provider) == null) && DateTime.Now < until)
-                {
-                    EngineLoop.RunFrame();
-                    System.Threading.Thread.Sleep(5);
-                }
+                UiKit.RunUntil(() => Get(animz).Length >= 2 && type.GetProperty("Tax").GetValue(provider) != null);
                 Assert.Equal(2, Get(animz).Length);
                 Assert.Equal("家具", ((CategoryData)type.GetProperty("Tax").GetValue(provider)).categories[0].name);
                 Assert.Null(Get(typeof(Texture2D)));

@@ -54,6 +54,17 @@ static class UiKit
         throw new MissingMemberException(type.Name, name);
     }
 
+    // Frames in real time until done, at most 20 s: for work that runs on another thread.
+    public static void RunUntil(Func<bool> done)
+    {
+        var until = DateTime.Now.AddSeconds(20);
+        while (!done() && DateTime.Now < until)
+        {
+            EngineLoop.RunFrame();
+            System.Threading.Thread.Sleep(5);
+        }
+    }
+
     public static T Add<T>(string name, GameObject parent = null) where T : Component
     {
         var go = new GameObject(name, typeof(RectTransform));
