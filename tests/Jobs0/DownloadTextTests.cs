@@ -1,5 +1,3 @@
-using System;
-using UnityEngine;
 using Xunit;
 
 [Collection("UnityEngine loop")]

@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using Evravel.TTS;
 using Evravel.TTS.Data;
 using Evravel.TTS.Data.Response;
@@ -12,16 +10,6 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class TTSMixJobTests
 {
-    static void RunUntil(Func<bool> done)
-    {
-        var watch = Stopwatch.StartNew();
-        while (!done() && watch.ElapsedMilliseconds < 15000)
-        {
-            EngineLoop.RunFrame(0.25f);
-            Thread.Sleep(10);
-        }
-    }
-
     [Fact]
     public void AMixedTextComesBackAsAnAudioClipAsLongAsTheTextAndIsKeptInTheHistory()
     {
@@ -35,7 +23,7 @@ public class TTSMixJobTests
 
             ResponseTTSTask done = null;
             UiKit.Call(typeof(TTSHelper), "BeginTTSMix", "7", conf, (Action<ResponseTTSTask>)(r => done = r));
-            RunUntil(() => done != null);
+            UiKit.RunUntil(() => done != null);
             Assert.Equal("Completed", done.data.status);
 
             var res = (TTSMixerResult)UiKit.Call(typeof(TTSHelper), "CreateResult", done, conf.text);
@@ -43,7 +31,7 @@ public class TTSMixJobTests
             var before = UiKit.Get(history, "version");
             var ready = false;
             UiKit.Call(typeof(TTSHelper), "GetReadyCallback", res, (Action)(() => ready = true));
-            RunUntil(() => ready && !UiKit.Get(history, "version").Equals(before));
+            UiKit.RunUntil(() => ready && !UiKit.Get(history, "version").Equals(before));
 
             Assert.True(res.isFileReady());
             Assert.Equal(10 * EvravelTTSServerStandIn.SecondsPerChar, res.Audio.length, 2);
