@@ -6,7 +6,8 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class AudioFileImportTests
 {
-    static byte[] Wav(int rate, int samples)
+    // a mono 16-bit PCM WAV file of the given rate and length
+    internal static byte[] Wav(int rate, int samples)
     {
         using (var ms = new MemoryStream())
         using (var w = new BinaryWriter(ms))

@@ -27,7 +27,7 @@ namespace Jobs8
             corner.gameObject.AddComponent<Image>();
             UiKit.Set(corner, "button", corner.gameObject.AddComponent<Button>());
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".wav");
-            File.WriteAllBytes(file, TTSVoiceRowTests.Wav(4000));
+            File.WriteAllBytes(file, AudioFileImportTests.Wav(8000, 4000));
             try
             {
                 project.bgmAudios.Clear();

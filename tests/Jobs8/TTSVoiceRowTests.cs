@@ -10,17 +10,6 @@ namespace Jobs8
     [Collection("UnityEngine loop")]
     public class TTSVoiceRowTests
     {
-        // 8 kHz 16-bit mono PCM
-        internal static byte[] Wav(int n)
-        {
-            var ms = new MemoryStream();
-            var w = new BinaryWriter(ms);
-            w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray()); w.Write(16); w.Write(65537);
-            w.Write(8000); w.Write(16000); w.Write(1048578); w.Write("data".ToCharArray()); w.Write(n * 2);
-            for (int i = 0; i < n; i++) w.Write((short)(i % 100 * 100));
-            return ms.ToArray();
-        }
-
         static string SaveName(string url) => (string)UiKit.Call(typeof(Player).Assembly.GetType("Global+Environment"), "GetSaveName", url);
 
         [Fact]
@@ -35,7 +24,7 @@ namespace Jobs8
             Directory.CreateDirectory(Path.GetDirectoryName(png));
             File.WriteAllBytes(png, new Texture2D(3, 2).EncodeToPNG());
             Directory.CreateDirectory(Path.GetDirectoryName(wav));
-            File.WriteAllBytes(wav, Wav(4000));
+            File.WriteAllBytes(wav, AudioFileImportTests.Wav(8000, 4000));
             try
             {
                 Kit.Frames(1);
