@@ -15,7 +15,7 @@ public class CameraKeyframeTests
     [Fact]
     public void ANewProjectGetsAFlashKeyframeAtZeroFromThreeThreeThreeAndSavesIt()
     {
-        Jobs2Kit.InitCache();
+        var work = new TempWorkCache();
         var cam = new GameObject("Main Camera") { tag = "MainCamera" };
         cam.AddComponent<Camera>();
         try
@@ -37,7 +37,7 @@ public class CameraKeyframeTests
         finally
         {
             UnityEngine.Object.DestroyImmediate(cam);
-            Jobs2Kit.ClearCache();
+            work.Dispose();
         }
     }
 

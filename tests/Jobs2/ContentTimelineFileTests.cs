@@ -7,7 +7,7 @@ public class ContentTimelineFileTests
     [Fact]
     public void AContentTimelineFileTakesItsIndexFromTheNameAndReadsItsSoundClips()
     {
-        Jobs2Kit.InitCache();
+        var work = new TempWorkCache();
         var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         Directory.CreateDirectory(dir);
         try
@@ -33,7 +33,7 @@ public class ContentTimelineFileTests
         finally
         {
             Directory.Delete(dir, true);
-            Jobs2Kit.ClearCache();
+            work.Dispose();
         }
     }
 }

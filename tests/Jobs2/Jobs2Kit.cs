@@ -21,8 +21,4 @@ static class Jobs2Kit
         if (sprites.GetValue(data) == null) sprites.SetValue(data, Array.CreateInstance(sprites.FieldType.GetElementType(), 0));
         if (UiKit.Get(data, "Chinese") == null) UiKit.Set(data, "Chinese", new System.Collections.Generic.List<TalbevikCor.Tools.WordsTranslate>());
     }
-
-    public static void InitCache() => UiKit.Call(typeof(Editor.CacheMgr), "Init");
-
-    public static void ClearCache() => UiKit.Call(typeof(Editor.CacheMgr), "Clear");
 }

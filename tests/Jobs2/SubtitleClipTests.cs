@@ -56,7 +56,7 @@ public class SubtitleClipTests
     {
         Jobs2Kit.PutEditorData();
         Jobs2Kit.PrepareProject();
-        Jobs2Kit.InitCache();
+        var work = new TempWorkCache();
         var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
         try
         {
@@ -77,7 +77,7 @@ public class SubtitleClipTests
         finally
         {
             Object.DestroyImmediate(go);
-            Jobs2Kit.ClearCache();
+            work.Dispose();
         }
     }
 }

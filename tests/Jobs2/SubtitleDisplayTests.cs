@@ -10,7 +10,7 @@ public class SubtitleDisplayTests
     {
         Jobs2Kit.PrepareProject();
         Jobs2Kit.PutEditorData();
-        Jobs2Kit.InitCache();
+        var work = new TempWorkCache();
         var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
         try
         {
@@ -38,7 +38,7 @@ public class SubtitleDisplayTests
         finally
         {
             Object.DestroyImmediate(go);
-            Jobs2Kit.ClearCache();
+            work.Dispose();
         }
     }
 }

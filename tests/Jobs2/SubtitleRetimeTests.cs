@@ -8,7 +8,7 @@ public class SubtitleRetimeTests
     public void ANewCaptionLasts1_2SecondsAndLengtheningOneShiftsTheLaterCaptions()
     {
         Jobs2Kit.PrepareProject();
-        Jobs2Kit.InitCache();
+        var work = new TempWorkCache();
         var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
         try
         {
@@ -30,7 +30,7 @@ public class SubtitleRetimeTests
         finally
         {
             UnityEngine.Object.DestroyImmediate(go);
-            Jobs2Kit.ClearCache();
+            work.Dispose();
         }
     }
 }

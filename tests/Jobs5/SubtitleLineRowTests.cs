@@ -39,7 +39,7 @@ namespace Jobs5
         {
             Jobs2Kit.PutEditorData();
             Jobs2Kit.PrepareProject();
-            Jobs2Kit.InitCache();
+            var work = new TempWorkCache();
             var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
             var keptTrack = Timeline_Subtitle.singleton;
             var track = Track();
@@ -98,7 +98,7 @@ namespace Jobs5
                 UnityEngine.Object.DestroyImmediate(bar.gameObject);
                 UnityEngine.Object.DestroyImmediate(track);
                 UnityEngine.Object.DestroyImmediate(go);
-                Jobs2Kit.ClearCache();
+                work.Dispose();
             }
         }
     }

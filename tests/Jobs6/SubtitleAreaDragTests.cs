@@ -21,7 +21,7 @@ namespace Jobs6
         {
             Jobs2Kit.PrepareProject();
             Jobs2Kit.PutEditorData();
-            Jobs2Kit.InitCache();
+            var work = new TempWorkCache();
             var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
             ((RectTransform)go.transform).sizeDelta = new Vector2(1920, 1080);
             try
@@ -57,7 +57,7 @@ namespace Jobs6
             finally
             {
                 Object.DestroyImmediate(go);
-                Jobs2Kit.ClearCache();
+                work.Dispose();
             }
         }
     }

@@ -33,7 +33,7 @@ namespace Jobs7
         {
             Jobs2Kit.PutEditorData();
             Jobs2Kit.PrepareProject();
-            Jobs2Kit.InitCache();
+            var work = new TempWorkCache();
             var srt = new GameObject("[SRT PLAYER]", typeof(RectTransform));
             var panel = new GameObject("subtitles panel", typeof(RectTransform));
             try
@@ -83,7 +83,7 @@ namespace Jobs7
             {
                 Object.DestroyImmediate(panel);
                 Object.DestroyImmediate(srt);
-                Jobs2Kit.ClearCache();
+                work.Dispose();
             }
         }
     }
