@@ -1,4 +1,4 @@
-// Stand-in for the Evravel text-to-speech server, which can't be had here: an HTTP server on
+// Stand-in for the text-to-speech server, which can't be had here: an HTTP server on
 // 127.0.0.1 that the tests start. It issues tokens only to the accounts the test registers, counts
 // the words each account uses against its quota, and turns each task into a WAV file whose length
 // follows the text and the speech rate.

@@ -30,7 +30,7 @@ public class TextureMetaTests
         var right = (UnityEngine.Texture2D)meta.cuts["sheet_2"];
         Assert.Equal(2, right.width);
         Assert.Equal(new UnityEngine.Color32(0, 0, 255, 255), (UnityEngine.Color32)right.GetPixel(0, 0));
-        // Unity's rows run bottom-up, so the image's top row is y = 1.
+        // The engine's rows run bottom-up, so the image's top row is y = 1.
         Assert.Equal(new UnityEngine.Color32(0, 255, 0, 255), (UnityEngine.Color32)right.GetPixel(1, 1));
         Assert.Equal(meta.md5, new TextureMeta(Path.Combine(copyDir, "sheet.png.json")).md5);
     }

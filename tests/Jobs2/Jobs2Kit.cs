@@ -12,7 +12,7 @@ static class Jobs2Kit
     }
 
     // The editor's data asset (Resources "Data/Data"), the one all tests share (EditorAssets), here with no sprites
-    // and the translation list Unity's serialisation never leaves null.
+    // and the translation list the engine's serialisation never leaves null.
     public static void PutEditorData()
     {
         EditorAssets.Put();

@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// The project's scripts driven by the Unity stand-in's frame loop. The loop is one static engine, so these
+// The project's scripts driven by the engine stand-in's frame loop. The loop is one static engine, so these
 // tests share a collection and never run at the same time.
 [Collection("UnityEngine loop")]
 public class EngineLoopJobsTests

@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The project's uGUI scripts on the UI stand-in. The engine is one static loop, so these share its collection.
+// The project's UI scripts on the UI stand-in. The engine is one static loop, so these share its collection.
 [Collection("UnityEngine loop")]
 public class UiJobsTests
 {

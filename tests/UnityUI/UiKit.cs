@@ -40,7 +40,7 @@ static class UiKit
         throw new MissingMemberException(type.Name, name);
     }
 
-    // Sets a [SerializeField] as Unity's deserialisation does, before Awake; or any other field or settable property.
+    // Sets a [SerializeField] as the engine's deserialisation does, before Awake; or any other field or settable property.
     public static void Set(object target, string name, object value)
     {
         var type = target as Type ?? target.GetType();
