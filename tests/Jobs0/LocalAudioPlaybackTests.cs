@@ -10,8 +10,7 @@ public class LocalAudioPlaybackTests
     public void ALocalAudioClipPlaysOnlyWhileThePlayheadIsInsideItAndLoopsItsFile()
     {
         // a fresh default project, long enough for the times below, whatever a test before loaded
-        var projectFile = typeof(Vision.MovieDirector.Editor).GetField("__projFile", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-        projectFile.SetValue(null, null);
+        UiKit.Set(typeof(Vision.MovieDirector.Editor), "__projFile", null);
         Player.CaptureMaxLength = 60;
         string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         Directory.CreateDirectory(dir);
@@ -55,7 +54,7 @@ public class LocalAudioPlaybackTests
         {
             Player.isPlaying = false;
             Player.Time.time = 0;
-            projectFile.SetValue(null, null);
+            UiKit.Set(typeof(Vision.MovieDirector.Editor), "__projFile", null);
             UnityEngine.Object.DestroyImmediate(root);
             Directory.Delete(dir, true);
         }

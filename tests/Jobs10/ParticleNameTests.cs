@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using TalbevikCor.Tools;
 using Xunit;
 
@@ -12,18 +11,17 @@ namespace Jobs10
         public void AnEffectFileIsListedByItsTranslatedWordsWithoutPrefixOrDigits()
         {
             EditorAssets.Put();
-            var field = typeof(Vision.Config.EditorConfig).GetField("Chinese", BindingFlags.Instance | BindingFlags.NonPublic);
             var data = UnityEngine.Resources.Load("Data/Data");
-            var before = field.GetValue(data);
+            var before = UiKit.Get(data, "Chinese");
             try
             {
-                field.SetValue(data, new List<WordsTranslate> { new WordsTranslate { Key = "fire", Words = "火焰" }, new WordsTranslate { Key = "ball", Words = "球" } });
+                UiKit.Set(data, "Chinese", new List<WordsTranslate> { new WordsTranslate { Key = "fire", Words = "火焰" }, new WordsTranslate { Key = "ball", Words = "球" } });
                 var effect = new ResourceContentParticleLocalBundle("/effects/fx_fire_ball02.unity3d");
                 Assert.Equal("火焰 球", effect.DisplayName);
                 Assert.Equal("/effects/fx_fire_ball02.unity3d", effect.Source);
                 Assert.Equal("smoke", new ResourceContentParticleLocalBundle("smoke_3.unity3d").DisplayName);
             }
-            finally { field.SetValue(data, before); }
+            finally { UiKit.Set(data, "Chinese", before); }
         }
     }
 }

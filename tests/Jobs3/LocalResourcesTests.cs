@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Vision.RRRP.ResourcesModel;
 using Xunit;
 
@@ -11,8 +10,7 @@ public class LocalResourcesTests
     [Fact]
     public void TheLocalProviderMakesItsFoldersAndOffersTheCutsOfEachTextureSheet()
     {
-        var field = typeof(LocalResourcesProvider).GetField("directory", BindingFlags.NonPublic | BindingFlags.Static);
-        var old = field.GetValue(null);
+        var old = UiKit.Get(typeof(LocalResourcesProvider), "directory");
         var dir = Path.Combine(Path.GetTempPath(), "jobs3_" + Path.GetRandomFileName()) + "/";
         var textures = Directory.CreateDirectory(dir + "Textures/walls").FullName;
         using (var bmp = new Bitmap(4, 2))
@@ -22,7 +20,7 @@ public class LocalResourcesTests
         // large local resources are off: audio is not scanned, so no info file is written
         Directory.CreateDirectory(dir + "Audios");
         File.WriteAllText(dir + "Audios/a.ogg", "");
-        field.SetValue(null, dir);
+        UiKit.Set(typeof(LocalResourcesProvider), "directory", dir);
         try
         {
             var provider = new LocalResourcesProvider();
@@ -38,7 +36,7 @@ public class LocalResourcesTests
         }
         finally
         {
-            field.SetValue(null, old);
+            UiKit.Set(typeof(LocalResourcesProvider), "directory", old);
             Directory.Delete(dir, true);
         }
     }

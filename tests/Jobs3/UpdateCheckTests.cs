@@ -1,6 +1,5 @@
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -27,9 +26,8 @@ public class UpdateCheckTests
                 ctx.Response.Close();
             }
         }) { IsBackground = true }.Start();
-        var root = typeof(VersionInfo).GetField("root", BindingFlags.NonPublic | BindingFlags.Static);
-        var oldRoot = root.GetValue(null);
-        root.SetValue(null, address);
+        var oldRoot = UiKit.Get(typeof(VersionInfo), "root");
+        UiKit.Set(typeof(VersionInfo), "root", address);
         var go = new GameObject("downloads");
         go.AddComponent<DownloadHelper>();
         try
@@ -52,7 +50,7 @@ public class UpdateCheckTests
         {
             Object.Destroy(go);
             EngineLoop.RunFrame();
-            root.SetValue(null, oldRoot);
+            UiKit.Set(typeof(VersionInfo), "root", oldRoot);
             listener.Close();
         }
     }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision.MovieDirector;
@@ -42,8 +41,7 @@ namespace Jobs4
         {
             Jobs2Kit.PutEditorData();
             Jobs2Kit.PrepareProject();
-            var registered = typeof(backgroundMusicUtility).GetField("floatBar", BindingFlags.Static | BindingFlags.NonPublic);
-            var before = registered.GetValue(null);
+            var before = UiKit.Get(typeof(backgroundMusicUtility), "floatBar");
             var bar = UiKit.Add<backgroundMusicFloatingBar>("bgm bar");
             bar.Rect.sizeDelta = new Vector2(200, 30);
             var time = UiKit.Add<Text>("time", bar.gameObject);
@@ -53,7 +51,7 @@ namespace Jobs4
             try
             {
                 EngineLoop.RunFrame(0.02f);
-                Assert.Same(bar, registered.GetValue(null));
+                Assert.Same(bar, UiKit.Get(typeof(backgroundMusicUtility), "floatBar"));
                 Assert.False(bar.gameObject.activeSelf);
                 bar.SetActive(true);
                 for (int i = 0; i < 3; i++) EngineLoop.RunFrame(0.02f);
@@ -73,7 +71,7 @@ namespace Jobs4
             finally
             {
                 Object.DestroyImmediate(bar.gameObject);
-                registered.SetValue(null, before);
+                UiKit.Set(typeof(backgroundMusicUtility), "floatBar", before);
             }
         }
     }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -14,8 +13,7 @@ namespace Jobs4
         [Fact]
         public void DraggingAClipsHandlesResizesKeepingFivePixelsMovesUpToTheNextClipAndNeverBeforeZero()
         {
-            var singleton = typeof(ContentEditor).GetField("singleton", BindingFlags.Static | BindingFlags.NonPublic);
-            var before = singleton.GetValue(null);
+            var before = UiKit.Get(typeof(ContentEditor), "singleton");
             var root = new GameObject("timeline", typeof(RectTransform));
             var editor = root.AddComponent<ContentEditor>();
             var gui = UiKit.Add<ContentEditorGUI>("gui", root);
@@ -51,7 +49,7 @@ namespace Jobs4
             {
                 Player.Offset = offset;
                 Object.DestroyImmediate(root);
-                singleton.SetValue(null, before);
+                UiKit.Set(typeof(ContentEditor), "singleton", before);
             }
         }
     }

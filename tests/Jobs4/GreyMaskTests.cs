@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,9 +11,8 @@ namespace Jobs4
         [Fact]
         public void TheGreyMaskGoesBehindTheWindowsAndClearsOnceNoneIsOpenAndOnlyOneGlobalCanvasIsKept()
         {
-            var instance = typeof(VisionGlobalCanvas).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
-            var before = instance.GetValue(null);
-            instance.SetValue(null, null);
+            var before = UiKit.Get(typeof(VisionGlobalCanvas), "instance");
+            UiKit.Set(typeof(VisionGlobalCanvas), "instance", null);
             var canvas = UiKit.Add<VisionGlobalCanvas>("global canvas");
             T Closed<T>(string field) where T : Component
             {
@@ -39,7 +37,7 @@ namespace Jobs4
                 var second = new GameObject("second canvas", typeof(RectTransform));
                 second.AddComponent<VisionGlobalCanvas>();
                 Assert.True(second == null);
-                Assert.Same(canvas, instance.GetValue(null));
+                Assert.Same(canvas, UiKit.Get(typeof(VisionGlobalCanvas), "instance"));
 
                 upgrade.Active();
                 VisionGlobalCanvas.ActiveMask();
@@ -53,7 +51,7 @@ namespace Jobs4
             finally
             {
                 Object.DestroyImmediate(canvas.gameObject);
-                instance.SetValue(null, before);
+                UiKit.Set(typeof(VisionGlobalCanvas), "instance", before);
             }
         }
     }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,9 +10,8 @@ namespace Jobs4
         public void MovingThePointerWritesTheNewPointBackButTurningOrScalingDoesNot()
         {
             // 材质已由先前的指针建好 (共享的静态材质), 这里不再从编辑器资源中读取
-            var shader = typeof(PointerSelector).GetField("uiShader", BindingFlags.Static | BindingFlags.NonPublic);
-            var before = shader.GetValue(null);
-            if (before == null) shader.SetValue(null, Shader.Find("Battlehub/RTHandles/Models/ArrowShader"));
+            var before = UiKit.Get(typeof(PointerSelector), "uiShader");
+            if (before == null) UiKit.Set(typeof(PointerSelector), "uiShader", Shader.Find("Battlehub/RTHandles/Models/ArrowShader"));
             var pointer = new GameObject("pointer").AddComponent<PointerSelector>();
             try
             {
@@ -30,7 +28,7 @@ namespace Jobs4
             }
             finally
             {
-                shader.SetValue(null, before);
+                UiKit.Set(typeof(PointerSelector), "uiShader", before);
                 Object.DestroyImmediate(pointer.gameObject);
             }
         }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Battlehub.RTCommon;
 using UnityEngine;
 using Xunit;
@@ -39,8 +38,7 @@ namespace Jobs4
         [Fact]
         public void FocusingAnObjectBacksTheViewOffTwiceItsLargestScaledSizeAndLooksAtItsCentre()
         {
-            var last = typeof(ViewTool_UserKeys).GetField("lastInstantiate", BindingFlags.Static | BindingFlags.NonPublic);
-            var before = last.GetValue(null);
+            var before = UiKit.Get(typeof(ViewTool_UserKeys), "lastInstantiate");
             var ball = new GameObject("view ball").transform;
             var box = GameObject.CreatePrimitive(PrimitiveType.Cube);
             try
@@ -58,7 +56,7 @@ namespace Jobs4
             }
             finally
             {
-                last.SetValue(null, before);
+                UiKit.Set(typeof(ViewTool_UserKeys), "lastInstantiate", before);
                 Object.DestroyImmediate(box);
                 Object.DestroyImmediate(ball.gameObject);
             }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,8 +12,7 @@ namespace Jobs7
         {
             var project = Vision.MovieDirector.Editor.Project;
             var (fadeIn, fadeOut) = (project.bgmFadeIn, project.bgmFadeOut);
-            var registered = typeof(backgroundMusicUtility).GetField("setting", BindingFlags.NonPublic | BindingFlags.Static);
-            var before = registered.GetValue(null);
+            var before = UiKit.Get(typeof(backgroundMusicUtility), "setting");
             var panel = UiKit.Add<backgroundMusicSetting>("bgm setting");
             try
             {
@@ -47,7 +45,7 @@ namespace Jobs7
             {
                 UiKit.Call(project, "SetFadeIn", fadeIn);
                 UiKit.Call(project, "SetFadeOut", fadeOut);
-                registered.SetValue(null, before);
+                UiKit.Set(typeof(backgroundMusicUtility), "setting", before);
                 Object.DestroyImmediate(panel.gameObject);
             }
         }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -21,7 +20,6 @@ namespace Jobs7
         [Fact]
         public void SelectedScreenItemsAreFramedByOneGroupThatIsKeptForTheSameSetAndReleasedForAnother()
         {
-            var current = typeof(SceneObjectScreen).GetField("currentGen", BindingFlags.NonPublic | BindingFlags.Static);
             var screen = new GameObject("screen", typeof(RectTransform));
             SceneObjectScreen group = null;
             try
@@ -49,7 +47,7 @@ namespace Jobs7
             }
             finally
             {
-                current.SetValue(null, null);
+                UiKit.Set(typeof(SceneObjectScreen), "currentGen", null);
                 if (group) Object.DestroyImmediate(group.gameObject);
                 Object.DestroyImmediate(screen);
             }

@@ -12,7 +12,6 @@ namespace Jobs7
         public void AViewEntryGoesFirstInTheBarSizesToItsLabelAndTurningItOnSwitchesTheViewAndRunsItsCallback()
         {
             Jobs2Kit.PutEditorData();
-            var managerField = typeof(EditorViewManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
             var state = EditorViewManager.ViewState;
             var managerObject = new GameObject("view manager", typeof(RectTransform));
             var bar = new GameObject("view bar", typeof(RectTransform));
@@ -22,7 +21,7 @@ namespace Jobs7
             try
             {
                 managerObject.SetActive(false);
-                managerField.SetValue(null, managerObject.AddComponent<EditorViewManager>());
+                UiKit.Set(typeof(EditorViewManager), "instance", managerObject.AddComponent<EditorViewManager>());
                 var group = bar.AddComponent<ToggleGroup>();
                 UiKit.Add<RectTransform>("other entry", bar);
                 var entry = UiKit.Add<EditorViewEntryToggle>("entry", bar);
@@ -46,7 +45,7 @@ namespace Jobs7
             finally
             {
                 UiKit.Call(typeof(EditorViewManager), "SetActiveState", state);
-                managerField.SetValue(null, null);
+                UiKit.Set(typeof(EditorViewManager), "instance", null);
                 UiKit.Call(events, "RemoveEvent", "jobs7-camera-view");
                 Object.DestroyImmediate(bar);
                 Object.DestroyImmediate(managerObject);

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,12 +9,11 @@ namespace Jobs7
         [Fact]
         public void DraggingPansTheViewAgainstThePointerByAStepSetByItsHeightWhenThePressBegan()
         {
-            var special = typeof(ViewController).GetProperty("specialTarget", BindingFlags.NonPublic | BindingFlags.Static);
             var mouse = Input.mousePosition;
             var view = new GameObject("view ball");
             try
             {
-                special.SetValue(null, new ViewControlTarget(view.transform, () => true) { Input = new ViewControllerInputUserInputil() });
+                UiKit.Set(typeof(ViewController), "specialTarget", new ViewControlTarget(view.transform, () => true) { Input = new ViewControllerInputUserInputil() });
                 view.transform.position = new Vector3(0, 100, 0);
                 var pan = new ViewTool_Translate();
                 Input.mousePosition = new Vector3(300, 200, 0);
@@ -35,7 +33,7 @@ namespace Jobs7
             }
             finally
             {
-                special.SetValue(null, null);
+                UiKit.Set(typeof(ViewController), "specialTarget", null);
                 Input.mousePosition = mouse;
                 Object.DestroyImmediate(view);
             }
