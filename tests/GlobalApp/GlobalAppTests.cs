@@ -1,10 +1,6 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
-using System.Threading;
 using UnityEngine;
 using Vision.Assets;
 using Xunit;
@@ -53,32 +49,25 @@ public class GlobalAppTests
     [Fact]
     public void ModelSearchAsksTheModelLibraryForTheKeywordAndHandsBackItsList()
     {
-        var listener = new HttpListener();
-        string address = LocalHttp.Listen(listener);
-        string asked = null;
-        new Thread(() =>
-        {
-            var ctx = listener.GetContext();
-            asked = ctx.Request.Url.PathAndQuery;
-            var body = Encoding.UTF8.GetBytes("{\"code\":\"OK\",\"msg\":\"\",\"data\":{\"total\":1,\"list\":[{\"name\":\"tree\",\"url\":\"u\"}]}}");
-            ctx.Response.OutputStream.Write(body, 0, body.Length);
-            ctx.Response.Close();
-        }) { IsBackground = true }.Start();
+        const string query = "/fsv.model?page=1&pagesize=200&search=%E6%A0%91";
         string server = TelvarelAsset.Server;
-        TelvarelAsset.Server = address;
-        try
+        using (var library = new LocalHttp())
         {
-            TelvarelAssetInfo[] found = null;
-            new QueryHandlerTelvarel3DFiles().Query("树", r => found = r);
-            Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(5); return found != null; }, 1000));
+            library.Route(query, 200, "{\"code\":\"OK\",\"msg\":\"\",\"data\":{\"total\":1,\"list\":[{\"name\":\"tree\",\"url\":\"u\"}]}}");
+            TelvarelAsset.Server = library.Address;
+            try
+            {
+                TelvarelAssetInfo[] found = null;
+                new QueryHandlerTelvarel3DFiles().Query("树", r => found = r);
+                UiKit.RunUntil(() => found != null);
 
-            Assert.Equal("/fsv.model?page=1&pagesize=200&search=%E6%A0%91", asked);
-            Assert.Equal("tree", Assert.Single(found).name);
-        }
-        finally
-        {
-            TelvarelAsset.Server = server;
-            listener.Close();
+                Assert.Equal(new[] { query }, library.Requested);
+                Assert.Equal("tree", Assert.Single(found).name);
+            }
+            finally
+            {
+                TelvarelAsset.Server = server;
+            }
         }
     }
 }

@@ -1,7 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -11,38 +7,26 @@ public class UpdateCheckTests
     [Fact]
     public void TheUpdateCheckReadsTheLatestVersionAndAMalformedAnswerReportsTheRunningOne()
     {
-        var listener = new HttpListener();
-        string address = LocalHttp.Listen(listener);
-        var answers = new[] { "{\"version\":{\"Version\":9,\"Topic\":1,\"Fixed\":0,\"Patch\":0},\"forceUpdate\":true,\"Updates\":[\"faster export\"]}", "<html>busy</html>" };
-        string asked = null;
-        new Thread(() =>
-        {
-            foreach (var answer in answers)
-            {
-                var ctx = listener.GetContext();
-                asked = ctx.Request.Url.AbsolutePath;
-                var body = Encoding.UTF8.GetBytes(answer);
-                ctx.Response.OutputStream.Write(body, 0, body.Length);
-                ctx.Response.Close();
-            }
-        }) { IsBackground = true }.Start();
+        var server = new LocalHttp();
+        server.Route("/latest-editor", 200, "{\"version\":{\"Version\":9,\"Topic\":1,\"Fixed\":0,\"Patch\":0},\"forceUpdate\":true,\"Updates\":[\"faster export\"]}");
         var oldRoot = UiKit.Get(typeof(VersionInfo), "root");
-        UiKit.Set(typeof(VersionInfo), "root", address);
+        UiKit.Set(typeof(VersionInfo), "root", server.Address);
         var go = new GameObject("downloads");
         go.AddComponent<DownloadHelper>();
         try
         {
             VersionInfo.VersionDetail found = null;
             VersionInfo.CheckUpgrade(d => found = d, null);
-            Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(5); return found != null; }, 1000));
-            Assert.Equal("/latest-editor", asked);
+            UiKit.RunUntil(() => found != null);
+            Assert.Equal(new[] { "/latest-editor" }, server.Requested);
             Assert.Equal(9, found.version.Version);
             Assert.True(found.forceUpdate);
             Assert.Equal(new[] { "faster export" }, found.Updates);
 
             found = null;
+            server.Route("/latest-editor", 200, "<html>busy</html>");
             VersionInfo.CheckUpgrade(d => found = d, null);
-            Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(5); return found != null; }, 1000));
+            UiKit.RunUntil(() => found != null);
             Assert.Same(VisionApp.Version, found.version);
             Assert.False(found.forceUpdate);
         }
@@ -51,7 +35,7 @@ public class UpdateCheckTests
             Object.Destroy(go);
             EngineLoop.RunFrame();
             UiKit.Set(typeof(VersionInfo), "root", oldRoot);
-            listener.Close();
+            server.Dispose();
         }
     }
 }
