@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -27,12 +25,7 @@ public class AudioResourceTests
 
             entry.audioType = AudioType.WAV;
             TalbevikCor.Unity.CoroutineHelper.PushCoroutine((IEnumerator)UiKit.Call(entry, "PrepareAudio"));
-            var watch = Stopwatch.StartNew();
-            while (!entry.AudioClip && watch.ElapsedMilliseconds < 10000)
-            {
-                EngineLoop.RunFrame(0.02f);
-                Thread.Sleep(5);
-            }
+            UiKit.RunUntil(() => entry.AudioClip);
             Assert.Equal(1.5f, entry.AudioClip.length, 3);
         }
         finally

@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using Evravel.TTS;
 using Evravel.TTS.Data;
 using EvravelServer;
@@ -40,12 +38,7 @@ public class TTSSpeakerGroupsTests
                 root.SetActive(true);
                 EngineLoop.RunFrame(0.02f);
                 groups.RedrawList(new TTSService { code = "tests2-groups" });
-                var watch = Stopwatch.StartNew();
-                while (drawn == 0 && watch.ElapsedMilliseconds < 10000)
-                {
-                    EngineLoop.RunFrame(0.02f);
-                    Thread.Sleep(5);
-                }
+                UiKit.RunUntil(() => drawn != 0);
                 var shown = container.GetComponentsInChildren<TTSGroupDrawer>().Where(d => d.gameObject.activeSelf).Select(d => d.name);
                 Assert.Equal(new[] { "女声", "男声" }, shown);
 
