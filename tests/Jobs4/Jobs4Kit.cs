@@ -9,9 +9,7 @@ namespace Jobs4
     {
         public readonly Camera Camera;
         public readonly Transform Ball;
-        static readonly PropertyInfo levelArt = typeof(Editor3D_LevelArt).GetProperty("lastEditor");
-        static readonly FieldInfo keys = typeof(ViewTool_UserKeys).GetField("lastInstantiate", BindingFlags.Static | BindingFlags.NonPublic);
-        readonly object levelArtBefore = levelArt.GetValue(null), keysBefore = keys.GetValue(null);
+        readonly object levelArtBefore = UiKit.Get(typeof(Editor3D_LevelArt), "lastEditor"), keysBefore = UiKit.Get(typeof(ViewTool_UserKeys), "lastInstantiate");
 
         public MainView()
         {
@@ -30,8 +28,8 @@ namespace Jobs4
             UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<ViewController>().gameObject);
             UnityEngine.Object.DestroyImmediate(Ball.gameObject);
             UnityEngine.Object.DestroyImmediate(Camera.gameObject);
-            levelArt.SetValue(null, levelArtBefore);
-            keys.SetValue(null, keysBefore);
+            UiKit.Set(typeof(Editor3D_LevelArt), "lastEditor", levelArtBefore);
+            UiKit.Set(typeof(ViewTool_UserKeys), "lastInstantiate", keysBefore);
         }
     }
 
