@@ -50,7 +50,8 @@ namespace Jobs9
                 Assert.True(po.isDone);
                 Assert.Same(po.Mesh, built);
                 Assert.Equal(4, built.vertexCount);
-                Assert.Equal(6, built.triangles.Length);
+                // the face is cut as a fan around its first point
+                Assert.Equal(new[] { 0, 1, 2, 0, 2, 3 }, built.triangles);
                 Assert.Matches(expected, built.name);
             }
         }
