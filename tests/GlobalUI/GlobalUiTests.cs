@@ -182,24 +182,6 @@ public class GlobalUiTests
     }
 
     [Fact]
-    public void BundleManifestIsRegisteredUnderTheNameWithoutItsLastExtensionOnce()
-    {
-        var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gui-" + Guid.NewGuid().ToString("N"));
-        System.IO.Directory.CreateDirectory(dir);
-        string first = System.IO.Path.Combine(dir, "1.mf"), second = System.IO.Path.Combine(dir, "2.mf");
-        System.IO.File.WriteAllText(first, "{\"CRC\": 42}");
-        System.IO.File.WriteAllText(second, "{\"CRC\": 7}");
-        string name = "stage" + Guid.NewGuid().ToString("N");
-        var handler = new Vision.Manager.TempFileSys.BundleManifestStreamHandler();
-
-        handler.Handle(name + ".bundle.mf", new TempItem(first));
-        handler.Handle(name + ".bundle.mf", new TempItem(second));
-
-        Assert.Equal(42, VisionApp.BundlesManifest[name + ".bundle"].CRC);
-        System.IO.Directory.Delete(dir, true);
-    }
-
-    [Fact]
     public void ControlBoxShowsItsRootOnlyWhileTheAppManagesTemplates()
     {
         var box = UiKit.Add<VisionControlBoxGlobal>("control box");

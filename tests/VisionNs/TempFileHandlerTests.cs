@@ -28,14 +28,16 @@ public class TempFileHandlerTests
     }
 
     [Fact]
-    public void AManifestIsRegisteredUnderItsBaseNameAndABrokenOneIsNot()
+    public void AManifestIsRegisteredOnceUnderItsNameLessItsLastExtensionAndABrokenOneIsNot()
     {
         var handler = new BundleManifestStreamHandler();
 
-        handler.Handle("vns-chars.mf", new TempItem(TempFile("a.mf", System.Text.Encoding.UTF8.GetBytes("{\"CRC\":42}"))));
+        handler.Handle("vns-chars.bundle.mf", new TempItem(TempFile("a.mf", System.Text.Encoding.UTF8.GetBytes("{\"CRC\":42}"))));
+        handler.Handle("vns-chars.bundle.mf", new TempItem(TempFile("c.mf", System.Text.Encoding.UTF8.GetBytes("{\"CRC\":7}"))));
         handler.Handle("vns-broken.mf", new TempItem(TempFile("b.mf", System.Text.Encoding.UTF8.GetBytes("{not json"))));
 
-        Assert.Equal(42, VisionApp.BundlesManifest["vns-chars"].CRC);
+        // only the last extension goes, and the first manifest of a name stays
+        Assert.Equal(42, VisionApp.BundlesManifest["vns-chars.bundle"].CRC);
         Assert.False(VisionApp.BundlesManifest.ContainsKey("vns-broken"));
     }
 
