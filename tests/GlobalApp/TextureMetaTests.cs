@@ -15,6 +15,7 @@ public class TextureMetaTests
             for (int x = 0; x < 4; x++)
                 for (int y = 0; y < 2; y++)
                     bmp.SetPixel(x, y, x < 2 ? System.Drawing.Color.Red : System.Drawing.Color.Blue);
+            bmp.SetPixel(3, 0, System.Drawing.Color.Lime);   // top right of the image
             bmp.Save(sheet, System.Drawing.Imaging.ImageFormat.Png);
         }
         const string cuts = "[{\"x\":0,\"y\":0,\"width\":2,\"height\":2},{\"x\":2,\"y\":0,\"width\":2,\"height\":2}]";
@@ -28,7 +29,10 @@ public class TextureMetaTests
         Assert.Equal("sheet", meta.textureName);
         var right = (UnityEngine.Texture2D)meta.cuts["sheet_2"];
         Assert.Equal(2, right.width);
-        Assert.Equal(new UnityEngine.Color32(0, 0, 255, 255), right.GetPixels32()[0]);
+        var pixels = right.GetPixels32();
+        Assert.Equal(new UnityEngine.Color32(0, 0, 255, 255), pixels[0]);
+        // The engine's rows run bottom-up, so the image's top row is y = 1.
+        Assert.Equal(new UnityEngine.Color32(0, 255, 0, 255), pixels[1 * right.width + 1]);
         Assert.Equal(meta.md5, new TextureMeta(Path.Combine(copyDir, "sheet.png.json")).md5);
     }
 }

@@ -14,14 +14,14 @@ public class EditorFinishedButtonTests
         {
             EditorFinishedButton.Disable();
             Assert.False(button.interactable);
-            Jobs8.Kit.Frames(1);
+            Jobs5.Kit.Frames(1);
             Assert.False(button.interactable);
-            Jobs8.Kit.Frames(1);
+            Jobs5.Kit.Frames(1);
             Assert.True(button.interactable);
         }
         finally
         {
-            Jobs8.Kit.Destroy(button);
+            Jobs5.Kit.Destroy(button);
         }
     }
 }

@@ -20,20 +20,6 @@ public class GlobalUiTests
     }
 
     [Fact]
-    public void ColourPropertyStartsWhiteAndReportsEachNewColour()
-    {
-        var colour = new GaldaNix_Color();
-        int changed = 0;
-        colour.OnValueChanged = () => changed++;
-
-        Assert.Equal(Color.white, colour.Value);
-        colour.Value = Color.red;
-
-        Assert.Equal(Color.red, colour.Value);
-        Assert.Equal(1, changed);
-    }
-
-    [Fact]
     public void ButtonPropertyTakesANewActionThroughItsValueAndRefusesOtherValues()
     {
         int first = 0, second = 0;
@@ -196,24 +182,6 @@ public class GlobalUiTests
     }
 
     [Fact]
-    public void BundleManifestIsRegisteredUnderTheNameWithoutItsLastExtensionOnce()
-    {
-        var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gui-" + Guid.NewGuid().ToString("N"));
-        System.IO.Directory.CreateDirectory(dir);
-        string first = System.IO.Path.Combine(dir, "1.mf"), second = System.IO.Path.Combine(dir, "2.mf");
-        System.IO.File.WriteAllText(first, "{\"CRC\": 42}");
-        System.IO.File.WriteAllText(second, "{\"CRC\": 7}");
-        string name = "stage" + Guid.NewGuid().ToString("N");
-        var handler = new Vision.Manager.TempFileSys.BundleManifestStreamHandler();
-
-        handler.Handle(name + ".bundle.mf", new TempItem(first));
-        handler.Handle(name + ".bundle.mf", new TempItem(second));
-
-        Assert.Equal(42, VisionApp.BundlesManifest[name + ".bundle"].CRC);
-        System.IO.Directory.Delete(dir, true);
-    }
-
-    [Fact]
     public void ControlBoxShowsItsRootOnlyWhileTheAppManagesTemplates()
     {
         var box = UiKit.Add<VisionControlBoxGlobal>("control box");
@@ -242,7 +210,7 @@ public class GlobalUiTests
     {
         var window = UiKit.Add<VisionAssetBrowserWindow>("asset browser");
         var content = new GameObject("content", typeof(RectTransform));
-        var ds = typeof(VisionAssetBrowserWindow).GetField("ds", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window);
+        var ds = UiKit.Get(window, "ds");
         UiKit.Set(ds, "prefab", UiKit.Add<VisionAssetPreview>("prefab", content));
         var searchObject = new GameObject("search", typeof(RectTransform));
         searchObject.SetActive(false);

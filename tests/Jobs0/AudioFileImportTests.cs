@@ -1,13 +1,13 @@
 using System;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 [Collection("UnityEngine loop")]
 public class AudioFileImportTests
 {
-    static byte[] Wav(int rate, int samples)
+    // a mono 16-bit PCM WAV file of the given rate and length
+    internal static byte[] Wav(int rate, int samples)
     {
         using (var ms = new MemoryStream())
         using (var w = new BinaryWriter(ms))
@@ -31,12 +31,7 @@ public class AudioFileImportTests
         {
             AudioClip loaded = null;
             AudioClipUtil.LoadOrGetAudioAsync(file, c => loaded = c);
-            var until = DateTime.Now.AddSeconds(20);
-            while (loaded == null && DateTime.Now < until)
-            {
-                EngineLoop.RunFrame();
-                Thread.Sleep(10);
-            }
+            UiKit.RunUntil(() => loaded != null);
             Assert.NotNull(loaded);
             Assert.Equal(0.5f, loaded.length, 3);
             Assert.Equal((1, 8000), (loaded.channels, loaded.frequency));

@@ -24,8 +24,8 @@ public class EditorPanelLayoutTests
         {
             EngineLoop.RunFrame(0.05f);
             timeline.Rect.offsetMax = new Vector2(0, 120);
-            typeof(EditorUIAnimation).GetProperty("IsRunning").SetValue(null, true);
-            Jobs0Kit.Call(animation, "SetCustomLayout", snap);
+            UiKit.Set(typeof(EditorUIAnimation), "IsRunning", true);
+            UiKit.Call(animation, "SetCustomLayout", snap);
             EngineLoop.RunFrame(0.05f);
             EngineLoop.RunFrame(0.1f);
             float midway = timeline.Rect.offsetMax.y;
@@ -36,7 +36,7 @@ public class EditorPanelLayoutTests
         }
         finally
         {
-            typeof(EditorUIAnimation).GetProperty("IsRunning").SetValue(null, false);
+            UiKit.Set(typeof(EditorUIAnimation), "IsRunning", false);
             Object.DestroyImmediate(root);
         }
     }

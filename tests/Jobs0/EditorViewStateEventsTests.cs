@@ -9,7 +9,7 @@ public class EditorViewStateEventsTests
     static void Listen(EditorViewState state, Action<bool> callback)
     {
         var type = typeof(EditorViewEvents).Assembly.GetType("EditorViewEvent");
-        var events = (IList)typeof(EditorViewEvents).GetField("Events", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        var events = (IList)UiKit.Get(typeof(EditorViewEvents), "Events");
         events.Add(Activator.CreateInstance(type, state, callback));
     }
 
@@ -17,7 +17,7 @@ public class EditorViewStateEventsTests
     public void AViewChangeTellsEveryListenerWhetherItsViewIsOnEvenPastAFailingOne()
     {
         var heard = new List<string>();
-        Jobs0Kit.CallOn(typeof(EditorViewEvents), null, "Init");
+        UiKit.Call(typeof(EditorViewEvents), "Init");
         try
         {
             Listen(EditorViewState.SceneEditor, on => throw new InvalidOperationException("broken panel"));
@@ -27,6 +27,6 @@ public class EditorViewStateEventsTests
             EditorViewEvents.onEditorViewStateChange();
             Assert.Equal(new[] { "stage True", "camera False" }, heard);
         }
-        finally { Jobs0Kit.CallOn(typeof(EditorViewEvents), null, "Init"); }
+        finally { UiKit.Call(typeof(EditorViewEvents), "Init"); }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -15,12 +14,7 @@ public class ResourceFileDownloadTests
         var handler = new DownloadHandlerTelvarelFile(request);
         request.downloadHandler = handler;
         request.SendWebRequest();
-        var until = DateTime.Now.AddSeconds(20);
-        while (!request.isDone && DateTime.Now < until)
-        {
-            EngineLoop.RunFrame();
-            Thread.Sleep(5);
-        }
+        UiKit.RunUntil(() => request.isDone);
         Assert.True(request.isDone);
         return handler;
     }
@@ -34,8 +28,9 @@ public class ResourceFileDownloadTests
         string body = new string('x', 5000) + "模型";
         try
         {
-            using (var server = new Jobs0Kit.OneAnswerServer(body, "application/octet-stream") { ETag = "\"40e1a90e65a1\"" })
+            using (var server = new LocalHttp())
             {
+                server.Route("/model.bundle", 200, body, "Content-Type: application/octet-stream", "ETag: \"40e1a90e65a1\"");
                 var first = Download(server.Address + "model.bundle");
                 Assert.False(first.skip);
                 Assert.Equal(DownloadHandlerTelvarelFile.etagToStoredFile("40e1a90e65a1"), first.LocalFile);

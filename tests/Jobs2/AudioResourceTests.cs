@@ -1,28 +1,12 @@
 using System;
 using System.Collections;
-using System.Diagnostics;
 using System.IO;
-using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 [Collection("UnityEngine loop")]
 public class AudioResourceTests
 {
-    static byte[] Wav(int rate, int samples)
-    {
-        using (var ms = new MemoryStream())
-        using (var w = new BinaryWriter(ms))
-        {
-            w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + samples * 2); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
-            w.Write(Encoding.ASCII.GetBytes("data")); w.Write(samples * 2); w.Write(new byte[samples * 2]);
-            w.Flush();
-            return ms.ToArray();
-        }
-    }
-
     [Fact]
     public void AnAudioEntryReadFromItsMetaFileNamesTheSoundAndLoadsItsClip()
     {
@@ -31,7 +15,7 @@ public class AudioResourceTests
         try
         {
             var wav = Path.Combine(dir, "rain.wav");
-            File.WriteAllBytes(wav, Wav(8000, 12000));
+            File.WriteAllBytes(wav, AudioFileImportTests.Wav(8000, 12000));
             File.WriteAllText(wav + ".meta", "{}");
             var entry = new ResourceContentAudio(new AudioInfo { Duration = TimeSpan.FromSeconds(1.5).Ticks }, new FileInfo(wav + ".meta"));
             Assert.Equal("rain", entry.Name);
@@ -40,13 +24,8 @@ public class AudioResourceTests
             Assert.Equal(TimeSpan.FromSeconds(1.5), entry.Length);
 
             entry.audioType = AudioType.WAV;
-            TalbevikCor.Unity.CoroutineHelper.PushCoroutine((IEnumerator)Jobs2Kit.Call(typeof(ResourceContentAudio), "PrepareAudio", entry));
-            var watch = Stopwatch.StartNew();
-            while (!entry.AudioClip && watch.ElapsedMilliseconds < 10000)
-            {
-                EngineLoop.RunFrame(0.02f);
-                Thread.Sleep(5);
-            }
+            TalbevikCor.Unity.CoroutineHelper.PushCoroutine((IEnumerator)UiKit.Call(entry, "PrepareAudio"));
+            UiKit.RunUntil(() => entry.AudioClip);
             Assert.Equal(1.5f, entry.AudioClip.length, 3);
         }
         finally
@@ -64,7 +43,7 @@ public class AudioResourceTests
         try
         {
             var wav = Path.Combine(dir, "rain.wav");
-            File.WriteAllBytes(wav, Wav(8000, 12000));
+            File.WriteAllBytes(wav, AudioFileImportTests.Wav(8000, 12000));
             File.WriteAllText(wav + ".meta", "{}");
             var entry = new ResourceContentAudio(new AudioInfo { Duration = TimeSpan.FromSeconds(1.5).Ticks }, new FileInfo(wav + ".meta"));
 
@@ -84,7 +63,7 @@ public class AudioResourceTests
             root.SetActive(true);
             EngineLoop.RunFrame(0.02f);
 
-            Jobs2Kit.Call(typeof(ResourcesPanelAudioClip), "SetAudioInfo", row, entry);
+            UiKit.Call(row, "SetAudioInfo", entry);
             Assert.Equal("rain", name.text);
             Assert.Equal("00:00:01.500 | 23.48 Kb", info.text);
             Assert.True(play.gameObject.activeSelf);

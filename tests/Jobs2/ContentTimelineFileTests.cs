@@ -7,7 +7,7 @@ public class ContentTimelineFileTests
     [Fact]
     public void AContentTimelineFileTakesItsIndexFromTheNameAndReadsItsSoundClips()
     {
-        Jobs2Kit.InitCache();
+        var work = new TempWorkCache();
         var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         Directory.CreateDirectory(dir);
         try
@@ -18,8 +18,8 @@ public class ContentTimelineFileTests
             Assert.Equal(3, cf.ContainerIndex);
             Assert.Equal("tl_content_3", cf.Name);
 
-            var data = Jobs2Kit.Call(typeof(ContentContainerFile), "GetData", cf);
-            var sound = Assert.Single((SoundClip[])Jobs2Kit.Get(data.GetType(), "Sounds", data));
+            var data = UiKit.Call(cf, "GetData");
+            var sound = Assert.Single((SoundClip[])UiKit.Get(data, "Sounds"));
             Assert.Equal("rain", sound.AudioName);
             Assert.Equal(3.5f, sound.end);
             Assert.Equal(0.5f, sound.volume);
@@ -33,7 +33,7 @@ public class ContentTimelineFileTests
         finally
         {
             Directory.Delete(dir, true);
-            Jobs2Kit.ClearCache();
+            work.Dispose();
         }
     }
 }

@@ -10,13 +10,13 @@ public class SubtitleDisplayTests
     {
         Jobs2Kit.PrepareProject();
         Jobs2Kit.PutEditorData();
-        Jobs2Kit.InitCache();
+        var work = new TempWorkCache();
         var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
         try
         {
             var srt = new VisionFileSrt();
             var player = go.AddComponent<SubtitlePlayer>();
-            Jobs2Kit.Call(typeof(SubtitlePlayer), "Init", player);
+            UiKit.Call(player, "Init");
             var input = player.TMPRo.GetComponent<TMPro.TMP_InputField>();
             player.TryAddSubtitleAt(1f, "你好");
 
@@ -38,7 +38,7 @@ public class SubtitleDisplayTests
         finally
         {
             Object.DestroyImmediate(go);
-            Jobs2Kit.ClearCache();
+            work.Dispose();
         }
     }
 }

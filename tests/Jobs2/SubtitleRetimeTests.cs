@@ -8,7 +8,7 @@ public class SubtitleRetimeTests
     public void ANewCaptionLasts1_2SecondsAndLengtheningOneShiftsTheLaterCaptions()
     {
         Jobs2Kit.PrepareProject();
-        Jobs2Kit.InitCache();
+        var work = new TempWorkCache();
         var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
         try
         {
@@ -21,7 +21,7 @@ public class SubtitleRetimeTests
             Assert.Equal(4.01f, Player.Time.time, 3);
             Assert.Equal(3, srt.list.Count);
 
-            Jobs2Kit.Call(typeof(SubtitlePlayer), "SetNewEndFor", null, a, 2.5f);
+            UiKit.Call(typeof(SubtitlePlayer), "SetNewEndFor", a, 2.5f);
             Assert.Equal(2.5f, a.end, 3);
             Assert.Equal(3.3f, b.start, 3);
             Assert.Equal(4.5f, b.end, 3);
@@ -30,7 +30,7 @@ public class SubtitleRetimeTests
         finally
         {
             UnityEngine.Object.DestroyImmediate(go);
-            Jobs2Kit.ClearCache();
+            work.Dispose();
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using Evravel.TTS;
 using Evravel.TTS.Data;
 using EvravelServer;
@@ -32,7 +30,7 @@ public class TTSSpeakerGroupsTests
             UiKit.Set(groups, "prefab", prefab);
             UiKit.Set(groups, "layout", container);
             Evravel.TTS.Data.Role.TTSSpeckerGroup chosen = null;
-            ((UnityEngine.Events.UnityEvent<Evravel.TTS.Data.Role.TTSSpeckerGroup>)Jobs2Kit.Get(typeof(TTSConfigSpeckerGroup), "onValueChanged", groups)).AddListener(g => chosen = g);
+            ((UnityEngine.Events.UnityEvent<Evravel.TTS.Data.Role.TTSSpeckerGroup>)UiKit.Get(groups, "onValueChanged")).AddListener(g => chosen = g);
             int drawn = 0;
             groups.onDrawListFinished.AddListener(() => drawn++);
             try
@@ -40,17 +38,12 @@ public class TTSSpeakerGroupsTests
                 root.SetActive(true);
                 EngineLoop.RunFrame(0.02f);
                 groups.RedrawList(new TTSService { code = "tests2-groups" });
-                var watch = Stopwatch.StartNew();
-                while (drawn == 0 && watch.ElapsedMilliseconds < 10000)
-                {
-                    EngineLoop.RunFrame(0.02f);
-                    Thread.Sleep(5);
-                }
+                UiKit.RunUntil(() => drawn != 0);
                 var shown = container.GetComponentsInChildren<TTSGroupDrawer>().Where(d => d.gameObject.activeSelf).Select(d => d.name);
                 Assert.Equal(new[] { "女声", "男声" }, shown);
 
                 EngineLoop.RunFrame(0.02f);
-                Assert.Equal("女声", ((Evravel.TTS.Data.Role.TTSSpeckerGroup)Jobs2Kit.Call(typeof(TTSConfigSpeckerGroup), "CheckFirst", groups)).name);
+                Assert.Equal("女声", ((Evravel.TTS.Data.Role.TTSSpeckerGroup)UiKit.Call(groups, "CheckFirst")).name);
                 Assert.Equal("女声", chosen.name);
             }
             finally

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -6,29 +5,19 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class ProgressAndVolumeTests
 {
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        var c = new GameObject(name, typeof(RectTransform)).AddComponent<T>();
-        c.transform.SetParent(parent.transform);
-        return c;
-    }
-
-    static void Set(object o, string field, object value) =>
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-
     [Fact]
     public void TheProgressPanelShowsClampedProgressAndItsCancelButtonRaisesTheFlag()
     {
         var go = new GameObject("progress", typeof(RectTransform));
         go.SetActive(false);
         var bar = go.AddComponent<VisionProgressBar>();
-        var cancel = Child<Button>(go, "cancel");
-        var slider = Child<Slider>(go, "slider");
-        var title = Child<Text>(go, "title");
-        Set(bar, "cancel", cancel);
-        Set(bar, "progress", slider);
-        Set(bar, "title", title);
-        Set(bar, "message", Child<Text>(go, "message"));
+        var cancel = UiKit.Add<Button>("cancel", go);
+        var slider = UiKit.Add<Slider>("slider", go);
+        var title = UiKit.Add<Text>("title", go);
+        UiKit.Set(bar, "cancel", cancel);
+        UiKit.Set(bar, "progress", slider);
+        UiKit.Set(bar, "title", title);
+        UiKit.Set(bar, "message", UiKit.Add<Text>("message", go));
         go.SetActive(true);
         Assert.False(go.activeSelf);
 
@@ -52,10 +41,10 @@ public class ProgressAndVolumeTests
         var go = new GameObject("volume", typeof(RectTransform));
         go.SetActive(false);
         var volume = go.AddComponent<backgroundMusicFloatingBarVolume>();
-        var slider = Child<Slider>(go, "slider");
-        var label = Child<Text>(new GameObject("label box", typeof(RectTransform)), "label");
+        var slider = UiKit.Add<Slider>("slider", go);
+        var label = UiKit.Add<Text>("label", new GameObject("label box", typeof(RectTransform)));
         label.transform.parent.SetParent(go.transform);
-        Set(volume, "volumeTextField", label);
+        UiKit.Set(volume, "volumeTextField", label);
         go.SetActive(true);
         EngineLoop.RunFrame();
         // it hides itself once started, until the music bar opens it

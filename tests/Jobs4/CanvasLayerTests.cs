@@ -16,10 +16,10 @@ namespace Jobs4
         {
             var layer = UiKit.Add<CanvasLayerCustom>("layer");
             made.Add(layer.gameObject);
-            typeof(ICanvasLayer).GetField("images", Any).SetValue(layer, new List<VisionImageBehaviour>(images));
-            typeof(ICanvasLayer).GetField("texts", Any).SetValue(layer, new List<VisionTextBehaviour>());
+            UiKit.Set(layer, "images", new List<VisionImageBehaviour>(images));
+            UiKit.Set(layer, "texts", new List<VisionTextBehaviour>());
             var animator = new CanvasLayerAnimator();
-            Jobs0Kit.Call(animator, "SetCnavas", layer);
+            UiKit.Call(animator, "SetCnavas", layer);
             return animator;
         }
 
@@ -27,7 +27,7 @@ namespace Jobs4
         {
             var image = UiKit.Add<VisionImageBehaviour>("image" + order);
             made.Add(image.gameObject);
-            if (order >= 0) typeof(VisionGraphicBehaviour).GetProperty("referenceClip").SetValue(image, new RawImageClip { HierarchyIndex = order });
+            if (order >= 0) UiKit.Set(image, "referenceClip", new RawImageClip { HierarchyIndex = order });
             return image;
         }
 
@@ -41,7 +41,7 @@ namespace Jobs4
             {
                 var animator = Play(made);
                 var layer = animator.Canvas.gameObject;
-                Jobs0Kit.Call(animator, "SetCnavasAnimate", new ICanvasAnimate { StartTime = 5, Length = 1 }, new ICanvasAnimate { StartTime = 2, Length = 1 });
+                UiKit.Call(animator, "SetCnavasAnimate", new ICanvasAnimate { StartTime = 5, Length = 1 }, new ICanvasAnimate { StartTime = 2, Length = 1 });
                 animator.Seek(1f);
                 Assert.False(layer.activeSelf);
                 animator.Seek(4f);
@@ -67,18 +67,18 @@ namespace Jobs4
             try
             {
                 EngineLoop.RunFrame(0.02f);
-                var graphics = Jobs0Kit.CallOn(typeof(CanvasLayerUtil), null, "GetGraphics");
+                var graphics = UiKit.Call(typeof(CanvasLayerUtil), "GetGraphics");
                 Assert.Equal(new VisionGraphicBehaviour[] { b, a }, graphics);
                 register.Invoke(null, new object[] { second });
-                Assert.Same(graphics, Jobs0Kit.CallOn(typeof(CanvasLayerUtil), null, "GetGraphics"));
+                Assert.Same(graphics, UiKit.Call(typeof(CanvasLayerUtil), "GetGraphics"));
                 Assert.Equal(new VisionGraphicBehaviour[] { b, a }, graphics);
                 EngineLoop.RunFrame(0.02f);
-                Jobs0Kit.CallOn(typeof(CanvasLayerUtil), null, "GetGraphics");
+                UiKit.Call(typeof(CanvasLayerUtil), "GetGraphics");
                 Assert.Equal(new VisionGraphicBehaviour[] { b, a, c }, graphics);
             }
             finally
             {
-                foreach (var animator in new[] { first, second }) typeof(Player).GetMethod("UnRegisterObject", Any).Invoke(null, new object[] { animator });
+                foreach (var animator in new[] { first, second }) UiKit.Call(typeof(Player), "UnRegisterObject", animator);
                 made.ForEach(Object.DestroyImmediate);
             }
         }

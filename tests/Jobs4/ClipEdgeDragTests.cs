@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -14,8 +13,7 @@ namespace Jobs4
         [Fact]
         public void DraggingAClipsHandlesResizesKeepingFivePixelsMovesUpToTheNextClipAndNeverBeforeZero()
         {
-            var singleton = typeof(ContentEditor).GetField("singleton", BindingFlags.Static | BindingFlags.NonPublic);
-            var before = singleton.GetValue(null);
+            var before = UiKit.Get(typeof(ContentEditor), "singleton");
             var root = new GameObject("timeline", typeof(RectTransform));
             var editor = root.AddComponent<ContentEditor>();
             var gui = UiKit.Add<ContentEditorGUI>("gui", root);
@@ -44,14 +42,14 @@ namespace Jobs4
                 Assert.Equal((200f, 100f), (gui.Rect.anchoredPosition.x, gui.Rect.sizeDelta.x));
                 gui.OnDrag(At(500 - 500 * px));
                 Assert.Equal(0f, gui.Rect.anchoredPosition.x, 2);
-                Assert.True((bool)Jobs0Kit.Call(gui, "ShouldClearDirty"));
-                Assert.False((bool)Jobs0Kit.Call(gui, "ShouldClearDirty"));
+                Assert.True((bool)UiKit.Call(gui, "ShouldClearDirty"));
+                Assert.False((bool)UiKit.Call(gui, "ShouldClearDirty"));
             }
             finally
             {
                 Player.Offset = offset;
                 Object.DestroyImmediate(root);
-                singleton.SetValue(null, before);
+                UiKit.Set(typeof(ContentEditor), "singleton", before);
             }
         }
     }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Vision.MovieDirector.Role.AI;
 using Xunit;
@@ -15,7 +14,7 @@ namespace Jobs4
             var character = new GameObject("role").AddComponent<CharacterBehaviour>();
             var moves = character.gameObject.AddComponent<CharacterTransformBehaviour>();
             moves.Init(character);
-            typeof(CharacterBehaviour).GetField("transCtrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(character, moves);
+            UiKit.Set(character, "transCtrl", moves);
             foreach (var keys in paths)
             {
                 var path = new CharacterMotivate();
@@ -38,18 +37,18 @@ namespace Jobs4
             UiKit.Set(preview, "line", line);
             var marker = new GameObject("marker").AddComponent<RecycleableGameObject>();
             marker.transform.SetParent(preview.transform);
-            var ds = typeof(PathPreviewInstance).GetField("ds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(preview);
+            var ds = UiKit.Get(preview, "ds");
             ds.GetType().GetField("prefab").SetValue(ds, marker);
             float[] Markers() => preview.GetComponentsInChildren<RecycleableGameObject>().Where(m => m != marker).Select(m => m.transform.position.x).OrderBy(x => x).ToArray();
             try
             {
-                Jobs0Kit.Call(preview, "SetRefer", role);
-                Jobs0Kit.Call(preview, "Refresh");
+                UiKit.Call(preview, "SetRefer", role);
+                UiKit.Call(preview, "Refresh");
                 Assert.Equal(new[] { 2f, 4f, 10f }, Xs(line));
                 Assert.Equal(new[] { 2f, 4f, 10f }, Markers());
                 Assert.Equal(1f, role.TransCtrl.GetList()[0].Keys[0].time);
                 role.TransCtrl.GetList().RemoveAt(1);
-                Jobs0Kit.Call(preview, "Refresh");
+                UiKit.Call(preview, "Refresh");
                 Assert.Equal(0, line.positionCount);
                 Assert.Empty(Markers());
             }
@@ -72,7 +71,7 @@ namespace Jobs4
             foreach (var (field, value) in new (string, object)[] { ("line", line), ("agentFrom", from), ("agentTo", to) }) UiKit.Set(preview, field, value);
             try
             {
-                Jobs0Kit.Call(preview, "DisplayMotion", new CharacterMotion { start = 3, end = 5 }, role, (System.Func<bool>)(() => false));
+                UiKit.Call(preview, "DisplayMotion", new CharacterMotion { start = 3, end = 5 }, role, (System.Func<bool>)(() => false));
                 Assert.Equal(new[] { 2f, 4f, 6f }, Xs(line));
                 Assert.Equal(0.1f, line.GetPosition(0).y, 4);
                 Assert.Equal((3f, 5f), (from.position.x, to.position.x));

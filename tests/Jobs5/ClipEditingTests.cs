@@ -15,7 +15,7 @@ namespace Jobs5
             var editors = (VisionEditor)FormatterServices.GetUninitializedObject(typeof(VisionEditor));
             UiKit.Set(editors, "normalEditors", new List<IEditor>());
             UiKit.Set(editors, "m_editors", new IEditor[0]);
-            typeof(VisionEditor).GetProperty("Editor").SetValue(null, editors);
+            UiKit.Set(typeof(VisionEditor), "Editor", editors);
             return editors;
         }
 
@@ -23,7 +23,7 @@ namespace Jobs5
         {
             var clip = UiKit.Add<TimelineAutoTypeClip>("clip " + start, row);
             clip.SetItem(new Subtitle { start = start, end = end, content = "x" });
-            Kit.Set(clip, "isGraphicStateChanged", false); // no hover highlight in this row
+            UiKit.Set(clip, "isGraphicStateChanged", false); // no hover highlight in this row
             return clip;
         }
 
@@ -73,8 +73,8 @@ namespace Jobs5
                 TalbevikCor.MVC.Core.Facade.instance.RemoveMediator(editor.mediatorName);
                 Object.DestroyImmediate(holder);
                 Object.DestroyImmediate(row);
-                typeof(VisionEditor).GetProperty("Editor").SetValue(null, before);
-                Kit.Set(typeof(ContentEditor), "singleton", keptEditor);
+                UiKit.Set(typeof(VisionEditor), "Editor", before);
+                UiKit.Set(typeof(ContentEditor), "singleton", keptEditor);
             }
         }
     }

@@ -21,14 +21,14 @@ namespace Jobs6
         {
             Jobs2Kit.PrepareProject();
             Jobs2Kit.PutEditorData();
-            Jobs2Kit.InitCache();
+            var work = new TempWorkCache();
             var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
             ((RectTransform)go.transform).sizeDelta = new Vector2(1920, 1080);
             try
             {
                 new VisionFileSrt();
                 var player = go.AddComponent<SubtitlePlayer>();
-                Jobs2Kit.Call(typeof(SubtitlePlayer), "Init", player);
+                UiKit.Call(player, "Init");
                 SubtitlePlayer.SrtSetting.PositionY = 200;
                 var area = go.transform.Find("[Area]");
                 var strip = area.gameObject.AddComponent<SubtitlePlayerEditor>();
@@ -57,7 +57,7 @@ namespace Jobs6
             finally
             {
                 Object.DestroyImmediate(go);
-                Jobs2Kit.ClearCache();
+                work.Dispose();
             }
         }
     }

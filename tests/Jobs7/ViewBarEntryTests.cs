@@ -12,17 +12,16 @@ namespace Jobs7
         public void AViewEntryGoesFirstInTheBarSizesToItsLabelAndTurningItOnSwitchesTheViewAndRunsItsCallback()
         {
             Jobs2Kit.PutEditorData();
-            var managerField = typeof(EditorViewManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
             var state = EditorViewManager.ViewState;
             var managerObject = new GameObject("view manager", typeof(RectTransform));
             var bar = new GameObject("view bar", typeof(RectTransform));
             int ran = 0;
-            var events = Jobs2Kit.Type("Global").GetProperty("Event", BindingFlags.Public | BindingFlags.Static).GetValue(null);
-            Jobs0Kit.Call(events, "AddEvent", "jobs7-camera-view", (System.Action)(() => ran++));
+            var events = UiKit.Type("Global").GetProperty("Event", BindingFlags.Public | BindingFlags.Static).GetValue(null);
+            UiKit.Call(events, "AddEvent", "jobs7-camera-view", (System.Action)(() => ran++));
             try
             {
                 managerObject.SetActive(false);
-                managerField.SetValue(null, managerObject.AddComponent<EditorViewManager>());
+                UiKit.Set(typeof(EditorViewManager), "instance", managerObject.AddComponent<EditorViewManager>());
                 var group = bar.AddComponent<ToggleGroup>();
                 UiKit.Add<RectTransform>("other entry", bar);
                 var entry = UiKit.Add<EditorViewEntryToggle>("entry", bar);
@@ -45,9 +44,9 @@ namespace Jobs7
             }
             finally
             {
-                Jobs0Kit.CallOn(typeof(EditorViewManager), null, "SetActiveState", state);
-                managerField.SetValue(null, null);
-                Jobs0Kit.Call(events, "RemoveEvent", "jobs7-camera-view");
+                UiKit.Call(typeof(EditorViewManager), "SetActiveState", state);
+                UiKit.Set(typeof(EditorViewManager), "instance", null);
+                UiKit.Call(events, "RemoveEvent", "jobs7-camera-view");
                 Object.DestroyImmediate(bar);
                 Object.DestroyImmediate(managerObject);
             }

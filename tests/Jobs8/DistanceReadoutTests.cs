@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Kit = Jobs5.Kit;
 
 namespace Jobs8
 {
@@ -49,7 +50,7 @@ namespace Jobs8
             {
                 Kit.Destroy(points);
                 Kit.Destroy(readout, camera, sceneRect);
-                Kit.Set(typeof(SingleInstanceMesureDistanceGrahpic), "instance", null);
+                UiKit.Set(typeof(SingleInstanceMesureDistanceGrahpic), "instance", null);
             }
         }
     }

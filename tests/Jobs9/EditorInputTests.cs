@@ -19,8 +19,8 @@ namespace Jobs9
                 var box = go.AddComponent<UINumberBoxSliderF>();
                 box.valueSlider = UiKit.Add<Slider>("slider", go);
                 box.valueInputField = UiKit.Add<InputField>("text", go);
-                Kit.Set(box, "m_MaxValue", 10f);
-                Kit.Set(box, "m_DefaultValue", 4f);
+                UiKit.Set(box, "m_MaxValue", 10f);
+                UiKit.Set(box, "m_DefaultValue", 4f);
                 go.SetActive(true);
                 EngineLoop.RunFrame();
                 Assert.Equal((0f, 10f, 4f), (box.valueSlider.minValue, box.valueSlider.maxValue, box.valueSlider.value));
@@ -96,7 +96,7 @@ namespace Jobs9
                 Assert.Equal(Vector2.zero, box.Rect.anchoredPosition);
 
                 editor2D.SetActive(false);
-                typeof(VAEditor2D).GetProperty("singleton").SetValue(null, editor2D.AddComponent<VAEditor2D>());
+                UiKit.Set(typeof(VAEditor2D), "singleton", editor2D.AddComponent<VAEditor2D>());
                 clickable.OnBeginDrag(drag);
                 clickable.OnDrag(drag);
                 clickable.OnEndDrag(drag);
@@ -105,7 +105,7 @@ namespace Jobs9
             }
             finally
             {
-                typeof(VAEditor2D).GetProperty("singleton").SetValue(null, null);
+                UiKit.Set(typeof(VAEditor2D), "singleton", null);
                 Object.DestroyImmediate(area);
                 Object.DestroyImmediate(editor2D);
             }

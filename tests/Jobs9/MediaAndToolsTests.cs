@@ -23,7 +23,7 @@ namespace Jobs9
             bool resumed = false;
             IEnumerator Wait() { yield return op; resumed = true; }
             TalbevikCor.Unity.CoroutineHelper.PushCoroutine(Wait());
-            ((Action<float>)Kit.Get(mixer, "m_ProgressHandler"))(0.4f);
+            ((Action<float>)UiKit.Get(mixer, "m_ProgressHandler"))(0.4f);
             for (int i = 0; i < 3; i++) EngineLoop.RunFrame(0.02f);
             Assert.Equal((0.4f, false, false), (op.progress, op.isDone, resumed));
 
@@ -50,7 +50,8 @@ namespace Jobs9
                 Assert.True(po.isDone);
                 Assert.Same(po.Mesh, built);
                 Assert.Equal(4, built.vertexCount);
-                Assert.Equal(6, built.triangles.Length);
+                // the face is cut as a fan around its first point
+                Assert.Equal(new[] { 0, 1, 2, 0, 2, 3 }, built.triangles);
                 Assert.Matches(expected, built.name);
             }
         }

@@ -34,7 +34,7 @@ public class VideoJobsTests
     public void APreparedLocalFileHasItsLengthAndPlayStopsAtTheEnd()
     {
         var file = System.IO.Path.GetTempFileName();
-        System.IO.File.WriteAllBytes(file, Jobs8.TTSVoiceRowTests.Wav(8000));   // 1 s
+        System.IO.File.WriteAllBytes(file, AudioFileImportTests.Wav(8000, 8000));   // 1 s
         var player = new GameObject("video").AddComponent<VideoPlayer>();
         try
         {
