@@ -3,7 +3,7 @@
 // (separated by ';'); a name or index not on it fails to load as in Unity. A load swaps the scenes at once:
 // LoadSceneMode.Single makes the new scene the only one, and the objects of the scenes it replaces, but for
 // those kept with DontDestroyOnLoad, are destroyed at the end of the frame; Additive adds it. No scene
-// content is made.
+// content is made: sceneLoaded tells whoever makes it (the start program).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +19,8 @@ namespace UnityEngine.SceneManagement
         private static readonly Dictionary<int, int> s_SceneOfRoot = new Dictionary<int, int>();
         private static Scene s_Active;
         private static int s_NextHandle;
+
+        public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static int sceneCount
         {
@@ -109,6 +111,7 @@ namespace UnityEngine.SceneManagement
             {
                 s_Loaded.Add(scene);
             }
+            sceneLoaded?.Invoke(scene, mode);
         }
 
         // The scene a player starts with: build scene 0, or an untitled one when there is no build list.

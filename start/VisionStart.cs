@@ -1,0 +1,196 @@
+// Stand-in for the Unity player and the objects of the build scenes: names the build scenes, opens the
+// first, creates on each scene load the objects that the editor's code looks up or that the scene alone
+// would hold (no layouts, no art beyond blank placeholders), puts the settings asset Data/Data, and runs
+// the frame loop until Application.Quit.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using Battlehub.RTCommon;
+using Battlehub.RTEditor;
+using Battlehub.RTHandles;
+using TalbevikCor.Tools;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Vision.Config;
+using Object = UnityEngine.Object;
+
+public static class VisionStart
+{
+    // 构建中的场景, 按 Editor.App 使用的序号排列 (2 编辑器, 3 编辑器界面, 4 调试模块, 5 按工程打开, 6 3D 地图编辑器);
+    // 0 是播放器启动时的空场景, 首页按名字 "m02-home" 打开.
+    public static readonly string[] BuildScenes =
+    {
+        "m00-launch", "m02-home", "editor", "editor-ui", "debug-module", "editor-by-project", "3d-map-editor"
+    };
+
+    public static int Main(string[] args)
+    {
+        SetUp();
+        bool quit = false;
+        Application.quitting += () => quit = true;
+        while (!quit)
+        {
+            EngineLoop.RunFrame();
+            Thread.Sleep(33);
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// Names the build scenes, puts the settings asset and opens the home page; each scene load then
+    /// creates that scene's objects. A caller runs the frames itself.
+    /// </summary>
+    public static void SetUp()
+    {
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("VISION_BUILD_SCENES")))
+        {
+            Environment.SetEnvironmentVariable("VISION_BUILD_SCENES", string.Join(";", BuildScenes));
+        }
+        Resources.Put("Data/Data", CreateSettings());
+        Resources.Put("Prefabs/navipointArrow", Prefab("navipointArrow"));
+        Resources.Put("Prefabs/naviPathAgent", Prefab("naviPathAgent", typeof(w2sRoleNavPointAgent)));
+        Resources.Put("Prefabs/RotateAgentEndPoint", Prefab("RotateAgentEndPoint", typeof(w2sRoleNavPointAgentSelfRotate)));
+        Resources.Put("Config/Hotkey", ScriptableObject.CreateInstance<HotkeyConfig>());
+        SceneManager.sceneLoaded += OnSceneLoaded;
+        SceneManager.LoadScene("m02-home");
+    }
+
+    private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        Debug.Log("Scene loaded: " + scene.name);
+        switch (scene.buildIndex)
+        {
+            case 1:
+                new GameObject("[Homepage App]").AddComponent<HomepageApp>();
+                break;
+            case 2:
+                CreateEditor();
+                break;
+            case 3:
+                CreateEditorUI();
+                break;
+            case 5:
+                Create<LoadProjectManagerSceneScene>("[Load Project]", (loader, host) =>
+                {
+                    SetField(loader, "title", Child<Text>(host, "title"));
+                    uguiTextLogger logger = Child<uguiTextLogger>(host, "log");
+                    SetField(logger, "text", logger.gameObject.AddComponent<Text>());
+                    SetField(loader, "loger", logger);
+                });
+                break;
+        }
+    }
+
+    // 编辑器场景: 相机, 事件系统, 3D/2D 根, 运行时编辑器及其窗口, 然后是编辑器本身.
+    private static void CreateEditor()
+    {
+        GameObject camera = new GameObject("Main Camera", typeof(Camera));
+        camera.tag = "MainCamera";
+        new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+        new GameObject("[Root]").tag = "root";
+        new GameObject("[3D]").tag = "3d";
+        new GameObject("[2D]", typeof(RectTransform), typeof(Canvas)).tag = "2d";
+        new GameObject("[Runtime Editor]").AddComponent<RuntimeEditor>();
+        new GameObject("[Scene Window]", typeof(RectTransform), typeof(CanvasGroup)).AddComponent<RuntimeCameraWindow>();
+        RuntimeSceneComponent sceneComponent = new GameObject("[Runtime Scene]").AddComponent<RuntimeSceneComponent>();
+        Create<RoleNaviPathLineRenderer>("[Navi Path Renderer]", (renderer, host) =>
+        {
+            SetField(renderer, "wayPointRenderer", Child<LineRenderer>(host, "wayPoint"));
+            SetField(renderer, "previewWayPoint", Child<LineRenderer>(host, "previewWayPoint"));
+            SetField(renderer, "wayPointView", Child<LineRenderer>(host, "wayPointView"));
+        });
+        new GameObject("[Vision Editor Behaviour]").AddComponent<VisionEditorBehaviour>();
+
+        new GameObject("[Load Editor UI]").AddComponent<LoadEditorUI>();
+        Create<VAEditor>("[VAEditor]", (editor, host) =>
+        {
+            SetField(editor, "m_RuntimeCom", sceneComponent);
+            SetField(editor, "GUIOffset", host.AddComponent<TimelineGUIOffset>());
+        });
+    }
+
+    // 编辑器界面场景 (叠加加载): 四周的面板与主属性面板, 不排版.
+    private static void CreateEditorUI()
+    {
+        Create<EditorUI>("[Editor UI]", (ui, host) =>
+        {
+            host.AddComponent<RectTransform>();
+            SetField(ui, "left_panel", Child<RectTransform>(host, "left"));
+            SetField(ui, "right_panel", Child<RectTransform>(host, "right"));
+            SetField(ui, "top_panel", Child<RectTransform>(host, "top"));
+            SetField(ui, "bottom_panel", Child<RectTransform>(host, "bottom"));
+            DynamicPropertiesDrawer properties = Child<DynamicPropertiesDrawer>(host, "properties");
+            SetField(properties, "content", Child<RectTransform>(properties.gameObject, "content"));
+            SetField(ui, "mainPropertiesPanel", properties);
+        });
+    }
+
+    // 场景中的对象: 先设好序列化字段, 再激活 (Awake 在激活时才调用).
+    private static T Create<T>(string name, Action<T, GameObject> serialize) where T : Component
+    {
+        GameObject host = new GameObject(name);
+        host.SetActive(false);
+        T component = host.AddComponent<T>();
+        serialize(component, host);
+        host.SetActive(true);
+        return component;
+    }
+
+    private static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child.AddComponent<T>();
+    }
+
+    // 编辑器配置 (Data/Data) 的最简形式: 启动的编辑器读取的命名条目, 美术资源都是空白占位.
+    private static Vision.Config.EditorConfig CreateSettings()
+    {
+        Vision.Config.EditorConfig config = ScriptableObject.CreateInstance<Vision.Config.EditorConfig>();
+        SetField(config, "GlobalSpriteMap", new SpriteReference[0]);
+        SetField(config, "Chinese", new List<WordsTranslate>());
+        SetField(config, "GlobalTextures", new[] { Texture("_ongui_dialog_background") });
+        SetField(config, "GlobalErrorTextures", new TextureReference[0]);
+        SetField(config, "NamedPrefabs", new GameObject[0]);
+        SetField(config, "NamedAssets", new Object[]
+        {
+            Named(new Material((Shader)null), "naviPathMaterial"), Named(new Material((Shader)null), "naviPathMaterialActived"),
+            Named(new Material((Shader)null), "naviPathMaterialHovered"),
+            Named(ScriptableObject.CreateInstance<GaldaNixPrefabProfile>(), "EditorMainPropertiesProfile"),
+        });
+        return config;
+    }
+
+    // 预制体的空白占位: 不在任何场景中活动, 场景切换时保留.
+    private static GameObject Prefab(string name, params Type[] components)
+    {
+        GameObject prefab = new GameObject(name);
+        prefab.SetActive(false);
+        foreach (Type type in components)
+        {
+            prefab.AddComponent(type);
+        }
+        Object.DontDestroyOnLoad(prefab);
+        return prefab;
+    }
+
+    private static TextureReference Texture(string tag)
+    {
+        return new TextureReference { TextureTag = tag, Texture = new Texture2D(1, 1) };
+    }
+
+    private static T Named<T>(T asset, string name) where T : Object
+    {
+        asset.name = name;
+        return asset;
+    }
+
+    // 场景为序列化字段设的值.
+    private static void SetField(object target, string name, object value)
+    {
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+}
