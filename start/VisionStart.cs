@@ -92,7 +92,7 @@ public static class VisionStart
         new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
         new GameObject("[Root]").tag = "root";
         new GameObject("[3D]").tag = "3d";
-        new GameObject("[2D]", typeof(RectTransform), typeof(Canvas)).tag = "2d";
+        new GameObject("[2D]", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup)).tag = "2d";
         new GameObject("[Runtime Editor]").AddComponent<RuntimeEditor>();
         new GameObject("[Scene Window]", typeof(RectTransform), typeof(CanvasGroup)).AddComponent<RuntimeCameraWindow>();
         RuntimeSceneComponent sceneComponent = new GameObject("[Runtime Scene]").AddComponent<RuntimeSceneComponent>();
@@ -104,6 +104,24 @@ public static class VisionStart
         });
         new GameObject("[Vision Editor Behaviour]").AddComponent<VisionEditorBehaviour>();
 
+        Create<VAEditor2D>("[VAEditor2D]", (editor2D, host) => SetField(editor2D, "Prefabs", ScriptableObject.CreateInstance<PrefabCollection>()));
+        Create<ContentEditor>("[Content Editor]", (content, host) =>
+        {
+            content.gui = Child<ContentEditorGUI>(host, "gui");
+            SetField(content.gui, "handleL", Child<RectTransform>(content.gui.gameObject, "handleL").gameObject);
+            SetField(content.gui, "handleR", Child<RectTransform>(content.gui.gameObject, "handleR").gameObject);
+        });
+        Create<PathPreview>("[Path Preview]", (preview, host) =>
+        {
+            PathPreviewInstance instance = Child<PathPreviewInstance>(host, "path");
+            SetField(instance, "line", instance.gameObject.AddComponent<LineRenderer>());
+            SetField(GetField(instance, "ds"), "prefab", Child<RecycleableGameObject>(instance.gameObject, "point"));
+        });
+        Create<ContentEditorHover>("[Content Editor Hover]", (hover, host) =>
+        {
+            SetField(hover, "L", Child<ContentEditorHoverGUI>(host, "L"));
+            SetField(hover, "R", Child<ContentEditorHoverGUI>(host, "R"));
+        });
         new GameObject("[Load Editor UI]").AddComponent<LoadEditorUI>();
         Create<VAEditor>("[VAEditor]", (editor, host) =>
         {
@@ -112,12 +130,17 @@ public static class VisionStart
         });
     }
 
-    // 编辑器界面场景 (叠加加载): 四周的面板与主属性面板, 不排版.
+    // 编辑器界面场景 (叠加加载): 视图矩形, 四周的面板与主属性面板, 不排版.
     private static void CreateEditorUI()
     {
+        new GameObject("[Scene Rect]").AddComponent<SceneMainRectToCamera>();
+        new GameObject("[Scene View Port]").AddComponent<SceneViewPortController>();
+        new GameObject("[Mask 3D]", typeof(RectTransform)).AddComponent<VisionMaskGraphic3D>();
+        new GameObject("[2D Editor Rect]", typeof(RectTransform)).AddComponent<SingleInstance2DEditorEditorRect>();
         Create<EditorUI>("[Editor UI]", (ui, host) =>
         {
             host.AddComponent<RectTransform>();
+            host.AddComponent<EditorUIAnimation>();
             SetField(ui, "left_panel", Child<RectTransform>(host, "left"));
             SetField(ui, "right_panel", Child<RectTransform>(host, "right"));
             SetField(ui, "top_panel", Child<RectTransform>(host, "top"));
@@ -191,6 +214,13 @@ public static class VisionStart
     // 场景为序列化字段设的值.
     private static void SetField(object target, string name, object value)
     {
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        target.GetType().GetField(name, Serialized).SetValue(target, value);
     }
+
+    private static object GetField(object target, string name)
+    {
+        return target.GetType().GetField(name, Serialized).GetValue(target);
+    }
+
+    private const BindingFlags Serialized = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 }

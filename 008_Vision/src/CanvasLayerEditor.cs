@@ -467,7 +467,7 @@ public class CanvasLayerEditor : editorbase
                 behaviours[i] = comps[i] as VisionGraphicBehaviour;
             }
 
-            editorRectangle.UpdateOptions(behaviours);
+            editorRectangle?.UpdateOptions(behaviours);
 
             int len = behaviours.Length;
 
