@@ -373,7 +373,7 @@ public class DownloadHelper : MonoBehaviour
 	/// <param name="name"></param>
 	/// <returns></returns>
 	static string getUrlFromRemote(AssetType type, string name) {
-		var baseURI = "http://www.resource-server.example/client/resource/fsvs-model/dependency?list={0}";
+		var baseURI = ServerAddress.Resource("http://www.resource-server.example/client/resource/fsvs-model/dependency?list={0}");
 		var jsonOBj = new requestDependency[] { new requestDependency { type = type.ToString(), name = name } };
 		var request = string.Format(baseURI, VisionHelper.ToJson(jsonOBj, false));
 		// Up to three blocking attempts are made. For bundles, every retry after the first asks

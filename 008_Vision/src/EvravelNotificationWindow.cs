@@ -49,7 +49,7 @@ public class EvravelNotificationWindow : IVisionWindow {
     }
     internal IEnumerator CheckNotificateAsync() {
         Deactive();
-        string api_url = "https://files.account-portal.example/api/notification/api.json";
+        string api_url = ServerAddress.Update("https://files.account-portal.example/api/notification/api.json");
 
         var request = new UnityWebRequest(api_url);
         request.downloadHandler = new DownloadHandlerBuffer();

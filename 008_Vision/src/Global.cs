@@ -144,23 +144,23 @@ internal static class Global
     public const string RegisterServer = "http://www.vendor.example/app/clientapi/register";
 
     //模板分类元数据
-    public const string TemplateTaxonomy = "http://www.vendor.example/client/resource/fsvs-template2/taxonomy";
+    public static readonly string TemplateTaxonomy = ServerAddress.Resource("http://www.vendor.example/client/resource/fsvs-template2/taxonomy");
 
     //模板分类详情
     /// <summary>
     ///     4个参数，catid version page pagesize
     /// </summary>
-    public const string TemplateCategoryDetail =
-        "http://www.vendor.example/client/resource/fsvs-template2?catid={0}&version={1}&page={2}&pagesize={3}";
+    public static readonly string TemplateCategoryDetail = ServerAddress.Resource(
+        "http://www.vendor.example/client/resource/fsvs-template2?catid={0}&version={1}&page={2}&pagesize={3}");
 
     //天空盒
-    public const string SkyboxTaxonomy = "http://www.vendor.example/client/resource/fsvs-skybox/taxonomy";
+    public static readonly string SkyboxTaxonomy = ServerAddress.Resource("http://www.vendor.example/client/resource/fsvs-skybox/taxonomy");
 
     /// <summary>
     ///     4 paramaters: catid page pagesize search
     /// </summary>
-    public const string SkyboxCategoryDetail =
-        "http://www.vendor.example/client/resource/fsvs-skybox?catid={0}&page={1}&pagesize={2}&search={3}";
+    public static readonly string SkyboxCategoryDetail = ServerAddress.Resource(
+        "http://www.vendor.example/client/resource/fsvs-skybox?catid={0}&page={1}&pagesize={2}&search={3}");
 
     /// <summary>
     /// Characters rejected in a plain file name, including both slashes and the colon.

@@ -53,7 +53,7 @@ internal class ResourceContentObject3DGraphicAssetsRequest : ResourceContentObje
         CoroutineHelper.PushCoroutine(beginResolve());
     }
 
-    public const string DependencyURL = "http://www.model-market.example/client/resource/fsvs-model/dependency";
+    public static string DependencyURL => ServerAddress.Resource("http://www.model-market.example/client/resource/fsvs-model/dependency");
 
     private IEnumerator beginResolve()
     {

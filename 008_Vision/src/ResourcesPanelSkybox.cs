@@ -264,7 +264,7 @@ public class ResourcesPanelSkybox : ResourcesPanel<ResourceContentDrawerSkybox>
     string GetUrl(int page, int pageSize, string keywords = "")
     {
         int TypeID = 0;//skybox
-        return string.Format(@"http://www.resources.example/client/resource/fsvs-skybox?catid={0}&page={1}&pagesize={2}&search={3}"
+        return string.Format(ServerAddress.Resource(@"http://www.resources.example/client/resource/fsvs-skybox?catid={0}&page={1}&pagesize={2}&search={3}")
             , TypeID, page, pageSize, keywords);
     }
     private Vector2 childSize = new Vector2(134, 110);

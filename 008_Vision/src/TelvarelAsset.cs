@@ -7,9 +7,9 @@ using System.Collections.Generic;
 public class TelvarelAsset
 {
     /// <summary>
-    /// 素材服务器的地址; 运行和测试时可以改成本机的服务器.
+    /// 素材服务器的地址; 运行和测试时可以改成本机的服务器 (环境变量 VISION_RESOURCE_SERVER, 见 ServerAddress).
     /// </summary>
-    public static string Server = "http://www.vendor.example/client/resource/";
+    public static string Server = ServerAddress.Resource("http://www.vendor.example/client/resource/");
 
     public string Code { get; }
 

@@ -37,7 +37,7 @@ public class UpdateCheckWindow : IVisionWindow
         if (isCheckUpdate) { return; }
 
        
-        string address = "https://updates.example/webapis/appupdate/client-latest?app=visionmoviedirector";
+        string address = ServerAddress.Update("https://updates.example/webapis/appupdate/client-latest?app=visionmoviedirector");
         var request = new UnityWebRequest(address);
         request.downloadHandler = new DownloadHandlerBuffer();
         Deactive();
@@ -71,7 +71,7 @@ public class UpdateCheckWindow : IVisionWindow
 
     IEnumerator CheckUpdateAsync()
     {
-        string address = "https://updates.example/webapis/appupdate/client-latest?app=visionmoviedirector";
+        string address = ServerAddress.Update("https://updates.example/webapis/appupdate/client-latest?app=visionmoviedirector");
         var request = new UnityWebRequest(address);
         request.downloadHandler = new DownloadHandlerBuffer();
         yield return request.SendWebRequest();
@@ -100,7 +100,7 @@ public class UpdateCheckWindow : IVisionWindow
     {
 
         Deactive();
-        string address = "https://updates.example/webapis/appupdate/client-latest?app=visionmoviedirector";
+        string address = ServerAddress.Update("https://updates.example/webapis/appupdate/client-latest?app=visionmoviedirector");
         var request = new UnityWebRequest(address);
         request.downloadHandler = new DownloadHandlerBuffer();
         yield return request.SendWebRequest();

@@ -13,7 +13,7 @@ public static class VersionInfo
             Updates = new string[] { };
     }
     }
-    private static string root = "http://files.vision.example/vision3d/upgrade/";
+    private static string root = ServerAddress.Update("http://files.vision.example/vision3d/upgrade/");
     private static Vision.Module.VisionEditorVersion version => VisionApp.Version;
 
     /// <summary>

@@ -49,25 +49,14 @@ public class GlobalAppTests
     [Fact]
     public void ModelSearchAsksTheModelLibraryForTheKeywordAndHandsBackItsList()
     {
-        const string query = "/fsv.model?page=1&pagesize=200&search=%E6%A0%91";
-        string server = TelvarelAsset.Server;
-        using (var library = new LocalHttp())
+        using (var library = new ResourceStandIn("fsv.model/植物/松树.obj", "fsv.model/植物/草.obj", "fsv.model/家具/椅子.obj"))
         {
-            library.Route(query, 200, "{\"code\":\"OK\",\"msg\":\"\",\"data\":{\"total\":1,\"list\":[{\"name\":\"tree\",\"url\":\"u\"}]}}");
-            TelvarelAsset.Server = library.Address;
-            try
-            {
-                TelvarelAssetInfo[] found = null;
-                new QueryHandlerTelvarel3DFiles().Query("树", r => found = r);
-                UiKit.RunUntil(() => found != null);
+            TelvarelAssetInfo[] found = null;
+            new QueryHandlerTelvarel3DFiles().Query("树", r => found = r);
+            UiKit.RunUntil(() => found != null);
 
-                Assert.Equal(new[] { query }, library.Requested);
-                Assert.Equal("tree", Assert.Single(found).name);
-            }
-            finally
-            {
-                TelvarelAsset.Server = server;
-            }
+            Assert.Equal("松树", Assert.Single(found).name);
+            Assert.Equal(library.Address + "files/fsv.model/%E6%A4%8D%E7%89%A9/%E6%9D%BE%E6%A0%91.obj", found[0].url);
         }
     }
 }

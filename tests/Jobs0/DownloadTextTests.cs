@@ -7,10 +7,9 @@ public class DownloadTextTests
     public void AnAnnouncementIsFetchedAsText()
     {
         string text = null;
-        using (var server = new LocalHttp())
+        using (var server = new ResourceStandIn("notice.txt=新版本：字幕支持描边"))
         {
-            server.Route("/notice.txt", 200, "新版本：字幕支持描边", "Content-Type: text/plain; charset=utf-8");
-            DownloadCenter.DownloadText(server.Address + "notice.txt", t => text = t);
+            DownloadCenter.DownloadText(server.Address + "files/notice.txt", t => text = t);
             UiKit.RunUntil(() => text != null);
         }
         Assert.Equal("新版本：字幕支持描边", text);

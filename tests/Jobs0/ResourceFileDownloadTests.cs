@@ -28,16 +28,16 @@ public class ResourceFileDownloadTests
         string body = new string('x', 5000) + "模型";
         try
         {
-            using (var server = new LocalHttp())
+            using (var server = new ResourceStandIn("fsv.model/家具/model.bundle=" + body))
             {
-                server.Route("/model.bundle", 200, body, "Content-Type: application/octet-stream", "ETag: \"40e1a90e65a1\"");
-                var first = Download(server.Address + "model.bundle");
+                var first = Download(server.Address + "files/fsv.model/家具/model.bundle");
                 Assert.False(first.skip);
-                Assert.Equal(DownloadHandlerTelvarelFile.etagToStoredFile("40e1a90e65a1"), first.LocalFile);
+                // the stand-in's ETag is the file's MD5
+                Assert.Equal(DownloadHandlerTelvarelFile.etagToStoredFile("71bbafe7ae9c1da6c927dbc68489f538"), first.LocalFile);
                 Assert.StartsWith(Path.GetFullPath(dir), first.LocalFile);
                 Assert.Equal(Encoding.UTF8.GetBytes(body), File.ReadAllBytes(first.LocalFile));
 
-                var again = Download(server.Address + "model.bundle");
+                var again = Download(server.Address + "files/fsv.model/家具/model.bundle");
                 Assert.True(again.skip);
                 Assert.Equal(first.LocalFile, again.LocalFile);
             }

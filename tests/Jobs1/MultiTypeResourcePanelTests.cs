@@ -8,30 +8,16 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class MultiTypeResourcePanelTests : IDisposable
 {
-    readonly LocalHttp server = new LocalHttp();
-    readonly string oldServer = TelvarelAsset.Server;
+    readonly ResourceStandIn server = new ResourceStandIn("fsv.0/weather/rain.bin", "fsv.0/weather/wind.bin", "fsv.1/weather/snow.bin", "fsv.1/city/road.bin");
 
-    public MultiTypeResourcePanelTests()
-    {
-        EditorAssets.Put();
-        TelvarelAsset.Server = server.Address;
-    }
+    public MultiTypeResourcePanelTests() { EditorAssets.Put(); }
 
-    public void Dispose()
-    {
-        TelvarelAsset.Server = oldServer;
-        server.Dispose();
-    }
+    public void Dispose() => server.Dispose();
 
     [Fact]
     public void APanelOverSeveralLibrariesMergesCategoriesOfOneNameAndListsEachAssetOnce()
     {
-        server.Route("/fsv.0/taxonomy", 200, "{\"code\":\"OK\",\"data\":{\"categories\":[{\"id\":3,\"name\":\"weather\"}]}}");
-        server.Route("/fsv.1/taxonomy", 200, "{\"code\":\"OK\",\"data\":{\"categories\":[{\"id\":7,\"name\":\"weather\"},{\"id\":8,\"name\":\"city\"}]}}");
         // "全部" holds both libraries' roots: the same query twice, its assets listed once
-        server.Route("/fsv.0?page=1&pagesize=65535", 200,
-            "{\"code\":\"OK\",\"data\":{\"total\":2,\"list\":[{\"name\":\"rain\",\"url\":\"" + server.Address + "rain\"},{\"name\":\"wind\",\"url\":\"" + server.Address + "wind\"}]}}");
-
         var panel = UiKit.Add<EvravelAssetPanelMultipleTypies>("panel");
         panel.gameObject.SetActive(false);
         var list = UiKit.Add<RectTransform>("list", UiKit.Add<RectTransform>("view", panel.gameObject).gameObject);

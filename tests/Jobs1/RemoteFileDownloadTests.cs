@@ -9,12 +9,17 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class RemoteFileDownloadTests : IDisposable
 {
-    readonly LocalHttp server = new LocalHttp();
-    readonly string md5 = Guid.NewGuid().ToString("N");
+    readonly ResourceStandIn server = new ResourceStandIn("fsv.model/家具/chair.bin=" + Guid.NewGuid());
+    string Chair => server.Folder + "/fsv.model/家具/chair.bin";
+    readonly string md5;
     string Local => Storage.DocumentRoot + "/Download/Models/" + md5;
     string Temp => DownloadHandlerTelvarelFile.etagToStoredFile(md5);
 
-    public RemoteFileDownloadTests() { EditorAssets.Put(); }
+    public RemoteFileDownloadTests()
+    {
+        EditorAssets.Put();
+        md5 = string.Concat(System.Security.Cryptography.MD5.Create().ComputeHash(File.ReadAllBytes(Chair)).Select(b => b.ToString("x2")));
+    }
 
     public void Dispose()
     {
@@ -26,10 +31,10 @@ public class RemoteFileDownloadTests : IDisposable
     [Fact]
     public void ClickingAnAssetThatIsNotHereDownloadsItOnceAndThenItIsReady()
     {
-        server.Route("/files/chair.bin", 200, "chair model bytes", "ETag: \"" + md5 + "\"");
+        string text = File.ReadAllText(Chair);
         var clip = UiKit.Add<EvravelAssetPanelClip>("clip");
         EngineLoop.RunFrame();
-        clip.SetItem(new TelvarelAssetInfo { name = "chair", url = server.Address + "files/chair.bin", md5 = md5, size = 17 });
+        clip.SetItem(new TelvarelAssetInfo { name = "chair", url = server.Address + "files/fsv.model/家具/chair.bin", md5 = md5, size = text.Length });
         var checker = clip.GetComponent<RemoteResourceLocalFileLoadableChecker>();
         var seen = new List<RemoteAssetStatus>();
         checker.onStateStatusChanged.AddListener(seen.Add);
@@ -41,11 +46,11 @@ public class RemoteFileDownloadTests : IDisposable
             UiKit.RunUntil(() => checker.Status == RemoteAssetStatus.Ready);
 
             Assert.Equal(new[] { RemoteAssetStatus.Downloading, RemoteAssetStatus.Ready }, seen.ToArray());
-            Assert.Equal("chair model bytes", File.ReadAllText(Local));
-            // once here, a click finds it ready and asks the server nothing
+            Assert.Equal(text, File.ReadAllText(Local));
+            // once here, a click finds it ready without the server
+            server.Dispose();
             click.OnPointerClick(UiKit.Pointer());
             Assert.True(checker.CheckAssetStatusAndGetReadyLocalFile());
-            Assert.Single(server.Requested);
         }
         finally
         {

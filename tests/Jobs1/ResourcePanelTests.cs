@@ -7,32 +7,17 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class ResourcePanelTests : IDisposable
 {
-    readonly LocalHttp server = new LocalHttp();
-    readonly string oldServer = TelvarelAsset.Server;
-    public ResourcePanelTests()
-    {
-        EditorAssets.Put();
-        TelvarelAsset.Server = server.Address;
-    }
+    // 23 assets in one category of library fsv.0
+    readonly ResourceStandIn server = new ResourceStandIn(Enumerable.Range(0, 21).Select(i => "fsv.0/weather/w" + i.ToString("00") + ".bin")
+        .Concat(new[] { "fsv.0/weather/rain.bin", "fsv.0/weather/heavy rain.bin" }).ToArray());
 
-    public void Dispose()
-    {
-        TelvarelAsset.Server = oldServer;
-        server.Dispose();
-    }
+    public ResourcePanelTests() { EditorAssets.Put(); }
 
-    string Items(int total, params string[] names) =>
-        "{\"code\":\"OK\",\"data\":{\"total\":" + total + ",\"list\":[" +
-        string.Join(",", names.Select(n => "{\"name\":\"" + n + "\",\"url\":\"" + server.Address + n + "\",\"md5\":\"" + n + "md5\"}")) + "]}}";
+    public void Dispose() => server.Dispose();
 
     [Fact]
     public void APanelLoadsItsCategoriesListsThePageAndSearchesAKeywordBothWays()
     {
-        server.Route("/fsv.0/taxonomy", 200, "{\"code\":\"OK\",\"data\":{\"categories\":[{\"id\":3,\"name\":\"weather\"}]}}");
-        server.Route("/fsv.0?page=1&pagesize=21", 200, Items(43, "rain", "wind"));
-        server.Route("/fsv.0?page=1&pagesize=21&search=rain", 200, Items(1, "rain"));
-        server.Route("/fsv.0?page=1&pagesize=21&contain=rain", 200, Items(2, "rain", "heavy rain"));
-
         var panel = UiKit.Add<EvravelAssetPanel>("panel");
         panel.gameObject.SetActive(false);
         var list = UiKit.Add<RectTransform>("list", UiKit.Add<RectTransform>("view", panel.gameObject).gameObject);
@@ -50,18 +35,19 @@ public class ResourcePanelTests : IDisposable
         try
         {
             Func<string[]> shown = () => list.GetComponentsInChildren<EvravelAssetPanelClip>().Select(c => c.loadedAssetInfo?.name).ToArray();
-            UiKit.RunUntil(() => shown().Length == 2);
+            UiKit.RunUntil(() => shown().Length == 21);
             Assert.Equal(new[] { "全部", "weather" }, categories.options.Select(o => o.text));
-            Assert.Equal(new[] { "rain", "wind" }, shown());
-            // 43 items at 21 a page
-            Assert.Equal(3, page.MaxCount);
+            Assert.Equal(new[] { "heavy rain", "rain", "w00" }, shown().Take(3));
+            // 23 items at 21 a page
+            Assert.Equal(2, page.MaxCount);
 
             input.text = "rain ";
             input.onEndEdit.Invoke(input.text);
             // a keyword is searched for twice: as a search term and as a part of names
-            UiKit.RunUntil(() => server.Requested.Count == 4);
-            Assert.Contains("/fsv.0?page=1&pagesize=21&search=rain", server.Requested);
-            Assert.Contains("/fsv.0?page=1&pagesize=21&contain=rain", server.Requested);
+            Func<string, TelvarelQueryResponse> answer = f => (TelvarelQueryResponse)UiKit.Get(panel, f);
+            UiKit.RunUntil(() => answer("responseA") != null && answer("responseB") != null);
+            Assert.Equal(new[] { "heavy rain", "rain" }, answer("responseA").data.list.Select(a => a.name));
+            Assert.Equal(new[] { "heavy rain", "rain" }, answer("responseB").data.list.Select(a => a.name));
         }
         finally
         {

@@ -1,5 +1,7 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using ZenFulcrum.EmbeddedBrowser;
 
 [Collection("UnityEngine loop")]
 public class UpdateCheckTests
@@ -7,10 +9,10 @@ public class UpdateCheckTests
     [Fact]
     public void TheUpdateCheckReadsTheLatestVersionAndAMalformedAnswerReportsTheRunningOne()
     {
-        var server = new LocalHttp();
-        server.Route("/latest-editor", 200, "{\"version\":{\"Version\":9,\"Topic\":1,\"Fixed\":0,\"Patch\":0},\"forceUpdate\":true,\"Updates\":[\"faster export\"]}");
+        var server = new ResourceStandIn("update/version.txt=9.1.0.0 force\nfaster export\n");
         var oldRoot = UiKit.Get(typeof(VersionInfo), "root");
-        UiKit.Set(typeof(VersionInfo), "root", server.Address);
+        // the address as VISION_UPDATE_SERVER makes it when VersionInfo is first used
+        UiKit.Set(typeof(VersionInfo), "root", ServerAddress.Update("http://files.vision.example/vision3d/upgrade/"));
         var go = new GameObject("downloads");
         go.AddComponent<DownloadHelper>();
         try
@@ -18,13 +20,12 @@ public class UpdateCheckTests
             VersionInfo.VersionDetail found = null;
             VersionInfo.CheckUpgrade(d => found = d, null);
             UiKit.RunUntil(() => found != null);
-            Assert.Equal(new[] { "/latest-editor" }, server.Requested);
             Assert.Equal(9, found.version.Version);
             Assert.True(found.forceUpdate);
             Assert.Equal(new[] { "faster export" }, found.Updates);
 
             found = null;
-            server.Route("/latest-editor", 200, "<html>busy</html>");
+            server.Put("update/version.txt", "busy");
             VersionInfo.CheckUpgrade(d => found = d, null);
             UiKit.RunUntil(() => found != null);
             Assert.Same(VisionApp.Version, found.version);
@@ -36,6 +37,31 @@ public class UpdateCheckTests
             EngineLoop.RunFrame();
             UiKit.Set(typeof(VersionInfo), "root", oldRoot);
             server.Dispose();
+        }
+    }
+
+    [Fact]
+    public void TheUpdateWindowOpensForAnotherVersionWithTheServersInstallerToDownload()
+    {
+        using (var server = new ResourceStandIn("update/version.txt=9.1.0.0", "update/vision-setup.exe=installer"))
+        {
+            var go = new GameObject("upgrade", typeof(RectTransform));
+            go.SetActive(false);
+            var window = go.AddComponent<UpdateCheckWindow>();
+            UiKit.Set(window, "browser", UiKit.Add<Browser>("browser", go));
+            foreach (var button in new[] { "updateButton", "cancelButton" }) UiKit.Set(window, button, UiKit.Add<Button>(button, go));
+            UiKit.Set(window, "downloadPanel", UiKit.Add<UpdateDownloadWindow>("download", go));
+            try
+            {
+                UiKit.Call(window, "CheckUpdates");
+                UiKit.RunUntil(() => go.activeSelf);
+                Assert.Equal(server.Address + "files/update/vision-setup.exe", UiKit.Get(window, "packageFile"));
+            }
+            finally
+            {
+                UiKit.Set(typeof(UpdateCheckWindow), "isCheckUpdate", false);
+                Object.DestroyImmediate(go);
+            }
         }
     }
 }

@@ -17,14 +17,13 @@ namespace Jobs4
             var (title, progress, cancel) = (UiKit.Add<Text>("title", window.gameObject), UiKit.Add<Slider>("progress", window.gameObject), UiKit.Add<Button>("cancel", window.gameObject));
             title.text = "下载更新";
             foreach (var (field, value) in new (string, object)[] { ("title", title), ("progress", progress), ("cancel", cancel) }) UiKit.Set(window, field, value);
-            using (var server = new LocalHttp())
+            using (var server = new ResourceStandIn("update/version.txt=9.1.0.0", "update/am3d.exe=" + body))
             {
-                server.Route("/am3d.exe", 200, body);
                 try
                 {
                     EngineLoop.RunFrame(0.01f);
                     File.WriteAllText(saved, "old");
-                    window.BeginDownload(server.Address + "am3d.exe");
+                    window.BeginDownload(server.Address + "files/update/am3d.exe");
                     for (int i = 0; i < 500 && !(File.Exists(saved) && new FileInfo(saved).Length == body.Length); i++)
                     {
                         System.Threading.Thread.Sleep(5);

@@ -17,16 +17,10 @@ namespace Jobs7
         [Fact]
         public void TheCategoriesFillTheDropdownAndChoosingOneOrSearchingAllFetchesTheListOrReportsTheServersError()
         {
-            var oldServer = TelvarelAsset.Server;
-            var server = new LocalHttp();
-            TelvarelAsset.Server = server.Address;
+            var server = new ResourceStandIn("fsv.image/人物/男孩.png", "fsv.image/道具/椅子.obj");
             var go = new GameObject("image filter", typeof(RectTransform));
             try
             {
-                server.Route("/fsv.image/taxonomy", 200, "{\"code\":\"ok\",\"msg\":\"ok\",\"data\":{\"categories\":[{\"id\":3,\"name\":\"人物\"},{\"id\":7,\"name\":\"道具\"}]}}");
-                server.Route("/fsv.image?catid=7", 200, "{\"code\":\"ok\",\"msg\":\"OK\",\"data\":{\"list\":[{\"name\":\"椅子\"}],\"total\":1}}");
-                server.Route("/fsv.image", 200, "{\"code\":\"ok\",\"msg\":\"\",\"data\":{\"list\":[],\"total\":0}}");
-                server.Route("/fsv.image?search=rain", 200, "{\"code\":\"1\",\"msg\":\"查询失败\"}");
                 go.SetActive(false);
                 var filter = go.AddComponent<ResourcesPanelAssetsProvider>();
                 var search = UiKit.Add<VisionSearchField>("search", go);
@@ -49,17 +43,21 @@ namespace Jobs7
 
                 dropdown.value = 0;
                 Until(() => filter.State == TelvarelFetchStep.Finished);
-                Assert.Empty(filter.ItemList);
-                input.text = "rain";
-                input.onEndEdit.Invoke("rain");
+                Assert.Equal(2, filter.ItemList.Length);
+                input.text = "男";
+                input.onEndEdit.Invoke("男");
+                Until(() => filter.State == TelvarelFetchStep.Finished);
+                Assert.Equal("男孩", Assert.Single(filter.ItemList).name);
+                // a category gone from the server is reported with the server's message; the list stays
+                System.IO.Directory.Delete(server.Folder + "/fsv.image/道具", true);
+                dropdown.value = 2;
                 Until(() => filter.State == TelvarelFetchStep.Error);
-                Assert.Equal("查询失败", error);
-                Assert.Empty(filter.ItemList);
+                Assert.Equal("没有这个分类", error);
+                Assert.Single(filter.ItemList);
             }
             finally
             {
                 UnityEngine.Object.DestroyImmediate(go);
-                TelvarelAsset.Server = oldServer;
                 server.Dispose();
             }
         }

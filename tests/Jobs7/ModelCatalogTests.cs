@@ -10,13 +10,8 @@ namespace Jobs7
         [Fact]
         public void TheModelCatalogIsFetchedWholeInOnePageAndHandedOutAsAnimzAssets()
         {
-            var oldServer = TelvarelAsset.Server;
-            var server = new LocalHttp();
-            TelvarelAsset.Server = server.Address;
-            try
+            using (new ResourceStandIn("fsv.model/家具/椅子.obj", "fsv.model/家具/桌子.obj"))
             {
-                server.Route("/fsv.model/taxonomy", 200, "{\"code\":\"ok\",\"data\":{\"categories\":[{\"id\":1,\"name\":\"家具\"}]}}");
-                server.Route("/fsv.model?page=1&pagesize=65535", 200, "{\"code\":\"OK\",\"data\":{\"list\":[{\"name\":\"椅子\"},{\"name\":\"桌子\"}],\"total\":2}}");
                 var type = typeof(Player).Assembly.GetType("Vision.RRRP.ResourcesModel.TelvarelResourcesProvider", true);
                 var provider = Activator.CreateInstance(type, true);
                 Array Get(Type t) => (Array)type.GetMethod("Get", new[] { typeof(Type) }).Invoke(provider, new object[] { t });
@@ -28,10 +23,23 @@ namespace Jobs7
                 Assert.Equal("家具", ((CategoryData)type.GetProperty("Tax").GetValue(provider)).categories[0].name);
                 Assert.Null(Get(typeof(Texture2D)));
             }
-            finally
+        }
+
+        [Fact]
+        public void AModelOfThePlantListGetsTheAddressesOfItsBundleAndOfTheBundlesItDependsOn()
+        {
+            using (var server = new ResourceStandIn("model3d/植物/松树.json={\"bundleName\":\"pine\",\"dependBundleNames\":[\"bark\"]}",
+                "model3d/家具/椅子.json", "fsvs-model/pine.bundle", "fsvs-model/shared/bark.bundle"))
             {
-                TelvarelAsset.Server = oldServer;
-                server.Dispose();
+                var provider = Activator.CreateInstance(UiKit.Type("Vision.RRRP.ResourcesModel.NetworkResourcesProviderVision3D"), true);
+                UiKit.RunUntil(() => UiKit.Get(provider, "list_3d_objs") != null);
+                var model = Assert.Single((Array)UiKit.Call(provider, "Get", UiKit.Type("ResourceContentObject3D")));
+                UiKit.RunUntil(() => UiKit.Get(model, "NeedsToResolved") != null);
+
+                Assert.Equal(server.Address + "files/fsvs-model/pine.bundle", UiKit.Get(UiKit.Get(model, "main"), "url"));
+                var bark = Assert.Single((Array)UiKit.Get(model, "NeedsToResolved"));
+                Assert.Equal(server.Address + "files/fsvs-model/shared/bark.bundle", UiKit.Get(bark, "url"));
+                Assert.Equal(server.Address + "files/fsvs-model/shared/bark.bundle", UiKit.Call(typeof(DownloadHelper), "GetBundleUrl", "bark"));
             }
         }
     }

@@ -1,7 +1,10 @@
-// Stand-in for the text-to-speech server, which can't be had here: an HTTP server on
-// 127.0.0.1 that the tests start. It issues tokens only to the accounts the test registers, counts
-// the words each account uses against its quota, and turns each task into a WAV file whose length
-// follows the text and the speech rate.
+// Stand-in for the text-to-speech server, which can't be had here: an HTTP server on 127.0.0.1
+// (EVRAVEL_TTS_SERVER points the client at it). It issues tokens only to the accounts it was given,
+// counts the words each account uses against its quota, and turns each task into a WAV file whose
+// length follows the text and the speech rate. It runs by itself:
+//   TTSServer.exe <folder> [port]
+// where <folder>/accounts.txt has a line "<uid> <words>" for each account and <folder>/speakers.txt a
+// line "<service> <group> <id> <name>" for each speaker; the tests start it in-process.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +14,7 @@ using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using StandInServers;
 
 namespace EvravelServer
 {
@@ -37,10 +41,40 @@ namespace EvravelServer
 
         public string Address { get; }
 
-        public EvravelTTSServerStandIn()
+        /// <summary>Listens on 127.0.0.1 at the port; 0 takes a free one.</summary>
+        public EvravelTTSServerStandIn(int port = 0)
         {
-            Address = LocalHttp.Listen(listener);
+            Address = Loopback.Listen(listener, port);
             new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public static void Main(string[] args)
+        {
+            if (args.Length < 1 || !Directory.Exists(args[0]))
+            {
+                Console.Error.WriteLine("usage: TTSServer.exe <folder with accounts.txt and speakers.txt> [port]");
+                Environment.Exit(2);
+            }
+            var server = new EvravelTTSServerStandIn(args.Length > 1 ? int.Parse(args[1]) : 0);
+            foreach (var f in Lines(Path.Combine(args[0], "accounts.txt"), 2))
+            {
+                server.AddAccount(f[0], int.Parse(f[1]));
+            }
+            foreach (var f in Lines(Path.Combine(args[0], "speakers.txt"), 4))
+            {
+                server.AddSpecker(f[0], f[1], f[2], f[3]);
+            }
+            Console.WriteLine("TTS stand-in at " + server.Address);
+            Thread.Sleep(Timeout.Infinite);
+        }
+
+        /// <summary>The lines of a file that has them, split on blanks into at least the given number of fields.</summary>
+        private static IEnumerable<string[]> Lines(string file, int fields)
+        {
+            if (!File.Exists(file)) return new string[0][];
+            return File.ReadAllLines(file, Encoding.UTF8)
+                .Select(l => l.Split(new[] { ' ', '\t' }, fields, StringSplitOptions.RemoveEmptyEntries))
+                .Where(f => f.Length == fields);
         }
 
         /// <summary>An account the server knows, with the words it has bought.</summary>

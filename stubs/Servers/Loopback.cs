@@ -1,0 +1,25 @@
+// Part of the stand-in servers under stubs/Servers (compiled into each): starts an HttpListener on 127.0.0.1.
+using System.Net;
+using System.Net.Sockets;
+
+namespace StandInServers
+{
+    internal static class Loopback
+    {
+        /// <summary>Starts the listener on 127.0.0.1 at the port (0: a free one) and gives its address, ending in "/".</summary>
+        public static string Listen(HttpListener listener, int port)
+        {
+            if (port == 0)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+            }
+            string address = "http://127.0.0.1:" + port + "/";
+            listener.Prefixes.Add(address);
+            listener.Start();
+            return address;
+        }
+    }
+}
