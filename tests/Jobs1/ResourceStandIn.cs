@@ -9,6 +9,7 @@ sealed class ResourceStandIn : IDisposable
     public readonly string Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
     readonly ResourceServer server;
     readonly string oldServer = TelvarelAsset.Server;
+    readonly string oldResource = Environment.GetEnvironmentVariable(ServerAddress.ResourceVariable), oldUpdate = Environment.GetEnvironmentVariable(ServerAddress.UpdateVariable);
     public string Address => server.Address;
 
     // each file as "<path in the folder>" (its text is its name) or "<path>=<text>"
@@ -36,8 +37,8 @@ sealed class ResourceStandIn : IDisposable
     public void Dispose()
     {
         TelvarelAsset.Server = oldServer;
-        Environment.SetEnvironmentVariable(ServerAddress.ResourceVariable, null);
-        Environment.SetEnvironmentVariable(ServerAddress.UpdateVariable, null);
+        Environment.SetEnvironmentVariable(ServerAddress.ResourceVariable, oldResource);
+        Environment.SetEnvironmentVariable(ServerAddress.UpdateVariable, oldUpdate);
         server.Dispose();
         try { Directory.Delete(Folder, true); } catch (IOException) { }
     }

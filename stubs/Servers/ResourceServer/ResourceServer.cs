@@ -292,9 +292,8 @@ namespace VisionServer
             }
             var bytes = File.ReadAllBytes(file);
             ctx.Response.Headers["ETag"] = "\"" + Md5(file) + "\"";
-            ctx.Response.ContentType = Pictures.Contains(Path.GetExtension(file).ToLowerInvariant())
-                ? "image/" + Path.GetExtension(file).TrimStart('.').ToLowerInvariant()
-                : "application/octet-stream";
+            var extension = Path.GetExtension(file).ToLowerInvariant();
+            ctx.Response.ContentType = extension == ".png" ? "image/png" : Pictures.Contains(extension) ? "image/jpeg" : "application/octet-stream";
             ctx.Response.ContentLength64 = bytes.Length;
             if (ctx.Request.HttpMethod != "HEAD")
             {
