@@ -96,13 +96,13 @@ public static class VisionStart
         new GameObject("[Runtime Editor]").AddComponent<RuntimeEditor>();
         new GameObject("[Scene Window]", typeof(RectTransform), typeof(CanvasGroup)).AddComponent<RuntimeCameraWindow>();
         RuntimeSceneComponent sceneComponent = new GameObject("[Runtime Scene]").AddComponent<RuntimeSceneComponent>();
+        new GameObject("[Vision Editor Behaviour]").AddComponent<VisionEditorBehaviour>();
         Create<RoleNaviPathLineRenderer>("[Navi Path Renderer]", (renderer, host) =>
         {
             SetField(renderer, "wayPointRenderer", Child<LineRenderer>(host, "wayPoint"));
             SetField(renderer, "previewWayPoint", Child<LineRenderer>(host, "previewWayPoint"));
             SetField(renderer, "wayPointView", Child<LineRenderer>(host, "wayPointView"));
         });
-        new GameObject("[Vision Editor Behaviour]").AddComponent<VisionEditorBehaviour>();
 
         Create<VAEditor2D>("[VAEditor2D]", (editor2D, host) => SetField(editor2D, "Prefabs", ScriptableObject.CreateInstance<PrefabCollection>()));
         Create<ContentEditor>("[Content Editor]", (content, host) =>
@@ -137,6 +137,7 @@ public static class VisionStart
         new GameObject("[Scene View Port]").AddComponent<SceneViewPortController>();
         new GameObject("[Mask 3D]", typeof(RectTransform)).AddComponent<VisionMaskGraphic3D>();
         new GameObject("[2D Editor Rect]", typeof(RectTransform)).AddComponent<SingleInstance2DEditorEditorRect>();
+        CreateCameraFlagPanel();
         Create<EditorUI>("[Editor UI]", (ui, host) =>
         {
             host.AddComponent<RectTransform>();
@@ -151,14 +152,34 @@ public static class VisionStart
         });
     }
 
-    // 场景中的对象: 先设好序列化字段, 再激活 (Awake 在激活时才调用).
+    // 镜头标记面板: 预览图, 视角与角度的输入框和滑条, 模式按钮.
+    private static void CreateCameraFlagPanel()
+    {
+        Create<CamerasGroupEditorBehaviour>("[Camera Flags]", (panel, host) =>
+        {
+            host.AddComponent<RectTransform>();
+            CamerasGroupEditorFlagButtons buttons = Child<CamerasGroupEditorFlagButtons>(host, "buttons");
+            buttons.apply = Child<Button>(buttons.gameObject, "apply");
+            buttons.changeToFlash = Child<Button>(buttons.gameObject, "flash");
+            buttons.changeToRoman = Child<Button>(buttons.gameObject, "roaming");
+            SetField(panel, "buttons", buttons);
+            SetField(panel, "previewImage", Child<RawImage>(host, "preview"));
+            SetField(panel, "no_previewImage", Child<RectTransform>(host, "no preview").gameObject);
+            SetField(panel, "fovInput", Child<InputField>(host, "fov"));
+            SetField(panel, "angleInput", Child<InputField>(host, "angle"));
+            SetField(panel, "fovSlider", Child<Slider>(host, "fov slider"));
+            SetField(panel, "angleSlider", Child<Slider>(host, "angle slider"));
+            SetField(panel, "restore", Child<Button>(host, "restore"));
+            SetField(panel, "container", Child<RectTransform>(host, "container"));
+        });
+    }
+
+    // 场景中的对象和它的序列化字段; 场景加载时脚本在全部对象建好后才唤醒 (Awake).
     private static T Create<T>(string name, Action<T, GameObject> serialize) where T : Component
     {
         GameObject host = new GameObject(name);
-        host.SetActive(false);
         T component = host.AddComponent<T>();
         serialize(component, host);
-        host.SetActive(true);
         return component;
     }
 

@@ -1,22 +1,45 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Battlehub.RTCommon;
 using UnityEngine;
 using Xunit;
 
 public class StartTests
 {
-    // The start sets up statics and scenes of its own: it runs in an application domain of its own, so the
-    // other tests' objects and settings don't meet it.
     [Fact]
     public void SetUpStartsTheEditor()
+    {
+        string[] seen = InOwnDomain(probe => probe.Start());
+        Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "IRTE", "Editor3D_3DSceneEditor", "initialised" }, seen);
+    }
+
+    // A saved project opens through the project loader's scene, which loads the editor again; the old
+    // editor's objects are gone before the new ones wake, and back on the home page the editor opens anew.
+    [Fact]
+    public void SavedProjectOpensInANewEditor()
+    {
+        string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".vscene");
+        try
+        {
+            string[] seen = InOwnDomain(probe => probe.OpenProject(file));
+            Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "saved",
+                "Editor started", "Runtime Editor Init Finished", "Editor started", "Runtime Editor Init Finished" }, seen);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
+    // The start sets up statics and scenes of its own: it runs in an application domain of its own, so the
+    // other tests' objects and settings don't meet it.
+    static string[] InOwnDomain(Func<StartProbe, string[]> run)
     {
         AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
         try
         {
-            var probe = (StartProbe)domain.CreateInstanceAndUnwrap(typeof(StartProbe).Assembly.FullName, typeof(StartProbe).FullName);
-            string[] seen = probe.Run(90);
-            Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "IRTE", "Editor3D_3DSceneEditor", "running" }, seen);
+            return run((StartProbe)domain.CreateInstanceAndUnwrap(typeof(StartProbe).Assembly.FullName, typeof(StartProbe).FullName));
         }
         finally
         {
@@ -26,24 +49,48 @@ public class StartTests
 
     public class StartProbe : MarshalByRefObject
     {
-        // runs the start's set-up and the given frames; gives the log lines looked for, what the editor
-        // resolves, and VAEditor's state, or the first error logged
-        public string[] Run(int frames)
+        readonly List<string> seen = new List<string>();
+        string error;
+
+        public StartProbe()
         {
-            var seen = new List<string>();
-            string error = null;
             Application.logMessageReceived += (message, stack, type) =>
             {
                 if (type == LogType.Error || type == LogType.Exception) error = error ?? message;
-                else if (message.Contains("Editor started") || message.Contains("Runtime Editor Init Finished")) seen.Add(message.Contains("Editor started") ? "Editor started" : "Runtime Editor Init Finished");
+                else if (message == "Editor started" || message.Contains("Runtime Editor Init Finished")) seen.Add(message.Contains("Runtime") ? "Runtime Editor Init Finished" : message);
             };
+        }
+
+        // the log lines looked for, what the editor resolves, and VAEditor's state; or the first error logged
+        public string[] Start()
+        {
             VisionStart.SetUp();
-            for (int i = 0; i < frames && error == null; i++) EngineLoop.RunFrame(1 / 30f);
-            if (error != null) return new[] { error };
+            if (!Frames(90)) return new[] { error };
             if (IOC.Resolve<IRTE>() != null) seen.Add("IRTE");
             if (VisionEditor.Editor.Get<Editor3D_3DSceneEditor>() != null) seen.Add(nameof(Editor3D_3DSceneEditor));
-            seen.Add(UiKit.Get(UiKit.Get(typeof(VAEditor), "Editor"), "m_EditorState").ToString());
+            // past its set-up: running, or paused once the 2D editor has the scene
+            string state = UiKit.Get(UiKit.Get(typeof(VAEditor), "Editor"), "m_EditorState").ToString();
+            seen.Add(state == "running" || state == "paused" ? "initialised" : state);
             return seen.ToArray();
+        }
+
+        public string[] OpenProject(string file)
+        {
+            VisionStart.SetUp();
+            Frames(90);
+            ProjectSaver.SetSaveFileName(file);
+            ProjectSaver.SaveProject(false);
+            if (File.Exists(file)) seen.Add("saved");
+            UiKit.Call(typeof(Vision.MovieDirector.Editor), "OpenNewTemplate", file);
+            Frames(90);
+            UiKit.Call(typeof(Vision.MovieDirector.Editor), "BackHomepage");
+            return Frames(90) ? seen.ToArray() : new[] { error };
+        }
+
+        bool Frames(int count)
+        {
+            for (int i = 0; i < count && error == null; i++) EngineLoop.RunFrame(1 / 30f);
+            return error == null;
         }
     }
 }

@@ -2,7 +2,7 @@
 // The start program and the tests call EngineLoop.RunFrame() (or RunFrame(deltaTime)) to run ONE frame, in
 // Unity's order: Time moves on; Start for the scripts that haven't started; FixedUpdate for each fixed step;
 // Update; the coroutines that are due; LateUpdate; OnGUI; coroutines waiting for the end of the frame;
-// then the objects given to Destroy go.
+// then the objects given to Destroy go, and the scenes asked for with SceneManager.LoadScene are loaded.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -75,6 +75,7 @@ namespace UnityEngine
             s_Coroutines.RemoveAll(c => c.m_Done);
 
             Object.ProcessPendingDestroys();
+            SceneManagement.SceneManager.LoadPending();
         }
 
         // runs frames of the given length until the condition holds or the count runs out; true when it held

@@ -99,11 +99,28 @@ namespace UnityEngine
                 if (child.gameObject.m_ActiveSelf) child.gameObject.DeactivateTree();
         }
 
+        // the scripts of a scene being loaded, woken together once all its objects are there
+        static List<MonoBehaviour> s_LoadingScene;
+
+        internal static void BeginSceneLoad() => s_LoadingScene = new List<MonoBehaviour>();
+
+        internal static void EndSceneLoad()
+        {
+            var scripts = s_LoadingScene;
+            s_LoadingScene = null;
+            foreach (var mb in scripts) ActivateComponent(mb);
+        }
+
         static void ActivateComponent(Component c)
         {
             if (!IsAlive(c) || !c.gameObject.activeInHierarchy) return;
             if (c is MonoBehaviour mb)
             {
+                if (s_LoadingScene != null)
+                {
+                    if (!mb.m_Awoken && !s_LoadingScene.Contains(mb)) s_LoadingScene.Add(mb);
+                    return;
+                }
                 mb.CallAwake();
                 if (IsAlive(mb) && mb.enabled && mb.gameObject.activeInHierarchy) mb.CallEnable();
             }

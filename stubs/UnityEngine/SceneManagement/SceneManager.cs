@@ -1,9 +1,10 @@
 // Stand-in for UnityEngine.SceneManagement.SceneManager (UnityEngine.CoreModule). The scenes "in the build
 // settings" are the names, in build-index order, of the environment variable VISION_BUILD_SCENES
-// (separated by ';'); a name or index not on it fails to load as in Unity. A load swaps the scenes at once:
-// LoadSceneMode.Single makes the new scene the only one, and the objects of the scenes it replaces, but for
-// those kept with DontDestroyOnLoad, are destroyed at the end of the frame; Additive adds it. No scene
-// content is made: sceneLoaded tells whoever makes it (the start program).
+// (separated by ';'); a name or index not on it fails to load as in Unity. As in Unity, a load takes effect
+// at the end of the frame (EngineLoop.RunFrame): LoadSceneMode.Single first destroys the objects of the
+// scenes it replaces, but for those kept with DontDestroyOnLoad, and makes the new scene the only one;
+// Additive adds it. No scene content is made: sceneLoaded tells whoever makes it (the start program), and
+// the scripts made in it wake (Awake, OnEnable) together after it, once all the scene's objects are there.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +20,8 @@ namespace UnityEngine.SceneManagement
         private static readonly Dictionary<int, int> s_SceneOfRoot = new Dictionary<int, int>();
         private static Scene s_Active;
         private static int s_NextHandle;
+        // the loads asked for in this frame: build index and mode
+        private static readonly List<KeyValuePair<int, LoadSceneMode>> s_Pending = new List<KeyValuePair<int, LoadSceneMode>>();
 
         public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
@@ -95,23 +98,42 @@ namespace UnityEngine.SceneManagement
                     : "Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
                 return;
             }
-            AssignNewRoots();
-            Scene scene = NewScene(names, buildIndex);
-            if (mode == LoadSceneMode.Single)
+            s_Pending.Add(new KeyValuePair<int, LoadSceneMode>(buildIndex, mode));
+        }
+
+        // The frame loop's end: the loads asked for, in order.
+        internal static void LoadPending()
+        {
+            while (s_Pending.Count > 0)
             {
-                foreach (Scene old in s_Loaded)
+                KeyValuePair<int, LoadSceneMode> load = s_Pending[0];
+                s_Pending.RemoveAt(0);
+                AssignNewRoots();
+                Scene scene = NewScene(BuildScenes(), load.Key);
+                if (load.Value == LoadSceneMode.Single)
                 {
-                    DestroyObjectsOf(old);
+                    foreach (Scene old in s_Loaded)
+                    {
+                        DestroyObjectsOf(old, true);
+                    }
+                    s_Loaded.Clear();
+                    s_Loaded.Add(scene);
+                    s_Active = scene;
                 }
-                s_Loaded.Clear();
-                s_Loaded.Add(scene);
-                s_Active = scene;
+                else
+                {
+                    s_Loaded.Add(scene);
+                }
+                GameObject.BeginSceneLoad();
+                try
+                {
+                    sceneLoaded?.Invoke(scene, load.Value);
+                }
+                finally
+                {
+                    GameObject.EndSceneLoad();
+                }
             }
-            else
-            {
-                s_Loaded.Add(scene);
-            }
-            sceneLoaded?.Invoke(scene, mode);
         }
 
         // The scene a player starts with: build scene 0, or an untitled one when there is no build list.
@@ -149,14 +171,15 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        private static void DestroyObjectsOf(Scene scene)
+        private static void DestroyObjectsOf(Scene scene, bool now = false)
         {
             foreach (GameObject go in Roots())
             {
                 if (!go.m_DontDestroyOnLoad && s_SceneOfRoot.TryGetValue(go.m_InstanceId, out int handle) && handle == scene.m_Handle)
                 {
                     s_SceneOfRoot.Remove(go.m_InstanceId);
-                    Object.Destroy(go);
+                    if (now) Object.DestroyImmediate(go);
+                    else Object.Destroy(go);
                 }
             }
         }
