@@ -1,6 +1,9 @@
-// Part of the stand-in servers under stubs/Servers (compiled into each): starts an HttpListener on 127.0.0.1.
+// Part of the stand-in servers under stubs/Servers (compiled into each): starts an HttpListener on 127.0.0.1
+// and answers its requests.
+using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 
 namespace StandInServers
 {
@@ -20,6 +23,21 @@ namespace StandInServers
             listener.Prefixes.Add(address);
             listener.Start();
             return address;
+        }
+
+        /// <summary>Hands each request to handle on a pool thread, until the listener stops.</summary>
+        public static void Serve(HttpListener listener, Action<HttpListenerContext> handle)
+        {
+            new Thread(() =>
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext ctx;
+                    try { ctx = listener.GetContext(); }
+                    catch (Exception) { return; }
+                    ThreadPool.QueueUserWorkItem(_ => handle(ctx));
+                }
+            }) { IsBackground = true }.Start();
         }
     }
 }

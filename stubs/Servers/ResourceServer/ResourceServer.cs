@@ -38,7 +38,7 @@ namespace VisionServer
         {
             root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar);
             Address = Loopback.Listen(listener, port);
-            new Thread(Serve) { IsBackground = true }.Start();
+            Loopback.Serve(listener, Handle);
         }
 
         public static void Main(string[] args)
@@ -51,17 +51,6 @@ namespace VisionServer
             var server = new ResourceServer(args[0], args.Length > 1 ? int.Parse(args[1]) : 0);
             Console.WriteLine("resource stand-in at " + server.Address + " serving " + server.root);
             Thread.Sleep(Timeout.Infinite);
-        }
-
-        private void Serve()
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = listener.GetContext(); }
-                catch (Exception) { return; }
-                ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
-            }
         }
 
         private void Handle(HttpListenerContext ctx)

@@ -45,7 +45,7 @@ namespace EvravelServer
         public EvravelTTSServerStandIn(int port = 0)
         {
             Address = Loopback.Listen(listener, port);
-            new Thread(Serve) { IsBackground = true }.Start();
+            Loopback.Serve(listener, Handle);
         }
 
         public static void Main(string[] args)
@@ -105,17 +105,6 @@ namespace EvravelServer
                     ["portrait"] = Address + "tts/portrait/" + id + ".png",
                     ["profile"] = new JObject { ["auditionUrl"] = Address + "tts/audition/" + id + ".wav", ["auditionText"] = name }
                 });
-            }
-        }
-
-        private void Serve()
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = listener.GetContext(); }
-                catch (Exception) { return; }
-                ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
             }
         }
 
