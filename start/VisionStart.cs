@@ -103,7 +103,6 @@ public static class VisionStart
             SetField(renderer, "previewWayPoint", Child<LineRenderer>(host, "previewWayPoint"));
             SetField(renderer, "wayPointView", Child<LineRenderer>(host, "wayPointView"));
         });
-
         Create<VAEditor2D>("[VAEditor2D]", (editor2D, host) => SetField(editor2D, "Prefabs", ScriptableObject.CreateInstance<PrefabCollection>()));
         Create<ContentEditor>("[Content Editor]", (content, host) =>
         {

@@ -33,10 +33,11 @@ public class StartTests
     }
 
     // The start sets up statics and scenes of its own: it runs in an application domain of its own, so the
-    // other tests' objects and settings don't meet it.
+    // other tests' objects and settings don't meet it (but for the process's build scenes, put back after).
     static string[] InOwnDomain(Func<StartProbe, string[]> run)
     {
         AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
+        string scenes = Environment.GetEnvironmentVariable("VISION_BUILD_SCENES");
         try
         {
             return run((StartProbe)domain.CreateInstanceAndUnwrap(typeof(StartProbe).Assembly.FullName, typeof(StartProbe).FullName));
@@ -44,6 +45,7 @@ public class StartTests
         finally
         {
             AppDomain.Unload(domain);
+            Environment.SetEnvironmentVariable("VISION_BUILD_SCENES", scenes);
         }
     }
 
