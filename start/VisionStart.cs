@@ -1,5 +1,5 @@
 // Stand-in for the Unity player and the objects of the build scenes: names the build scenes, opens the
-// first, creates on each scene load the objects that the editor's code looks up or that the scene alone
+// home page, creates on each scene load the objects that the editor's code looks up or that the scene alone
 // would hold (no layouts, no art beyond blank placeholders), puts the settings asset Data/Data, and runs
 // the frame loop until Application.Quit.
 using System;
@@ -19,8 +19,9 @@ using Object = UnityEngine.Object;
 
 public static class VisionStart
 {
-    // 构建中的场景, 按 Editor.App 使用的序号排列 (2 编辑器, 3 编辑器界面, 4 调试模块, 5 按工程打开, 6 3D 地图编辑器);
-    // 0 是播放器启动时的空场景, 首页按名字 "m02-home" 打开.
+    // The scenes in the build, at the indices Editor.App loads (2 the editor, 3 its UI, 4 the debug module,
+    // 5 the project loader, 6 the 3D map editor); 0 is the player's empty launch scene, and the home page
+    // is opened by its name, "m02-home".
     public static readonly string[] BuildScenes =
     {
         "m00-launch", "m02-home", "editor", "editor-ui", "debug-module", "editor-by-project", "3d-map-editor"
@@ -84,7 +85,7 @@ public static class VisionStart
         }
     }
 
-    // 编辑器场景: 相机, 事件系统, 3D/2D 根, 运行时编辑器及其窗口, 然后是编辑器本身.
+    // The editor scene: camera, event system, the tagged roots, the runtime editor and its window, then the editor.
     private static void CreateEditor()
     {
         GameObject camera = new GameObject("Main Camera", typeof(Camera));
@@ -129,7 +130,7 @@ public static class VisionStart
         });
     }
 
-    // 编辑器界面场景 (叠加加载): 视图矩形, 四周的面板与主属性面板, 不排版.
+    // The editor UI scene (loaded additively): the view rect, the side panels and the main properties panel; no layout.
     private static void CreateEditorUI()
     {
         new GameObject("[Scene Rect]").AddComponent<SceneMainRectToCamera>();
@@ -151,7 +152,7 @@ public static class VisionStart
         });
     }
 
-    // 镜头标记面板: 预览图, 视角与角度的输入框和滑条, 模式按钮.
+    // The camera flag panel: preview image, field-of-view and angle inputs and sliders, mode buttons.
     private static void CreateCameraFlagPanel()
     {
         Create<CamerasGroupEditorBehaviour>("[Camera Flags]", (panel, host) =>
@@ -173,7 +174,8 @@ public static class VisionStart
         });
     }
 
-    // 场景中的对象和它的序列化字段; 场景加载时脚本在全部对象建好后才唤醒 (Awake).
+    // An object of the scene and its serialized fields; during a scene load its scripts wake (Awake) once all
+    // the scene's objects are made.
     private static T Create<T>(string name, Action<T, GameObject> serialize) where T : Component
     {
         GameObject host = new GameObject(name);
@@ -189,7 +191,8 @@ public static class VisionStart
         return child.AddComponent<T>();
     }
 
-    // 编辑器配置 (Data/Data) 的最简形式: 启动的编辑器读取的命名条目, 美术资源都是空白占位.
+    // The editor's settings asset (Data/Data) in its plainest form: the named entries the started editor reads,
+    // art as blank placeholders.
     private static Vision.Config.EditorConfig CreateSettings()
     {
         Vision.Config.EditorConfig config = ScriptableObject.CreateInstance<Vision.Config.EditorConfig>();
@@ -207,7 +210,7 @@ public static class VisionStart
         return config;
     }
 
-    // 预制体的空白占位: 不在任何场景中活动, 场景切换时保留.
+    // A blank prefab: inactive, so no script of it runs, and kept across scene loads.
     private static GameObject Prefab(string name, params Type[] components)
     {
         GameObject prefab = new GameObject(name);
@@ -231,7 +234,7 @@ public static class VisionStart
         return asset;
     }
 
-    // 场景为序列化字段设的值.
+    // What the scene file would set in a serialized field.
     private static void SetField(object target, string name, object value)
     {
         target.GetType().GetField(name, Serialized).SetValue(target, value);

@@ -8,7 +8,7 @@ namespace Jobs5
     public class CanvasLayerPhaseTests
     {
         // A layer as the scene holds it, kept inactive so only the jobs under test run.
-        static CanvasLayerCustom Layer()
+        internal static CanvasLayerCustom Layer()
         {
             Jobs2Kit.PutEditorData();
             Jobs2Kit.PrepareProject();

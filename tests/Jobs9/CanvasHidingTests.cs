@@ -11,17 +11,10 @@ namespace Jobs9
         [Fact]
         public void HideAndKeepHiddenStepsFindTheirLayerOrGraphicByGuidAndHideIt()
         {
-            Jobs2Kit.PutEditorData();
-            Jobs2Kit.PrepareProject();
             using (new TempWorkCache())
             {
-                var go = new GameObject("layer", typeof(RectTransform));
-                go.SetActive(false);
-                var layer = go.AddComponent<CanvasLayerCustom>();
-                UiKit.Set(layer, "m_canvas", go.AddComponent<Canvas>());
-                UiKit.Set(layer, "myTexts", new VisionTextBehaviour[0]);
-                UiKit.Set(layer, "myImages", new VisionImageBehaviour[0]);
-                layer.PrecheckComponents();
+                var layer = Jobs5.CanvasLayerPhaseTests.Layer();
+                var go = layer.gameObject;
                 try
                 {
                     var image = UiKit.Add<VisionImageBehaviour>("image", go);
