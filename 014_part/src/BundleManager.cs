@@ -22,13 +22,6 @@ public class BundleManager
 
         for (int i = 0; i < files.Count; i++)
         {
-            // A missing manifest is only reported; a non-dependence file without one still throws
-            // KeyNotFoundException further down.
-            if (!manifests.ContainsKey( files[i].Name))
-            {
-                error?.Invoke(string.Format("not found {0}", files[i].Name));
-            }
-
             FileInfo file = files[i];
 
             // Any file whose name contains "dependence" goes into the shared dependence pool and
@@ -45,6 +38,12 @@ public class BundleManager
                 continue;
             }
 
+            // A bundle without a manifest is reported and skipped.
+            if (!manifests.ContainsKey( files[i].Name))
+            {
+                error?.Invoke(string.Format("not found {0}", files[i].Name));
+                continue;
+            }
 
 
             Manifest ma = manifests[file.Name];

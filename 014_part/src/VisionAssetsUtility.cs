@@ -44,6 +44,9 @@ public static partial class VisionAssetsUtility
 
 	internal static System.Collections.IEnumerator AsyncLoadBundle(string depenceName, LogHandle handle)
 	{
+		// Registers the bundle from the Download folder unless it is registered already.
+		if (!registerDependence(depenceName))
+			handle.ErrorHandle(string.Format("bundle {0} not found in Download.", depenceName));
 		yield return null;
 	}
 
