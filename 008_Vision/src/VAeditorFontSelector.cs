@@ -31,6 +31,8 @@ public class VAeditorFontSelector : MonoBehaviour
             CloseButton.onClick.AddListener(SetOff);
         }
         instance = this;
+        // The list is built on the helper's host, which stays active while the picker is hidden.
+        CoroutineHelper.PushCoroutine(AsyncCreateFontPreviewItems());
         // The picker starts hidden. SetOff also drops any callback left over.
         SetOff();
     }
