@@ -9,10 +9,13 @@ using Vision.MovieDirector;
 public class HomepageApp : MonoBehaviour
 {
     /// <summary>
-    /// Maximises the window, then opens the editor after half a second.
+    /// Sets up the log files the first time the home page opens, maximises the window, then opens
+    /// the editor after half a second.
     /// </summary>
     void Start()
     {
+        if (Vision.Reporter.VisionReporterUtility.Console == null)
+            Vision.Reporter.VisionReporterUtility.INIT();
         VisionMovieDirector.WmdMgr.MaxSize();
         StartCoroutine(LoadNextSceneIn(0.5f));
     }

@@ -10,7 +10,7 @@ public class StartTests
     [Fact]
     public void SetUpStartsTheEditor()
     {
-        string[] seen = InOwnDomain(probe => probe.Start());
+        string[] seen = InOwnDomain<StartProbe>(probe => probe.Start());
         Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "IRTE", "Editor3D_3DSceneEditor", "initialised" }, seen);
     }
 
@@ -22,7 +22,7 @@ public class StartTests
         string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".vscene");
         try
         {
-            string[] seen = InOwnDomain(probe => probe.OpenProject(file));
+            string[] seen = InOwnDomain<StartProbe>(probe => probe.OpenProject(file));
             Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "saved",
                 "Editor started", "Runtime Editor Init Finished", "Editor started", "Runtime Editor Init Finished" }, seen);
         }
@@ -34,13 +34,13 @@ public class StartTests
 
     // The start sets up statics and scenes of its own: it runs in an application domain of its own, so the
     // other tests' objects and settings don't meet it (but for the process's build scenes, put back after).
-    static string[] InOwnDomain(Func<StartProbe, string[]> run)
+    internal static string[] InOwnDomain<T>(Func<T, string[]> run) where T : MarshalByRefObject
     {
         AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
         string scenes = Environment.GetEnvironmentVariable("VISION_BUILD_SCENES");
         try
         {
-            return run((StartProbe)domain.CreateInstanceAndUnwrap(typeof(StartProbe).Assembly.FullName, typeof(StartProbe).FullName));
+            return run((T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName));
         }
         finally
         {

@@ -341,6 +341,7 @@ namespace Vision.MovieDirector
                 sd.InitEditorDetails();
 
                 TalbevikDebug.LogEditor("Runtime Editor Init Finished", "orange", TalbevikDebugLogType.Normal_1);
+                VisionApp.AppState = ApplicationState.Edit;
             }, 0.5f);
 
             CoroutineHelper.DoInLater(() => { 

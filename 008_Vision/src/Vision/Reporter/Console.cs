@@ -8,6 +8,8 @@ namespace Vision.Reporter
 
         ILogger FullLog = new FileLogerFull();
 
+        bool forwarding;
+
         internal void Application_logMessageReceived(string condition, string stackTrace, LogType type)
         {
             // This message is dropped entirely, from both files and the early log.
@@ -24,10 +26,13 @@ namespace Vision.Reporter
                 FullLog.AppendLog(type, condition, stackTrace);
             }
 
-            // Before loading finishes, messages are also forwarded to Global.Log.
-            if (VisionApp.AppState == ApplicationState.Nil)
+            // Before loading finishes, messages are also forwarded to Global.Log, which writes
+            // through this console again; that second pass is not forwarded.
+            if (VisionApp.AppState == ApplicationState.Nil && !forwarding)
             {
+                forwarding = true;
                 Global.Log.Normal(condition);
+                forwarding = false;
             }
         }
 

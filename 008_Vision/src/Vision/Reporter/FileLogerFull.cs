@@ -23,7 +23,7 @@ namespace Vision.Reporter
                 Thread.Sleep(100);
             }
 
-            fileName = VisionReporterUtility.LogRoot + "\\err_" + VisionReporterUtility.Now().Replace(':', '-') + ".log";
+            fileName = VisionReporterUtility.LogRoot + "/err_" + VisionReporterUtility.Now().Replace(':', '-') + ".log";
         }
 
         public void AppendLog(LogType type, string message, string stackTrace)

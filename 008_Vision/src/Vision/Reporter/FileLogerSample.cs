@@ -22,7 +22,7 @@ namespace Vision.Reporter
                 Thread.Sleep(100);
             }
 
-            fileName = VisionReporterUtility.LogRoot + "\\lwlog_" + VisionReporterUtility.Now().Replace(':', '-') + ".log";
+            fileName = VisionReporterUtility.LogRoot + "/lwlog_" + VisionReporterUtility.Now().Replace(':', '-') + ".log";
         }
 
         public void AppendLog(LogType type, string message, string stackTrace)
