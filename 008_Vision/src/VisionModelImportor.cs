@@ -121,9 +121,10 @@ public partial class VisionModelImportor : IVisionWindow
     private void ImportModel()
     {
         var visionNormalObject = VisionImporterUtil.ApplyGameObjectComponents(activedObject);
-        VisionModelDeployer.Enable(visionNormalObject.TransformAnimateComponent);
-        // The import scale is recorded on the object after the deployer has been handed its
-        // transform component.
+        visionNormalObject.SetSourceInfo(activeContent.ReferenceFile, activeContent.Extension);
+        // The object's Start builds its transform animator on the next frame, so the deployer is
+        // handed it shortly after, as the editor's importer does.
+        CoroutineHelper.DoInLater(() => VisionModelDeployer.Enable(visionNormalObject.TransformAnimateComponent), 0.1f);
         visionNormalObject.SetImportScale(importScale);
         // Releases the object without destroying it, because it now belongs to the scene.
         activedObject = null;

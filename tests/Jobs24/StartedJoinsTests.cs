@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Run from the started editor (VisionStart, in an application domain of its own) in a working folder of the test's own.
+public class StartedJoinsTests
+{
+    const string Cube = "v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nv 0 0 1\nv 1 0 1\nv 1 1 1\nv 0 1 1\n" +
+        "f 1 2 3 4\nf 5 8 7 6\nf 1 5 6 2\nf 2 6 7 3\nf 3 7 8 4\nf 5 1 4 8\n";
+    const string Pyramid = "v 0 0 0\nv 2 0 0\nv 2 0 2\nv 0 0 2\nv 1 3 1\nf 1 2 3 4\nf 1 2 5\nf 2 3 5\nf 3 4 5\nf 4 1 5\n";
+
+    static string[] InFolder(Func<Probe, string, string[]> run)
+    {
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs24_" + Path.GetRandomFileName())).FullName;
+        string cwd = Environment.CurrentDirectory;
+        Environment.CurrentDirectory = dir;
+        try { return StartTests.InOwnDomain<Probe>(probe => run(probe, dir)); }
+        finally
+        {
+            Environment.CurrentDirectory = cwd;
+            Directory.Delete(dir, true);
+        }
+    }
+
+    [Fact]
+    public void TwoModelsFromTheImportWindowStayWhereTheDeployerPutsThem()
+    {
+        string[] seen = InFolder((probe, dir) =>
+        {
+            File.WriteAllText(Path.Combine(dir, "cube.obj"), Cube);
+            File.WriteAllText(Path.Combine(dir, "pyramid.obj"), Pyramid);
+            return probe.ImportModels(Path.Combine(dir, "cube.obj"), Path.Combine(dir, "pyramid.obj"));
+        });
+        Assert.Equal(new[] { "cube placed", "pyramid placed", "window closed" }, seen);
+    }
+
+    [Fact]
+    public void TheRunWritesItsLogLinesAndItsErrorsToTheRuntimeLogFolder()
+    {
+        string[] seen = InFolder((probe, dir) => probe.Log());
+        Assert.Equal(new[] { "Edit", "log: Editor started", "err: the error", "err: the exception" }, seen);
+    }
+
+    public class Probe : MarshalByRefObject
+    {
+        readonly List<string> errors = new List<string>();
+
+        public Probe()
+        {
+            Application.logMessageReceived += (message, stack, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception) errors.Add(message);
+            };
+        }
+
+        // File > 导入模型 for each file, the window's import button, then a click where the deployer has brought the model
+        public string[] ImportModels(params string[] files)
+        {
+            VisionStart.SetUp();
+            Frames(90);
+            // what the start doesn't create yet: Data/Data's defaultMesh, the import window, the deployer, the cursor
+            var data = Resources.Load("Data/Data");
+            var named = (UnityEngine.Object[])UiKit.Get(data, "NamedAssets");
+            UiKit.Set(data, "NamedAssets", named.Concat(new[] { new Material((Shader)null) { name = "defaultMesh" } }).ToArray());
+            var window = UiKit.Add<VisionModelImportor>("[Model Import]");
+            var import = UiKit.Add<Button>("import", window.gameObject);
+            UiKit.Set(window, "importButton", import);
+            UiKit.Set(window, "reimport", UiKit.Add<Button>("reimport", window.gameObject));
+            UiKit.Set(window, "cancelButton", UiKit.Add<Button>("cancel", window.gameObject));
+            UiKit.Set(window, "scaleInputField", UiKit.Add<InputField>("scale", window.gameObject));
+            UiKit.Set(window, "modelInfoText", UiKit.Add<Text>("info", window.gameObject));
+            UiKit.Set(window, "previewImage", UiKit.Add<RawImage>("preview", window.gameObject));
+            UiKit.Set(window, "cullMask", UiKit.Add<RectTransform>("mask", window.gameObject).gameObject);
+            UiKit.Set(window, "angleProvider", UiKit.Add<Slider>("angle", window.gameObject));
+            new GameObject("[Model Deployer]").AddComponent<VisionModelDeployer>();
+            UiKit.Add<RectTransform>("placetip", UiKit.Add<CursorGraphic>("[Cursor]").gameObject);
+            Frames(2);
+
+            var placed = new List<(string name, Vector3 at)>();
+            Camera.main.transform.eulerAngles = new Vector3(30, 0, 0);
+            Input.mousePosition = SceneMainRectToCamera.RectPosition + SceneMainRectToCamera.RectSize / 2;
+            foreach (var file in files)
+            {
+                Camera.main.transform.position = new Vector3(placed.Count * 3, 4, -6);
+                VisionModelImportor.LoadModelFile(file);
+                Frames(5);
+                import.onClick.Invoke();
+                Frames(10);
+                var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+                new Plane(Vector3.up, Vector3.zero).Raycast(ray, out float enter);
+                placed.Add((Path.GetFileNameWithoutExtension(file), ray.GetPoint(enter) + new Vector3(0, 0.01f, 0)));
+                Input.SetMouseButton(0, true);
+                Frames(1);
+                Input.SetMouseButton(0, false);
+                Frames(2);
+            }
+            Frames(30);
+            var seen = placed.Select(p => GameObject.Find(p.name) is GameObject model && Vector3.Distance(model.transform.position, p.at) < 0.001f
+                ? p.name + " placed" : p.name + " not placed").ToList();
+            seen.Add(window.gameObject.activeSelf ? "window open" : "window closed");
+            return errors.Count == 0 ? seen.ToArray() : errors.ToArray();
+        }
+
+        // the started editor's state, its log line in lwlog_*, and in err_* an error and an exception that deletes cause
+        public string[] Log()
+        {
+            VisionStart.SetUp();
+            Frames(90);
+            Vision.MovieDirector.Editor.RuntimeEditor.Delete(null);
+            Vision.MovieDirector.Editor.RuntimeEditor.Delete(new GameObject("plain"));
+            string Read(string pattern) => File.ReadAllText(Directory.GetFiles("Runtime Log", pattern).Single());
+            string log = Read("lwlog_*.log"), err = Read("err_*.log");
+            return new[]
+            {
+                VisionApp.AppState.ToString(),
+                log.Contains("Editor started") ? "log: Editor started" : log,
+                err.Contains("Error\t") && err.Contains("Can not delete an empty object") ? "err: the error" : err,
+                err.Contains("Exception\t") && err.Contains("无法处理类型 :GameObject") ? "err: the exception" : err,
+            };
+        }
+
+        static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) EngineLoop.RunFrame(1 / 30f);
+        }
+    }
+}
