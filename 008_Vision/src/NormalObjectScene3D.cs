@@ -796,7 +796,7 @@ public class ModelFile3DBase : VisionFileJsonSerialized
 {
     public string uid = UidGenerator.GetId();
     public Normal3DObjectLoadInfo Source;
-    public TransformData transform;
+    public TransformData transform = new TransformData();
 
     [LitJson.IgnoreAttribute]
     public override bool MarkAsDirty { get { return false; } }

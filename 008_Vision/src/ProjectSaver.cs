@@ -96,12 +96,17 @@ public static class ProjectSaver
     }
 
     /// <summary>
-    /// 把缓存里的每个文件写回磁盘.
+    /// 场景中的每个对象先把当前状态写进自己的文件, 工程文件 (project.json) 放进缓存, 再把缓存里的每个文件写回磁盘.
     /// </summary>
     public static void SaveChanges()
     {
         if (Editor.CacheMgr.cacheReady)
+        {
+            foreach (var obj in VAEditor.SceneObjectMonos.ToArray())
+                obj.OnSaveFlush();
+            Editor.cache.Root.Add(Editor.ProjectFile);
             Editor.cache.Root.SaveRecursize();
+        }
     }
 
     /// <summary>
