@@ -375,18 +375,23 @@ namespace Vision.MovieDirector
 
         private static void RunTodoTask()
         {
-            foreach(var nd in afterInitTODO)
+            // 任务运行中加入的任务 (如读入缓存时登记的模型加载) 在下一轮运行
+            while (afterInitTODO.Count > 0)
             {
-                try
+                var todo = afterInitTODO.ToArray();
+                afterInitTODO.Clear();
+                foreach (var nd in todo)
                 {
-                    nd.Invoke();
-                }
-                catch(Exception e)
-                {
-                    TalbevikDebug.Exception(e);
+                    try
+                    {
+                        nd.Invoke();
+                    }
+                    catch (Exception e)
+                    {
+                        TalbevikDebug.Exception(e);
+                    }
                 }
             }
-            afterInitTODO.Clear();
         }
 
         internal static void AddTaskAfterInitFinished(Action todo)
