@@ -1,13 +1,12 @@
 using System.IO;
-using UnityEngine;
 
 /// <summary>
-/// 用户缓存里的原始数据 (数据目录下的 Cache/raw), 文件以 md5 命名.
+/// 工程的源文件 (工作缓存的 raw, ProjectSaver 放源文件的目录), 文件以 md5 命名.
 /// </summary>
 public class UserCacheRawLibrary : Md5FileLibrary
 {
     public UserCacheRawLibrary()
-        : base(Path.Combine(Application.persistentDataPath, "Cache", "raw"))
+        : base(Path.Combine(Vision.MovieDirector.Editor.tempCache, ProjectSaver.SourcesFolder))
     {
     }
 }
