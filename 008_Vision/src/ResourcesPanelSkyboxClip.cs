@@ -64,11 +64,13 @@ public class ResourcesPanelSkyboxClip : MonoBehaviour, IRecyclable
     }
 
     /// <summary>
-    /// 天空盒是一个 bundle, 取其中第一个材质; 加载失败时场景的天空盒保持不变.
+    /// 天空盒是一个 bundle, 下载到本地后取其中第一个材质, 本地文件作为工程的源文件登记; 加载失败时场景的天空盒保持不变.
     /// </summary>
     IEnumerator loadAndApply(GraphicAssetsRequest applied)
     {
-        UnityWebRequest bundleRequest = UnityWebRequestAssetBundle.GetAssetBundle(applied.url);
+        string localFile = Global.Environment.GetSaveName(applied.url);
+        yield return DownloadCenter.DownloadFileAsync(applied.url, localFile);
+        UnityWebRequest bundleRequest = UnityWebRequestAssetBundle.GetAssetBundle(localFile);
         yield return bundleRequest.SendWebRequest();
         if (!string.IsNullOrEmpty(bundleRequest.error))
         {
@@ -79,6 +81,6 @@ public class ResourcesPanelSkyboxClip : MonoBehaviour, IRecyclable
         Material[] materials = bundle ? bundle.LoadAllAssets<Material>() : new Material[0];
         if (bundle) bundle.Unload(false);
         if (materials.Length > 0)
-            RemoteResourcePanelSkyboxClip.SetMaterial(materials[0], applied.url, applied.title, applied.thumbnail);
+            RemoteResourcePanelSkyboxClip.SetMaterial(materials[0], localFile, applied.title, applied.thumbnail);
     }
 }

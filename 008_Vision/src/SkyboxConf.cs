@@ -5,7 +5,6 @@ using UnityEngine;
 using Vision.MovieDirector;
 using static UnityEngine.WorkCache;
 using LitJson;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Skybox description stored as JSON. md5 is the id of its source file and is its only dependency.
@@ -96,9 +95,8 @@ public class SkyboxConf : VisionFileJsonSerialized
         {
             if (obj == null || !(obj is GameObject))
             {
-                var wq = UnityWebRequestAssetBundle.GetAssetBundle(Editor.AssetDatabase.CurrentScene.GetLink(md5).originFileName);
-                wq.SendWebRequest();
-                var bundle = DownloadHandlerAssetBundle.GetContent(wq);
+                // The bundle file is read at once: a web request for it would finish only on a later frame.
+                var bundle = AssetBundle.LoadFromFile(Editor.AssetDatabase.CurrentScene.GetLink(md5).originFileName);
                 var res = bundle.LoadAllAssets<Material>();
                 obj = res[0];
                 bundle.Unload(false);

@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine): AssetBundle. No bundle file can be read here: LoadFromFile and
 // LoadFromMemory find only the bundles a caller (the start program, a test) gave with AssetBundle.Create, Add and
-// Put (by file path or by the bytes of the file); anything else loads as null, as an unreadable file does in Unity.
+// Put (by file path or by the bytes of the file; a file is found by either); anything else loads as null, as an
+// unreadable file does in Unity.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -49,17 +50,20 @@ namespace UnityEngine
             return bundle;
         }
 
+        // by its path, or else by its bytes (a copy of a given bundle's file is that bundle)
         public static AssetBundle LoadFromFile(string path)
         {
-            s_ByPath.TryGetValue(Path.GetFullPath(path), out var bundle);
+            if (!s_ByPath.TryGetValue(Path.GetFullPath(path), out var bundle) && File.Exists(path))
+                bundle = ByBytes(File.ReadAllBytes(path));
             return Open(bundle, path);
         }
 
         public static AssetBundle LoadFromMemory(byte[] binary)
         {
-            var bundle = binary == null ? null : s_ByBytes.FirstOrDefault(p => p.Key.SequenceEqual(binary)).Value;
-            return Open(bundle, "memory");
+            return Open(binary == null ? null : ByBytes(binary), "memory");
         }
+
+        static AssetBundle ByBytes(byte[] binary) => s_ByBytes.FirstOrDefault(p => p.Key.SequenceEqual(binary)).Value;
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(LoadFromFile(path));
 
