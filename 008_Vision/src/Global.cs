@@ -792,6 +792,7 @@ internal static class Global
             // this does not check that the light exists.
             var v = value / 100;
             MD_GlobalLighting.Light.MainLight.intensity = v;
+            Vision.MovieDirector.Editor.Project.GlobalLighting.light.intensity = v;
             RefreshPropertiesPanel();
         }
 
