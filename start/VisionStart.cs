@@ -138,6 +138,7 @@ public static class VisionStart
         new GameObject("[Mask 3D]", typeof(RectTransform)).AddComponent<VisionMaskGraphic3D>();
         new GameObject("[2D Editor Rect]", typeof(RectTransform)).AddComponent<SingleInstance2DEditorEditorRect>();
         CreateCameraFlagPanel();
+        CreateMainMenu();
         Create<EditorUI>("[Editor UI]", (ui, host) =>
         {
             host.AddComponent<RectTransform>();
@@ -171,6 +172,27 @@ public static class VisionStart
             SetField(panel, "angleSlider", Child<Slider>(host, "angle slider"));
             SetField(panel, "restore", Child<Button>(host, "restore"));
             SetField(panel, "container", Child<RectTransform>(host, "container"));
+        });
+    }
+
+    // The editor's main menu on a canvas of its own: the top menus' button (one copy each) and the popup menu
+    // that lists a top menu's items.
+    private static void CreateMainMenu()
+    {
+        Create<MovieDirectorMenuBar>("[Main Menu]", (bar, host) =>
+        {
+            host.AddComponent<RectTransform>();
+            host.AddComponent<Canvas>();
+            Button button = Child<Button>(host, "menu");
+            Child<Text>(button.gameObject, "title");
+            SetField(bar, "menuButton", button);
+            VisionPopupMenu popup = Child<VisionPopupMenu>(host, "popup");
+            popup.gameObject.AddComponent<RectTransform>();
+            VisionPopupMenuItem item = Child<VisionPopupMenuItem>(popup.gameObject, "item");
+            item.gameObject.AddComponent<Button>();
+            SetField(item, "logoImg", Child<Image>(item.gameObject, "icon"));
+            SetField(item, "txtField", Child<Text>(item.gameObject, "text"));
+            SetField(GetField(popup, "ds"), "prefab", item);
         });
     }
 
