@@ -42,9 +42,9 @@ public class GaldaNixDrawer_LightPreset : TalbevikCor.PropertyDrawer<GaldaNix_Li
             TextAsset preset = presets[i];
             buttons[i] = Instantiate(presetButton, presetButton.transform.parent);
             buttons[i].name = preset.name;
+            buttons[i].gameObject.SetActive(true);
             buttons[i].GetComponentInChildren<Text>().text = preset.name;
             buttons[i].onClick.AddListener(() => Choose(preset));
-            buttons[i].gameObject.SetActive(true);
         }
         Refresh();
     }

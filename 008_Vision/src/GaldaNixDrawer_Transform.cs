@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Transform row: the local position, rotation and scale, three number fields each. Edits are
-/// written to the row's transform once per frame, then OnValueChanged is raised once.
+/// written to the row's transform once per frame, only the vectors that were edited (the model
+/// scale row may have changed the scale meanwhile), then OnValueChanged is raised once.
 /// </summary>
 public class GaldaNixDrawer_Transform : TalbevikCor.PropertyDrawer<GaldaNix_Transform>
 {
@@ -13,12 +14,13 @@ public class GaldaNixDrawer_Transform : TalbevikCor.PropertyDrawer<GaldaNix_Tran
     [SerializeField]
     private GaldaNixDrawer_NumberField[] scale = new GaldaNixDrawer_NumberField[3];
 
-    bool m_IsDirty;
+    // position, rotation, scale
+    bool[] m_IsDirty = new bool[3];
     bool m_lockEvent;
 
     void Update()
     {
-        if (m_IsDirty)
+        if (System.Array.IndexOf(m_IsDirty, true) >= 0)
         {
             ClearDirty();
         }
@@ -26,11 +28,11 @@ public class GaldaNixDrawer_Transform : TalbevikCor.PropertyDrawer<GaldaNix_Tran
 
     void ClearDirty()
     {
-        m_IsDirty = false;
         Transform target = reference.Value;
-        target.localPosition = Read(position);
-        target.localEulerAngles = Read(rotation);
-        target.localScale = Read(scale);
+        if (m_IsDirty[0]) target.localPosition = Read(position);
+        if (m_IsDirty[1]) target.localEulerAngles = Read(rotation);
+        if (m_IsDirty[2]) target.localScale = Read(scale);
+        m_IsDirty = new bool[3];
         reference.OnValueChanged?.Invoke();
     }
 
@@ -69,19 +71,21 @@ public class GaldaNixDrawer_Transform : TalbevikCor.PropertyDrawer<GaldaNix_Tran
     {
         reference = property;
         FieldText.text = reference.FieldName;
-        foreach (var fields in new[] { position, rotation, scale })
+        var groups = new[] { position, rotation, scale };
+        for (int g = 0; g < 3; g++)
         {
+            int group = g;
             for (int i = 0; i < 3; i++)
             {
-                fields[i].OnValueChanged.AddListener(ValueChanged);
-                fields[i].SetTipsText("xyz".Substring(i, 1), Color.grey);
+                groups[g][i].OnValueChanged.AddListener(v => ValueChanged(group));
+                groups[g][i].SetTipsText("xyz".Substring(i, 1), Color.grey);
             }
         }
         UpdateFields();
     }
 
-    void ValueChanged(float arg0)
+    void ValueChanged(int group)
     {
-        if (!m_lockEvent) m_IsDirty = true;
+        if (!m_lockEvent) m_IsDirty[group] = true;
     }
 }

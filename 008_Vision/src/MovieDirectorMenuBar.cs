@@ -47,9 +47,9 @@ public class MovieDirectorMenuBar : MonoBehaviour
         {
             Button button = Instantiate(menuButton, menuButton.transform.parent);
             button.name = menu.Key;
+            button.gameObject.SetActive(true);
             button.GetComponentInChildren<Text>().text = menu.Key;
             button.onClick.AddListener(() => OpenMenu(menu.Value));
-            button.gameObject.SetActive(true);
             CollectHotkeys(menu.Value);
         }
     }
