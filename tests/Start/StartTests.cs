@@ -33,14 +33,15 @@ public class StartTests
     }
 
     // The start sets up statics and scenes of its own: it runs in an application domain of its own, so the
-    // other tests' objects and settings don't meet it (but for the process's build scenes, put back after).
-    static string[] InOwnDomain(Func<StartProbe, string[]> run)
+    // other tests' objects and settings don't meet it (but for the process's build scenes, put back after); probe
+    // is another test's StartProbe.
+    internal static string[] InOwnDomain(Func<StartProbe, string[]> run, Type probe = null)
     {
         AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
         string scenes = Environment.GetEnvironmentVariable("VISION_BUILD_SCENES");
         try
         {
-            return run((StartProbe)domain.CreateInstanceAndUnwrap(typeof(StartProbe).Assembly.FullName, typeof(StartProbe).FullName));
+            return run((StartProbe)domain.CreateInstanceAndUnwrap(typeof(StartProbe).Assembly.FullName, (probe ?? typeof(StartProbe)).FullName));
         }
         finally
         {
@@ -51,8 +52,8 @@ public class StartTests
 
     public class StartProbe : MarshalByRefObject
     {
-        readonly List<string> seen = new List<string>();
-        string error;
+        protected readonly List<string> seen = new List<string>();
+        protected string error;
 
         public StartProbe()
         {
@@ -89,7 +90,7 @@ public class StartTests
             return Frames(90) ? seen.ToArray() : new[] { error };
         }
 
-        bool Frames(int count)
+        protected bool Frames(int count)
         {
             for (int i = 0; i < count && error == null; i++) EngineLoop.RunFrame(1 / 30f);
             return error == null;

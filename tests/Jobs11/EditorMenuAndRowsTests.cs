@@ -1,0 +1,163 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using ZenFulcrum.EmbeddedBrowser;
+
+namespace Jobs11
+{
+    // From the started editor (each in a domain of its own, as the start's tests): the main menu, the model's
+    // transform and scale rows, and the sun's intensity row.
+    public class EditorMenuAndRowsTests
+    {
+        [Fact]
+        public void TheFileMenuSavesTheProjectHelpChecksForUpdatesAndQuitRaisesQuitting()
+        {
+            Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "saved", "update window", "quitting" }, StartTests.InOwnDomain(p => ((Probe)p).Menu(), typeof(Probe)));
+        }
+
+        [Fact]
+        public void TypingAPositionAndAScaleInTheSelectedModelsRowsMovesAndScalesIt()
+        {
+            Assert.Equal(new[] { "(2.00, 0.00, -1.00)", "(3.00, 3.00, 3.00)" }, StartTests.InOwnDomain(p => ((Probe)p).ModelRows(), typeof(Probe)));
+        }
+
+        [Fact]
+        public void TheSunsIntensityRowAt150LeavesIntensity1Point5SavedInTheProject()
+        {
+            Assert.Equal(new[] { "1.5", "1.5" }, StartTests.InOwnDomain(p => ((Probe)p).Intensity(), typeof(Probe)));
+        }
+
+        public class Probe : StartTests.StartProbe
+        {
+            readonly string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".vscene");
+
+            public string[] Menu()
+            {
+                VisionStart.SetUp();
+                Frames(90);
+                // 全局画布 (启动程序还没有时在这里建), 它的窗口已经建好 (关着), 免得从资源里实例化
+                if (!UnityEngine.Object.FindObjectOfType<VisionGlobalCanvas>())
+                {
+                    var canvas = UiKit.Add<VisionGlobalCanvas>("global canvas");
+                    T Closed<T>(string field) where T : Component
+                    {
+                        var window = UiKit.Add<T>(field, canvas.gameObject);
+                        window.gameObject.SetActive(false);
+                        UiKit.Set(canvas, field, window);
+                        return window;
+                    }
+                    UiKit.Set(canvas, "maskGraphic", UiKit.Add<Image>("mask", canvas.gameObject));
+                    Closed<EvravelLoginWindow>("loginWindow");
+                    Closed<EvravelNotificationWindow>("telvarelNotificationWindow");
+                    var upgrade = Closed<UpdateCheckWindow>("upgradeWindow");
+                    UiKit.Set(upgrade, "browser", UiKit.Add<Browser>("browser", upgrade.gameObject));
+                    foreach (var button in new[] { "updateButton", "cancelButton" }) UiKit.Set(upgrade, button, UiKit.Add<Button>(button, upgrade.gameObject));
+                    UiKit.Set(upgrade, "downloadPanel", UiKit.Add<UpdateDownloadWindow>("download", upgrade.gameObject));
+                }
+                Application.quitting += () => seen.Add("quitting");
+                using (new ResourceStandIn("update/version.txt=9.1.0.0"))
+                {
+                    Frames(2);
+                    ProjectSaver.SetSaveFileName(file);
+                    Choose("文件", "保存项目");
+                    if (File.Exists(file)) seen.Add("saved");
+                    Choose("帮助", "检查更新");
+                    UiKit.RunUntil(() => VisionGlobalCanvas.UpgradeWindow.gameObject.activeSelf);
+                    if (VisionGlobalCanvas.UpgradeWindow.gameObject.activeSelf) seen.Add("update window");
+                    Choose("文件", "退出");
+                }
+                File.Delete(file);
+                return error == null ? seen.ToArray() : new[] { error };
+            }
+
+            // a click on the top menu's button, then on the item the popup menu lists
+            static void Choose(string menu, string item)
+            {
+                GameObject.Find("[Main Menu]").GetComponentsInChildren<Button>().First(b => b.name == menu).onClick.Invoke();
+                UnityEngine.Object.FindObjectOfType<VisionPopupMenu>().GetComponentsInChildren<VisionPopupMenuItem>()
+                    .First(i => i.name == item).GetComponent<Button>().onClick.Invoke();
+            }
+
+            public string[] ModelRows()
+            {
+                VisionStart.SetUp();
+                Frames(90);
+                var panel = UnityEngine.Object.FindObjectOfType<DynamicPropertiesDrawer>();
+                var row = Row<GaldaNixDrawer_Transform>();
+                foreach (var vector in new[] { "position", "rotation", "scale" }) UiKit.Set(row, vector, new[] { Number(row), Number(row), Number(row) });
+                panel.AddPropertiesPrefab(new[] { Pair("transform", row), Pair("userrange", Slider(Row<GaldaNixDrawer_UserRange>())) });
+                File.WriteAllText(file, "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
+                // 导入的进度条 (启动程序还没有时在这里建)
+                if (!UnityEngine.Object.FindObjectOfType<VisionProgressBar>())
+                {
+                    var host = new GameObject("progress", typeof(RectTransform));
+                    host.SetActive(false);
+                    var bar = host.AddComponent<VisionProgressBar>();
+                    foreach (var f in new[] { "title", "message" }) UiKit.Set(bar, f, UiKit.Add<Text>(f, host));
+                    UiKit.Set(bar, "progress", UiKit.Add<Slider>("progress", host));
+                    UiKit.Set(bar, "cancel", UiKit.Add<Button>("cancel", host));
+                    host.SetActive(true);
+                }
+                NormalSceneObject3D model = null;
+                Vision.MovieDirector.Editor.Importer.ImportFile(file, m => model = m, "box", "obj");
+                Frames(2);
+                panel.SetOn(model);
+                var position = (GaldaNixDrawer_NumberField[])UiKit.Get(panel.GetComponentInChildren<GaldaNixDrawer_Transform>(), "position");
+                Type(position[0], "2");
+                Type(position[2], "-1");
+                Type((GaldaNixDrawer_NumberField)UiKit.Get(panel.GetComponentInChildren<GaldaNixDrawer_UserRange>(), "field"), "3");
+                Frames(2);
+                File.Delete(file);
+                return error == null ? new[] { model.transform.localPosition.ToString(), model.transform.localScale.ToString() } : new[] { error };
+            }
+
+            public string[] Intensity()
+            {
+                VisionStart.SetUp();
+                Frames(90);
+                var panel = UnityEngine.Object.FindObjectOfType<DynamicPropertiesDrawer>();
+                panel.AddPropertiesPrefab(new[] { Pair("range", Slider(Row<GaldaNixDrawer_Range>())) });
+                panel.SetOn();
+                Type((GaldaNixDrawer_NumberField)UiKit.Get(panel.GetComponentInChildren<GaldaNixDrawer_Range>(), "field"), "150");
+                Frames(2);
+                // 改动的钩子 (ReloadLightDetails) 从工程的值重设灯光
+                return error == null ? new[] { MD_GlobalLighting.Light.MainLight.intensity.ToString(), Vision.MovieDirector.Editor.Project.GlobalLighting.light.intensity.ToString() } : new[] { error };
+            }
+
+            // a drawer prefab with its label, as the start's profile gives it
+            static T Row<T>() where T : TalbevikCor.PropertyDrawer
+            {
+                var row = UiKit.Add<T>(typeof(T).Name);
+                UiKit.Set(row, "FieldText", UiKit.Add<Text>("label", row.gameObject));
+                return row;
+            }
+
+            static T Slider<T>(T row) where T : TalbevikCor.PropertyDrawer
+            {
+                UiKit.Set(row, "field", Number(row));
+                UiKit.Set(row, "slider", UiKit.Add<Slider>("slider", row.gameObject));
+                return row;
+            }
+
+            static GaldaNixDrawer_NumberField Number(Component row)
+            {
+                var number = UiKit.Add<GaldaNixDrawer_NumberField>("number", row.gameObject);
+                UiKit.Set(number, "input", UiKit.Add<InputField>("input", number.gameObject));
+                return number;
+            }
+
+            static DynamicPropertiesDrawer.Pair Pair(string type, TalbevikCor.PropertyDrawer drawer) => new DynamicPropertiesDrawer.Pair { Type = type, Drawer = drawer };
+
+            // typed into the number's input, then the edit ends
+            static void Type(GaldaNixDrawer_NumberField number, string text)
+            {
+                var input = (InputField)UiKit.Get(number, "input");
+                input.text = text;
+                input.onEndEdit.Invoke(text);
+            }
+        }
+    }
+}
