@@ -51,8 +51,8 @@ public partial class StartTests
 
     public partial class StartProbe : MarshalByRefObject
     {
-        readonly List<string> seen = new List<string>();
-        string error;
+        protected readonly List<string> seen = new List<string>();
+        protected string error;
 
         public StartProbe()
         {
@@ -89,7 +89,7 @@ public partial class StartTests
             return Frames(90) ? seen.ToArray() : new[] { error };
         }
 
-        bool Frames(int count)
+        protected bool Frames(int count)
         {
             for (int i = 0; i < count && error == null; i++) EngineLoop.RunFrame(1 / 30f);
             return error == null;
