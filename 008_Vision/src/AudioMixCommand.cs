@@ -3,7 +3,7 @@ using TalbevikCor;
 public class AudioMixCommand
 {
     public const string WorkSpace = "Temp";
-    public const string ConfigFile = @"Temp\audiocfg";
+    public const string ConfigFile = "Temp/audiocfg";
 
     /// <summary>
     /// 临时目录，将以片段的形式将解码的音频存储到该文件夹
@@ -14,12 +14,11 @@ public class AudioMixCommand
     /// <summary>
     /// 输出文件，用于到时视频生成器生成视频使用的了
     /// </summary>
-    public const string OutputFile = @"Temp\mxaudio.wav";
+    public const string OutputFile = "Temp/mxaudio.wav";
 
     public override string ToString()
     {
-        // Each value is wrapped in quotes and backslashes are left as they are, for example
-        // --ws="Temp" --txt="Temp\audiocfg".
+        // Each value is wrapped in quotes, for example --ws="Temp" --txt="Temp/audiocfg".
         return string.Format("--ws=\"{0}\" --txt=\"{1}\" --fwid=\"{2}\" --af=\"{3}\"",WorkSpace,ConfigFile, TmpDir,OutputFile);
     }
 }

@@ -154,7 +154,7 @@ public class AudioMixerUtil
         }
         string cfg = command.ToString();
         TalbevikDebug.LogError(cfg);
-        File.WriteAllText("Temp\\audiocfg", cfg);
+        File.WriteAllText("Temp/audiocfg", cfg);
         var ps = new ProcessStartInfo();
         ps.FileName = audiosrc;
         ps.UseShellExecute = false;
@@ -184,7 +184,7 @@ public class AudioMixerUtil
         }
 
         // The output path is set after exit no matter how the process ended.
-        m_AO.Output = "Temp\\mxaudio.wav";
+        m_AO.Output = "Temp/mxaudio.wav";
         m_AO.Done();
     }
 
@@ -196,9 +196,9 @@ public class AudioMixerUtil
     {
         yield return null;
         // Deletes the previous mix first, so an old file is not taken as this run's output.
-        if (File.Exists("Temp\\mxaudio.wav"))
+        if (File.Exists("Temp/mxaudio.wav"))
         {
-            File.Delete("Temp\\mxaudio.wav");
+            File.Delete("Temp/mxaudio.wav");
         }
         var builtinMixer = new builtinAudioMixer();
         string mutedfile = "Temp/muted.wav";
@@ -274,9 +274,9 @@ public class AudioMixerUtil
         }
         else
         {
-            if (File.Exists("Temp\\mxaudio.wav"))
+            if (File.Exists("Temp/mxaudio.wav"))
             {
-                File.Delete("Temp\\mxaudio.wav");
+                File.Delete("Temp/mxaudio.wav");
             }
             UnityEngine.Debug.LogError("NOT AUDIO MIXED.");
         }

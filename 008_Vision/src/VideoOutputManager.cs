@@ -215,7 +215,7 @@ public class VideoOutputManager : IDisposable
 
         TalbevikDebug.LogEditor("video render stoped. Ka", TalbevikDebugLogType.Normal_5);
 
-        // Mixing must finish first, because encodeVideo reads the mixed wav from Temp\mxaudio.wav.
+        // Mixing must finish first, because encodeVideo reads the mixed wav from Temp/mxaudio.wav.
         if (!renderSerialStoped)
         {
             // mixing audios
@@ -351,7 +351,7 @@ public class VideoOutputManager : IDisposable
 
         // Relative path, so it resolves against the process working directory, not
         // Storage.DocumentRoot.
-        var temaudiopath = new FileInfo("Temp\\mxaudio.wav");
+        var temaudiopath = new FileInfo("Temp/mxaudio.wav");
         if (temaudiopath.Exists && temaudiopath.Length > 0)
         {
             var audioabspath = temaudiopath.FullName;
