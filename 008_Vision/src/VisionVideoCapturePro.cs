@@ -121,7 +121,7 @@ public class VisionVideoCapturePro : CaptureBase
             }
         }
 
-        UpdateFrame();
+        base.UpdateFrame();
         RenormTimer();
     }
 
