@@ -1,6 +1,8 @@
 // Stand-in for RenderHeads.Media.AVProMovieCapture's CaptureBase, a video capture component. Plain: it
 // keeps the settings the code sets and the capture state (prepared, capturing, paused, frame timing, the
-// file name it would write); the frames go to the plain NativePlugin, so no video file is made.
+// file name it writes); nothing is drawn, so at the end of a capture NativePlugin encodes the frames it was
+// handed as blank frames of the capture's size into that file. A non-realtime capture sets
+// Time.captureFramerate to its frame rate while it runs, as the asset does.
 using System;
 using System.IO;
 using UnityEngine;
@@ -103,11 +105,14 @@ namespace RenderHeads.Media.AVProMovieCapture
             _framesOutput = 0;
             NumEncodedFrames = 0;
             LastFilePath = _filePath;
+            if (!_isRealTime) Time.captureFramerate = (int)_frameRate;
             return true;
         }
 
         public void StopCapture(bool skipPendingFrames = false)
         {
+            if (_capturing && NumEncodedFrames > 0) NativePlugin.Encode(LastFilePath, _targetWidth, _targetHeight, (int)_frameRate, NumEncodedFrames);
+            if (_capturing && !_isRealTime) Time.captureFramerate = 0;
             _capturing = false;
             _paused = false;
             UnprepareCapture();

@@ -28,11 +28,15 @@ namespace UnityEngine
         // a frame longer than this (a stall) counts as this long
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
 
+        // when set, each frame lasts 1/captureFramerate s whatever the real time (a non-realtime capture sets it)
+        public static int captureFramerate { get; set; }
+
         internal static double realtimeSinceStartupAsDouble => s_Clock.Elapsed.TotalSeconds;
 
         internal static void Advance(float unscaled)
         {
             frameCount++;
+            if (captureFramerate > 0) unscaled = 1f / captureFramerate;
             unscaledDeltaTime = unscaled;
             unscaledTime += unscaled;
         }
