@@ -5,7 +5,7 @@ using Battlehub.RTCommon;
 using UnityEngine;
 using Xunit;
 
-public class StartTests
+public partial class StartTests
 {
     [Fact]
     public void SetUpStartsTheEditor()
@@ -49,7 +49,7 @@ public class StartTests
         }
     }
 
-    public class StartProbe : MarshalByRefObject
+    public partial class StartProbe : MarshalByRefObject
     {
         readonly List<string> seen = new List<string>();
         string error;
