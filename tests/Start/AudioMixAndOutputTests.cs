@@ -15,14 +15,14 @@ public partial class StartTests
     [Fact]
     public void TwoBackgroundMusicsAndATimelineClipMixIntoTempMxaudio()
     {
-        Assert.Equal(new[] { "30 s", "1111100000" + "1000000000" + "0000000000" }, InScratch(dir => InOwnDomain(probe => probe.Mix(dir))));
+        Assert.Equal(new[] { "30 s", "1111100000" + "1000000000" + "0000000000" }, InScratch(dir => InOwnDomain<StartProbe>(probe => probe.Mix(dir))));
     }
 
     // A 5 s project with two audio clips, output at the window's default 768x576, 25 fps.
     [Fact]
     public void AFiveSecondProjectOutputsAnMp4OfItsSizeFramesAndSound()
     {
-        Assert.Equal(new[] { "125 frames captured", "video,768,576,25/1,125", "audio" }, InScratch(dir => InOwnDomain(probe => probe.Output(dir))));
+        Assert.Equal(new[] { "125 frames captured", "video,768,576,25/1,125", "audio" }, InScratch(dir => InOwnDomain<StartProbe>(probe => probe.Output(dir))));
     }
 
     static string[] InScratch(Func<string, string[]> run)
