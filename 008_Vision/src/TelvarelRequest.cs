@@ -26,10 +26,10 @@ public static class TelvarelRequest
     }
 
     /// <summary>
-    /// 素材种类对应的素材库; 种类按值编码 ("fsv.&lt;值&gt;").
+    /// 素材种类对应的素材库; 模板是 fsvs-template2, 其他种类按值编码 ("fsv.&lt;值&gt;").
     /// </summary>
     public static TelvarelAsset GetCode(EvravelAssetType type)
     {
-        return new TelvarelAsset(GetCode("fsv." + ((int)type)));
+        return new TelvarelAsset(GetCode(type == EvravelAssetType.Template ? "fsvs-template2" : "fsv." + ((int)type)));
     }
 }

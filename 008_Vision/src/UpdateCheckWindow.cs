@@ -80,6 +80,7 @@ public class UpdateCheckWindow : IVisionWindow
         var res = JsonMapper.ToObject<CheckUpdateResponse>(url.Trim());
 
         var serviceVersion = res?.data?.CurrentVersionNumber;
+        packageFile = res?.data?.FileURL;
 
         if (!string.Equals(serviceVersion, "1.1.8"))
         {
@@ -109,6 +110,7 @@ public class UpdateCheckWindow : IVisionWindow
         var res = JsonMapper.ToObject<CheckUpdateResponse>(url.Trim());
 
         var serviceVersion = res?.data?.CurrentVersionNumber;
+        packageFile = res?.data?.FileURL;
 
         if (!string.Equals(serviceVersion, "1.1.8"))
         {

@@ -91,6 +91,15 @@ public class VisionGlobalCanvas:MonoBehaviour
         InitializeSingleInstance();
     }
 
+    /// <summary>
+    /// Only the kept canvas gets here, once when the program starts: the update check, then the
+    /// notifications once the update window is closed.
+    /// </summary>
+    private System.Collections.IEnumerator Start () {
+        yield return UpgradeWindow.CheckUpdatesAsync();
+        yield return TelvarelNotification.CheckNotificateAsync();
+    }
+
     private void Update () {
         // Hides the grey mask once none of the windows it covers is open. This is only checked
         // while the mask is showing.

@@ -126,8 +126,8 @@ namespace VisionServer
 
         /// <summary>
         /// A page of a library's assets: catid (0 or none: every category); search, contain and filter keep the
-        /// assets whose name or category holds the keyword; page counts from 1, pagesize none: all. Libraries named "fsv.*" answer a
-        /// page of asset records with the total, the others a list of title, url and thumbnail.
+        /// assets whose name or category holds the keyword; page counts from 1, pagesize none: all. Libraries named "fsv.*" and the template
+        /// library answer a page of asset records with the total, the others a list of title, url and thumbnail.
         /// </summary>
         private JObject Assets(string library, Dictionary<string, string> query)
         {
@@ -153,7 +153,7 @@ namespace VisionServer
             {
                 items = items.Skip((Math.Max(1, Number(query, "page", 1)) - 1) * size).Take(size).ToList();
             }
-            if (!library.StartsWith("fsv."))
+            if (!library.StartsWith("fsv.") && library != "fsvs-template2")
             {
                 return Ok(new JArray(items.Select(i => new JObject { ["title"] = i.Name, ["url"] = Url(i.File), ["thumbnail"] = Url(i.Thumbnail) })));
             }
