@@ -16,7 +16,7 @@ public class ResourcePanelTests : IDisposable
     public void Dispose() => server.Dispose();
 
     [Fact]
-    public void APanelLoadsItsCategoriesListsThePageAndSearchesAKeywordBothWays()
+    public void APanelLoadsItsCategoriesListsThePageAndSearchesAKeywordBothWaysListingWhatEitherFinds()
     {
         var panel = UiKit.Add<EvravelAssetPanel>("panel");
         panel.gameObject.SetActive(false);
@@ -48,6 +48,16 @@ public class ResourcePanelTests : IDisposable
             UiKit.RunUntil(() => answer("responseA") != null && answer("responseB") != null);
             Assert.Equal(new[] { "heavy rain", "rain" }, answer("responseA").data.list.Select(a => a.name));
             Assert.Equal(new[] { "heavy rain", "rain" }, answer("responseB").data.list.Select(a => a.name));
+            // the two answers are listed together (an asset found both ways twice)
+            UiKit.RunUntil(() => shown().Length == 4);
+            Assert.Equal(new[] { "heavy rain", "rain", "heavy rain", "rain" }, shown());
+
+            // no hit: the list is emptied and the panel's empty tip shows
+            input.text = "snow";
+            input.onEndEdit.Invoke(input.text);
+            UiKit.RunUntil(() => shown().Length == 0);
+            Assert.Empty(shown());
+            Assert.True(((GameObject)UiKit.Get(panel, "emptyListTips")).activeSelf);
         }
         finally
         {
