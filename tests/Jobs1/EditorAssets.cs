@@ -9,6 +9,14 @@ static class EditorAssets
     {
         if (assetsPut) return;
         assetsPut = true;
+        var config = ScriptableObject.CreateInstance<Vision.Config.EditorConfig>();
+        UiKit.Set(config, "NamedAssets", PanelAssets());
+        Resources.Put("Data/Data", config);
+    }
+
+    // the badges and the hint a resource panel instantiates
+    public static Object[] PanelAssets()
+    {
         var dot = UiKit.Add<RemoteResourceDownloadableDot>("downloadableDot");
         var bar = UiKit.Add<RectTransform>("bar", dot.gameObject);
         var background = UiKit.Add<Image>("background", bar.gameObject);
@@ -18,8 +26,6 @@ static class EditorAssets
         UiKit.Set(dot, "previewButton", UiKit.Add<Button>("preview", dot.gameObject));
         var business = UiKit.Add<RemoteResourceBusinessDot>("businessDot");
         var tips = new GameObject("_empty_resource_tips", typeof(RectTransform));
-        var config = ScriptableObject.CreateInstance<Vision.Config.EditorConfig>();
-        UiKit.Set(config, "NamedAssets", new UnityEngine.Object[] { dot.gameObject, business.gameObject, tips });
-        Resources.Put("Data/Data", config);
+        return new Object[] { dot.gameObject, business.gameObject, tips };
     }
 }

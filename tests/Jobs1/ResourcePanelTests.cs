@@ -15,22 +15,28 @@ public class ResourcePanelTests : IDisposable
 
     public void Dispose() => server.Dispose();
 
-    [Fact]
-    public void APanelLoadsItsCategoriesListsThePageAndSearchesAKeywordBothWaysListingWhatEitherFinds()
+    // a panel as its scene holds it (view, list, item template, search field, pager, categories), inactive until set up
+    internal static (EvravelAssetPanel, RectTransform, InputField, Dropdown) Panel<TClip>() where TClip : EvravelAssetPanelClip
     {
         var panel = UiKit.Add<EvravelAssetPanel>("panel");
         panel.gameObject.SetActive(false);
         var list = UiKit.Add<RectTransform>("list", UiKit.Add<RectTransform>("view", panel.gameObject).gameObject);
-        var clip = UiKit.Add<EvravelAssetPanelClip>("clip", list.gameObject);
         var search = UiKit.Add<VisionSearchField>("search", panel.gameObject);
         var input = UiKit.Add<InputField>("input", search.gameObject);
         UiKit.Set(search, "input", input);
-        var page = UiKit.Add<VisionPageProvider>("page", panel.gameObject);
         var categories = UiKit.Add<Dropdown>("categories", panel.gameObject);
-        UiKit.Set(panel, "prefab", clip);
+        UiKit.Set(panel, "prefab", UiKit.Add<TClip>("clip", list.gameObject));
         UiKit.Set(panel, "keywordField", search);
-        UiKit.Set(panel, "page", page);
+        UiKit.Set(panel, "page", UiKit.Add<VisionPageProvider>("page", panel.gameObject));
         UiKit.Set(panel, "categories", categories);
+        return (panel, list, input, categories);
+    }
+
+    [Fact]
+    public void APanelLoadsItsCategoriesListsThePageAndSearchesAKeywordBothWaysListingWhatEitherFinds()
+    {
+        var (panel, list, input, categories) = Panel<EvravelAssetPanelClip>();
+        var page = (VisionPageProvider)UiKit.Get(panel, "page");
         panel.gameObject.SetActive(true);
         try
         {

@@ -5,7 +5,7 @@ using Battlehub.RTCommon;
 using UnityEngine;
 using Xunit;
 
-public class StartTests
+public partial class StartTests
 {
     [Fact]
     public void SetUpStartsTheEditor()
@@ -34,7 +34,7 @@ public class StartTests
 
     // The start sets up statics and scenes of its own: it runs in an application domain of its own, so the
     // other tests' objects and settings don't meet it (but for the process's build scenes, put back after).
-    static string[] InOwnDomain(Func<StartProbe, string[]> run)
+    internal static string[] InOwnDomain(Func<StartProbe, string[]> run)
     {
         AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
         string scenes = Environment.GetEnvironmentVariable("VISION_BUILD_SCENES");
@@ -49,7 +49,7 @@ public class StartTests
         }
     }
 
-    public class StartProbe : MarshalByRefObject
+    public partial class StartProbe : MarshalByRefObject
     {
         readonly List<string> seen = new List<string>();
         string error;
