@@ -11,6 +11,8 @@ namespace Jobs4
         [Fact]
         public void TheGreyMaskGoesBehindTheWindowsAndClearsOnceNoneIsOpenAndOnlyOneGlobalCanvasIsKept()
         {
+            // the canvas's start-up checks ask the stand-in: no newer version, no notification
+            var server = new ResourceStandIn("update/version.txt=1.1.8");
             var before = UiKit.Get(typeof(VisionGlobalCanvas), "instance");
             UiKit.Set(typeof(VisionGlobalCanvas), "instance", null);
             var canvas = UiKit.Add<VisionGlobalCanvas>("global canvas");
@@ -39,6 +41,8 @@ namespace Jobs4
                 Assert.True(second == null);
                 Assert.Same(canvas, UiKit.Get(typeof(VisionGlobalCanvas), "instance"));
 
+                // the start-up check closes the update window first
+                EngineLoop.RunFrame(0.02f);
                 upgrade.Active();
                 VisionGlobalCanvas.ActiveMask();
                 Assert.Equal(0, mask.transform.GetSiblingIndex());
@@ -52,6 +56,7 @@ namespace Jobs4
             {
                 Object.DestroyImmediate(canvas.gameObject);
                 UiKit.Set(typeof(VisionGlobalCanvas), "instance", before);
+                server.Dispose();
             }
         }
     }
