@@ -84,9 +84,10 @@ public partial class StartTests
             seen.Add(string.Join(" ", categories.options.Select(o => o.text)));
             var templates = list.GetComponentsInChildren<VisionTemplate>();
             seen.Add(string.Join(" ", templates.Select(t => t.loadedAssetInfo.name)));
-            // the first click downloads the template, the second opens it
-            Click(templates[0]);
+            // once its address is resolved, the first click downloads the template, the second opens it
             var checker = templates[0].GetComponent<RemoteResourceLocalFileLoadableChecker>();
+            Until(() => checker.Status == RemoteAssetStatus.NotDownloaded);
+            Click(templates[0]);
             if (Until(() => checker.Status == RemoteAssetStatus.Ready)) seen.Add("downloaded");
             Click(templates[0]);
             return Frames(90) ? seen.ToArray() : new[] { error };
