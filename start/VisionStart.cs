@@ -55,6 +55,7 @@ public static class VisionStart
         Resources.Put("Prefabs/naviPathAgent", Prefab("naviPathAgent", typeof(w2sRoleNavPointAgent)));
         Resources.Put("Prefabs/RotateAgentEndPoint", Prefab("RotateAgentEndPoint", typeof(w2sRoleNavPointAgentSelfRotate)));
         Resources.Put("Config/Hotkey", ScriptableObject.CreateInstance<HotkeyConfig>());
+        Resources.Put("Fonts/System/NotoSansCJKsc-Regular SDF", ScriptableObject.CreateInstance<TMPro.TMP_FontAsset>());
         SceneManager.sceneLoaded += OnSceneLoaded;
         SceneManager.LoadScene("m02-home");
     }
@@ -66,6 +67,7 @@ public static class VisionStart
         {
             case 1:
                 new GameObject("[Homepage App]").AddComponent<HomepageApp>();
+                CreateHomePage();
                 break;
             case 2:
                 CreateEditor();
@@ -83,6 +85,17 @@ public static class VisionStart
                 });
                 break;
         }
+    }
+
+    // The home page's parts: the global canvas (kept across scenes) with its mask, the template page, the disk browser.
+    private static void CreateHomePage()
+    {
+        Scene<VisionGlobalCanvas>("[Global Canvas]").gameObject.AddComponent<Canvas>();
+        // the template page and the disk browser: pages of the home page, shown when opened
+        EvravelAssetPanel templates = Scene<EvravelAssetPanel>("[Templates]");
+        Fill(templates.gameObject.AddComponent<RemoteTemplateBrowser>());
+        templates.gameObject.SetActive(false);
+        Scene<VisionHomePage_Browser>("[Home Browser]").gameObject.SetActive(false);
     }
 
     // The editor scene: camera, event system, the tagged roots, the runtime editor and its window, then the editor.
@@ -122,12 +135,54 @@ public static class VisionStart
             SetField(hover, "L", Child<ContentEditorHoverGUI>(host, "L"));
             SetField(hover, "R", Child<ContentEditorHoverGUI>(host, "R"));
         });
+        CreateEditorParts(camera);
         new GameObject("[Load Editor UI]").AddComponent<LoadEditorUI>();
         Create<VAEditor>("[VAEditor]", (editor, host) =>
         {
             SetField(editor, "m_RuntimeCom", sceneComponent);
             SetField(editor, "GUIOffset", host.AddComponent<TimelineGUIOffset>());
         });
+    }
+
+    // The editor scene's own parts: progress bar, timelines, view tools and editor views, cursor, model deployer,
+    // canvas scaler, downloads, player buttons, function buttons; blank parts throughout.
+    private static void CreateEditorParts(GameObject camera)
+    {
+        Scene<VisionProgressBar>("[Progress Bar]");
+        TimelineGUIManager timelines = Scene<TimelineGUIManager>("[Timelines]");
+        SetField(timelines, "Prefabs", Rows(timelines.transform, ("TimelineCharacter", typeof(TimelineCharacter)),
+            ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer))));
+        Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform);
+        Scene<PlayerButton>("[Player Buttons]");
+        new GameObject("[View Controller]").AddComponent<ViewController>();
+        CursorGraphic cursor = Scene<CursorGraphic>("[Cursor]");
+        foreach (string name in new[] { "addagent", "placetip", "placetipsave" })
+        {
+            Child<RectTransform>(cursor.gameObject, name);
+        }
+        Scene<VisionModelDeployer>("[Model Deployer]");
+        Scene<VisionCanvasScaler>("[Canvas Scaler]").gameObject.AddComponent<Canvas>();
+        Scene<DownloaderGUI>("[Downloads]");
+        Scene<SingleInstanceSpriteHolder>("[Sprites]");
+        Scene<FunctionButtons>("[Function Buttons]");
+        Fill(camera.AddComponent<VisionVideoCapturePro>());
+    }
+
+    // The timeline rows' prefabs, each named by the row it makes, kept under the timelines (the manager hides them).
+    private static Array Rows(Transform parent, params (string Name, Type Row)[] rows)
+    {
+        Type entry = typeof(TimelineGUIManager).GetNestedType("TimelineCreatePrefabs", BindingFlags.NonPublic);
+        Array entries = Array.CreateInstance(entry, rows.Length);
+        for (int i = 0; i < rows.Length; i++)
+        {
+            object pair = Activator.CreateInstance(entry);
+            entry.GetField("Name").SetValue(pair, rows[i].Name);
+            Component sample = new GameObject(rows[i].Name, typeof(RectTransform)).AddComponent(rows[i].Row);
+            sample.transform.SetParent(parent, false);
+            entry.GetField("Sample").SetValue(pair, Fill(sample));
+            entries.SetValue(pair, i);
+        }
+        return entries;
     }
 
     // The editor UI scene (loaded additively): the view rect, the side panels and the main properties panel; no layout.
@@ -138,9 +193,11 @@ public static class VisionStart
         new GameObject("[Mask 3D]", typeof(RectTransform)).AddComponent<VisionMaskGraphic3D>();
         new GameObject("[2D Editor Rect]", typeof(RectTransform)).AddComponent<SingleInstance2DEditorEditorRect>();
         CreateCameraFlagPanel();
+        Transform canvas = new GameObject("[Editor Canvas]", typeof(RectTransform), typeof(Canvas)).transform;
         Create<EditorUI>("[Editor UI]", (ui, host) =>
         {
             host.AddComponent<RectTransform>();
+            host.transform.SetParent(canvas, false);
             host.AddComponent<EditorUIAnimation>();
             SetField(ui, "left_panel", Child<RectTransform>(host, "left"));
             SetField(ui, "right_panel", Child<RectTransform>(host, "right"));
@@ -150,6 +207,50 @@ public static class VisionStart
             SetField(properties, "content", Child<RectTransform>(properties.gameObject, "content"));
             SetField(ui, "mainPropertiesPanel", properties);
         });
+        CreateEditorWindows(canvas);
+    }
+
+    // The editor UI's windows and panels: model import, background music, video output, subtitles, fonts, resource
+    // panels, colour pickers, the sun's controls.
+    private static void CreateEditorWindows(Transform canvas)
+    {
+        foreach (Type window in new[]
+        {
+            typeof(VisionModelImportor), typeof(backgroundMusicList), typeof(backgroundMusicSetting), typeof(VideoOutputWindow), typeof(VideoOutputProgressWindow), typeof(SubtitleEditorWindow),
+            typeof(VAeditorFontEnumerator), typeof(VAeditorFontSelector), typeof(ColorPickerHDR),
+        })
+        {
+            Part(window, window.Name, canvas.gameObject, 0);
+        }
+        // the resource panels, each shown when its tab is chosen
+        foreach (Type panel in new[] { typeof(ResourcesPanel3DObjects), typeof(ResourcesPanelSkybox), typeof(ResourcesPanelAssetsProvider) })
+        {
+            ((Component)Part(panel, panel.Name, canvas.gameObject, 0)).gameObject.SetActive(false);
+        }
+        Fill(Child<Image>(canvas.gameObject, "backgroundMusicQuickButton").gameObject.AddComponent<backgroundMusicQuickButton>());
+        // the bar hides itself, and its volume part with it, when it starts: the part starts first
+        GameObject bar = Child<RectTransform>(canvas.gameObject, "backgroundMusicFloatingBar").gameObject;
+        backgroundMusicFloatingBarVolume volume = Fill(Child<RectTransform>(bar, "volume").gameObject.AddComponent<backgroundMusicFloatingBarVolume>());
+        SetField(bar.AddComponent<backgroundMusicFloatingBar>(), "volumeSlide", volume);
+        Fill(bar.GetComponent<backgroundMusicFloatingBar>());
+        Timeline_Camera cameraRow = Scene<Timeline_Camera>("[Camera Timeline]", canvas);
+        Fill(cameraRow.gameObject.AddComponent<TimelineGUIBackground>());
+        Timeline_CameraFlag flag = Scene<Timeline_CameraFlag2>("flag", cameraRow.transform);
+        SetField(flag, "images", new[] { Child<Image>(flag.gameObject, "still"), Child<Image>(flag.gameObject, "roaming"), Child<Image>(flag.gameObject, "flash") });
+        SetField(GetField(cameraRow, "ds"), "prefab", flag);
+        // a flag's tracer is copied from the row's tracer prefab when the flag is set
+        Object.DestroyImmediate(((Component)GetField(flag, "preview")).gameObject);
+        SetField(flag, "preview", null);
+        Child<Text>(((Component)GetField(GetField(cameraRow, "previewPrefab"), "swBtn")).gameObject, "text");
+        ((Component)GetField(Scene<EditorViewManager>("[Editor Views]", canvas), "entry")).gameObject.AddComponent<Toggle>();
+        Child<Image>(Scene<EditorUIResizeLow>("[Resize Low]", canvas).gameObject, "handle");
+        // the history starts first: it records the colour when the picker hides itself
+        ColorPickerHistory history = Scene<ColorPickerHistory>("ColorPicker", canvas);
+        Evravel.ColorPicker picker = Fill(history.gameObject.AddComponent<Evravel.ColorPicker>());
+        Button block = (Button)GetField(history, "prefab");
+        block.targetGraphic = block.gameObject.AddComponent<Image>();
+        picker.Xmax = picker.Ymax = 100;
+        SetField(Scene<Editor3D_SunControl>("Editor3D_SunControl", canvas), "sun", MD_GlobalLighting.Light.MainLight);
     }
 
     // The camera flag panel: preview image, field-of-view and angle inputs and sliders, mode buttons.
@@ -184,6 +285,77 @@ public static class VisionStart
         return component;
     }
 
+    // A scene object whose serialized references are all blank parts (see Fill).
+    private static T Scene<T>(string name, Transform parent = null) where T : Component
+    {
+        GameObject host = new GameObject(name, typeof(RectTransform));
+        host.transform.SetParent(parent, false);
+        return Fill(host.AddComponent<T>());
+    }
+
+    // What a scene or prefab file gives a script: a reference to a script above it points at that script; any
+    // other reference to a UI part or script is a blank child holding it (a script's own references in turn);
+    // serializable classes are made, arrays and lists empty, as Unity's deserializing leaves them.
+    private static T Fill<T>(T script, int depth = 0) where T : Component
+    {
+        FillFields(script, script.gameObject, depth);
+        return script;
+    }
+
+    private static void FillFields(object target, GameObject host, int depth)
+    {
+        for (Type type = target.GetType(); type != null && type.Assembly == Own; type = type.BaseType)
+        foreach (FieldInfo field in type.GetFields(Serialized | BindingFlags.DeclaredOnly))
+        {
+            if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
+            {
+                continue;
+            }
+            object value = field.GetValue(target);
+            Type kind = field.FieldType;
+            if (value == null)
+            {
+                value = kind == typeof(string) ? "" : kind.IsArray ? Array.CreateInstance(kind.GetElementType(), 0) : Part(kind, field.Name, host, depth);
+                if (value != null) field.SetValue(target, value);
+            }
+            if (value != null && !(value is Object) && kind.IsClass && kind.Assembly == Own)
+            {
+                FillFields(value, host, depth);
+            }
+        }
+    }
+
+    private static object Part(Type kind, string name, GameObject host, int depth)
+    {
+        if (kind.IsGenericType && kind.GetGenericTypeDefinition() == typeof(List<>)
+            || !typeof(Object).IsAssignableFrom(kind) && kind.IsSerializable && !kind.IsAbstract && !typeof(Delegate).IsAssignableFrom(kind))
+        {
+            return Activator.CreateInstance(kind, true);
+        }
+        if (kind.Assembly == Own)
+        {
+            for (Transform above = host.transform; above != null; above = above.parent)
+            {
+                if (above.GetComponent(kind) != null) return above.GetComponent(kind);
+            }
+        }
+        Type made = kind == typeof(Graphic) || kind == typeof(MaskableGraphic) ? typeof(Image)
+            : kind == typeof(TMPro.TMP_Text) ? typeof(TMPro.TextMeshProUGUI) : kind;
+        bool ui = made == typeof(GameObject) || made == typeof(Transform) || made == typeof(RectTransform) || made == typeof(CanvasGroup) || made == typeof(LineRenderer)
+            || made.Namespace == "UnityEngine.UI" || made.Namespace == "TMPro" || made.Namespace == "ZenFulcrum.EmbeddedBrowser";
+        if (made.IsAbstract || !ui && (made.Assembly != Own || depth > 2 || !typeof(Component).IsAssignableFrom(made)))
+        {
+            return null;
+        }
+        GameObject child = new GameObject(name, typeof(RectTransform));
+        child.transform.SetParent(host.transform, false);
+        if (made == typeof(GameObject)) return child;
+        Component part = child.GetComponent(made) ?? child.AddComponent(made);
+        return made.Assembly == Own ? Fill(part, depth + 1) : part;
+    }
+
+    private static readonly System.Reflection.Assembly Own = typeof(EditorUI).Assembly;
+
     private static T Child<T>(GameObject parent, string name) where T : Component
     {
         GameObject child = new GameObject(name);
@@ -200,28 +372,81 @@ public static class VisionStart
         SetField(config, "Chinese", new List<WordsTranslate>());
         SetField(config, "GlobalTextures", new[] { Texture("_ongui_dialog_background") });
         SetField(config, "GlobalErrorTextures", new TextureReference[0]);
-        SetField(config, "NamedPrefabs", new GameObject[0]);
+        SetField(config, "Prefabs", new Component[] { Asset<VisionImageBehaviour>("VisionImage"), Asset<CanvasLayerSelectorRectangleGui>("ResizeRectangle") });
+        GameObject dialog = Prefab("role_dialog_def", typeof(DialogRoleText), typeof(DialogStyleTMPro));
+        Fill(dialog.GetComponent<DialogRoleText>()).Style = Fill(dialog.GetComponent<DialogStyleTMPro>());
+        SetField(config, "NamedPrefabs", new[] { dialog, Prefab("visibleCameraModule") });
+        CanvasLayerBuiltInMap canvasLayers = Named(ScriptableObject.CreateInstance<CanvasLayerBuiltInMap>(), "canvaslayerprefabs");
+        canvasLayers.fallback = Asset<CanvasLayerCustom>("CanvasLayerCustom");
+        EditorViewProfile views = Named(ScriptableObject.CreateInstance<EditorViewProfile>(), "RuntimeEditorView");
+        views.Views = new[]
+        {
+            new EditorView { ViewName = "舞台", ActiveCallback = "setStageEditor" },
+            new EditorView { ViewName = "场景", ViewType = EditorViewState.SceneEditor, ActiveCallback = "setSceneEditor" },
+            new EditorView { ViewName = "镜头", ViewType = EditorViewState.CameraEditor, ActiveCallback = "setActiveCameraEditor" },
+        };
         SetField(config, "NamedAssets", new Object[]
         {
             Named(new Material((Shader)null), "naviPathMaterial"), Named(new Material((Shader)null), "naviPathMaterialActived"),
-            Named(new Material((Shader)null), "naviPathMaterialHovered"),
-            Named(ScriptableObject.CreateInstance<GaldaNixPrefabProfile>(), "EditorMainPropertiesProfile"),
+            Named(new Material((Shader)null), "naviPathMaterialHovered"), Named(new Material((Shader)null), "defaultMesh"),
+            Shader.Find("Vision3D/GreyImageMaskable"), canvasLayers, views, Drawers(),
+            Prefab("_CanvasLayer_HightLight_GUI", typeof(RectTransform)), Prefab("downloadableDot", typeof(RectTransform)),
+            Prefab("businessDot", typeof(RectTransform)), Prefab("_empty_resource_tips", typeof(RectTransform)),
+            Asset<TextToSpeechWindow>("TTSWindow").gameObject, Asset<TTSMixingTaskPanel>("ttsMixing").gameObject,
+            Asset<EvravelLoginWindow>("LoginWindow").gameObject, Asset<EvravelPurchaseWindow>("PurchaseWindow").gameObject,
+            Asset<UpdateCheckWindow>("UpgradeWindow").gameObject, Asset<EvravelNotificationWindow>("notificationWindow").gameObject,
         });
         return config;
     }
 
-    // A blank prefab: inactive, so no script of it runs, and kept across scene loads.
+    // The properties panel's profile: for each drawer class of the code, a blank drawer prefab under the row type
+    // that its row class names.
+    private static GaldaNixPrefabProfile Drawers()
+    {
+        GaldaNixPrefabProfile profile = Named(ScriptableObject.CreateInstance<GaldaNixPrefabProfile>(), "EditorMainPropertiesProfile");
+        foreach (Type drawer in Own.GetTypes())
+        {
+            Type row = null;
+            for (Type type = drawer; type != null && !drawer.IsAbstract; type = type.BaseType)
+            {
+                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(TalbevikCor.PropertyDrawer<>)) row = type.GetGenericArguments()[0];
+            }
+            if (row != null)
+            {
+                IProperty blank = (IProperty)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(row);
+                GameObject prefab = Prefab(drawer.Name, typeof(RectTransform), drawer);
+                profile.prefabs.Add(new DynamicPropertyPrefab { Type = blank.PropertyType, Drawer = Fill((TalbevikCor.PropertyDrawer)prefab.GetComponent(drawer)) });
+            }
+        }
+        return profile;
+    }
+
+    // A prefab of one script with its blank parts.
+    private static T Asset<T>(string name) where T : Component
+    {
+        return Fill(Prefab(name, typeof(RectTransform), typeof(T)).GetComponent<T>());
+    }
+
+    // A blank prefab: kept under an inactive holder across scene loads, so no script of it runs, while its copies
+    // are active.
     private static GameObject Prefab(string name, params Type[] components)
     {
+        if (assets == null)
+        {
+            assets = new GameObject("[Assets]");
+            assets.SetActive(false);
+            Object.DontDestroyOnLoad(assets);
+        }
         GameObject prefab = new GameObject(name);
-        prefab.SetActive(false);
+        prefab.transform.SetParent(assets.transform, false);
         foreach (Type type in components)
         {
-            prefab.AddComponent(type);
+            if (prefab.GetComponent(type) == null) prefab.AddComponent(type);
         }
-        Object.DontDestroyOnLoad(prefab);
         return prefab;
     }
+
+    private static GameObject assets;
 
     private static TextureReference Texture(string tag)
     {
@@ -237,12 +462,19 @@ public static class VisionStart
     // What the scene file would set in a serialized field.
     private static void SetField(object target, string name, object value)
     {
-        target.GetType().GetField(name, Serialized).SetValue(target, value);
+        Field(target, name).SetValue(target, value);
     }
 
     private static object GetField(object target, string name)
     {
-        return target.GetType().GetField(name, Serialized).GetValue(target);
+        return Field(target, name).GetValue(target);
+    }
+
+    private static FieldInfo Field(object target, string name)
+    {
+        Type type = target.GetType();
+        while (type.GetField(name, Serialized) == null) type = type.BaseType;
+        return type.GetField(name, Serialized);
     }
 
     private const BindingFlags Serialized = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
