@@ -4,6 +4,7 @@
 // the frame loop until Application.Quit.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using Battlehub.RTCommon;
@@ -29,6 +30,8 @@ public static class VisionStart
 
     public static int Main(string[] args)
     {
+        // the program's folder: the code reads and writes Data_RT/, Managed/, Temp/ and Logs/ relative to it
+        Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
         SetUp();
         bool quit = false;
         Application.quitting += () => quit = true;
@@ -41,7 +44,7 @@ public static class VisionStart
     }
 
     /// <summary>
-    /// Names the build scenes, puts the settings asset and opens the home page; each scene load then
+    /// Names the build scenes, makes the program folder's data folders, puts the settings asset and opens the home page; each scene load then
     /// creates that scene's objects. A caller runs the frames itself.
     /// </summary>
     public static void SetUp()
@@ -49,6 +52,10 @@ public static class VisionStart
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("VISION_BUILD_SCENES")))
         {
             Environment.SetEnvironmentVariable("VISION_BUILD_SCENES", string.Join(";", BuildScenes));
+        }
+        foreach (string folder in new[] { "Textures", "Fonts", "Objects" })
+        {
+            Directory.CreateDirectory(Path.Combine("Data_RT", folder));
         }
         Resources.Put("Data/Data", CreateSettings());
         Resources.Put("Prefabs/navipointArrow", Prefab("navipointArrow"));

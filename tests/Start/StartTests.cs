@@ -14,6 +14,15 @@ public class StartTests
         Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "IRTE", "Editor3D_3DSceneEditor", "initialised" }, seen);
     }
 
+    // What the jobs look up is there, reached through the code's own lookups: a flag quick-created on the camera
+    // timeline (its row, flag prefab and Data/Data's camera model), the properties panel's drawer for a colour
+    // row, the login window behind the global canvas.
+    [Fact]
+    public void TheStartedEditorHoldsWhatTheJobsLookUp()
+    {
+        Assert.Equal(new[] { "flags 2", "color drawer", "login window" }, InOwnDomain(probe => probe.LookUps()));
+    }
+
     // A saved project opens through the project loader's scene, which loads the editor again; the old
     // editor's objects are gone before the new ones wake, and back on the home page the editor opens anew.
     [Fact]
@@ -74,6 +83,18 @@ public class StartTests
             string state = UiKit.Get(UiKit.Get(typeof(VAEditor), "Editor"), "m_EditorState").ToString();
             seen.Add(state == "running" || state == "paused" ? "initialised" : state);
             return seen.ToArray();
+        }
+
+        public string[] LookUps()
+        {
+            VisionStart.SetUp();
+            Frames(90);
+            UiKit.Call(typeof(Timeline_Camera), "QuickCreatePoint", 2f, CameraFlag.Flash);
+            Frames(5);
+            var found = new List<string> { "flags " + UnityEngine.Object.FindObjectsOfType<Timeline_CameraFlag2>().Length };
+            if (UiKit.Call(typeof(DynamicPropertiesDrawer), "GetDrawerPrefab", "color") is GaldaNixDrawer_Color) found.Add("color drawer");
+            if (VisionGlobalCanvas.LoginWindow != null) found.Add("login window");
+            return Frames(5) ? found.ToArray() : new[] { error };
         }
 
         public string[] OpenProject(string file)
