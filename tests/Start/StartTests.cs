@@ -20,7 +20,7 @@ public partial class StartTests
     [Fact]
     public void TheStartedEditorHoldsWhatTheJobsLookUp()
     {
-        Assert.Equal(new[] { "flags 2", "color drawer", "login window" }, InOwnDomain(probe => probe.LookUps()));
+        Assert.Equal(new[] { "flags 2", "color drawer", "login window" }, InOwnDomain<StartProbe>(probe => probe.LookUps()));
     }
 
     // A saved project opens through the project loader's scene, which loads the editor again; the old
