@@ -67,7 +67,7 @@ public class MovieDirectorMenuBar : MonoBehaviour
     }
 
     /// <summary>
-    /// 按分组的顺序列出菜单项; 没有 Action 的项 (只有子菜单的) 显示为灰色.
+    /// 按分组的顺序列出菜单项; 只有子菜单的项在弹出菜单关闭后的下一帧列出子菜单, 两者都没有的显示为灰色.
     /// </summary>
     private void OpenMenu(VisionMenu menu)
     {
@@ -76,7 +76,8 @@ public class MovieDirectorMenuBar : MonoBehaviour
         {
             foreach (var item in group)
             {
-                items.Add(new popupmenudata { txt = item.Name, sprite = item.Icon, action = item.Action, sortIndex = items.Count });
+                Action action = item.Action ?? (item.Child == null ? (Action)null : () => TalbevikCor.Unity.CoroutineHelper.PushJob(() => OpenMenu(item.Child)));
+                items.Add(new popupmenudata { txt = item.Name, sprite = item.Icon, action = action, sortIndex = items.Count });
             }
         }
         VisionPopupMenu.DrawMenu(items);
