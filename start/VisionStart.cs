@@ -380,7 +380,7 @@ public static class VisionStart
         child.transform.SetParent(host.transform, false);
         if (made == typeof(GameObject)) return child;
         Component part = child.GetComponent(made) ?? child.AddComponent(made);
-        if (part is Selectable selectable) selectable.targetGraphic = child.AddComponent<Image>();
+        if (part is Selectable selectable) selectable.targetGraphic = child.GetComponent<Image>() ?? child.AddComponent<Image>();
         return made.Assembly == Own ? Fill(part, depth + 1) : part;
     }
 
