@@ -255,8 +255,6 @@ public static class VisionStart
         // the history starts first: it records the colour when the picker hides itself
         ColorPickerHistory history = Scene<ColorPickerHistory>("ColorPicker", canvas);
         Evravel.ColorPicker picker = Fill(history.gameObject.AddComponent<Evravel.ColorPicker>());
-        Button block = (Button)GetField(history, "prefab");
-        block.targetGraphic = block.gameObject.AddComponent<Image>();
         picker.Xmax = picker.Ymax = 100;
         SetField(Scene<Editor3D_SunControl>("Editor3D_SunControl", canvas), "sun", MD_GlobalLighting.Light.MainLight);
     }
