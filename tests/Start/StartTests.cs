@@ -43,10 +43,13 @@ public partial class StartTests
 
     // The start sets up statics and scenes of its own: it runs in an application domain of its own, so the
     // other tests' objects and settings don't meet it (but for the process's build scenes, put back after).
+    // The update check that the program starts asks the resource stand-in, which has this version, unless
+    // the test points the setting elsewhere.
     internal static string[] InOwnDomain<T>(Func<T, string[]> run) where T : MarshalByRefObject
     {
         AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
         string scenes = Environment.GetEnvironmentVariable("VISION_BUILD_SCENES");
+        using (Environment.GetEnvironmentVariable(ServerAddress.UpdateVariable) == null ? new ResourceStandIn("update/version.txt=1.1.8") : null)
         try
         {
             return run((T)domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName));
