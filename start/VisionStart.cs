@@ -98,11 +98,17 @@ public static class VisionStart
     private static void CreateHomePage()
     {
         Scene<VisionGlobalCanvas>("[Global Canvas]").gameObject.AddComponent<Canvas>();
-        // the template page and the disk browser: pages of the home page, shown when opened
-        EvravelAssetPanel templates = Scene<EvravelAssetPanel>("[Templates]");
+        // the template page and the disk browser: pages of the home page's canvas, shown when opened; the template
+        // page lists the template library with its template item
+        Transform home = new GameObject("[Home Page]", typeof(RectTransform), typeof(Canvas)).transform;
+        EvravelAssetPanel templates = new GameObject("[Templates]", typeof(RectTransform)).AddComponent<EvravelAssetPanel>();
+        templates.transform.SetParent(home, false);
+        templates.type = EvravelAssetType.Template;
+        SetField(templates, "prefab", Scene<VisionTemplate>("item", Child<RectTransform>(templates.gameObject, "list")));
+        Fill(templates);
         Fill(templates.gameObject.AddComponent<RemoteTemplateBrowser>());
         templates.gameObject.SetActive(false);
-        Scene<VisionHomePage_Browser>("[Home Browser]").gameObject.SetActive(false);
+        Scene<VisionHomePage_Browser>("[Home Browser]", home).gameObject.SetActive(false);
     }
 
     // The editor scene: camera, event system, the tagged roots, the runtime editor and its window, then the editor.
@@ -235,6 +241,21 @@ public static class VisionStart
         {
             ((Component)Part(panel, panel.Name, canvas.gameObject, 0)).gameObject.SetActive(false);
         }
+        // the image panel: a copy of its hidden item for each image it lists, as the other panels draw their lists
+        ResourcesPanelAssetsProvider images = canvas.GetComponentInChildren<ResourcesPanelAssetsProvider>(true);
+        DataStruct items = new DataStruct { prefab = Scene<RemoteResourcePanelImageClip>("item", images.transform) };
+        items.prefab.gameObject.SetActive(false);
+        images.onAssetsListLoaded.AddListener(() =>
+        {
+            items.ClearAlreadyDisplay();
+            foreach (TelvarelAssetInfo image in images.ItemList)
+            {
+                DataStructClip item = items.GetT();
+                items.alreadyDisplay.Add(item);
+                item.Prepare();
+                item.SetItem(image);
+            }
+        });
         Fill(Child<Image>(canvas.gameObject, "backgroundMusicQuickButton").gameObject.AddComponent<backgroundMusicQuickButton>());
         // the bar hides itself, and its volume part with it, when it starts: the part starts first
         GameObject bar = Child<RectTransform>(canvas.gameObject, "backgroundMusicFloatingBar").gameObject;
@@ -381,6 +402,7 @@ public static class VisionStart
         if (made == typeof(GameObject)) return child;
         Component part = child.GetComponent(made) ?? child.AddComponent(made);
         if (part is Selectable selectable) selectable.targetGraphic = child.AddComponent<Image>();
+        if (part is Dropdown dropdown) dropdown.captionText = Child<Text>(child, "caption");
         return made.Assembly == Own ? Fill(part, depth + 1) : part;
     }
 
@@ -415,18 +437,29 @@ public static class VisionStart
             new EditorView { ViewName = "场景", ViewType = EditorViewState.SceneEditor, ActiveCallback = "setSceneEditor" },
             new EditorView { ViewName = "镜头", ViewType = EditorViewState.CameraEditor, ActiveCallback = "setActiveCameraEditor" },
         };
+        // the notification window is saved hidden: the grey mask's check makes it before a notification shows it
+        GameObject notifications = Asset<EvravelNotificationWindow>("notificationWindow").gameObject;
+        notifications.SetActive(false);
         SetField(config, "NamedAssets", new Object[]
         {
             Named(new Material((Shader)null), "naviPathMaterial"), Named(new Material((Shader)null), "naviPathMaterialActived"),
             Named(new Material((Shader)null), "naviPathMaterialHovered"), Named(new Material((Shader)null), "defaultMesh"),
             Shader.Find("Vision3D/GreyImageMaskable"), canvasLayers, views, Drawers(),
-            Prefab("_CanvasLayer_HightLight_GUI", typeof(RectTransform)), Prefab("downloadableDot", typeof(RectTransform)),
-            Prefab("businessDot", typeof(RectTransform)), Prefab("_empty_resource_tips", typeof(RectTransform)),
+            Prefab("_CanvasLayer_HightLight_GUI", typeof(RectTransform)), DownloadableDot(),
+            Asset<RemoteResourceBusinessDot>("businessDot").gameObject, Prefab("_empty_resource_tips", typeof(RectTransform)),
             Asset<TextToSpeechWindow>("TTSWindow").gameObject, Asset<TTSMixingTaskPanel>("ttsMixing").gameObject,
             Asset<EvravelLoginWindow>("LoginWindow").gameObject, Asset<EvravelPurchaseWindow>("PurchaseWindow").gameObject,
-            Asset<UpdateCheckWindow>("UpgradeWindow").gameObject, Asset<EvravelNotificationWindow>("notificationWindow").gameObject,
+            Asset<UpdateCheckWindow>("UpgradeWindow").gameObject, notifications,
         });
         return config;
+    }
+
+    // A resource item's download badge: its loading background in the state bar, which it hides once the file is ready.
+    private static GameObject DownloadableDot()
+    {
+        RemoteResourceDownloadableDot dot = Asset<RemoteResourceDownloadableDot>("downloadableDot");
+        ((Component)GetField(dot, "downloadingGraphicBackground")).transform.SetParent(Child<RectTransform>(dot.gameObject, "bar"), false);
+        return dot.gameObject;
     }
 
     // The properties panel's profile: for each drawer class of the code, a blank drawer prefab under the row type
