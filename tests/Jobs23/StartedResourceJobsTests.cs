@@ -9,8 +9,7 @@ using ZenFulcrum.EmbeddedBrowser;
 using Object = UnityEngine.Object;
 
 // The template page, the image panel, the update download and the checks at start-up, in the started editor
-// with the resource stand-in; the panels and windows that the start doesn't make yet are made here as their
-// scenes and prefabs would hold them.
+// with the resource stand-in.
 [Collection("UnityEngine loop")]
 public class StartedResourceJobsTests
 {
@@ -75,20 +74,22 @@ public partial class StartTests
                 ProjectSaver.SetSaveFileName(Path.Combine(folder, "fsvs-template2", name));
                 ProjectSaver.SaveProject(false);
             }
-            AddNamedAssets(EditorAssets.PanelAssets());
-            var (panel, list, input, categories) = ResourcePanelTests.Panel<VisionTemplate>();
-            panel.type = EvravelAssetType.Template;
-            panel.gameObject.AddComponent<RemoteTemplateBrowser>();
+            // back on the home page, its template page opened; the home page opens the editor half a second after it
+            // opens, so its frames here are short
+            UiKit.Call(typeof(Vision.MovieDirector.Editor), "BackHomepage");
+            const float quick = 1 / 5000f;
+            Until(() => GameObject.Find("[Home Page]") != null, quick);
+            var panel = GameObject.Find("[Home Page]").GetComponentInChildren<EvravelAssetPanel>(true);
             panel.gameObject.SetActive(true);
-            Until(() => list.GetComponentsInChildren<VisionTemplate>().Length == 2);
-            seen.Add(string.Join(" ", categories.options.Select(o => o.text)));
-            var templates = list.GetComponentsInChildren<VisionTemplate>();
+            Until(() => panel.GetComponentsInChildren<VisionTemplate>().Length == 2, quick);
+            seen.Add(string.Join(" ", ((Dropdown)UiKit.Get(panel, "categories")).options.Select(o => o.text)));
+            var templates = panel.GetComponentsInChildren<VisionTemplate>();
             seen.Add(string.Join(" ", templates.Select(t => t.loadedAssetInfo.name)));
             // once its address is resolved, the first click downloads the template, the second opens it
             var checker = templates[0].GetComponent<RemoteResourceLocalFileLoadableChecker>();
-            Until(() => checker.Status == RemoteAssetStatus.NotDownloaded);
+            Until(() => checker.Status == RemoteAssetStatus.NotDownloaded, quick);
             Click(templates[0]);
-            if (Until(() => checker.Status == RemoteAssetStatus.Ready)) seen.Add("downloaded");
+            if (Until(() => checker.Status == RemoteAssetStatus.Ready, quick)) seen.Add("downloaded");
             Click(templates[0]);
             return Frames(90) ? seen.ToArray() : new[] { error };
         }
@@ -97,12 +98,7 @@ public partial class StartTests
         {
             VisionStart.SetUp();
             Frames(90);
-            AddNamedAssets(EditorAssets.PanelAssets());
-            // the 2D editor's image prefab, and a 900x600 layer being edited
-            var image = new GameObject("VisionImage", typeof(RectTransform), typeof(RawImage));
-            image.SetActive(false);
-            UiKit.Set(image.AddComponent<VisionImageBehaviour>(), "imgDisplayer", image.GetComponent<RawImage>());
-            UiKit.Set(Resources.Load("Data/Data"), "Prefabs", new Component[] { image.GetComponent<VisionImageBehaviour>() });
+            // a 900x600 layer being edited
             var layer = new GameObject("layer", typeof(RectTransform)).AddComponent<CanvasLayerCustom>();
             ((RectTransform)layer.transform).sizeDelta = new Vector2(900, 600);
             UiKit.Set(layer, "m_canvas", layer.gameObject.AddComponent<Canvas>());
@@ -110,31 +106,14 @@ public partial class StartTests
             UiKit.Set(layer, "myImages", new VisionImageBehaviour[0]);
             layer.PrecheckComponents();
             UiKit.Set(UiKit.Get(typeof(CanvasLayerEditor), "Instance"), "activeCanvas", layer);
-            // the layer's timeline row, and the editor UI's download window that the image download shows
             var row = UiKit.Add<Timeline_Canvaslayer>("layer row");
             row.gameObject.SetActive(false);
             UiKit.Set(layer, "referenceTimeline", row);
-            var downloads = UiKit.Add<DownloaderGUI>("downloads");
-            foreach (var text in new[] { "titleText", "tipsText" }) UiKit.Set(downloads, text, UiKit.Add<Text>(text, downloads.gameObject));
-            UiKit.Set(downloads, "progressSlider", UiKit.Add<Slider>("progress", downloads.gameObject));
-            foreach (var button in new[] { "Cancel", "Close" }) UiKit.Set(downloads, button, UiKit.Add<Button>(button, downloads.gameObject));
-            // the image panel: the library's list, an item for each
-            var panel = new GameObject("images", typeof(RectTransform));
-            panel.SetActive(false);
-            var provider = panel.AddComponent<ResourcesPanelAssetsProvider>();
-            var search = UiKit.Add<VisionSearchField>("search", panel);
-            UiKit.Set(search, "input", UiKit.Add<InputField>("input", search.gameObject));
-            var dropdown = UiKit.Add<Dropdown>("categories", panel);
-            dropdown.captionText = UiKit.Add<Text>("caption", dropdown.gameObject);
-            UiKit.Set(provider, "keyworkInputField", search);
-            UiKit.Set(provider, "categoryDropdown", dropdown);
-            provider.onAssetsListLoaded.AddListener(() =>
-            {
-                foreach (var info in provider.ItemList) UiKit.Add<RemoteResourcePanelImageClip>(info.name, panel).SetItem(info);
-            });
-            panel.SetActive(true);
-            Until(() => dropdown.options.Count == 3);
-            provider.Refresh();
+            // the editor UI's image panel, its tab chosen: the library's list, an item for each
+            var panel = GameObject.Find("[Editor Canvas]").GetComponentInChildren<ResourcesPanelAssetsProvider>(true);
+            panel.gameObject.SetActive(true);
+            Until(() => ((Dropdown)UiKit.Get(panel, "categoryDropdown")).options.Count == 3);
+            panel.Refresh();
             Until(() => panel.GetComponentsInChildren<RemoteResourcePanelImageClip>().Length == 2);
             Frames(1);
             foreach (var clip in panel.GetComponentsInChildren<RemoteResourcePanelImageClip>()) Click(clip);
@@ -146,7 +125,8 @@ public partial class StartTests
 
         public string[] DownloadUpdate()
         {
-            StartWithGlobalCanvas();
+            VisionStart.SetUp();
+            Frames(90);
             string saved = Path.Combine(Storage.DocumentRoot, "am3d_update.exe");
             File.Delete(saved);
             // the check at start-up opens the window: closed, then Help > 检查更新 and the window's update button
@@ -165,7 +145,8 @@ public partial class StartTests
 
         public string[] CheckAtStart()
         {
-            StartWithGlobalCanvas();
+            VisionStart.SetUp();
+            Frames(90);
             var update = VisionGlobalCanvas.UpgradeWindow;
             if (Until(() => update.gameObject.activeSelf)) seen.Add("update window");
             update.Deactive();
@@ -178,51 +159,17 @@ public partial class StartTests
             return error == null ? seen.ToArray() : new[] { error };
         }
 
-        // the started editor and the global canvas, with the windows it makes from their prefabs
-        void StartWithGlobalCanvas()
-        {
-            VisionStart.SetUp();
-            Frames(90);
-            var upgrade = Prefab<UpdateCheckWindow>("UpgradeWindow");
-            UiKit.Set(upgrade, "browser", UiKit.Add<Browser>("browser", upgrade.gameObject));
-            foreach (var button in new[] { "updateButton", "cancelButton" }) UiKit.Set(upgrade, button, UiKit.Add<Button>(button, upgrade.gameObject));
-            var download = UiKit.Add<UpdateDownloadWindow>("download", upgrade.gameObject);
-            UiKit.Set(download, "title", UiKit.Add<Text>("title", download.gameObject));
-            UiKit.Set(download, "progress", UiKit.Add<Slider>("progress", download.gameObject));
-            UiKit.Set(download, "cancel", UiKit.Add<Button>("cancel", download.gameObject));
-            UiKit.Set(upgrade, "downloadPanel", download);
-            var notification = Prefab<EvravelNotificationWindow>("notificationWindow");
-            UiKit.Set(notification, "browser", UiKit.Add<Browser>("browser", notification.gameObject));
-            AddNamedAssets(upgrade.gameObject, notification.gameObject, Prefab<EvravelLoginWindow>("LoginWindow").gameObject);
-            var canvas = new GameObject("[Global Canvas]", typeof(RectTransform)).AddComponent<VisionGlobalCanvas>();
-            UiKit.Set(canvas, "maskGraphic", UiKit.Add<UnityEngine.UI.Image>("mask", canvas.gameObject));
-        }
-
-        static T Prefab<T>(string name) where T : Component
-        {
-            var prefab = new GameObject(name, typeof(RectTransform));
-            prefab.SetActive(false);
-            Object.DontDestroyOnLoad(prefab);
-            return prefab.AddComponent<T>();
-        }
-
-        static void AddNamedAssets(params Object[] assets)
-        {
-            var data = Resources.Load("Data/Data");
-            UiKit.Set(data, "NamedAssets", ((Object[])UiKit.Get(data, "NamedAssets")).Concat(assets).ToArray());
-        }
-
         static void Click(Component item)
         {
             ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }
 
         // frames until done, with time for the stand-in's answers
-        bool Until(Func<bool> done)
+        bool Until(Func<bool> done, float frame = 1 / 30f)
         {
             for (int i = 0; i < 600 && error == null && !done(); i++)
             {
-                EngineLoop.RunFrame(1 / 30f);
+                EngineLoop.RunFrame(frame);
                 System.Threading.Thread.Sleep(5);
             }
             return done();
