@@ -172,7 +172,7 @@ public static class VisionStart
         Scene<DownloaderGUI>("[Downloads]");
         Scene<SingleInstanceSpriteHolder>("[Sprites]");
         Scene<FunctionButtons>("[Function Buttons]");
-        Fill(camera.AddComponent<VisionVideoCapturePro>());
+        SetField(Fill(camera.AddComponent<VisionVideoCapturePro>()), "_cameras", new[] { new RendererCamera { camera = camera.GetComponent<Camera>() } });
     }
 
     // The timeline rows' prefabs, each named by the row it makes, kept under the timelines (the manager hides them).
@@ -230,6 +230,11 @@ public static class VisionStart
         {
             Part(window, window.Name, canvas.gameObject, 0);
         }
+        // the output window's format toggles: mp4, on
+        Component format = (Component)GetField(canvas.GetComponentInChildren<VideoOutputWindow>(), "format");
+        Toggle mp4 = Child<Toggle>(format.gameObject, "mp4");
+        mp4.isOn = true;
+        SetField(format, "formats", new[] { new VideoOutputWindowFormatProvider.formatToggle(VideoFormat.Mp4) { toggle = mp4 } });
         // the resource panels, each shown when its tab is chosen
         foreach (Type panel in new[] { typeof(ResourcesPanel3DObjects), typeof(ResourcesPanelSkybox), typeof(ResourcesPanelAssetsProvider) })
         {
