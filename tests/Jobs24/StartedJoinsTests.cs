@@ -39,6 +39,19 @@ public class StartedJoinsTests
     }
 
     [Fact]
+    public void TheSelectorListsTheBundledFontsAndAPickedOneGoesToTheText()
+    {
+        string[] seen = InFolder((probe, dir) =>
+        {
+            string fonts = Directory.CreateDirectory(Path.Combine(dir, "Data_RT", "Fonts")).FullName;
+            File.WriteAllBytes(Path.Combine(fonts, "楷体.ttf"), new byte[4]);
+            File.WriteAllBytes(Path.Combine(fonts, "Serif.otf"), new byte[4]);
+            return probe.PickFont();
+        });
+        Assert.Equal(new[] { "Serif.otf_en", "楷体.ttf_en", "楷体.ttf", "selector closed" }, seen);
+    }
+
+    [Fact]
     public void TheRunWritesItsLogLinesAndItsErrorsToTheRuntimeLogFolder()
     {
         string[] seen = InFolder((probe, dir) => probe.Log());
@@ -62,23 +75,8 @@ public class StartedJoinsTests
         {
             VisionStart.SetUp();
             Frames(90);
-            // what the start doesn't create yet: Data/Data's defaultMesh, the import window, the deployer, the cursor
-            var data = Resources.Load("Data/Data");
-            var named = (UnityEngine.Object[])UiKit.Get(data, "NamedAssets");
-            UiKit.Set(data, "NamedAssets", named.Concat(new[] { new Material((Shader)null) { name = "defaultMesh" } }).ToArray());
-            var window = UiKit.Add<VisionModelImportor>("[Model Import]");
-            var import = UiKit.Add<Button>("import", window.gameObject);
-            UiKit.Set(window, "importButton", import);
-            UiKit.Set(window, "reimport", UiKit.Add<Button>("reimport", window.gameObject));
-            UiKit.Set(window, "cancelButton", UiKit.Add<Button>("cancel", window.gameObject));
-            UiKit.Set(window, "scaleInputField", UiKit.Add<InputField>("scale", window.gameObject));
-            UiKit.Set(window, "modelInfoText", UiKit.Add<Text>("info", window.gameObject));
-            UiKit.Set(window, "previewImage", UiKit.Add<RawImage>("preview", window.gameObject));
-            UiKit.Set(window, "cullMask", UiKit.Add<RectTransform>("mask", window.gameObject).gameObject);
-            UiKit.Set(window, "angleProvider", UiKit.Add<Slider>("angle", window.gameObject));
-            new GameObject("[Model Deployer]").AddComponent<VisionModelDeployer>();
-            UiKit.Add<RectTransform>("placetip", UiKit.Add<CursorGraphic>("[Cursor]").gameObject);
-            Frames(2);
+            var window = (VisionModelImportor)UiKit.Get(typeof(VisionModelImportor), "singleton");
+            var import = (Button)UiKit.Get(window, "importButton");
 
             var placed = new List<(string name, Vector3 at)>();
             Camera.main.transform.eulerAngles = new Vector3(30, 0, 0);
@@ -102,6 +100,24 @@ public class StartedJoinsTests
             var seen = placed.Select(p => GameObject.Find(p.name) is GameObject model && Vector3.Distance(model.transform.position, p.at) < 0.001f
                 ? p.name + " placed" : p.name + " not placed").ToList();
             seen.Add(window.gameObject.activeSelf ? "window open" : "window closed");
+            return errors.Count == 0 ? seen.ToArray() : errors.ToArray();
+        }
+
+        // the started editor's font selector, bundled fonts only; the text's font row opens it with the text's property as the one to set
+        public string[] PickFont()
+        {
+            Vision.MovieDirector.Editor.Setting.UsingSystemFontOs = false;
+            VisionStart.SetUp();
+            Frames(90);
+            var selector = VAeditorFontSelector.instance;
+            var items = ((GridLayoutGroup)UiKit.Get(selector, "layout")).GetComponentsInChildren<Button>(true).Where(b => b.gameObject.activeSelf).ToArray();
+            var text = UiKit.Add<TMPro.TextMeshProUGUI>("title");
+            var property = new GaldaNix_TextInfo(text);
+            UiKit.Call(selector, "SetOn", (Action<UnityFontInfo>)(info => UiKit.Call(property, "SetFontFile", info)));
+            items.Single(b => b.name.StartsWith("楷体")).onClick.Invoke();
+            var seen = items.Select(b => b.name).OrderBy(n => n, StringComparer.Ordinal).ToList();
+            seen.Add(text.font.name);
+            seen.Add(selector.gameObject.activeSelf ? "selector open" : "selector closed");
             return errors.Count == 0 ? seen.ToArray() : errors.ToArray();
         }
 
