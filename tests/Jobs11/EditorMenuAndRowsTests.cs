@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using ZenFulcrum.EmbeddedBrowser;
 
 namespace Jobs11
 {
@@ -38,25 +37,6 @@ namespace Jobs11
             {
                 VisionStart.SetUp();
                 Frames(90);
-                // 全局画布 (启动程序还没有时在这里建), 它的窗口已经建好 (关着), 免得从资源里实例化
-                if (!UnityEngine.Object.FindObjectOfType<VisionGlobalCanvas>())
-                {
-                    var canvas = UiKit.Add<VisionGlobalCanvas>("global canvas");
-                    T Closed<T>(string field) where T : Component
-                    {
-                        var window = UiKit.Add<T>(field, canvas.gameObject);
-                        window.gameObject.SetActive(false);
-                        UiKit.Set(canvas, field, window);
-                        return window;
-                    }
-                    UiKit.Set(canvas, "maskGraphic", UiKit.Add<Image>("mask", canvas.gameObject));
-                    Closed<EvravelLoginWindow>("loginWindow");
-                    Closed<EvravelNotificationWindow>("telvarelNotificationWindow");
-                    var upgrade = Closed<UpdateCheckWindow>("upgradeWindow");
-                    UiKit.Set(upgrade, "browser", UiKit.Add<Browser>("browser", upgrade.gameObject));
-                    foreach (var button in new[] { "updateButton", "cancelButton" }) UiKit.Set(upgrade, button, UiKit.Add<Button>(button, upgrade.gameObject));
-                    UiKit.Set(upgrade, "downloadPanel", UiKit.Add<UpdateDownloadWindow>("download", upgrade.gameObject));
-                }
                 Application.quitting += () => seen.Add("quitting");
                 using (new ResourceStandIn("update/version.txt=9.1.0.0"))
                 {
@@ -90,17 +70,6 @@ namespace Jobs11
                 foreach (var vector in new[] { "position", "rotation", "scale" }) UiKit.Set(row, vector, new[] { Number(row), Number(row), Number(row) });
                 panel.AddPropertiesPrefab(new[] { Pair("transform", row), Pair("userrange", Slider(Row<GaldaNixDrawer_UserRange>())) });
                 File.WriteAllText(file, "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
-                // 导入的进度条 (启动程序还没有时在这里建)
-                if (!UnityEngine.Object.FindObjectOfType<VisionProgressBar>())
-                {
-                    var host = new GameObject("progress", typeof(RectTransform));
-                    host.SetActive(false);
-                    var bar = host.AddComponent<VisionProgressBar>();
-                    foreach (var f in new[] { "title", "message" }) UiKit.Set(bar, f, UiKit.Add<Text>(f, host));
-                    UiKit.Set(bar, "progress", UiKit.Add<Slider>("progress", host));
-                    UiKit.Set(bar, "cancel", UiKit.Add<Button>("cancel", host));
-                    host.SetActive(true);
-                }
                 NormalSceneObject3D model = null;
                 Vision.MovieDirector.Editor.Importer.ImportFile(file, m => model = m, "box", "obj");
                 Frames(2);
