@@ -160,6 +160,7 @@ public static class VisionStart
         SetField(timelines, "Prefabs", Rows(timelines.transform, ("TimelineCharacter", typeof(TimelineCharacter)),
             ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer))));
         Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform);
+        CreateSubtitleTimeline(timelines.transform);
         Scene<PlayerButton>("[Player Buttons]");
         new GameObject("[View Controller]").AddComponent<ViewController>();
         CursorGraphic cursor = Scene<CursorGraphic>("[Cursor]");
@@ -173,6 +174,14 @@ public static class VisionStart
         Scene<SingleInstanceSpriteHolder>("[Sprites]");
         Scene<FunctionButtons>("[Function Buttons]");
         Fill(camera.AddComponent<VisionVideoCapturePro>());
+    }
+
+    // The subtitle track: its row background and the lock in its header.
+    private static void CreateSubtitleTimeline(Transform timelines)
+    {
+        Timeline_Subtitle track = Scene<Timeline_Subtitle>("[Subtitle Timeline]", timelines);
+        Fill(track.gameObject.AddComponent<TimelineGUIBackground>());
+        Child<Image>(Child<RectTransform>(track.gameObject, "Header").gameObject, "Lock");
     }
 
     // The timeline rows' prefabs, each named by the row it makes, kept under the timelines (the manager hides them).
@@ -230,6 +239,7 @@ public static class VisionStart
         {
             Part(window, window.Name, canvas.gameObject, 0);
         }
+        CreateSubtitleRows(canvas);
         // the resource panels, each shown when its tab is chosen
         foreach (Type panel in new[] { typeof(ResourcesPanel3DObjects), typeof(ResourcesPanelSkybox), typeof(ResourcesPanelAssetsProvider) })
         {
@@ -259,6 +269,15 @@ public static class VisionStart
         block.targetGraphic = block.gameObject.AddComponent<Image>();
         picker.Xmax = picker.Ymax = 100;
         SetField(Scene<Editor3D_SunControl>("Editor3D_SunControl", canvas), "sun", MD_GlobalLighting.Light.MainLight);
+    }
+
+    // The subtitle window's rows: the row prefab sits in a layout under the drawer, with its time fields.
+    private static void CreateSubtitleRows(Transform canvas)
+    {
+        object drawer = GetField(canvas.GetComponentInChildren<SubtitleEditorWindow>(true), "itemDrawer");
+        Component row = (Component)GetField(drawer, "prefab");
+        row.transform.SetParent(Scene<GridLayoutCustom>("layout", row.transform.parent).transform, false);
+        Fill(row);
     }
 
     // The camera flag panel: preview image, field-of-view and angle inputs and sliders, mode buttons.
@@ -402,12 +421,16 @@ public static class VisionStart
         SetField(config, "Chinese", new List<WordsTranslate>());
         SetField(config, "GlobalTextures", new[] { Texture("_ongui_dialog_background") });
         SetField(config, "GlobalErrorTextures", new TextureReference[0]);
-        SetField(config, "Prefabs", new Component[] { Asset<VisionImageBehaviour>("VisionImage"), Asset<CanvasLayerSelectorRectangleGui>("ResizeRectangle") });
+        // the layer editor keeps the resize rectangle's CanvasLayerRectangle
+        CanvasLayerSelectorRectangleGui resize = Asset<CanvasLayerSelectorRectangleGui>("ResizeRectangle");
+        Fill(resize.gameObject.AddComponent<CanvasLayerRectangle>());
+        SetField(config, "Prefabs", new Component[] { Asset<VisionImageBehaviour>("VisionImage"), resize });
         GameObject dialog = Prefab("role_dialog_def", typeof(DialogRoleText), typeof(DialogStyleTMPro));
         Fill(dialog.GetComponent<DialogRoleText>()).Style = Fill(dialog.GetComponent<DialogStyleTMPro>());
         SetField(config, "NamedPrefabs", new[] { dialog, Prefab("visibleCameraModule") });
         CanvasLayerBuiltInMap canvasLayers = Named(ScriptableObject.CreateInstance<CanvasLayerBuiltInMap>(), "canvaslayerprefabs");
         canvasLayers.fallback = Asset<CanvasLayerCustom>("CanvasLayerCustom");
+        SetField(canvasLayers.fallback, "m_canvas", Child<RectTransform>(canvasLayers.fallback.gameObject, "canvas").gameObject.AddComponent<Canvas>());
         EditorViewProfile views = Named(ScriptableObject.CreateInstance<EditorViewProfile>(), "RuntimeEditorView");
         views.Views = new[]
         {
