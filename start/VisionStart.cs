@@ -260,7 +260,9 @@ public static class VisionStart
         Object.DestroyImmediate(((Component)GetField(flag, "preview")).gameObject);
         SetField(flag, "preview", null);
         Child<Text>(((Component)GetField(GetField(cameraRow, "previewPrefab"), "swBtn")).gameObject, "text");
-        ((Component)GetField(Scene<EditorViewManager>("[Editor Views]", canvas), "entry")).gameObject.AddComponent<Toggle>();
+        EditorViewManager views = Scene<EditorViewManager>("[Editor Views]", canvas);
+        ((Component)GetField(views, "entry")).gameObject.AddComponent<Toggle>();
+        ((Component)GetField(views, "exit")).gameObject.AddComponent<Button>();
         Child<Image>(Scene<EditorUIResizeLow>("[Resize Low]", canvas).gameObject, "handle");
         // the history starts first: it records the colour when the picker hides itself
         ColorPickerHistory history = Scene<ColorPickerHistory>("ColorPicker", canvas);
@@ -437,6 +439,7 @@ public static class VisionStart
             new EditorView { ViewName = "舞台", ActiveCallback = "setStageEditor" },
             new EditorView { ViewName = "场景", ViewType = EditorViewState.SceneEditor, ActiveCallback = "setSceneEditor" },
             new EditorView { ViewName = "镜头", ViewType = EditorViewState.CameraEditor, ActiveCallback = "setActiveCameraEditor" },
+            new EditorView { ViewName = "画布", ViewType = EditorViewState.CanvasEditor, ShowInNavigationBar = false },
         };
         SetField(config, "NamedAssets", new Object[]
         {
