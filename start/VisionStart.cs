@@ -160,7 +160,6 @@ public static class VisionStart
         SetField(timelines, "Prefabs", Rows(timelines.transform, ("TimelineCharacter", typeof(TimelineCharacter)),
             ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer))));
         Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform);
-        CreateSubtitleTimeline(timelines.transform);
         Scene<PlayerButton>("[Player Buttons]");
         new GameObject("[View Controller]").AddComponent<ViewController>();
         CursorGraphic cursor = Scene<CursorGraphic>("[Cursor]");
@@ -174,14 +173,6 @@ public static class VisionStart
         Scene<SingleInstanceSpriteHolder>("[Sprites]");
         Scene<FunctionButtons>("[Function Buttons]");
         Fill(camera.AddComponent<VisionVideoCapturePro>());
-    }
-
-    // The subtitle track: its row background and the lock in its header.
-    private static void CreateSubtitleTimeline(Transform timelines)
-    {
-        Timeline_Subtitle track = Scene<Timeline_Subtitle>("[Subtitle Timeline]", timelines);
-        Fill(track.gameObject.AddComponent<TimelineGUIBackground>());
-        Child<Image>(Child<RectTransform>(track.gameObject, "Header").gameObject, "Lock");
     }
 
     // The timeline rows' prefabs, each named by the row it makes, kept under the timelines (the manager hides them).

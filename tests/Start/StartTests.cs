@@ -16,11 +16,11 @@ public partial class StartTests
 
     // What the jobs look up is there, reached through the code's own lookups: a flag quick-created on the camera
     // timeline (its row, flag prefab and Data/Data's camera model), the properties panel's drawer for a colour
-    // row, the login window behind the global canvas.
+    // row, the login window behind the global canvas, a canvas layer created with a click and opened in the layer editor.
     [Fact]
     public void TheStartedEditorHoldsWhatTheJobsLookUp()
     {
-        Assert.Equal(new[] { "flags 2", "color drawer", "login window" }, InOwnDomain<StartProbe>(probe => probe.LookUps()));
+        Assert.Equal(new[] { "flags 2", "color drawer", "login window", "layer editor" }, InOwnDomain<StartProbe>(probe => probe.LookUps()));
     }
 
     // A saved project opens through the project loader's scene, which loads the editor again; the old
@@ -94,6 +94,17 @@ public partial class StartTests
             var found = new List<string> { "flags " + UnityEngine.Object.FindObjectsOfType<Timeline_CameraFlag2>().Length };
             if (UiKit.Call(typeof(DynamicPropertiesDrawer), "GetDrawerPrefab", "color") is GaldaNixDrawer_Color) found.Add("color drawer");
             if (VisionGlobalCanvas.LoginWindow != null) found.Add("login window");
+            UiKit.Call(UiKit.Type("CanvasLayerUtil"), "ActiveCreator", "");
+            Input.mousePosition = SceneMainRectToCamera.RectPosition + SceneMainRectToCamera.RectSize / 2;
+            Input.SetMouseButton(0, true);
+            Frames(1);
+            Input.SetMouseButton(0, false);
+            Frames(5);
+            CanvasLayerCustom layer = UnityEngine.Object.FindObjectOfType<CanvasLayerCustom>();
+            VAEditor.Select(layer.gameObject);
+            Frames(2);
+            UiKit.Call(UiKit.Get(typeof(CanvasLayerEditor), "Instance"), "Active", layer);
+            if (CanvasLayerEditor.ActiveCanvas != null) found.Add("layer editor");
             return Frames(5) ? found.ToArray() : new[] { error };
         }
 
