@@ -241,6 +241,7 @@ public static class VisionStart
         Toggle mp4 = Child<Toggle>(format.gameObject, "mp4");
         mp4.isOn = true;
         SetField(format, "formats", new[] { new VideoOutputWindowFormatProvider.formatToggle(VideoFormat.Mp4) { toggle = mp4 } });
+        CreateSubtitleRows(canvas);
         // the resource panels, each shown when its tab is chosen
         foreach (Type panel in new[] { typeof(ResourcesPanel3DObjects), typeof(ResourcesPanelSkybox), typeof(ResourcesPanelAssetsProvider) })
         {
@@ -276,13 +277,24 @@ public static class VisionStart
         Object.DestroyImmediate(((Component)GetField(flag, "preview")).gameObject);
         SetField(flag, "preview", null);
         Child<Text>(((Component)GetField(GetField(cameraRow, "previewPrefab"), "swBtn")).gameObject, "text");
-        ((Component)GetField(Scene<EditorViewManager>("[Editor Views]", canvas), "entry")).gameObject.AddComponent<Toggle>();
+        EditorViewManager views = Scene<EditorViewManager>("[Editor Views]", canvas);
+        ((Component)GetField(views, "entry")).gameObject.AddComponent<Toggle>();
+        ((Component)GetField(views, "exit")).gameObject.AddComponent<Button>();
         Child<Image>(Scene<EditorUIResizeLow>("[Resize Low]", canvas).gameObject, "handle");
         // the history starts first: it records the colour when the picker hides itself
         ColorPickerHistory history = Scene<ColorPickerHistory>("ColorPicker", canvas);
         Evravel.ColorPicker picker = Fill(history.gameObject.AddComponent<Evravel.ColorPicker>());
         picker.Xmax = picker.Ymax = 100;
         SetField(Scene<Editor3D_SunControl>("Editor3D_SunControl", canvas), "sun", MD_GlobalLighting.Light.MainLight);
+    }
+
+    // The subtitle window's rows: the row prefab sits in a layout under the drawer, with its time fields.
+    private static void CreateSubtitleRows(Transform canvas)
+    {
+        object drawer = GetField(canvas.GetComponentInChildren<SubtitleEditorWindow>(true), "itemDrawer");
+        Component row = (Component)GetField(drawer, "prefab");
+        row.transform.SetParent(Scene<GridLayoutCustom>("layout", row.transform.parent).transform, false);
+        Fill(row);
     }
 
     // The camera flag panel: preview image, field-of-view and angle inputs and sliders, mode buttons.
@@ -427,18 +439,23 @@ public static class VisionStart
         SetField(config, "Chinese", new List<WordsTranslate>());
         SetField(config, "GlobalTextures", new[] { Texture("_ongui_dialog_background") });
         SetField(config, "GlobalErrorTextures", new TextureReference[0]);
-        SetField(config, "Prefabs", new Component[] { Asset<VisionImageBehaviour>("VisionImage"), Asset<CanvasLayerSelectorRectangleGui>("ResizeRectangle") });
+        // the layer editor keeps the resize rectangle's CanvasLayerRectangle
+        CanvasLayerSelectorRectangleGui resize = Asset<CanvasLayerSelectorRectangleGui>("ResizeRectangle");
+        Fill(resize.gameObject.AddComponent<CanvasLayerRectangle>());
+        SetField(config, "Prefabs", new Component[] { Asset<VisionImageBehaviour>("VisionImage"), resize });
         GameObject dialog = Prefab("role_dialog_def", typeof(DialogRoleText), typeof(DialogStyleTMPro));
         Fill(dialog.GetComponent<DialogRoleText>()).Style = Fill(dialog.GetComponent<DialogStyleTMPro>());
         SetField(config, "NamedPrefabs", new[] { dialog, Prefab("visibleCameraModule") });
         CanvasLayerBuiltInMap canvasLayers = Named(ScriptableObject.CreateInstance<CanvasLayerBuiltInMap>(), "canvaslayerprefabs");
         canvasLayers.fallback = Asset<CanvasLayerCustom>("CanvasLayerCustom");
+        SetField(canvasLayers.fallback, "m_canvas", Child<RectTransform>(canvasLayers.fallback.gameObject, "canvas").gameObject.AddComponent<Canvas>());
         EditorViewProfile views = Named(ScriptableObject.CreateInstance<EditorViewProfile>(), "RuntimeEditorView");
         views.Views = new[]
         {
             new EditorView { ViewName = "舞台", ActiveCallback = "setStageEditor" },
             new EditorView { ViewName = "场景", ViewType = EditorViewState.SceneEditor, ActiveCallback = "setSceneEditor" },
             new EditorView { ViewName = "镜头", ViewType = EditorViewState.CameraEditor, ActiveCallback = "setActiveCameraEditor" },
+            new EditorView { ViewName = "画布", ViewType = EditorViewState.CanvasEditor, ShowInNavigationBar = false },
         };
         // the notification window is saved hidden: the grey mask's check makes it before a notification shows it
         GameObject notifications = Asset<EvravelNotificationWindow>("notificationWindow").gameObject;
