@@ -134,6 +134,7 @@ public static class VisionStart
         Create<ContentEditor>("[Content Editor]", (content, host) =>
         {
             content.gui = Child<ContentEditorGUI>(host, "gui");
+            content.gui.gameObject.AddComponent<RectTransform>();
             SetField(content.gui, "handleL", Child<RectTransform>(content.gui.gameObject, "handleL").gameObject);
             SetField(content.gui, "handleR", Child<RectTransform>(content.gui.gameObject, "handleR").gameObject);
         });
