@@ -247,6 +247,7 @@ public static class VisionStart
         {
             ((Component)Part(panel, panel.Name, canvas.gameObject, 0)).gameObject.SetActive(false);
         }
+        ModelTile(canvas.GetComponentInChildren<ResourcesPanel3DObjects>(true));
         // the image panel: a copy of its hidden item for each image it lists, as the other panels draw their lists
         ResourcesPanelAssetsProvider images = canvas.GetComponentInChildren<ResourcesPanelAssetsProvider>(true);
         DataStruct items = new DataStruct { prefab = Scene<RemoteResourcePanelImageClip>("item", images.transform) };
@@ -286,6 +287,15 @@ public static class VisionStart
         Evravel.ColorPicker picker = Fill(history.gameObject.AddComponent<Evravel.ColorPicker>());
         picker.Xmax = picker.Ymax = 100;
         SetField(Scene<Editor3D_SunControl>("Editor3D_SunControl", canvas), "sun", MD_GlobalLighting.Light.MainLight);
+    }
+
+    // The 3D objects panel's tile: its download mark in an operating field of its own, the progress bar's fill under it.
+    private static void ModelTile(ResourcesPanel3DObjects panel)
+    {
+        Component tile = (Component)GetField(GetField(panel, "ds"), "prefab");
+        Transform field = Child<RectTransform>(tile.gameObject, "operate");
+        ((Component)GetField(tile, "needsDownloadImg")).transform.SetParent(field, false);
+        ((Component)GetField(tile, "downloadProgressImage")).transform.SetParent(Child<RectTransform>(field.gameObject, "progress"), false);
     }
 
     // The subtitle window's rows: the row prefab sits in a layout under the drawer, with its time fields.
