@@ -204,7 +204,7 @@ public class GaldaNixDrawer_Color : TalbevikCor.PropertyDrawer<GaldaNix_Color>
 		Color.RGBToHSV(baseColor, out _, out float s, out float b);
 		bool isWhite = s < 0.1 && b > 0.9;
 		this.pickerOutlineObj.gameObject.SetActive(isWhite);
-		if(updateValue&&allowCallback)base.reference.Value = this.Color;
+		if(updateValue&&allowCallback)base.reference.Value = new Color(baseColor.r, baseColor.g, baseColor.b, Color.a);
 	}
 
 	/// <summary>
