@@ -285,7 +285,28 @@ public static class VisionStart
         ColorPickerHistory history = Scene<ColorPickerHistory>("ColorPicker", canvas);
         Evravel.ColorPicker picker = Fill(history.gameObject.AddComponent<Evravel.ColorPicker>());
         picker.Xmax = picker.Ymax = 100;
+        ColorPickerParts(canvas);
         SetField(Scene<Editor3D_SunControl>("Editor3D_SunControl", canvas), "sun", MD_GlobalLighting.Light.MainLight);
+    }
+
+    // The colour pickers' parts that find their pieces themselves: a drag handle's graphic, the hue ring's handle
+    // (its first child), a channel slider's graphic and number input.
+    private static void ColorPickerParts(Transform canvas)
+    {
+        foreach (ColorPickerDragHandle handle in canvas.GetComponentsInChildren<ColorPickerDragHandle>(true))
+        {
+            handle.gameObject.AddComponent<Image>();
+            handle.XMax = handle.YMax = 100;
+        }
+        foreach (ColorPickerHDRHueProvider hue in canvas.GetComponentsInChildren<ColorPickerHDRHueProvider>(true))
+        {
+            Child<Image>(hue.gameObject, "handle").transform.SetAsFirstSibling();
+        }
+        foreach (ColorPickerHDRSlider channel in canvas.GetComponentsInChildren<ColorPickerHDRSlider>(true))
+        {
+            channel.gameObject.AddComponent<Image>();
+            Child<InputField>(channel.gameObject, "input");
+        }
     }
 
     // The subtitle window's rows: the row prefab sits in a layout under the drawer, with its time fields.
@@ -382,6 +403,11 @@ public static class VisionStart
             {
                 value = kind == typeof(string) ? "" : kind.IsArray ? Array.CreateInstance(kind.GetElementType(), 0) : Part(kind, field.Name, host, depth);
                 if (value != null) field.SetValue(target, value);
+            }
+            // an array the script sizes itself (the transform row's three fields a vector): a part for each entry
+            for (int i = 0; value is Array entries && i < entries.Length; i++)
+            {
+                if (entries.GetValue(i) == null) entries.SetValue(Part(kind.GetElementType(), field.Name + i, host, depth), i);
             }
             if (value != null && !(value is Object) && kind.IsClass && kind.Assembly == Own)
             {
