@@ -182,7 +182,7 @@ public class GaldaNixDrawer_Color : TalbevikCor.PropertyDrawer<GaldaNix_Color>
 	}
 
 	/// <summary>
-	/// Empty text on submit falls back to white.
+	/// Empty text on submit falls back to white; the row's colour takes it, keeping its alpha.
 	/// </summary>
 	private void SubmitHexColorString(string arg0)
 	{
@@ -192,6 +192,8 @@ public class GaldaNixDrawer_Color : TalbevikCor.PropertyDrawer<GaldaNix_Color>
 		}
 		
 		Color newColor = GetColorByHexString(arg0);
+		newColor.a = Color.a;
+		Color = newColor;
 		SetColor(newColor);
 		
 	}
