@@ -66,9 +66,6 @@ namespace Jobs11
                 VisionStart.SetUp();
                 Frames(90);
                 var panel = UnityEngine.Object.FindObjectOfType<DynamicPropertiesDrawer>();
-                var row = Row<GaldaNixDrawer_Transform>();
-                foreach (var vector in new[] { "position", "rotation", "scale" }) UiKit.Set(row, vector, new[] { Number(row), Number(row), Number(row) });
-                panel.AddPropertiesPrefab(new[] { Pair("transform", row), Pair("userrange", Slider(Row<GaldaNixDrawer_UserRange>())) });
                 File.WriteAllText(file, "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
                 NormalSceneObject3D model = null;
                 Vision.MovieDirector.Editor.Importer.ImportFile(file, m => model = m, "box", "obj");
@@ -88,37 +85,12 @@ namespace Jobs11
                 VisionStart.SetUp();
                 Frames(90);
                 var panel = UnityEngine.Object.FindObjectOfType<DynamicPropertiesDrawer>();
-                panel.AddPropertiesPrefab(new[] { Pair("range", Slider(Row<GaldaNixDrawer_Range>())) });
                 panel.SetOn();
                 Type((GaldaNixDrawer_NumberField)UiKit.Get(panel.GetComponentInChildren<GaldaNixDrawer_Range>(), "field"), "150");
                 Frames(2);
                 // 改动的钩子 (ReloadLightDetails) 从工程的值重设灯光
                 return error == null ? new[] { MD_GlobalLighting.Light.MainLight.intensity.ToString(), Vision.MovieDirector.Editor.Project.GlobalLighting.light.intensity.ToString() } : new[] { error };
             }
-
-            // a drawer prefab with its label, as the start's profile gives it
-            static T Row<T>() where T : TalbevikCor.PropertyDrawer
-            {
-                var row = UiKit.Add<T>(typeof(T).Name);
-                UiKit.Set(row, "FieldText", UiKit.Add<Text>("label", row.gameObject));
-                return row;
-            }
-
-            static T Slider<T>(T row) where T : TalbevikCor.PropertyDrawer
-            {
-                UiKit.Set(row, "field", Number(row));
-                UiKit.Set(row, "slider", UiKit.Add<Slider>("slider", row.gameObject));
-                return row;
-            }
-
-            static GaldaNixDrawer_NumberField Number(Component row)
-            {
-                var number = UiKit.Add<GaldaNixDrawer_NumberField>("number", row.gameObject);
-                UiKit.Set(number, "input", UiKit.Add<InputField>("input", number.gameObject));
-                return number;
-            }
-
-            static DynamicPropertiesDrawer.Pair Pair(string type, TalbevikCor.PropertyDrawer drawer) => new DynamicPropertiesDrawer.Pair { Type = type, Drawer = drawer };
 
             // typed into the number's input, then the edit ends
             static void Type(GaldaNixDrawer_NumberField number, string text)
