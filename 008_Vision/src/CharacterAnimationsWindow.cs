@@ -319,7 +319,7 @@ public class CharacterAnimationsWindow : IVisionWindow
         Toggle newGroup = Instantiate(groupFilterPrefab, groupFilterPrefab.transform.parent);
         newGroup.onValueChanged.AddListener(invokeGroupIfact);
         newGroup.name = group;
-        newGroup.transform.GetComponentInChildren<Text>().text = group;
+        newGroup.transform.GetComponentInChildren<Text>(true).text = group;
         newGroup.gameObject.SetActive(true);
         return newGroup;
     }

@@ -372,6 +372,7 @@ public class CharacterBehaviour : AnimatableSceneObjectBehaviour {
         // Animation states are reloaded before setDataSource, so the motion module's Init sees the
         // states of the new bundle.
         animCtrl.ReloadAnimatoinStates(reference);
+        Motions = (reference.animationInfos ?? new List<AnimationStateInfo>()).Select(s => s.condition).ToArray();
         setDataSource(reference.CharacterData);
     }
 
