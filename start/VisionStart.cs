@@ -134,6 +134,7 @@ public static class VisionStart
         Create<ContentEditor>("[Content Editor]", (content, host) =>
         {
             content.gui = Child<ContentEditorGUI>(host, "gui");
+            content.gui.gameObject.AddComponent<RectTransform>();
             SetField(content.gui, "handleL", Child<RectTransform>(content.gui.gameObject, "handleL").gameObject);
             SetField(content.gui, "handleR", Child<RectTransform>(content.gui.gameObject, "handleR").gameObject);
         });
@@ -165,6 +166,7 @@ public static class VisionStart
         TimelineGUIManager timelines = Scene<TimelineGUIManager>("[Timelines]");
         SetField(timelines, "Prefabs", Rows(timelines.transform, ("TimelineCharacter", typeof(TimelineCharacter)),
             ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer))));
+        CharacterTracks(timelines.GetComponentInChildren<TimelineCharacter>(true));
         Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform);
         Scene<PlayerButton>("[Player Buttons]");
         new GameObject("[View Controller]").AddComponent<ViewController>();
@@ -196,6 +198,21 @@ public static class VisionStart
             entries.SetValue(pair, i);
         }
         return entries;
+    }
+
+    // The character row's tracks, each with its clip prefab, and its emotion track with the emotion clip prefab.
+    private static void CharacterTracks(TimelineCharacter row)
+    {
+        SetField(row, "blinks", Scene<TimelineCharacter_MotionsBlink>("blinks", row.transform));
+        foreach ((string track, Type clip) in new[] { ("main", typeof(TimelineCharacter_MainClip)), ("motion", typeof(TimelineCharacter_MotionsClip)),
+            ("motion_sec", typeof(TimelineCharacter_MotionSecondClip)), ("trans", typeof(TimelineCharacter_TransformsClip)),
+            ("dialog", typeof(TimelineCharacter_DialogClip)), ("blinks", typeof(TimelineCharacter_MotionsBlinkClip)) })
+        {
+            Component part = (Component)GetField(row, track);
+            Component prefab = (Component)Part(clip, "clip", part.gameObject, 1);
+            Child<Text>(prefab.gameObject, "label");
+            SetField(GetField(part, "ds"), "prefab", prefab);
+        }
     }
 
     // The editor UI scene (loaded additively): the view rect, the side panels and the main properties panel; no layout.
@@ -242,6 +259,7 @@ public static class VisionStart
         mp4.isOn = true;
         SetField(format, "formats", new[] { new VideoOutputWindowFormatProvider.formatToggle(VideoFormat.Mp4) { toggle = mp4 } });
         CreateSubtitleRows(canvas);
+        CreateAnimationsWindow(canvas);
         // the resource panels, each shown when its tab is chosen
         foreach (Type panel in new[] { typeof(ResourcesPanel3DObjects), typeof(ResourcesPanelSkybox), typeof(ResourcesPanelAssetsProvider) })
         {
@@ -286,6 +304,15 @@ public static class VisionStart
         Evravel.ColorPicker picker = Fill(history.gameObject.AddComponent<Evravel.ColorPicker>());
         picker.Xmax = picker.Ymax = 100;
         SetField(Scene<Editor3D_SunControl>("Editor3D_SunControl", canvas), "sun", MD_GlobalLighting.Light.MainLight);
+    }
+
+    // The character animations window: its group filter's label, and the preview that renders the character.
+    private static void CreateAnimationsWindow(Transform canvas)
+    {
+        CharacterAnimationsWindow window = (CharacterAnimationsWindow)Part(typeof(CharacterAnimationsWindow), nameof(CharacterAnimationsWindow), canvas.gameObject, 0);
+        Child<Text>(((Toggle)GetField(window, "groupFilterPrefab")).gameObject, "label");
+        VisionRuntimePreview preview = Scene<VisionRuntimePreview>("[Runtime Preview]", canvas);
+        SetField(preview, "renderCamera", Child<Camera>(preview.gameObject, "camera"));
     }
 
     // The subtitle window's rows: the row prefab sits in a layout under the drawer, with its time fields.
@@ -443,7 +470,7 @@ public static class VisionStart
         CanvasLayerSelectorRectangleGui resize = Asset<CanvasLayerSelectorRectangleGui>("ResizeRectangle");
         Fill(resize.gameObject.AddComponent<CanvasLayerRectangle>());
         SetField(config, "Prefabs", new Component[] { Asset<VisionImageBehaviour>("VisionImage"), resize });
-        GameObject dialog = Prefab("role_dialog_def", typeof(DialogRoleText), typeof(DialogStyleTMPro));
+        GameObject dialog = Prefab("role_dialog_def", typeof(RectTransform), typeof(DialogRoleText), typeof(DialogStyleTMPro));
         Fill(dialog.GetComponent<DialogRoleText>()).Style = Fill(dialog.GetComponent<DialogStyleTMPro>());
         SetField(config, "NamedPrefabs", new[] { dialog, Prefab("visibleCameraModule") });
         CanvasLayerBuiltInMap canvasLayers = Named(ScriptableObject.CreateInstance<CanvasLayerBuiltInMap>(), "canvaslayerprefabs");
@@ -470,6 +497,7 @@ public static class VisionStart
             Asset<TextToSpeechWindow>("TTSWindow").gameObject, Asset<TTSMixingTaskPanel>("ttsMixing").gameObject,
             Asset<EvravelLoginWindow>("LoginWindow").gameObject, Asset<EvravelPurchaseWindow>("PurchaseWindow").gameObject,
             Asset<UpdateCheckWindow>("UpgradeWindow").gameObject, notifications,
+            Named(ScriptableObject.CreateInstance<ColorProfile>(), "_cpf_01"),
         });
         return config;
     }
