@@ -220,7 +220,7 @@ public static class VisionStart
     {
         new GameObject("[Scene Rect]").AddComponent<SceneMainRectToCamera>();
         new GameObject("[Scene View Port]").AddComponent<SceneViewPortController>();
-        new GameObject("[Mask 3D]", typeof(RectTransform)).AddComponent<VisionMaskGraphic3D>();
+        CreateMask3D();
         new GameObject("[2D Editor Rect]", typeof(RectTransform)).AddComponent<SingleInstance2DEditorEditorRect>();
         CreateCameraFlagPanel();
         CreateMainMenu();
@@ -248,11 +248,12 @@ public static class VisionStart
         foreach (Type window in new[]
         {
             typeof(VisionModelImportor), typeof(backgroundMusicList), typeof(backgroundMusicSetting), typeof(VideoOutputWindow), typeof(VideoOutputProgressWindow), typeof(SubtitleEditorWindow),
-            typeof(VAeditorFontEnumerator), typeof(VAeditorFontSelector), typeof(ColorPickerHDR),
+            typeof(VAeditorFontEnumerator), typeof(VAeditorFontSelector),
         })
         {
             Part(window, window.Name, canvas.gameObject, 0);
         }
+        PartsFirst<ColorPickerHDR>(canvas);
         // the output window's format toggles: mp4, on
         Component format = (Component)GetField(canvas.GetComponentInChildren<VideoOutputWindow>(), "format");
         Toggle mp4 = Child<Toggle>(format.gameObject, "mp4");
@@ -355,6 +356,40 @@ public static class VisionStart
         Fill(row);
     }
 
+    // A window that hides itself when it starts, and uses its parts when shown again: its parts (the code's own
+    // scripts) start first, as in the scene.
+    private static T PartsFirst<T>(Transform parent) where T : Component
+    {
+        GameObject host = new GameObject(typeof(T).Name, typeof(RectTransform));
+        host.transform.SetParent(parent, false);
+        var parts = new Dictionary<FieldInfo, object>();
+        foreach (FieldInfo field in typeof(T).GetFields(Serialized))
+        {
+            if (field.FieldType.Assembly == Own && typeof(Component).IsAssignableFrom(field.FieldType))
+            {
+                parts[field] = Part(field.FieldType, field.Name, host, 1);
+            }
+        }
+        T window = host.AddComponent<T>();
+        foreach (KeyValuePair<FieldInfo, object> part in parts)
+        {
+            part.Key.SetValue(window, part.Value);
+        }
+        return Fill(window);
+    }
+
+    // The 3D view's mask: a clear image over the screen on a canvas of its own, so the pointer's hover and presses
+    // over the view reach it.
+    private static void CreateMask3D()
+    {
+        GameObject mask = new GameObject("[Mask 3D]", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
+        mask.AddComponent<Image>().color = new Color(0, 0, 0, 0);
+        RectTransform rect = (RectTransform)mask.transform;
+        rect.pivot = Vector2.zero;
+        rect.sizeDelta = new Vector2(Screen.width, Screen.height);
+        mask.AddComponent<VisionMaskGraphic3D>();
+    }
+
     // The camera flag panel: preview image, field-of-view and angle inputs and sliders, mode buttons.
     private static void CreateCameraFlagPanel()
     {
@@ -370,11 +405,19 @@ public static class VisionStart
             SetField(panel, "no_previewImage", Child<RectTransform>(host, "no preview").gameObject);
             SetField(panel, "fovInput", Child<InputField>(host, "fov"));
             SetField(panel, "angleInput", Child<InputField>(host, "angle"));
-            SetField(panel, "fovSlider", Child<Slider>(host, "fov slider"));
-            SetField(panel, "angleSlider", Child<Slider>(host, "angle slider"));
+            SetField(panel, "fovSlider", Range(Child<Slider>(host, "fov slider"), 20, 120));
+            SetField(panel, "angleSlider", Range(Child<Slider>(host, "angle slider"), -90, 90));
             SetField(panel, "restore", Child<Button>(host, "restore"));
             SetField(panel, "container", Child<RectTransform>(host, "container"));
         });
+    }
+
+    // A slider's range as the scene sets it.
+    private static Slider Range(Slider slider, float min, float max)
+    {
+        slider.minValue = min;
+        slider.maxValue = max;
+        return slider;
     }
 
     // The editor's main menu on a canvas of its own: the top menus' button (one copy each) and the popup menu

@@ -5,11 +5,12 @@ using Xunit;
 public partial class StartTests
 {
     // The properties panel's colour row (the start's drawer): its pick button opens the started picker, whose colour
-    // goes to the row; closing the picker records it in the history; a hex typed into the row sets the colour.
+    // goes to the row; closing the picker records it in the history; a hex typed into the row sets the colour; a click
+    // on an HDR colour block opens the HDR picker.
     [Fact]
     public void AColourRowTakesThePickersColourAndATypedHex()
     {
-        Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "RGBA(0.000, 1.000, 0.000, 1.000)", "history True", "RGBA(1.000, 1.000, 0.000, 1.000)" },
+        Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "RGBA(0.000, 1.000, 0.000, 1.000)", "history True", "RGBA(1.000, 1.000, 0.000, 1.000)", "HDR picker open" },
             InOwnDomain<StartProbe>(probe => probe.PickColour()));
     }
 
@@ -36,6 +37,11 @@ public partial class StartTests
             hex.text = "ff0";
             hex.onEndEdit.Invoke(hex.text);
             seen.Add(colour.Value.ToString());
+            var block = new GameObject("block", typeof(RectTransform)).AddComponent<HDRColorBlock>();
+            block.transform.SetParent(panel.transform, false);
+            block.OnPointerClick(UiKit.Pointer());
+            Frames(2);
+            if (Object.FindObjectOfType<ColorPickerHDR>()) seen.Add("HDR picker open");
             return Frames(2) ? seen.ToArray() : new[] { error };
         }
     }

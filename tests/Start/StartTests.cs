@@ -20,7 +20,7 @@ public partial class StartTests
     [Fact]
     public void TheStartedEditorHoldsWhatTheJobsLookUp()
     {
-        Assert.Equal(new[] { "flags 2", "color drawer", "login window", "layer editor" }, InOwnDomain<StartProbe>(probe => probe.LookUps()));
+        Assert.Equal(new[] { "flags 2", "color drawer", "login window", "wheel zooms", "layer editor" }, InOwnDomain<StartProbe>(probe => probe.LookUps()));
     }
 
     // A saved project opens through the project loader's scene, which loads the editor again; the old
@@ -97,8 +97,14 @@ public partial class StartTests
             var found = new List<string> { "flags " + UnityEngine.Object.FindObjectsOfType<Timeline_CameraFlag2>().Length };
             if (UiKit.Call(typeof(DynamicPropertiesDrawer), "GetDrawerPrefab", "color") is GaldaNixDrawer_Color) found.Add("color drawer");
             if (VisionGlobalCanvas.LoginWindow != null) found.Add("login window");
-            UiKit.Call(UiKit.Type("CanvasLayerUtil"), "ActiveCreator", "");
+            // the wheel over the 3D view (its mask has the pointer) moves the camera
             Input.mousePosition = SceneMainRectToCamera.RectPosition + SceneMainRectToCamera.RectSize / 2;
+            Vector3 before = Camera.main.transform.position;
+            Input.SetAxis("Mouse ScrollWheel", 0.5f);
+            Frames(2);
+            Input.SetAxis("Mouse ScrollWheel", 0);
+            if (Camera.main.transform.position != before) found.Add("wheel zooms");
+            UiKit.Call(UiKit.Type("CanvasLayerUtil"), "ActiveCreator", "");
             Input.SetMouseButton(0, true);
             Frames(1);
             Input.SetMouseButton(0, false);
