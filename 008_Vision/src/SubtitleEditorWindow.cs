@@ -47,7 +47,7 @@ public partial class SubtitleEditorWindow : IVisionWindow {
         layout.ForceUpdateImmediately();
     }
     internal static void SetDirty() {
-        I?.refresh();
+        if (I) I.refresh();
     }
 
     internal static void Error(string v) {
