@@ -62,7 +62,7 @@ public static class VisionStart
         Resources.Put("Prefabs/naviPathAgent", Prefab("naviPathAgent", typeof(w2sRoleNavPointAgent)));
         Resources.Put("Prefabs/RotateAgentEndPoint", Prefab("RotateAgentEndPoint", typeof(w2sRoleNavPointAgentSelfRotate)));
         Resources.Put("Config/Hotkey", ScriptableObject.CreateInstance<HotkeyConfig>());
-        Resources.Put("Fonts/System/NotoSansCJKsc-Regular SDF", ScriptableObject.CreateInstance<TMPro.TMP_FontAsset>());
+        Resources.Put("Fonts/System/NotoSansCJKsc-Regular SDF", TMPro.TMP_FontAsset.CreateFontAsset(new Font("NotoSansCJKsc-Regular")));
         SceneManager.sceneLoaded += OnSceneLoaded;
         SceneManager.LoadScene("m02-home");
     }
@@ -166,6 +166,7 @@ public static class VisionStart
         SetField(timelines, "Prefabs", Rows(timelines.transform, ("TimelineCharacter", typeof(TimelineCharacter)),
             ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer))));
         Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform);
+        CreateSubtitleTimeline(timelines.transform);
         Scene<PlayerButton>("[Player Buttons]");
         new GameObject("[View Controller]").AddComponent<ViewController>();
         CursorGraphic cursor = Scene<CursorGraphic>("[Cursor]");
@@ -179,6 +180,14 @@ public static class VisionStart
         Scene<SingleInstanceSpriteHolder>("[Sprites]");
         Scene<FunctionButtons>("[Function Buttons]");
         SetField(Fill(camera.AddComponent<VisionVideoCapturePro>()), "_cameras", new[] { new RendererCamera { camera = camera.GetComponent<Camera>() } });
+    }
+
+    // The subtitle track: its row background and the lock in its header.
+    private static void CreateSubtitleTimeline(Transform timelines)
+    {
+        Timeline_Subtitle track = Scene<Timeline_Subtitle>("[Subtitle Timeline]", timelines);
+        Fill(track.gameObject.AddComponent<TimelineGUIBackground>());
+        Child<Image>(Child<RectTransform>(track.gameObject, "Header").gameObject, "Lock");
     }
 
     // The timeline rows' prefabs, each named by the row it makes, kept under the timelines (the manager hides them).

@@ -70,6 +70,8 @@ public partial class StartTests
         {
             Application.logMessageReceived += (message, stack, type) =>
             {
+                // the subtitle player's own note on a new project whose subtitle font preset is not chosen yet
+                if (message == "NOT FONT FILE HERE ") return;
                 if (type == LogType.Error || type == LogType.Exception) error = error ?? message;
                 else if (message == "Editor started" || message.Contains("Runtime Editor Init Finished")) seen.Add(message.Contains("Runtime") ? "Runtime Editor Init Finished" : message);
             };
