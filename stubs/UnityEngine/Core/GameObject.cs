@@ -292,6 +292,8 @@ namespace UnityEngine
 
         internal override void DestroyCore()
         {
+            // as in Unity, a script is disabled while the children it holds are still there
+            if (activeInHierarchy) foreach (var c in m_Components.ToArray().Reverse()) (c as MonoBehaviour)?.CallDisable();
             foreach (var child in transform.m_Children.ToArray())
                 DestroyNow(child.gameObject);
             bool active = activeInHierarchy;
