@@ -251,6 +251,7 @@ public static class VisionStart
         mp4.isOn = true;
         SetField(format, "formats", new[] { new VideoOutputWindowFormatProvider.formatToggle(VideoFormat.Mp4) { toggle = mp4 } });
         CreateSubtitleRows(canvas);
+        CreateBgmListRow(canvas);
         // the resource panels, each shown when its tab is chosen
         foreach (Type panel in new[] { typeof(ResourcesPanel3DObjects), typeof(ResourcesPanelSkybox), typeof(ResourcesPanelAssetsProvider) })
         {
@@ -304,6 +305,17 @@ public static class VisionStart
         Component row = (Component)GetField(drawer, "prefab");
         row.transform.SetParent(Scene<GridLayoutCustom>("layout", row.transform.parent).transform, false);
         Fill(row);
+    }
+
+    // The background-music list's row: its action buttons share the container that the row shows on hover.
+    private static void CreateBgmListRow(Transform canvas)
+    {
+        Component row = (Component)GetField(canvas.GetComponentInChildren<backgroundMusicList>(true), "prefab");
+        Transform buttons = Child<RectTransform>(row.gameObject, "buttons");
+        foreach (string button in new[] { "export", "play", "pause", "setting", "delete" })
+        {
+            ((Component)GetField(row, button)).transform.SetParent(buttons, false);
+        }
     }
 
     // The camera flag panel: preview image, field-of-view and angle inputs and sliders, mode buttons.
