@@ -62,7 +62,7 @@ public static class VisionStart
         Resources.Put("Prefabs/naviPathAgent", Prefab("naviPathAgent", typeof(w2sRoleNavPointAgent)));
         Resources.Put("Prefabs/RotateAgentEndPoint", Prefab("RotateAgentEndPoint", typeof(w2sRoleNavPointAgentSelfRotate)));
         Resources.Put("Config/Hotkey", ScriptableObject.CreateInstance<HotkeyConfig>());
-        Resources.Put("Fonts/System/NotoSansCJKsc-Regular SDF", ScriptableObject.CreateInstance<TMPro.TMP_FontAsset>());
+        Resources.Put("Fonts/System/NotoSansCJKsc-Regular SDF", TMPro.TMP_FontAsset.CreateFontAsset(new Font("NotoSansCJKsc-Regular")));
         SceneManager.sceneLoaded += OnSceneLoaded;
         SceneManager.LoadScene("m02-home");
     }
@@ -168,6 +168,7 @@ public static class VisionStart
             ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer))));
         CharacterTracks(timelines.GetComponentInChildren<TimelineCharacter>(true));
         Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform);
+        CreateSubtitleTimeline(timelines.transform);
         Scene<PlayerButton>("[Player Buttons]");
         new GameObject("[View Controller]").AddComponent<ViewController>();
         CursorGraphic cursor = Scene<CursorGraphic>("[Cursor]");
@@ -181,6 +182,14 @@ public static class VisionStart
         Scene<SingleInstanceSpriteHolder>("[Sprites]");
         Scene<FunctionButtons>("[Function Buttons]");
         SetField(Fill(camera.AddComponent<VisionVideoCapturePro>()), "_cameras", new[] { new RendererCamera { camera = camera.GetComponent<Camera>() } });
+    }
+
+    // The subtitle track: its row background and the lock in its header.
+    private static void CreateSubtitleTimeline(Transform timelines)
+    {
+        Timeline_Subtitle track = Scene<Timeline_Subtitle>("[Subtitle Timeline]", timelines);
+        Fill(track.gameObject.AddComponent<TimelineGUIBackground>());
+        Child<Image>(Child<RectTransform>(track.gameObject, "Header").gameObject, "Lock");
     }
 
     // The timeline rows' prefabs, each named by the row it makes, kept under the timelines (the manager hides them).
@@ -261,6 +270,7 @@ public static class VisionStart
         SetField(format, "formats", new[] { new VideoOutputWindowFormatProvider.formatToggle(VideoFormat.Mp4) { toggle = mp4 } });
         CreateSubtitleRows(canvas);
         CreateAnimationsWindow(canvas);
+        CreateBgmListRow(canvas);
         // the resource panels, each shown when its tab is chosen
         foreach (Type panel in new[] { typeof(ResourcesPanel3DObjects), typeof(ResourcesPanelSkybox), typeof(ResourcesPanelAssetsProvider) })
         {
@@ -388,6 +398,17 @@ public static class VisionStart
         rect.pivot = Vector2.zero;
         rect.sizeDelta = new Vector2(Screen.width, Screen.height);
         mask.AddComponent<VisionMaskGraphic3D>();
+    }
+
+    // The background-music list's row: its action buttons share the container that the row shows on hover.
+    private static void CreateBgmListRow(Transform canvas)
+    {
+        Component row = (Component)GetField(canvas.GetComponentInChildren<backgroundMusicList>(true), "prefab");
+        Transform buttons = Child<RectTransform>(row.gameObject, "buttons");
+        foreach (string button in new[] { "export", "play", "pause", "setting", "delete" })
+        {
+            ((Component)GetField(row, button)).transform.SetParent(buttons, false);
+        }
     }
 
     // The camera flag panel: preview image, field-of-view and angle inputs and sliders, mode buttons.
