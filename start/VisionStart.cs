@@ -32,6 +32,15 @@ public static class VisionStart
     {
         // the program's folder: the code reads and writes Data_RT/, Managed/, Temp/ and Logs/ relative to it
         Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+        // the maker's servers: the stand-ins on this machine (stubs/Servers) unless a setting names others
+        foreach (var (variable, address) in new[] { (ServerAddress.ResourceVariable, "http://127.0.0.1:8081/"),
+            (ServerAddress.UpdateVariable, "http://127.0.0.1:8081/"), ("EVRAVEL_TTS_SERVER", "http://127.0.0.1:8082/") })
+        {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(variable)))
+            {
+                Environment.SetEnvironmentVariable(variable, address);
+            }
+        }
         SetUp();
         bool quit = false;
         Application.quitting += () => quit = true;
