@@ -146,6 +146,15 @@ public static class VisionStart
             content.gui.gameObject.AddComponent<RectTransform>();
             SetField(content.gui, "handleL", Child<RectTransform>(content.gui.gameObject, "handleL").gameObject);
             SetField(content.gui, "handleR", Child<RectTransform>(content.gui.gameObject, "handleR").gameObject);
+            // the move part under the side handles, each a graphic marked with what a drag on it does
+            Child<RectTransform>(content.gui.gameObject, "center").SetAsFirstSibling();
+            foreach ((string part, ContentEditorGUIHandles.ContentEditorGUIHandle flag) in new[] { ("center", ContentEditorGUIHandles.ContentEditorGUIHandle.Center),
+                ("handleL", ContentEditorGUIHandles.ContentEditorGUIHandle.Left), ("handleR", ContentEditorGUIHandles.ContentEditorGUIHandle.Right) })
+            {
+                GameObject handle = content.gui.transform.Find(part).gameObject;
+                handle.AddComponent<Image>();
+                handle.AddComponent<ContentEditorGUIHandles>().flag = flag;
+            }
         });
         Create<PathPreview>("[Path Preview]", (preview, host) =>
         {
@@ -176,7 +185,10 @@ public static class VisionStart
         SetField(timelines, "Prefabs", Rows(timelines.transform, ("TimelineCharacter", typeof(TimelineCharacter)),
             ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer))));
         CharacterTracks(timelines.GetComponentInChildren<TimelineCharacter>(true));
-        Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform);
+        Timeline_CanvasGraphic graphicRow = (Timeline_CanvasGraphic)GetField(Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform), "prefab");
+        ((Component)GetField(graphicRow, "titleField")).gameObject.AddComponent<PopupTipsTextFollow>();
+        LayerBar((Component)GetField(graphicRow, "animInfo"));
+        LayerBar((Component)GetField(timelines.GetComponentInChildren<Timeline_Canvaslayer>(true), "animInfo"));
         CreateSubtitleTimeline(timelines.transform);
         Scene<PlayerButton>("[Player Buttons]");
         new GameObject("[View Controller]").AddComponent<ViewController>();
@@ -186,11 +198,28 @@ public static class VisionStart
             Child<RectTransform>(cursor.gameObject, name);
         }
         Scene<VisionModelDeployer>("[Model Deployer]");
-        Scene<VisionCanvasScaler>("[Canvas Scaler]").gameObject.AddComponent<Canvas>();
+        VisionCanvasScaler scaler = Scene<VisionCanvasScaler>("[Canvas Scaler]");
+        // a screen-space canvas, the screen's size
+        ((RectTransform)scaler.gameObject.AddComponent<Canvas>().transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+        // the layer editor's frame, over the view as the layer is laid out
+        ((RectTransform)GetField(scaler, "target")).sizeDelta = new Vector2(1920, 1080);
         Scene<DownloaderGUI>("[Downloads]");
         Scene<SingleInstanceSpriteHolder>("[Sprites]");
         Scene<FunctionButtons>("[Function Buttons]");
         SetField(Fill(camera.AddComponent<VisionVideoCapturePro>()), "_cameras", new[] { new RendererCamera { camera = camera.GetComponent<Camera>() } });
+    }
+
+    // A canvas-layer row's bar: its drag handles, each a graphic tagged with the part it drags.
+    private static void LayerBar(Component bar)
+    {
+        CanvasLayerTimelineEditorHandle handle = Fill(bar.gameObject.AddComponent<CanvasLayerTimelineEditorHandle>());
+        foreach ((string part, TimelineGraphicTag tag) in new[] { ("A", TimelineGraphicTag.AAA), ("B", TimelineGraphicTag.BBB), ("C", TimelineGraphicTag.CCC),
+            ("D", TimelineGraphicTag.DDD), ("aa", TimelineGraphicTag.aaa), ("bb", TimelineGraphicTag.bbb), ("main", TimelineGraphicTag.Body) })
+        {
+            CanvasLayerTimelineEditorHandleGUI gui = (CanvasLayerTimelineEditorHandleGUI)GetField(handle, part);
+            gui.pointerTag = tag;
+            gui.gameObject.AddComponent<Image>();
+        }
     }
 
     // The subtitle track: its row background and the lock in its header.
@@ -578,6 +607,14 @@ public static class VisionStart
         // the layer editor keeps the resize rectangle's CanvasLayerRectangle
         CanvasLayerSelectorRectangleGui resize = Asset<CanvasLayerSelectorRectangleGui>("ResizeRectangle");
         Fill(resize.gameObject.AddComponent<CanvasLayerRectangle>());
+        // its handles: a corner that resizes, one that rotates
+        foreach (EdgeHandleType handle in new[] { EdgeHandleType.resize, EdgeHandleType.rotate })
+        {
+            CanvasLayerRectanglePivot pivot = Scene<CanvasLayerRectanglePivot>(handle.ToString(), resize.transform);
+            pivot.Handle = handle;
+            pivot.RepresentPivot = Vector2.one;
+            pivot.gameObject.AddComponent<Image>();
+        }
         SetField(config, "Prefabs", new Component[] { Asset<VisionImageBehaviour>("VisionImage"), resize });
         GameObject dialog = Prefab("role_dialog_def", typeof(RectTransform), typeof(DialogRoleText), typeof(DialogStyleTMPro));
         Fill(dialog.GetComponent<DialogRoleText>()).Style = Fill(dialog.GetComponent<DialogStyleTMPro>());
@@ -585,6 +622,8 @@ public static class VisionStart
         CanvasLayerBuiltInMap canvasLayers = Named(ScriptableObject.CreateInstance<CanvasLayerBuiltInMap>(), "canvaslayerprefabs");
         canvasLayers.fallback = Asset<CanvasLayerCustom>("CanvasLayerCustom");
         SetField(canvasLayers.fallback, "m_canvas", Child<RectTransform>(canvasLayers.fallback.gameObject, "canvas").gameObject.AddComponent<Canvas>());
+        // laid out at the program's output size
+        ((RectTransform)canvasLayers.fallback.canvas.transform).sizeDelta = new Vector2(1920, 1080);
         EditorViewProfile views = Named(ScriptableObject.CreateInstance<EditorViewProfile>(), "RuntimeEditorView");
         views.Views = new[]
         {
