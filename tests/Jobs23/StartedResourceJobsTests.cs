@@ -33,7 +33,7 @@ public class StartedResourceJobsTests
                 Directory.CreateDirectory(Path.Combine(server.Folder, "fsv.image", Path.GetDirectoryName(name)));
                 using (var picture = new System.Drawing.Bitmap(width, height)) picture.Save(Path.Combine(server.Folder, "fsv.image", name + ".png"));
             }
-            Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "椅子 200x150", "男孩 120x80" }, StartTests.InOwnDomain<StartTests.StartProbe>(probe => probe.PlaceImages()));
+            Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "椅子 200x150", "男孩 120x80", "moved (40.00, 20.00)" }, StartTests.InOwnDomain<StartTests.StartProbe>(probe => probe.PlaceImages()));
         }
     }
 
@@ -98,17 +98,16 @@ public partial class StartTests
         {
             VisionStart.SetUp();
             Frames(90);
-            // a 900x600 layer being edited
-            var layer = new GameObject("layer", typeof(RectTransform)).AddComponent<CanvasLayerCustom>();
-            ((RectTransform)layer.transform).sizeDelta = new Vector2(900, 600);
-            UiKit.Set(layer, "m_canvas", layer.gameObject.AddComponent<Canvas>());
-            UiKit.Set(layer, "myTexts", new VisionTextBehaviour[0]);
-            UiKit.Set(layer, "myImages", new VisionImageBehaviour[0]);
-            layer.PrecheckComponents();
-            UiKit.Set(UiKit.Get(typeof(CanvasLayerEditor), "Instance"), "activeCanvas", layer);
-            var row = UiKit.Add<Timeline_Canvaslayer>("layer row");
-            row.gameObject.SetActive(false);
-            UiKit.Set(layer, "referenceTimeline", row);
+            // a layer created with a click in the view, selected and opened in the layer editor
+            UiKit.Call(UiKit.Type("CanvasLayerUtil"), "ActiveCreator", "");
+            Input.SetMouseButton(0, true);
+            Frames(1);
+            Input.SetMouseButton(0, false);
+            Frames(5);
+            var layer = Object.FindObjectOfType<CanvasLayerCustom>();
+            VAEditor.Select(layer.gameObject);
+            Frames(2);
+            UiKit.Call(UiKit.Get(typeof(CanvasLayerEditor), "Instance"), "Active", layer);
             // the editor UI's image panel, its tab chosen: the library's list, an item for each
             var panel = GameObject.Find("[Editor Canvas]").GetComponentInChildren<ResourcesPanelAssetsProvider>(true);
             panel.gameObject.SetActive(true);
@@ -120,6 +119,13 @@ public partial class StartTests
             Until(() => layer.GetComponentsInChildren<VisionImageBehaviour>(true).Length == 2);
             foreach (var placed in layer.GetComponentsInChildren<VisionImageBehaviour>(true).Select(i => i.referenceClip.data).OrderBy(d => d.Name, StringComparer.Ordinal))
                 seen.Add(placed.Name + " " + placed.Size.x + "x" + placed.Size.y);
+            // a drag on an image moves it
+            var image = layer.GetComponentInChildren<VisionImageBehaviour>();
+            var drag = new PointerEventData(EventSystem.current) { pressPosition = new Vector2(400, 300), position = new Vector2(440, 320) };
+            image.OnBeginDrag(drag);
+            image.OnDrag(drag);
+            image.OnEndDrag(drag);
+            seen.Add("moved " + image.Rect.anchoredPosition);
             return error == null ? seen.ToArray() : new[] { error };
         }
 

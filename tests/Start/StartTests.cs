@@ -72,6 +72,8 @@ public partial class StartTests
             {
                 // the subtitle player's own note on a new project whose subtitle font preset is not chosen yet
                 if (message == "NOT FONT FILE HERE ") return;
+                // the layer editor's note when a drag selects the dragged image
+                if (message == "请勿使用此方式执行内容选择") return;
                 if (type == LogType.Error || type == LogType.Exception) error = error ?? message;
                 else if (message == "Editor started" || message.Contains("Runtime Editor Init Finished")) seen.Add(message.Contains("Runtime") ? "Runtime Editor Init Finished" : message);
             };
