@@ -98,16 +98,7 @@ public partial class StartTests
         {
             VisionStart.SetUp();
             Frames(90);
-            // a layer created with a click in the view, selected and opened in the layer editor
-            UiKit.Call(UiKit.Type("CanvasLayerUtil"), "ActiveCreator", "");
-            Input.SetMouseButton(0, true);
-            Frames(1);
-            Input.SetMouseButton(0, false);
-            Frames(5);
-            var layer = Object.FindObjectOfType<CanvasLayerCustom>();
-            VAEditor.Select(layer.gameObject);
-            Frames(2);
-            UiKit.Call(UiKit.Get(typeof(CanvasLayerEditor), "Instance"), "Active", layer);
+            var layer = EditNewLayer();
             // the editor UI's image panel, its tab chosen: the library's list, an item for each
             var panel = GameObject.Find("[Editor Canvas]").GetComponentInChildren<ResourcesPanelAssetsProvider>(true);
             panel.gameObject.SetActive(true);

@@ -108,6 +108,14 @@ public partial class StartTests
             Frames(2);
             Input.SetAxis("Mouse ScrollWheel", 0);
             if (Camera.main.transform.position != before) found.Add("wheel zooms");
+            EditNewLayer();
+            if (CanvasLayerEditor.ActiveCanvas != null) found.Add("layer editor");
+            return Frames(5) ? found.ToArray() : new[] { error };
+        }
+
+        // a canvas layer created with a click in the view, selected and opened in the layer editor
+        protected CanvasLayerCustom EditNewLayer()
+        {
             UiKit.Call(UiKit.Type("CanvasLayerUtil"), "ActiveCreator", "");
             Input.SetMouseButton(0, true);
             Frames(1);
@@ -117,8 +125,7 @@ public partial class StartTests
             VAEditor.Select(layer.gameObject);
             Frames(2);
             UiKit.Call(UiKit.Get(typeof(CanvasLayerEditor), "Instance"), "Active", layer);
-            if (CanvasLayerEditor.ActiveCanvas != null) found.Add("layer editor");
-            return Frames(5) ? found.ToArray() : new[] { error };
+            return layer;
         }
 
         public string[] OpenProject(string file)
