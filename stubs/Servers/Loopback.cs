@@ -1,6 +1,7 @@
 // Part of the stand-in servers under stubs/Servers (compiled into each): starts an HttpListener on 127.0.0.1
 // and answers its requests.
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -9,6 +10,18 @@ namespace StandInServers
 {
     internal static class Loopback
     {
+        /// <summary>A stand-in program's arguments: its folder, which must exist (else the usage, and exit 2), then the
+        /// port (none: 0, a free one).</summary>
+        public static (string Folder, int Port) Arguments(string[] args, string usage)
+        {
+            if (args.Length < 1 || !Directory.Exists(args[0]))
+            {
+                Console.Error.WriteLine("usage: " + usage);
+                Environment.Exit(2);
+            }
+            return (args[0], args.Length > 1 ? int.Parse(args[1]) : 0);
+        }
+
         /// <summary>Starts the listener on 127.0.0.1 at the port (0: a free one) and gives its address, ending in "/".</summary>
         public static string Listen(HttpListener listener, int port)
         {

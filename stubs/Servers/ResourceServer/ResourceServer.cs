@@ -43,12 +43,8 @@ namespace VisionServer
 
         public static void Main(string[] args)
         {
-            if (args.Length < 1 || !Directory.Exists(args[0]))
-            {
-                Console.Error.WriteLine("usage: ResourceServer.exe <folder> [port]");
-                Environment.Exit(2);
-            }
-            var server = new ResourceServer(args[0], args.Length > 1 ? int.Parse(args[1]) : 0);
+            var (folder, port) = Loopback.Arguments(args, "ResourceServer.exe <folder> [port]");
+            var server = new ResourceServer(folder, port);
             Console.WriteLine("resource stand-in at " + server.Address + " serving " + server.root);
             Thread.Sleep(Timeout.Infinite);
         }

@@ -50,17 +50,13 @@ namespace EvravelServer
 
         public static void Main(string[] args)
         {
-            if (args.Length < 1 || !Directory.Exists(args[0]))
-            {
-                Console.Error.WriteLine("usage: TTSServer.exe <folder with accounts.txt and speakers.txt> [port]");
-                Environment.Exit(2);
-            }
-            var server = new EvravelTTSServerStandIn(args.Length > 1 ? int.Parse(args[1]) : 0);
-            foreach (var f in Lines(Path.Combine(args[0], "accounts.txt"), 2))
+            var (folder, port) = Loopback.Arguments(args, "TTSServer.exe <folder with accounts.txt and speakers.txt> [port]");
+            var server = new EvravelTTSServerStandIn(port);
+            foreach (var f in Lines(Path.Combine(folder, "accounts.txt"), 2))
             {
                 server.AddAccount(f[0], int.Parse(f[1]));
             }
-            foreach (var f in Lines(Path.Combine(args[0], "speakers.txt"), 4))
+            foreach (var f in Lines(Path.Combine(folder, "speakers.txt"), 4))
             {
                 server.AddSpecker(f[0], f[1], f[2], f[3]);
             }
