@@ -331,11 +331,8 @@ public static class VisionStart
             }
         });
         Fill(Child<Image>(canvas.gameObject, "backgroundMusicQuickButton").gameObject.AddComponent<backgroundMusicQuickButton>());
-        // the bar hides itself, and its volume part with it, when it starts: the part starts first
-        GameObject bar = Child<RectTransform>(canvas.gameObject, "backgroundMusicFloatingBar").gameObject;
-        backgroundMusicFloatingBarVolume volume = Fill(Child<RectTransform>(bar, "volume").gameObject.AddComponent<backgroundMusicFloatingBarVolume>());
-        SetField(bar.AddComponent<backgroundMusicFloatingBar>(), "volumeSlide", volume);
-        Fill(bar.GetComponent<backgroundMusicFloatingBar>());
+        // the bar hides itself, and its volume part with it, when it starts
+        PartsFirst<backgroundMusicFloatingBar>(canvas);
         Timeline_Camera cameraRow = Scene<Timeline_Camera>("[Camera Timeline]", canvas);
         Fill(cameraRow.gameObject.AddComponent<TimelineGUIBackground>());
         Timeline_CameraFlag flag = Scene<Timeline_CameraFlag2>("flag", cameraRow.transform);
