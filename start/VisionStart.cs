@@ -446,34 +446,20 @@ public static class VisionStart
         }
     }
 
-    // The camera flag panel: preview image, field-of-view and angle inputs and sliders, mode buttons.
+    // The camera flag panel: preview image, field-of-view and angle inputs, the sliders with the code's ranges,
+    // mode buttons.
     private static void CreateCameraFlagPanel()
     {
-        Create<CamerasGroupEditorBehaviour>("[Camera Flags]", (panel, host) =>
-        {
-            host.AddComponent<RectTransform>();
-            CamerasGroupEditorFlagButtons buttons = Child<CamerasGroupEditorFlagButtons>(host, "buttons");
-            buttons.apply = Child<Button>(buttons.gameObject, "apply");
-            buttons.changeToFlash = Child<Button>(buttons.gameObject, "flash");
-            buttons.changeToRoman = Child<Button>(buttons.gameObject, "roaming");
-            SetField(panel, "buttons", buttons);
-            SetField(panel, "previewImage", Child<RawImage>(host, "preview"));
-            SetField(panel, "no_previewImage", Child<RectTransform>(host, "no preview").gameObject);
-            SetField(panel, "fovInput", Child<InputField>(host, "fov"));
-            SetField(panel, "angleInput", Child<InputField>(host, "angle"));
-            SetField(panel, "fovSlider", Range(Child<Slider>(host, "fov slider"), 20, 120));
-            SetField(panel, "angleSlider", Range(Child<Slider>(host, "angle slider"), -90, 90));
-            SetField(panel, "restore", Child<Button>(host, "restore"));
-            SetField(panel, "container", Child<RectTransform>(host, "container"));
-        });
+        CamerasGroupEditorBehaviour panel = Scene<CamerasGroupEditorBehaviour>("[Camera Flags]");
+        Range((Slider)GetField(panel, "fovSlider"), 20, 120);
+        Range((Slider)GetField(panel, "angleSlider"), -90, 90);
     }
 
     // A slider's range as the scene sets it.
-    private static Slider Range(Slider slider, float min, float max)
+    private static void Range(Slider slider, float min, float max)
     {
         slider.minValue = min;
         slider.maxValue = max;
-        return slider;
     }
 
     // The editor's main menu on a canvas of its own: the top menus' button (one copy each) and the popup menu
