@@ -92,13 +92,7 @@ public static class VisionStart
                 CreateEditorUI();
                 break;
             case 5:
-                Create<LoadProjectManagerSceneScene>("[Load Project]", (loader, host) =>
-                {
-                    SetField(loader, "title", Child<Text>(host, "title"));
-                    uguiTextLogger logger = Child<uguiTextLogger>(host, "log");
-                    SetField(logger, "text", logger.gameObject.AddComponent<Text>());
-                    SetField(loader, "loger", logger);
-                });
+                Scene<LoadProjectManagerSceneScene>("[Load Project]");
                 break;
         }
     }
@@ -162,11 +156,7 @@ public static class VisionStart
             SetField(instance, "line", instance.gameObject.AddComponent<LineRenderer>());
             SetField(GetField(instance, "ds"), "prefab", Child<RecycleableGameObject>(instance.gameObject, "point"));
         });
-        Create<ContentEditorHover>("[Content Editor Hover]", (hover, host) =>
-        {
-            SetField(hover, "L", Child<ContentEditorHoverGUI>(host, "L"));
-            SetField(hover, "R", Child<ContentEditorHoverGUI>(host, "R"));
-        });
+        Scene<ContentEditorHover>("[Content Editor Hover]");
         CreateEditorParts(camera);
         new GameObject("[Load Editor UI]").AddComponent<LoadEditorUI>();
         Create<VAEditor>("[VAEditor]", (editor, host) =>
