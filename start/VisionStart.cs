@@ -299,27 +299,7 @@ public static class VisionStart
         CreateSubtitleRows(canvas);
         CreateAnimationsWindow(canvas);
         CreateBgmListRow(canvas);
-        // the resource panels, each shown when its tab is chosen
-        foreach (Type panel in new[] { typeof(ResourcesPanel3DObjects), typeof(ResourcesPanelSkybox), typeof(ResourcesPanelAssetsProvider) })
-        {
-            ((Component)Part(panel, panel.Name, canvas.gameObject, 0)).gameObject.SetActive(false);
-        }
-        ModelTile(canvas.GetComponentInChildren<ResourcesPanel3DObjects>(true));
-        // the image panel: a copy of its hidden item for each image it lists, as the other panels draw their lists
-        ResourcesPanelAssetsProvider images = canvas.GetComponentInChildren<ResourcesPanelAssetsProvider>(true);
-        DataStruct items = new DataStruct { prefab = Scene<RemoteResourcePanelImageClip>("item", images.transform) };
-        items.prefab.gameObject.SetActive(false);
-        images.onAssetsListLoaded.AddListener(() =>
-        {
-            items.ClearAlreadyDisplay();
-            foreach (TelvarelAssetInfo image in images.ItemList)
-            {
-                DataStructClip item = items.GetT();
-                items.alreadyDisplay.Add(item);
-                item.Prepare();
-                item.SetItem(image);
-            }
-        });
+        CreateResourcePanels(canvas);
         Fill(Child<Image>(canvas.gameObject, "backgroundMusicQuickButton").gameObject.AddComponent<backgroundMusicQuickButton>());
         // the bar hides itself, and its volume part with it, when it starts
         PartsFirst<backgroundMusicFloatingBar>(canvas);
@@ -342,6 +322,57 @@ public static class VisionStart
         picker.Xmax = picker.Ymax = 100;
         ColorPickerParts(canvas);
         SetField(Scene<Editor3D_SunControl>("Editor3D_SunControl", canvas), "sun", MD_GlobalLighting.Light.MainLight);
+    }
+
+    // The resource area: a tab (a toggle named by its panel's key) for each panel, and the drawer that shows the chosen
+    // tab's panel and hides the others, the empty panel while none is chosen; the panels, saved hidden, with their
+    // blank parts and clip prefabs. The image panel lists in the canvas panel, with the create button of canvas layers.
+    private static void CreateResourcePanels(Transform canvas)
+    {
+        GameObject area = new GameObject("[Resources]", typeof(RectTransform));
+        area.transform.SetParent(canvas, false);
+        ToggleGroup group = area.AddComponent<ToggleGroup>();
+        group.allowSwitchOff = true;
+        ResourcesPanel tabs = Scene<ResourcesPanel>("tabs", area.transform);
+        ResourcesPanelDrawer drawer = Scene<ResourcesPanelDrawer>("drawer", area.transform);
+        ResourcesPanelEmpty empty = (ResourcesPanelEmpty)GetField(drawer, "ClearDefault");
+        var panels = new[] { ("empty", typeof(ResourcesPanelEmpty)), ("objects", typeof(ResourcesPanel3DObjects)), ("skybox", typeof(ResourcesPanelSkybox)),
+            ("canvas", typeof(ResourcesPanelCanvas)), ("scene", typeof(ResourcesPanelScene)), ("particles", typeof(ResourcesPanelParticles)),
+            ("audio", typeof(ResourcesPanelAudio)), ("character", typeof(ResourcesPanelCharacter)) };
+        Type entry = typeof(ResourcesPanelDrawer).GetNestedType("DarwProperties", BindingFlags.NonPublic);
+        Array pairs = Array.CreateInstance(entry, panels.Length);
+        var buttons = new List<ResourcesPanelTabitem>();
+        for (int i = 0; i < panels.Length; i++)
+        {
+            object pair = Activator.CreateInstance(entry);
+            entry.GetField("key").SetValue(pair, panels[i].Item1);
+            Component panel = i == 0 ? empty : (Component)Part(panels[i].Item2, panels[i].Item2.Name, area, 0);
+            panel.gameObject.SetActive(false);
+            entry.GetField("Panel").SetValue(pair, panel);
+            pairs.SetValue(pair, i);
+            if (i == 0) continue;
+            Toggle tab = Child<Toggle>(tabs.gameObject, panels[i].Item1);
+            tab.group = group;
+            buttons.Add(tab.gameObject.AddComponent<ResourcesPanelTabitem>());
+        }
+        SetField(tabs, "messageButtons", buttons.ToArray());
+        SetField(drawer, "panelProperties", pairs);
+        ModelTile(area.GetComponentInChildren<ResourcesPanel3DObjects>(true));
+        // the image panel: a copy of its hidden item for each image it lists, as the other panels draw their lists
+        ResourcesPanelAssetsProvider images = Scene<ResourcesPanelAssetsProvider>(nameof(ResourcesPanelAssetsProvider), area.GetComponentInChildren<ResourcesPanelCanvas>(true).transform);
+        DataStruct items = new DataStruct { prefab = Scene<RemoteResourcePanelImageClip>("item", images.transform) };
+        items.prefab.gameObject.SetActive(false);
+        images.onAssetsListLoaded.AddListener(() =>
+        {
+            items.ClearAlreadyDisplay();
+            foreach (TelvarelAssetInfo image in images.ItemList)
+            {
+                DataStructClip item = items.GetT();
+                items.alreadyDisplay.Add(item);
+                item.Prepare();
+                item.SetItem(image);
+            }
+        });
     }
 
     // The 3D objects panel's tile: its download mark in an operating field of its own, the progress bar's fill under it.

@@ -35,7 +35,7 @@ public partial class StartTests
             Light sun = MD_GlobalLighting.Light.MainLight;
             seen.Add(sun.transform.eulerAngles + " " + sun.color);
             var panel = GameObject.Find("[Editor Canvas]").GetComponentInChildren<ResourcesPanelSkybox>(true);
-            panel.gameObject.SetActive(true);
+            Tab("skybox");
             UiKit.RunUntil(() => panel.GetComponentsInChildren<ResourcesPanelSkyboxClip>().Length == 2);
             Frames(1);
             var items = panel.GetComponentsInChildren<ResourcesPanelSkyboxClip>();

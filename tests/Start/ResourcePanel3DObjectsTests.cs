@@ -37,7 +37,7 @@ public partial class StartTests
             Frames(90);
             UiKit.RunUntil(() => Editor.Resource.repo.Get<ResourceContentAnimzAsset>().Length == 3);
             var panel = GameObject.Find("[Editor Canvas]").GetComponentInChildren<ResourcesPanel3DObjects>(true);
-            panel.Show();
+            Tab("objects");
             Frames(2);
             seen.Add(Titles(panel));
             panel.SearchField.OnKeywordSubmit.Invoke("家具");
