@@ -101,7 +101,6 @@ public partial class StartTests
             var layer = EditNewLayer();
             // the editor UI's image panel, its tab chosen: the library's list, an item for each
             var panel = GameObject.Find("[Editor Canvas]").GetComponentInChildren<ResourcesPanelAssetsProvider>(true);
-            Tab("canvas");
             Until(() => ((Dropdown)UiKit.Get(panel, "categoryDropdown")).options.Count == 3);
             panel.Refresh();
             Until(() => panel.GetComponentsInChildren<RemoteResourcePanelImageClip>().Length == 2);

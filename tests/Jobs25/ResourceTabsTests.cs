@@ -1,10 +1,39 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public partial class StartTests
 {
+    // Each tab of the started editor's resource area shows its panel and hides the one before; the empty panel shows
+    // until a tab is chosen, and a click on the chosen tab (it goes off) leaves its panel shown.
+    [Fact]
+    public void EachResourceTabShowsItsPanelAlone()
+    {
+        using (new ResourceStandIn("fsv.model/家具/椅子.zip", "fsv.skybox/夜/night.bundle"))
+        {
+            Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "Empty", "3DObjects", "Skybox", "Canvas", "Scene", "Particles", "Audio", "Character", "Character" },
+                InOwnDomain<StartProbe>(probe => probe.ChooseTabs()));
+        }
+    }
+
     public partial class StartProbe
     {
+        public string[] ChooseTabs()
+        {
+            VisionStart.SetUp();
+            Frames(90);
+            GameObject area = GameObject.Find("[Resources]");
+            seen.Add(Shown(area));
+            foreach (string tab in area.GetComponentsInChildren<ResourcesPanelTabitem>().Select(t => t.name).Concat(new[] { "character" }).ToArray())
+            {
+                Tab(tab);
+                seen.Add(Shown(area));
+            }
+            return Frames(5) ? seen.ToArray() : new[] { error };
+        }
+
+        static string Shown(GameObject area) => string.Join(" ", area.GetComponentsInChildren<ResourcesPanelBase>().Select(p => p.GetType().Name.Replace("ResourcesPanel", "")));
+
         // a click on the resource area's tab of that key
         protected void Tab(string key)
         {

@@ -113,10 +113,11 @@ public partial class StartTests
             return Frames(5) ? found.ToArray() : new[] { error };
         }
 
-        // a canvas layer created with a click in the view, selected and opened in the layer editor
+        // a canvas layer created with the canvas tab's create button and a click in the view, selected and opened in the layer editor
         protected CanvasLayerCustom EditNewLayer()
         {
-            UiKit.Call(UiKit.Type("CanvasLayerUtil"), "ActiveCreator", "");
+            Tab("canvas");
+            Click((Component)UiKit.Get(UnityEngine.Object.FindObjectOfType<ResourcesPanelCanvas>(), "createDefaultCanvasLayer"));
             Input.SetMouseButton(0, true);
             Frames(1);
             Input.SetMouseButton(0, false);
