@@ -39,6 +39,21 @@ public class StartedJoinsTests
     }
 
     [Fact]
+    public void AModelTileDraggedTwiceOntoEmptyGroundLandsWhereDropped()
+    {
+        using (var server = new ResourceStandIn("model3d/植物/草.zip=grass"))
+        using (var model = new Ionic.Zip.ZipFile())
+        using (var picture = new System.Drawing.Bitmap(4, 4))
+        {
+            string zip = Directory.CreateDirectory(Path.Combine(server.Folder, "fsv.model", "家具")).FullName + "/椅子.zip";
+            model.AddEntry("model.obj", Cube);
+            model.Save(zip);
+            picture.Save(Path.ChangeExtension(zip, ".png"));
+            Assert.Equal(new[] { "椅子 placed", "椅子 placed" }, InFolder((probe, dir) => probe.DropTile()));
+        }
+    }
+
+    [Fact]
     public void TheSelectorListsTheBundledFontsAndAPickedOneGoesToTheText()
     {
         string[] seen = InFolder((probe, dir) =>
@@ -101,6 +116,38 @@ public class StartedJoinsTests
             var seen = placed.Select(p => GameObject.Find(p.name) is GameObject model && Vector3.Distance(model.transform.position, p.at) < 0.001f
                 ? p.name + " placed" : p.name + " not placed").ToList();
             seen.Add(window.gameObject.activeSelf ? "window open" : "window closed");
+            return errors.Count == 0 ? seen.ToArray() : errors.ToArray();
+        }
+
+        // the 3D objects panel's tile clicked (the model downloads and is placed), then dragged over the view and dropped twice where no collider is
+        public string[] DropTile()
+        {
+            VisionStart.SetUp();
+            Frames(90);
+            UiKit.RunUntil(() => Vision.MovieDirector.Editor.Resource.repo.Get<ResourceContentAnimzAsset>().Length == 1);
+            var panel = GameObject.Find("[Editor Canvas]").GetComponentInChildren<ResourcesPanel3DObjects>(true);
+            panel.Show();
+            Frames(2);
+            var tile = panel.GetComponentInChildren<ResourcesPanel3DObjectClip>();
+            tile.OnPointerDown(UiKit.Pointer());
+            tile.OnPointerClick(UiKit.Pointer());
+            UiKit.RunUntil(() => VAEditor.SceneObjectMonos.Count == 1);
+            Camera.main.transform.position = new Vector3(10, 4, -6);
+            Camera.main.transform.eulerAngles = new Vector3(30, 0, 0);
+            var seen = new List<string>();
+            foreach (var x in new[] { -150, 150 })
+            {
+                tile.OnPointerDown(UiKit.Pointer());
+                tile.OnBeginDrag(UiKit.Pointer());
+                Input.mousePosition = SceneMainRectToCamera.RectPosition + SceneMainRectToCamera.RectSize / 2 + new Vector2(x, -50);
+                tile.OnDrag(UiKit.Pointer());
+                tile.OnEndDrag(UiKit.Pointer());
+                var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+                new Plane(Vector3.up, Vector3.zero).Raycast(ray, out float enter);
+                UiKit.RunUntil(() => VAEditor.SceneObjectMonos.Count == seen.Count + 2);
+                var model = VAEditor.SceneObjectMonos[seen.Count + 1];
+                seen.Add(model.name + (Vector3.Distance(model.transform.position, ray.GetPoint(enter) + Vector3.up * 0.05f) < 0.001f ? " placed" : " at " + model.transform.position));
+            }
             return errors.Count == 0 ? seen.ToArray() : errors.ToArray();
         }
 
