@@ -64,6 +64,7 @@ public class VisionBundle
                 string depenceName = relyBundles[i];
                 if (hasError) yield break;
                 yield return VisionAssetsUtility.AsyncLoadBundle(depenceName, handle);
+                yield return VisionAssetsUtility.CheckDependenceBundleAsync(depenceName, out _);
                 handle?.logHandle?.Invoke((i + 1) * 1f / mc, "正在加载依赖");
             }
 

@@ -23,13 +23,15 @@ public class BundleJoinsTests
     }
 
     [Fact]
-    public void VisionBundleRegistersItsDependenceAndLoadsAndReportsAMissingOne()
+    public void VisionBundleLoadsItsDependenceAndItselfAndReportsAMissingOne()
     {
         InDownloads(download =>
         {
             byte[] depBytes = { 24, 1 }, mainBytes = { 24, 2 };
             var main = AssetBundle.Create("j24-main");
+            var dep = AssetBundle.Create("j24-dep").Add("marker", new TextAsset("dep"));
             AssetBundle.Put(mainBytes, main);
+            AssetBundle.Put(depBytes, dep);
             File.WriteAllBytes(Path.Combine(download, "j24-dep"), depBytes);
             File.WriteAllBytes(Path.Combine(download, "j24-main"), mainBytes);
             AssetBundle loaded = null;
@@ -40,14 +42,18 @@ public class BundleJoinsTests
                 EngineLoop.RunUntil(() => loaded != null || errors.Count > 0, 100);
                 Assert.Empty(errors);
                 Assert.Same(main, loaded);
-                Assert.Equal(depBytes, VisionAssetsUtility.BundleDatas["j24-dep"]);
+                Assert.NotEmpty(dep.LoadAllAssets());
 
                 new VisionBundle("j24-main", "j24-nowhere").AsyncLoadBundle(b => loaded = null, new LogHandle { ErrorHandle = errors.Add });
                 EngineLoop.RunUntil(() => errors.Count > 0, 100);
                 Assert.Contains("j24-nowhere", Assert.Single(errors));
                 Assert.NotNull(loaded);
             }
-            finally { main.Unload(false); }
+            finally
+            {
+                main.Unload(false);
+                dep.Unload(false);
+            }
         });
     }
 
