@@ -237,7 +237,7 @@ public static class VisionStart
         return entries;
     }
 
-    // The character row's tracks, each with its clip prefab, and its emotion track with the emotion clip prefab.
+    // The character row's tracks, each with its clip prefab (the path clip's key flag too), and its emotion track with the emotion clip prefab.
     private static void CharacterTracks(TimelineCharacter row)
     {
         SetField(row, "blinks", Scene<TimelineCharacter_MotionsBlink>("blinks", row.transform));
@@ -250,6 +250,9 @@ public static class VisionStart
             Child<Text>(prefab.gameObject, "label");
             SetField(GetField(part, "ds"), "prefab", prefab);
         }
+        // the path clip's key flag: its flag image holds the flag script with its index text
+        Component path = (Component)GetField(GetField(GetField(row, "trans"), "ds"), "prefab");
+        Fill(((Component)GetField(path, "childFlag")).gameObject.AddComponent<TimelineCharacter_TransformsClipKeyflag>());
     }
 
     // The editor UI scene (loaded additively): the view rect, the side panels and the main properties panel; no layout.
@@ -273,9 +276,30 @@ public static class VisionStart
             SetField(ui, "bottom_panel", Child<RectTransform>(host, "bottom"));
             DynamicPropertiesDrawer properties = Child<DynamicPropertiesDrawer>(host, "properties");
             SetField(properties, "content", Child<RectTransform>(properties.gameObject, "content"));
+            // its rows' layout, which a row that changes its height lays out again
+            ((Component)GetField(properties, "content")).gameObject.AddComponent<VerticalLayoutGroup>();
             SetField(ui, "mainPropertiesPanel", properties);
         });
         CreateEditorWindows(canvas);
+        CreateFloatingMenus(canvas);
+        CreateCameraQuickMarker(canvas);
+    }
+
+    // The selection's floating option menus: a model's or character's, a canvas layer's (each hides itself when it starts).
+    private static void CreateFloatingMenus(Transform canvas)
+    {
+        Scene<FloatingPanelVisionObjectQuickOption>("[Object Options]", canvas);
+        Scene<FloatingPanelVisionCanvasLayerOption>("[Canvas Layer Options]", canvas);
+    }
+
+    // The camera quick-create marker with its time text, beside the ruler's time pointer; the ruler's hover tells the
+    // camera row (it starts after the marker, which its first report reaches).
+    private static void CreateCameraQuickMarker(Transform canvas)
+    {
+        Image ruler = Scene<Image>("[Ruler]", canvas);
+        Child<RulerHeaderPointer>(ruler.gameObject, "pointer");
+        Scene<Timeline_CameraQuickInstanceButton>("quick", ruler.transform);
+        ruler.gameObject.AddComponent<UserHoveredObject>().OnStatesChanged.AddListener(canvas.GetComponentInChildren<Timeline_Camera>().Ev_HoverStateChanged);
     }
 
     // The editor UI's windows and panels: model import, background music, video output, subtitles, fonts, resource
@@ -334,6 +358,8 @@ public static class VisionStart
         Child<Text>(((Component)GetField(GetField(cameraRow, "previewPrefab"), "swBtn")).gameObject, "text");
         EditorViewManager views = Scene<EditorViewManager>("[Editor Views]", canvas);
         ((Component)GetField(views, "entry")).gameObject.AddComponent<Toggle>();
+        // the entries are one toggle group: the one chosen turns the others off
+        views.gameObject.AddComponent<ToggleGroup>();
         ((Component)GetField(views, "exit")).gameObject.AddComponent<Button>();
         Child<Image>(Scene<EditorUIResizeLow>("[Resize Low]", canvas).gameObject, "handle");
         // the history starts first: it records the colour when the picker hides itself
@@ -354,7 +380,7 @@ public static class VisionStart
     }
 
     // The colour pickers' parts that find their pieces themselves: a drag handle's graphic, the hue ring's handle
-    // (its first child), a channel slider's graphic and number input.
+    // (its first child), a channel slider's graphic, number input and byte range.
     private static void ColorPickerParts(Transform canvas)
     {
         foreach (ColorPickerDragHandle handle in canvas.GetComponentsInChildren<ColorPickerDragHandle>(true))
@@ -370,16 +396,19 @@ public static class VisionStart
         {
             channel.gameObject.AddComponent<Image>();
             Child<InputField>(channel.gameObject, "input");
+            Range(channel.GetComponent<Slider>(), 0, 255);
         }
     }
 
-    // The character animations window: its group filter's label, and the preview that renders the character.
+    // The character animations window: its group filter's label, and the preview that renders the character on a stage of its own.
     private static void CreateAnimationsWindow(Transform canvas)
     {
         CharacterAnimationsWindow window = (CharacterAnimationsWindow)Part(typeof(CharacterAnimationsWindow), nameof(CharacterAnimationsWindow), canvas.gameObject, 0);
         Child<Text>(((Toggle)GetField(window, "groupFilterPrefab")).gameObject, "label");
         VisionRuntimePreview preview = Scene<VisionRuntimePreview>("[Runtime Preview]", canvas);
         SetField(preview, "renderCamera", Child<Camera>(preview.gameObject, "camera"));
+        // its stage away from the scene's, out of the editor camera's clicks
+        ((Transform)GetField(preview, "prefabRoot")).position = new Vector3(0, -1000, 0);
     }
 
     // The subtitle window's rows: the row prefab sits in a layout under the drawer, with its time fields.
@@ -597,6 +626,13 @@ public static class VisionStart
         SetField(canvasLayers.fallback, "m_canvas", Child<RectTransform>(canvasLayers.fallback.gameObject, "canvas").gameObject.AddComponent<Canvas>());
         // laid out at the program's output size
         ((RectTransform)canvasLayers.fallback.canvas.transform).sizeDelta = new Vector2(1920, 1080);
+        // the pointer selects it by its collider, the canvas's rectangle
+        canvasLayers.fallback.canvas.gameObject.AddComponent<BoxCollider>().size = new Vector3(1920, 1080, 0);
+        // its one text, in the default font
+        config.DefaultFont = TMPro.TMP_FontAsset.CreateFontAsset(new Font("NotoSansCJKsc-Regular"));
+        VisionTextBehaviourTMPro text = Scene<VisionTextBehaviourTMPro>("text", canvasLayers.fallback.canvas.transform);
+        text.TextComponent.font = config.DefaultFont;
+        SetField(canvasLayers.fallback, "myTexts", new VisionTextBehaviour[] { text });
         EditorViewProfile views = Named(ScriptableObject.CreateInstance<EditorViewProfile>(), "RuntimeEditorView");
         views.Views = new[]
         {
@@ -604,6 +640,7 @@ public static class VisionStart
             new EditorView { ViewName = "场景", ViewType = EditorViewState.SceneEditor, ActiveCallback = "setSceneEditor" },
             new EditorView { ViewName = "镜头", ViewType = EditorViewState.CameraEditor, ActiveCallback = "setActiveCameraEditor" },
             new EditorView { ViewName = "画布", ViewType = EditorViewState.CanvasEditor, ShowInNavigationBar = false },
+            new EditorView { ViewName = "输出", ViewType = EditorViewState.None, ActiveCallback = "setEnableOutput" },
         };
         // the notification window is saved hidden: the grey mask's check makes it before a notification shows it
         GameObject notifications = Asset<EvravelNotificationWindow>("notificationWindow").gameObject;
@@ -650,6 +687,9 @@ public static class VisionStart
                 profile.prefabs.Add(new DynamicPropertyPrefab { Type = blank.PropertyType, Drawer = Fill((TalbevikCor.PropertyDrawer)prefab.GetComponent(drawer)) });
             }
         }
+        // the text detail row's font button, with its sample in the text's font
+        Component font = (Component)GetField(profile.prefabs.Find(prefab => prefab.Drawer is GaldaNixDrawer_TextDetail).Drawer, "font");
+        Child<TMPro.TextMeshProUGUI>(font.gameObject, "sample");
         return profile;
     }
 
