@@ -38,11 +38,13 @@ public abstract class Md5FileLibrary
 
     public bool containsFile(string filePath)
     {
-        return md5ToFile.ContainsValue(Path.GetFullPath(filePath));
+        return filePath != null && md5ToFile.ContainsValue(Path.GetFullPath(filePath));
     }
 
     public string GetMD5(string filePath)
     {
+        // no file (a text in a font that no file gave): no md5
+        if (filePath == null) return string.Empty;
         string full = Path.GetFullPath(filePath);
         foreach (var pair in md5ToFile)
         {

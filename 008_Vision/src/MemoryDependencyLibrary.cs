@@ -15,7 +15,7 @@ public class MemoryDependencyLibrary : Md5FileLibrary
     /// </summary>
     public void Record(string filePath)
     {
-        md5ToFile[GetMD5(filePath)] = Path.GetFullPath(filePath);
+        if (filePath != null) md5ToFile[GetMD5(filePath)] = Path.GetFullPath(filePath);
     }
 
     internal void UpdateNew(VisionRawDataLink link)
