@@ -125,6 +125,9 @@ public static class ProjectSaver
                 continue;
             }
             string local = md52LocalFile(dependence);
+            // 编辑器按 md5 登记过的文件 (如选用的字体), 以 md5 名复制进来
+            if (string.IsNullOrEmpty(local))
+                AppendSourceByFileName(Editor.AssetDatabase.CurrentScene.CheckFileNameForMd5(dependence));
             if (string.IsNullOrEmpty(local) || Path.GetFullPath(Path.GetDirectoryName(local)) == Path.GetFullPath(dir))
                 continue;
             Storage.Copy(local, Path.Combine(dir, Path.GetFileName(local)), true);
