@@ -26,7 +26,8 @@ public class StartedResourceJobsTests
     [Fact]
     public void TwoImagesOfTheImagePanelGoOntoTheEditedCanvasLayerWithTheirSizes()
     {
-        using (var server = new ResourceStandIn())
+        // this version is current: no update window over the view
+        using (var server = new ResourceStandIn("update/version.txt=1.1.8"))
         {
             foreach (var (name, width, height) in new[] { ("人物/男孩", 120, 80), ("道具/椅子", 200, 150) })
             {

@@ -60,7 +60,8 @@ public partial class StartTests
         {
             VisionStart.SetUp();
             Frames(90);
-            // the started editor's video output window and the capture on its main camera
+            // the editor views' output entry opens the video output window; the capture is on the main camera
+            UnityEngine.Object.FindObjectsOfType<EditorViewEntryToggle>().Single(e => e.Profile.ActiveCallback == "setEnableOutput").GetComponent<Toggle>().isOn = true;
             var window = (VideoOutputWindow)UiKit.Get(typeof(VideoOutputWindow), "singleton");
             var capture = Camera.main.GetComponent<VisionVideoCapturePro>();
             Place("box", "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n", Vector3.zero, Quaternion.identity);
@@ -73,7 +74,7 @@ public partial class StartTests
             for (int i = 0; i < 10; i++) EngineLoop.RunFrame(1 / 30f);
             string file = Path.Combine(dir, "out.mp4");
             ((InputField)UiKit.Get(UiKit.Get(window, "info"), "fileDirInputField")).text = file;
-            ((Button)UiKit.Get(window, "OutputButton")).onClick.Invoke();
+            ((Button)UiKit.Get(window, "OutputButton")).OnPointerClick(UiKit.Pointer());
             // the window's own end shows a WinForms message box, which would wait for a click
             bool finished = false;
             window.Manager.OnRenderFinished = () => finished = true;

@@ -113,19 +113,21 @@ public partial class StartTests
             return Frames(5) ? found.ToArray() : new[] { error };
         }
 
-        // a canvas layer created with a click in the view, selected and opened in the layer editor
+        // a canvas layer created with a click in the view, selected with a second click and opened with its floating
+        // menu's edit button
         protected CanvasLayerCustom EditNewLayer()
         {
+            Input.mousePosition = SceneMainRectToCamera.RectPosition + SceneMainRectToCamera.RectSize / 2;
             UiKit.Call(UiKit.Type("CanvasLayerUtil"), "ActiveCreator", "");
-            Input.SetMouseButton(0, true);
-            Frames(1);
-            Input.SetMouseButton(0, false);
-            Frames(5);
-            CanvasLayerCustom layer = UnityEngine.Object.FindObjectOfType<CanvasLayerCustom>();
-            VAEditor.Select(layer.gameObject);
-            Frames(2);
-            UiKit.Call(UiKit.Get(typeof(CanvasLayerEditor), "Instance"), "Active", layer);
-            return layer;
+            for (int click = 0; click < 2; click++)
+            {
+                Input.SetMouseButton(0, true);
+                Frames(1);
+                Input.SetMouseButton(0, false);
+                Frames(15);
+            }
+            ((UnityEngine.UI.Button)UiKit.Get(UnityEngine.Object.FindObjectOfType<FloatingPanelVisionCanvasLayerOption>(), "editcanvas")).OnPointerClick(UiKit.Pointer());
+            return UnityEngine.Object.FindObjectOfType<CanvasLayerCustom>();
         }
 
         public string[] OpenProject(string file)
