@@ -617,7 +617,11 @@ public static class VisionStart
             pivot.RepresentPivot = Vector2.one;
             pivot.gameObject.AddComponent<Image>();
         }
-        SetField(config, "Prefabs", new Component[] { Asset<VisionImageBehaviour>("VisionImage"), resize });
+        // the text a layer's text is made from when its project opens, in the default font
+        config.DefaultFont = TMPro.TMP_FontAsset.CreateFontAsset(new Font("NotoSansCJKsc-Regular"));
+        VisionTextBehaviourTMPro text = Asset<VisionTextBehaviourTMPro>("VisionText");
+        text.TextComponent.font = config.DefaultFont;
+        SetField(config, "Prefabs", new Component[] { Asset<VisionImageBehaviour>("VisionImage"), text, resize });
         GameObject dialog = Prefab("role_dialog_def", typeof(RectTransform), typeof(DialogRoleText), typeof(DialogStyleTMPro));
         Fill(dialog.GetComponent<DialogRoleText>()).Style = Fill(dialog.GetComponent<DialogStyleTMPro>());
         SetField(config, "NamedPrefabs", new[] { dialog, Prefab("visibleCameraModule") });
@@ -628,11 +632,8 @@ public static class VisionStart
         ((RectTransform)canvasLayers.fallback.canvas.transform).sizeDelta = new Vector2(1920, 1080);
         // the pointer selects it by its collider, the canvas's rectangle
         canvasLayers.fallback.canvas.gameObject.AddComponent<BoxCollider>().size = new Vector3(1920, 1080, 0);
-        // its one text, in the default font
-        config.DefaultFont = TMPro.TMP_FontAsset.CreateFontAsset(new Font("NotoSansCJKsc-Regular"));
-        VisionTextBehaviourTMPro text = Scene<VisionTextBehaviourTMPro>("text", canvasLayers.fallback.canvas.transform);
-        text.TextComponent.font = config.DefaultFont;
-        SetField(canvasLayers.fallback, "myTexts", new VisionTextBehaviour[] { text });
+        // its one text
+        SetField(canvasLayers.fallback, "myTexts", new VisionTextBehaviour[] { Object.Instantiate(text, canvasLayers.fallback.canvas.transform) });
         EditorViewProfile views = Named(ScriptableObject.CreateInstance<EditorViewProfile>(), "RuntimeEditorView");
         views.Views = new[]
         {
