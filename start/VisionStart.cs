@@ -344,6 +344,30 @@ public static class VisionStart
         SetField(Scene<Editor3D_SunControl>("Editor3D_SunControl", canvas), "sun", MD_GlobalLighting.Light.MainLight);
     }
 
+    // The remote panels, each inside the local panel whose assets it lists: its library (the value its Inspector
+    // chooses, served as fsv.<value>), its category dropdown, search field, pager and item (the empty tip is
+    // Data/Data's).
+    private static void CreateRemotePanels(Transform canvas)
+    {
+        RemotePanel<RemoteResourcePanel3DObjects, RemoteResourcePanel3DObjectsClip>(canvas.GetComponentInChildren<ResourcesPanel3DObjects>(true), 0);
+        RemotePanel<RemoteResourcePanelSkybox, RemoteResourcePanelSkyboxClip>(canvas.GetComponentInChildren<ResourcesPanelSkybox>(true), 1);
+        RemotePanel<RemoteResourcePanelAudio, RemoteResourcePanelAudioClip>(canvas.GetComponentInChildren<ResourcesPanelAudio>(true), 2);
+        RemotePanel<RemoteResourcePanelCharacter, RemoteResourcePanelCharacterClip>(canvas.GetComponentInChildren<ResourcesPanelCharacter>(true), 3);
+        RemotePanel<RemoteResourcePanelStage, RemoteResourcePanelStageClip>(canvas.GetComponentInChildren<ResourcesPanelScene>(true), 4);
+        RemotePanel<RemoteResourcePanelParticles, RemoteResourcePanelParticlesClip>(canvas.GetComponentInChildren<ResourcesPanelParticles>(true), 5);
+        RemotePanel<RemoteResourcePanelLevelArt, RemoteResourcePanelLevelArtClip>(canvas.GetComponentInChildren<ResourcesPanelScene>(true), 6);
+    }
+
+    // A remote panel under its local panel, its item in its list.
+    private static void RemotePanel<TPanel, TClip>(Component host, int library) where TPanel : EvravelAssetPanel where TClip : EvravelAssetPanelClip
+    {
+        TPanel panel = new GameObject(typeof(TPanel).Name, typeof(RectTransform)).AddComponent<TPanel>();
+        panel.transform.SetParent(host.transform, false);
+        panel.type = (EvravelAssetType)library;
+        SetField(panel, "prefab", Scene<TClip>("item", Child<RectTransform>(panel.gameObject, "list")));
+        Fill(panel);
+    }
+
     // The 3D objects panel's tile: its download mark in an operating field of its own, the progress bar's fill under it.
     private static void ModelTile(ResourcesPanel3DObjects panel)
     {
