@@ -11,7 +11,7 @@ public partial class StartTests
     [Fact]
     public void TheSunsRowsLightItAndASkyboxItemPutsItsSkyOn()
     {
-        using (var server = new ResourceStandIn("fsv.skybox/夜/night.bundle=night sky", "fsv.skybox/昼/day.bundle=day sky"))
+        using (var server = new ResourceStandIn("fsv.skybox/夜/night.bundle=night sky", "fsv.skybox/昼/day.bundle=day sky", "fsv.1/夜/night.bundle=night sky"))
         {
             Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "(40.00, 120.00, 0.00) RGBA(1.000, 0.000, 0.000, 1.000)", "day night", "night" },
                 InOwnDomain<LightingProbe>(probe => probe.Run(server.Folder)));

@@ -11,7 +11,7 @@ public partial class StartTests
     [Fact]
     public void TheModelPanelListsSearchesDownloadsAndDropsTheLibrarysModels()
     {
-        using (var server = new ResourceStandIn("model3d/植物/草.zip=grass"))
+        using (var server = new ResourceStandIn("model3d/植物/草.zip=grass", "fsv.0/植物/草.zip=grass"))
         {
             foreach (var name in new[] { "家具/椅子", "家具/桌子", "植物/树" })
             {
