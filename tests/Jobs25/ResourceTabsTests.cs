@@ -9,7 +9,8 @@ public partial class StartTests
     [Fact]
     public void EachResourceTabShowsItsPanelAlone()
     {
-        using (new ResourceStandIn("fsv.model/家具/椅子.zip", "fsv.skybox/夜/night.bundle"))
+        // the remote panels' libraries too (fsv.0 to fsv.5)
+        using (new ResourceStandIn(new[] { "fsv.model/家具/椅子.zip", "fsv.skybox/夜/night.bundle" }.Concat(Enumerable.Range(0, 6).Select(n => "fsv." + n + "/c/a.bin")).ToArray()))
         {
             Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "Empty", "3DObjects", "Skybox", "Canvas", "Scene", "Particles", "Audio", "Character", "Character" },
                 InOwnDomain<StartProbe>(probe => probe.ChooseTabs()));
