@@ -41,7 +41,7 @@ public class StartedJoinsTests
     [Fact]
     public void AModelTileDraggedTwiceOntoEmptyGroundLandsWhereDropped()
     {
-        using (var server = new ResourceStandIn("model3d/植物/草.zip=grass"))
+        using (var server = new ResourceStandIn("model3d/植物/草.zip=grass", "fsv.0/植物/草.zip=grass"))
         using (var model = new Ionic.Zip.ZipFile())
         using (var picture = new System.Drawing.Bitmap(4, 4))
         {
