@@ -40,8 +40,9 @@ public class RemotePanelsTests
         string run = System.Guid.NewGuid().ToString();
         using (var server = Serve("fsv.3/角色/hero.vcab=" + run, "fsv.3/角色/girl.vcab=girl", "fsv.1/夜/night.bundle=night " + run, "fsv.1/昼/day.bundle=day"))
         {
-            int rate = 8000 + new System.Random().Next(1000);
-            foreach (var (name, seconds) in new[] { ("鼓", 2), ("笛", 1) }) File.WriteAllBytes(server.Put("fsv.2/音乐/" + name + ".wav", ""), AudioFileImportTests.Wav(rate, rate * seconds));
+            // a few samples more or less: a file new to the cache, of the same length to the hundredth
+            int more = new System.Random().Next(8);
+            foreach (var (name, seconds) in new[] { ("鼓", 2), ("笛", 1) }) File.WriteAllBytes(server.Put("fsv.2/音乐/" + name + ".wav", ""), AudioFileImportTests.Wav(8000, 8000 * seconds + more));
             Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "笛 鼓", "added 0", "鼓 2.00", "hero", "night" },
                 StartTests.InOwnDomain<StartTests.StartProbe>(probe => probe.RemoteAudioCharacterSky(server.Folder)));
         }

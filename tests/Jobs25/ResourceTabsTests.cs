@@ -10,7 +10,7 @@ public partial class StartTests
     public void EachResourceTabShowsItsPanelAlone()
     {
         // the remote panels' libraries too (fsv.0 to fsv.5)
-        using (new ResourceStandIn(new[] { "fsv.model/家具/椅子.zip", "fsv.skybox/夜/night.bundle" }.Concat(Enumerable.Range(0, 6).Select(n => "fsv." + n + "/c/a.bin")).ToArray()))
+        using (new ResourceStandIn(new[] { "fsv.model/家具/椅子.zip", "fsv.skybox/夜/night.bundle", "model3d/植物/草.zip" }.Concat(Enumerable.Range(0, 6).Select(n => "fsv." + n + "/c/a.bin")).ToArray()))
         {
             Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "Empty", "3DObjects", "Skybox", "Canvas", "Scene", "Particles", "Audio", "Character", "Character" },
                 InOwnDomain<StartProbe>(probe => probe.ChooseTabs()));

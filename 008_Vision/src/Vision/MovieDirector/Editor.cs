@@ -2306,7 +2306,7 @@ namespace Vision.MovieDirector
                         try
                         {
                             Texture2D img = DownloadHandlerTexture.GetContent(request);
-                            downloadedImg.Add(url, img);
+                            downloadedImg[url] = img;
                             callback?.Invoke(true, downloadedImg[url]);
                         }
                         catch (Exception e)
