@@ -66,12 +66,12 @@ public static class VisionStart
         {
             Directory.CreateDirectory(Path.Combine("Data_RT", folder));
         }
+        Resources.Put("Fonts/System/NotoSansCJKsc-Regular SDF", TMPro.TMP_FontAsset.CreateFontAsset(new Font("NotoSansCJKsc-Regular")));
         Resources.Put("Data/Data", CreateSettings());
         Resources.Put("Prefabs/navipointArrow", Prefab("navipointArrow"));
         Resources.Put("Prefabs/naviPathAgent", Prefab("naviPathAgent", typeof(w2sRoleNavPointAgent)));
         Resources.Put("Prefabs/RotateAgentEndPoint", Prefab("RotateAgentEndPoint", typeof(w2sRoleNavPointAgentSelfRotate)));
         Resources.Put("Config/Hotkey", ScriptableObject.CreateInstance<HotkeyConfig>());
-        Resources.Put("Fonts/System/NotoSansCJKsc-Regular SDF", TMPro.TMP_FontAsset.CreateFontAsset(new Font("NotoSansCJKsc-Regular")));
         SceneManager.sceneLoaded += OnSceneLoaded;
         SceneManager.LoadScene("m02-home");
     }
@@ -673,8 +673,8 @@ public static class VisionStart
             pivot.RepresentPivot = Vector2.one;
             pivot.gameObject.AddComponent<Image>();
         }
-        // the text a layer's text is made from when its project opens, in the default font
-        config.DefaultFont = TMPro.TMP_FontAsset.CreateFontAsset(new Font("NotoSansCJKsc-Regular"));
+        // the text a layer's text is made from when its project opens, in the default font (the built-in one)
+        config.DefaultFont = Resources.Load<TMPro.TMP_FontAsset>("Fonts/System/NotoSansCJKsc-Regular SDF");
         VisionTextBehaviourTMPro text = Asset<VisionTextBehaviourTMPro>("VisionText");
         text.TextComponent.font = config.DefaultFont;
         SetField(config, "Prefabs", new Component[] { Asset<VisionImageBehaviour>("VisionImage"), text, resize });
