@@ -283,6 +283,16 @@ public static class VisionStart
         CreateEditorWindows(canvas);
         CreateFloatingMenus(canvas);
         CreateCameraQuickMarker(canvas);
+        CreateMessageBoxes(canvas);
+    }
+
+    // The editor's message boxes on the grey mask, whose UnityWindowManage shows it while a box is open: the notice
+    // (label, title, confirm) and the yes/no question with its toggle.
+    private static void CreateMessageBoxes(Transform canvas)
+    {
+        UnityWindowManage mask = Scene<UnityWindowManage>("[Grey Mask]", canvas);
+        Scene<MessageBox>("MessageBox", mask.transform);
+        Scene<MessageBox_YesNoToggle>("MessageBox_YesNoToggle", mask.transform);
     }
 
     // The selection's floating option menus: a model's or character's, a canvas layer's (each hides itself when it starts).
