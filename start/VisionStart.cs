@@ -284,6 +284,13 @@ public static class VisionStart
         CreateFloatingMenus(canvas);
         CreateCameraQuickMarker(canvas);
         CreateMessageBoxes(canvas);
+        CreateEditButtons(canvas);
+    }
+
+    // The edit toolbar: back home, undo, redo, copy, delete.
+    private static void CreateEditButtons(Transform canvas)
+    {
+        Scene<EditorButtons>("[Edit Buttons]", canvas);
     }
 
     // The editor's message boxes on the grey mask, whose UnityWindowManage shows it while a box is open: the notice

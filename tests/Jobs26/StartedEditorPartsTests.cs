@@ -8,7 +8,7 @@ using Xunit;
 using Form = System.Windows.Forms.Form;
 
 // The started editor's message boxes, edit toolbar and view entries, used as a user does.
-public class EditorMessagesTests
+public class StartedEditorPartsTests
 {
     // File > 导出场景-(VMAP) writes the chosen .vmap and says so; File > 导入场景-(VMAP) of it says how it went, and its
     // confirm frames the scene; cancelled, the import says that it was.
@@ -33,8 +33,39 @@ public class EditorMessagesTests
         }
     }
 
+    // A model selected and deleted with the edit toolbar's delete: its undo brings it back, its redo deletes it again.
+    [Fact]
+    public void TheToolbarDeletesAModelAndUndoesAndRedoesIt()
+    {
+        Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "hidden", "shown", "hidden" },
+            StartTests.InOwnDomain<Probe>(probe => probe.UndoRedo()));
+    }
+
     public class Probe : StartTests.StartProbe
     {
+        public string[] UndoRedo()
+        {
+            VisionStart.SetUp();
+            Frames(90);
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".obj");
+            File.WriteAllText(file, "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
+            NormalSceneObject3D model = null;
+            Vision.MovieDirector.Editor.Importer.ImportFile(file, m => model = m, "box", "obj");
+            Frames(3);
+            File.Delete(file);
+            var toolbar = UnityEngine.Object.FindObjectOfType<EditorButtons>();
+            Action<string> press = button =>
+            {
+                ((Button)UiKit.Get(toolbar, button)).OnPointerClick(UiKit.Pointer());
+                Frames(2);
+                seen.Add(model.gameObject.activeSelf ? "shown" : "hidden");
+            };
+            VAEditor.Select(model.gameObject);
+            Frames(2);
+            foreach (string button in new[] { "Delete", "Undo", "Redo" }) press(button);
+            return Frames(2) ? seen.ToArray() : new[] { error };
+        }
+
         public string[] ExportImport(string file)
         {
             VisionStart.SetUp();
