@@ -716,6 +716,8 @@ public static class VisionStart
             new EditorView { ViewName = "画布", ViewType = EditorViewState.CanvasEditor, ShowInNavigationBar = false },
             new EditorView { ViewName = "输出", ViewType = EditorViewState.None, ActiveCallback = "setEnableOutput" },
         };
+        // each entry of the navigation bar labelled with its view's name
+        Array.ForEach(views.Views, view => view.ButtonName = view.ViewName);
         // the notification window is saved hidden: the grey mask's check makes it before a notification shows it
         GameObject notifications = Asset<EvravelNotificationWindow>("notificationWindow").gameObject;
         notifications.SetActive(false);

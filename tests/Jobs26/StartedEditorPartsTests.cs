@@ -41,8 +41,24 @@ public class StartedEditorPartsTests
             StartTests.InOwnDomain<Probe>(probe => probe.UndoRedo()));
     }
 
+    // The navigation bar's entries, each labelled with its view's name.
+    [Fact]
+    public void TheNavigationBarsEntriesCarryTheirNames()
+    {
+        Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "舞台 场景 镜头 输出" }, StartTests.InOwnDomain<Probe>(probe => probe.Entries()));
+    }
+
     public class Probe : StartTests.StartProbe
     {
+        public string[] Entries()
+        {
+            VisionStart.SetUp();
+            Frames(90);
+            seen.Add(string.Join(" ", UnityEngine.Object.FindObjectsOfType<EditorViewEntryToggle>().OrderBy(e => e.transform.GetSiblingIndex())
+                .Select(e => ((Text)UiKit.Get(e, "txtComponent")).text)));
+            return Frames(2) ? seen.ToArray() : new[] { error };
+        }
+
         public string[] UndoRedo()
         {
             VisionStart.SetUp();
