@@ -285,6 +285,13 @@ public static class VisionStart
         CreateCameraQuickMarker(canvas);
         CreateMessageBoxes(canvas);
         CreateEditButtons(canvas);
+        CreateLowestMask(canvas);
+    }
+
+    // The lowest click mask, under the editor's panels: shown by a floating bar, a click on it closes the bar.
+    private static void CreateLowestMask(Transform canvas)
+    {
+        Scene<VisionEditorLayoutTopmostLow>("[Topmost Low]", canvas).transform.SetAsFirstSibling();
     }
 
     // The edit toolbar: back home, undo, redo, copy, delete.

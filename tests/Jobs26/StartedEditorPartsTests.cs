@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using Form = System.Windows.Forms.Form;
 
-// The started editor's message boxes, edit toolbar and view entries, used as a user does.
+// The started editor's message boxes, edit toolbar, view entries and lowest mask, used as a user does.
 public class StartedEditorPartsTests
 {
     // File > 导出场景-(VMAP) writes the chosen .vmap and says so; File > 导入场景-(VMAP) of it says how it went, and its
@@ -15,7 +15,8 @@ public class StartedEditorPartsTests
     [Fact]
     public void TheSceneExportAndImportShowTheirMessagesAndConfirmFramesTheScene()
     {
-        string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".vmap");
+        string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".vmap"), before = Environment.GetEnvironmentVariable("DISPLAY");
+        // the file dialogs on a display of the test's own
         using (Process display = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -nolisten tcp") { UseShellExecute = false, RedirectStandardOutput = true }))
         {
             Environment.SetEnvironmentVariable("DISPLAY", ":" + display.StandardOutput.ReadLine());
@@ -26,7 +27,7 @@ public class StartedEditorPartsTests
             }
             finally
             {
-                Environment.SetEnvironmentVariable("DISPLAY", null);
+                Environment.SetEnvironmentVariable("DISPLAY", before);
                 display.Kill();
                 File.Delete(file);
             }
@@ -41,11 +42,13 @@ public class StartedEditorPartsTests
             StartTests.InOwnDomain<Probe>(probe => probe.UndoRedo()));
     }
 
-    // The navigation bar's entries, each labelled with its view's name.
+    // The navigation bar's entries, each labelled with its view's name; the background-music bar opened by its corner
+    // button puts the lowest mask on, and a click on the mask closes the bar.
     [Fact]
-    public void TheNavigationBarsEntriesCarryTheirNames()
+    public void TheNavigationBarsEntriesCarryTheirNamesAndAClickOutsideClosesTheMusicBar()
     {
-        Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "舞台 场景 镜头 输出" }, StartTests.InOwnDomain<Probe>(probe => probe.Entries()));
+        Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "舞台 场景 镜头 输出", "bar True, mask True", "bar False, mask False" },
+            StartTests.InOwnDomain<Probe>(probe => probe.Entries()));
     }
 
     public class Probe : StartTests.StartProbe
@@ -56,6 +59,20 @@ public class StartedEditorPartsTests
             Frames(90);
             seen.Add(string.Join(" ", UnityEngine.Object.FindObjectsOfType<EditorViewEntryToggle>().OrderBy(e => e.transform.GetSiblingIndex())
                 .Select(e => ((Text)UiKit.Get(e, "txtComponent")).text)));
+            // a music added: its corner button shows, and opens the bar
+            string music = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".wav");
+            File.WriteAllBytes(music, AudioFileImportTests.Wav(8000, 8000));
+            backgroundMusicUtility.AddBgm(music);
+            UiKit.RunUntil(() => UnityEngine.Object.FindObjectOfType<backgroundMusicQuickButton>());
+            File.Delete(music);
+            var bar = GameObject.Find("[Editor Canvas]").GetComponentInChildren<backgroundMusicFloatingBar>(true);
+            var mask = (Button)UiKit.Get(UnityEngine.Object.FindObjectOfType<VisionEditorLayoutTopmostLow>(), "lowestMask");
+            foreach (Button button in new[] { (Button)UiKit.Get(UnityEngine.Object.FindObjectOfType<backgroundMusicQuickButton>(), "button"), mask })
+            {
+                button.OnPointerClick(UiKit.Pointer());
+                Frames(30);
+                seen.Add("bar " + bar.gameObject.activeInHierarchy + ", mask " + mask.gameObject.activeSelf);
+            }
             return Frames(2) ? seen.ToArray() : new[] { error };
         }
 
@@ -85,21 +102,21 @@ public class StartedEditorPartsTests
         public string[] ExportImport(string file)
         {
             VisionStart.SetUp();
-            if (!Frames(90)) return new[] { error };
+            Frames(90);
             var box = GameObject.Find("[Editor Canvas]").GetComponentsInChildren<MessageBox>(true).Single(b => b.GetType() == typeof(MessageBox));
             Func<string> shown = () => box.gameObject.activeInHierarchy ? ((Text)UiKit.Get(box, "titlelabel")).text + ": " + ((Text)UiKit.Get(box, "label")).text : "hidden";
             Button ok = (Button)UiKit.Get(box, "comfirm");
             Answer(file);
             Choose("文件", "导出场景-(VMAP)");
             seen.Add(shown());
-            ok.onClick.Invoke();
+            ok.OnPointerClick(UiKit.Pointer());
             seen.Add(shown());
             Answer(file);
             Choose("文件", "导入场景-(VMAP)");
             Frames(30);
             seen.Add(shown());
             Vector3 camera = Camera.main.transform.position;
-            ok.onClick.Invoke();
+            ok.OnPointerClick(UiKit.Pointer());
             Frames(30);
             seen.Add(Camera.main.transform.position != camera ? "framed" : "not framed");
             Answer(null);
