@@ -27,6 +27,7 @@ namespace VisionServer
         public const int NotificationWidth = 800, NotificationHeight = 600;
 
         private static readonly string[] Pictures = { ".png", ".jpg", ".jpeg" };
+        private const string Video = ".mp4";
 
         private readonly HttpListener listener = new HttpListener();
         private readonly string root;
@@ -160,19 +161,20 @@ namespace VisionServer
                 ["thumbnail"] = Url(i.Thumbnail),
                 ["md5"] = Md5(i.File),
                 ["size"] = new FileInfo(i.File).Length,
-                ["profile"] = new JObject { ["format"] = Path.GetExtension(i.File).TrimStart('.') }
+                ["profile"] = new JObject { ["format"] = Path.GetExtension(i.File).TrimStart('.'), ["preview"] = Url(i.Preview) }
             }));
             return Ok(new JObject { ["total"] = total, ["list"] = list });
         }
 
         private class Item
         {
-            public string Category, Name, File, Thumbnail;
+            public string Category, Name, File, Thumbnail, Preview;
         }
 
         /// <summary>
         /// The files of a category by name: the files of one name (without extension) are one asset; a picture
-        /// among them is its thumbnail, and the asset's file is the other one (or the picture when alone).
+        /// among them is its thumbnail, a video (.mp4, as the editor's local particle folders keep theirs) its
+        /// preview, and the asset's file is the other one (or the video, then the picture, when alone).
         /// </summary>
         private static IEnumerable<Item> Items(string folder)
         {
@@ -182,7 +184,9 @@ namespace VisionServer
                 .Select(g =>
                 {
                     var picture = g.FirstOrDefault(f => Pictures.Contains(Path.GetExtension(f).ToLowerInvariant()));
-                    return new Item { Category = Path.GetFileName(folder), Name = g.Key, File = g.FirstOrDefault(f => f != picture) ?? picture, Thumbnail = picture };
+                    var video = g.FirstOrDefault(f => Path.GetExtension(f).ToLowerInvariant() == Video);
+                    var file = g.FirstOrDefault(f => f != picture && f != video);
+                    return new Item { Category = Path.GetFileName(folder), Name = g.Key, File = file ?? video ?? picture, Thumbnail = picture, Preview = file == null ? null : video };
                 });
         }
 
