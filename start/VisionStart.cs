@@ -158,6 +158,8 @@ public static class VisionStart
         });
         Scene<ContentEditorHover>("[Content Editor Hover]");
         CreateEditorParts(camera);
+        CreatePostProcessing();
+        CreateWaterMark(camera);
         new GameObject("[Load Editor UI]").AddComponent<LoadEditorUI>();
         Create<VAEditor>("[VAEditor]", (editor, host) =>
         {
@@ -197,6 +199,23 @@ public static class VisionStart
         Scene<SingleInstanceSpriteHolder>("[Sprites]");
         Scene<FunctionButtons>("[Function Buttons]");
         SetField(Fill(camera.AddComponent<VisionVideoCapturePro>()), "_cameras", new[] { new RendererCamera { camera = camera.GetComponent<Camera>() } });
+    }
+
+    // The output's effects beside the camera: the global volume of the output profile, on while the output
+    // window's switch is on.
+    private static void CreatePostProcessing()
+    {
+        PostProcessingEditor effects = Scene<PostProcessingEditor>("[Post Processing]");
+        SetField(effects, "globalOutputProfile", ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>());
+    }
+
+    // The free user's watermark over the camera's view, on a canvas of that camera, so the capture holds it.
+    private static void CreateWaterMark(GameObject camera)
+    {
+        Canvas canvas = new GameObject("[Water Mark]", typeof(RectTransform)).AddComponent<Canvas>();
+        canvas.renderMode = RenderMode.ScreenSpaceCamera;
+        canvas.worldCamera = camera.GetComponent<Camera>();
+        Child<Image>(canvas.gameObject, "mark").gameObject.AddComponent<WaterMark>();
     }
 
     // A canvas-layer row's bar: its drag handles, each a graphic tagged with the part it drags.
@@ -320,6 +339,7 @@ public static class VisionStart
         Toggle mp4 = Child<Toggle>(format.gameObject, "mp4");
         mp4.isOn = true;
         SetField(format, "formats", new[] { new VideoOutputWindowFormatProvider.formatToggle(VideoFormat.Mp4) { toggle = mp4 } });
+        CreatePostProcessingSwitch(canvas.GetComponentInChildren<VideoOutputWindow>(true));
         CreateSubtitleRows(canvas);
         CreateAnimationsWindow(canvas);
         CreateBgmListRow(canvas);
@@ -349,6 +369,12 @@ public static class VisionStart
         picker.Xmax = picker.Ymax = 100;
         ColorPickerParts(canvas);
         SetField(Scene<Editor3D_SunControl>("Editor3D_SunControl", canvas), "sun", MD_GlobalLighting.Light.MainLight);
+    }
+
+    // The output window's post-processing switch, beside its settings.
+    private static void CreatePostProcessingSwitch(VideoOutputWindow window)
+    {
+        Child<Toggle>(window.gameObject, "postprocessing").gameObject.AddComponent<PostProcessingEditorBuiltInToggle>();
     }
 
     // The resource area: a tab (a toggle named by its panel's key) for each panel, and the drawer that shows the chosen
@@ -710,11 +736,20 @@ public static class VisionStart
             Prefab("_CanvasLayer_HightLight_GUI", typeof(RectTransform)), DownloadableDot(),
             Asset<RemoteResourceBusinessDot>("businessDot").gameObject, Prefab("_empty_resource_tips", typeof(RectTransform)),
             Asset<TextToSpeechWindow>("TTSWindow").gameObject, Asset<TTSMixingTaskPanel>("ttsMixing").gameObject,
+            Asset<TTSMixingPanel>("ttsPanel_Subtitle").gameObject, Asset<EvravelAccountInfoPanel>("UserProfile").gameObject, PreviewVideoWindow(),
             Asset<EvravelLoginWindow>("LoginWindow").gameObject, Asset<EvravelPurchaseWindow>("PurchaseWindow").gameObject,
             Asset<UpdateCheckWindow>("UpgradeWindow").gameObject, notifications,
             Named(ScriptableObject.CreateInstance<ColorProfile>(), "_cpf_01"),
         });
         return config;
+    }
+
+    // The remote video preview window: the player that plays the preview into its display.
+    private static GameObject PreviewVideoWindow()
+    {
+        VideoPreviewWindow window = Asset<VideoPreviewWindow>("PreviewVideoWindow");
+        window.player = window.displayer.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
+        return window.gameObject;
     }
 
     // A resource item's download badge: its loading background in the state bar, which it hides once the file is ready.
