@@ -746,12 +746,21 @@ public static class VisionStart
             Prefab("_CanvasLayer_HightLight_GUI", typeof(RectTransform)), DownloadableDot(),
             Asset<RemoteResourceBusinessDot>("businessDot").gameObject, Prefab("_empty_resource_tips", typeof(RectTransform)),
             Asset<TextToSpeechWindow>("TTSWindow").gameObject, Asset<TTSMixingTaskPanel>("ttsMixing").gameObject,
-            Asset<TTSMixingPanel>("ttsPanel_Subtitle").gameObject, Asset<EvravelAccountInfoPanel>("UserProfile").gameObject, PreviewVideoWindow(),
+            SubtitleTTSPanel(), Asset<EvravelAccountInfoPanel>("UserProfile").gameObject, PreviewVideoWindow(),
             Asset<EvravelLoginWindow>("LoginWindow").gameObject, Asset<EvravelPurchaseWindow>("PurchaseWindow").gameObject,
             Asset<UpdateCheckWindow>("UpgradeWindow").gameObject, notifications,
             Named(ScriptableObject.CreateInstance<ColorProfile>(), "_cpf_01"),
         });
         return config;
+    }
+
+    // The subtitle row's TTS panel, saved hidden: the row's tts button shows it to a signed-in user (its usage part asks
+    // the TTS server for that user's words as it shows).
+    private static GameObject SubtitleTTSPanel()
+    {
+        GameObject panel = Asset<TTSMixingPanel>("ttsPanel_Subtitle").gameObject;
+        panel.SetActive(false);
+        return panel;
     }
 
     // The remote video preview window: the player that plays the preview into its display.
