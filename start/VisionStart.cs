@@ -181,6 +181,7 @@ public static class VisionStart
         LayerBar((Component)GetField(timelines.GetComponentInChildren<Timeline_Canvaslayer>(true), "animInfo"));
         CreateSubtitleTimeline(timelines.transform);
         Scene<PlayerButton>("[Player Buttons]");
+        CreateTimeBar();
         new GameObject("[View Controller]").AddComponent<ViewController>();
         CursorGraphic cursor = Scene<CursorGraphic>("[Cursor]");
         foreach (string name in new[] { "addagent", "placetip", "placetipsave" })
@@ -197,6 +198,13 @@ public static class VisionStart
         Scene<SingleInstanceSpriteHolder>("[Sprites]");
         Scene<FunctionButtons>("[Function Buttons]");
         SetField(Fill(camera.AddComponent<VisionVideoCapturePro>()), "_cameras", new[] { new RendererCamera { camera = camera.GetComponent<Camera>() } });
+    }
+
+    // The time bar beside the player buttons: the movie's length (its field and -/+ buttons), the timelines' zoom slider and
+    // the current/total time.
+    private static void CreateTimeBar()
+    {
+        Scene<TimeAndTimeScaleController>("[Time Bar]");
     }
 
     // A canvas-layer row's bar: its drag handles, each a graphic tagged with the part it drags.

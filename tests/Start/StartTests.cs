@@ -140,7 +140,8 @@ public partial class StartTests
             if (File.Exists(file)) seen.Add("saved");
             UiKit.Call(typeof(Vision.MovieDirector.Editor), "OpenNewTemplate", file);
             Frames(90);
-            UiKit.Call(typeof(Vision.MovieDirector.Editor), "BackHomepage");
+            // the File menu's item, clicked during a frame: the scene loads at its end, before another frame's scripts run
+            TalbevikCor.Unity.CoroutineHelper.DoInLater(() => UiKit.Call(typeof(Vision.MovieDirector.Editor), "BackHomepage"), 0);
             return Frames(90) ? seen.ToArray() : new[] { error };
         }
 
