@@ -288,9 +288,20 @@ public static class VisionStart
             ((Component)GetField(properties, "content")).gameObject.AddComponent<VerticalLayoutGroup>();
             SetField(ui, "mainPropertiesPanel", properties);
         });
+        CreateCameraView(canvas);
         CreateEditorWindows(canvas);
         CreateFloatingMenus(canvas);
         CreateCameraQuickMarker(canvas);
+    }
+
+    // The view's render target: the main camera rendered into its raw image over the screen, with its resolution dropdown
+    // and the render size's text.
+    private static void CreateCameraView(Transform canvas)
+    {
+        GameObject view = new GameObject("[Camera View]", typeof(RectTransform), typeof(RawImage));
+        view.transform.SetParent(canvas, false);
+        ((RectTransform)view.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+        Fill(view.AddComponent<VisionEditorCameraView>());
     }
 
     // The selection's floating option menus: a model's or character's, a canvas layer's (each hides itself when it starts).
