@@ -174,6 +174,7 @@ public static class VisionStart
         TimelineGUIManager timelines = Scene<TimelineGUIManager>("[Timelines]");
         SetField(timelines, "Prefabs", Rows(timelines.transform, ("TimelineCharacter", typeof(TimelineCharacter)),
             ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer))));
+        RowsLayout(timelines);
         CharacterTracks(timelines.GetComponentInChildren<TimelineCharacter>(true));
         Timeline_CanvasGraphic graphicRow = (Timeline_CanvasGraphic)GetField(Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform), "prefab");
         ((Component)GetField(graphicRow, "titleField")).gameObject.AddComponent<PopupTipsTextFollow>();
@@ -198,6 +199,18 @@ public static class VisionStart
         Scene<SingleInstanceSpriteHolder>("[Sprites]");
         Scene<FunctionButtons>("[Function Buttons]");
         SetField(Fill(camera.AddComponent<VisionVideoCapturePro>()), "_cameras", new[] { new RendererCamera { camera = camera.GetComponent<Camera>() } });
+    }
+
+    // The timelines' row layout with its scrollbar, the wheel's turn taken as it is, and the navigation that scrolls a row into
+    // view; each row prefab a layout row, which its copies register with.
+    private static void RowsLayout(TimelineGUIManager timelines)
+    {
+        foreach (Transform row in timelines.transform)
+        {
+            row.gameObject.AddComponent<AutoHeightLayoutClips>();
+        }
+        SetField(Fill(timelines.gameObject.AddComponent<AutoHeightLayout>()), "ScrollSpeedCurve", new AnimationCurve(new Keyframe(-1, -1, 1, 1), new Keyframe(1, 1, 1, 1)));
+        timelines.gameObject.AddComponent<TimelineGUIAutoNavi>();
     }
 
     // The time bar beside the player buttons: the movie's length (its field and -/+ buttons), the timelines' zoom slider and
