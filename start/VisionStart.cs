@@ -176,6 +176,7 @@ public static class VisionStart
         TimelineGUIManager timelines = Scene<TimelineGUIManager>("[Timelines]");
         SetField(timelines, "Prefabs", Rows(timelines.transform, ("TimelineCharacter", typeof(TimelineCharacter)),
             ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer))));
+        RowsLayout(timelines);
         CharacterTracks(timelines.GetComponentInChildren<TimelineCharacter>(true));
         Timeline_CanvasGraphic graphicRow = (Timeline_CanvasGraphic)GetField(Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform), "prefab");
         ((Component)GetField(graphicRow, "titleField")).gameObject.AddComponent<PopupTipsTextFollow>();
@@ -183,6 +184,7 @@ public static class VisionStart
         LayerBar((Component)GetField(timelines.GetComponentInChildren<Timeline_Canvaslayer>(true), "animInfo"));
         CreateSubtitleTimeline(timelines.transform);
         Scene<PlayerButton>("[Player Buttons]");
+        CreateTimeBar();
         new GameObject("[View Controller]").AddComponent<ViewController>();
         CursorGraphic cursor = Scene<CursorGraphic>("[Cursor]");
         foreach (string name in new[] { "addagent", "placetip", "placetipsave" })
@@ -216,6 +218,25 @@ public static class VisionStart
         canvas.renderMode = RenderMode.ScreenSpaceCamera;
         canvas.worldCamera = camera.GetComponent<Camera>();
         Child<Image>(canvas.gameObject, "mark").gameObject.AddComponent<WaterMark>();
+    }
+
+    // The timelines' row layout with its scrollbar, the wheel's turn taken as it is, and the navigation that scrolls a row into
+    // view; each row prefab a layout row, which its copies register with.
+    private static void RowsLayout(TimelineGUIManager timelines)
+    {
+        foreach (Transform row in timelines.transform)
+        {
+            row.gameObject.AddComponent<AutoHeightLayoutClips>();
+        }
+        SetField(Fill(timelines.gameObject.AddComponent<AutoHeightLayout>()), "ScrollSpeedCurve", new AnimationCurve(new Keyframe(-1, -1, 1, 1), new Keyframe(1, 1, 1, 1)));
+        timelines.gameObject.AddComponent<TimelineGUIAutoNavi>();
+    }
+
+    // The time bar beside the player buttons: the movie's length (its field and -/+ buttons), the timelines' zoom slider and
+    // the current/total time.
+    private static void CreateTimeBar()
+    {
+        Scene<TimeAndTimeScaleController>("[Time Bar]");
     }
 
     // A canvas-layer row's bar: its drag handles, each a graphic tagged with the part it drags.
@@ -299,6 +320,7 @@ public static class VisionStart
             ((Component)GetField(properties, "content")).gameObject.AddComponent<VerticalLayoutGroup>();
             SetField(ui, "mainPropertiesPanel", properties);
         });
+        CreateCameraView(canvas);
         CreateEditorWindows(canvas);
         CreateFloatingMenus(canvas);
         CreateCameraQuickMarker(canvas);
@@ -326,6 +348,16 @@ public static class VisionStart
         UnityWindowManage mask = Scene<UnityWindowManage>("[Grey Mask]", canvas);
         Scene<MessageBox>("MessageBox", mask.transform);
         Scene<MessageBox_YesNoToggle>("MessageBox_YesNoToggle", mask.transform);
+    }
+
+    // The view's render target: the main camera rendered into its raw image over the screen, with its resolution dropdown
+    // and the render size's text.
+    private static void CreateCameraView(Transform canvas)
+    {
+        GameObject view = new GameObject("[Camera View]", typeof(RectTransform), typeof(RawImage));
+        view.transform.SetParent(canvas, false);
+        ((RectTransform)view.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+        Fill(view.AddComponent<VisionEditorCameraView>());
     }
 
     // The selection's floating option menus: a model's or character's, a canvas layer's (each hides itself when it starts).
