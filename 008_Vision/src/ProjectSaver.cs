@@ -167,6 +167,7 @@ public static class ProjectSaver
             {
                 SaveChanges();
                 CopiesDependence();
+                SaveStaticScene();
                 Pack(Editor.cache.Root.Path, fileName);
                 SetSaveFileName(fileName);
                 success = true;
@@ -187,6 +188,24 @@ public static class ProjectSaver
     public static void SaveProjectAsNewFromMenu()
     {
         SaveProject(true);
+    }
+
+    /// <summary>
+    /// 静态场景 (场景视图中放的模型, 场景页部署的场景) 有模型时打包成 StaticScene.vmap 放进缓存, 随工程保存;
+    /// 打开工程时由 FileHandlerStaticScene 读回. 先按现在的子物体更新描述, 读回的模型也算在内.
+    /// </summary>
+    private static void SaveStaticScene()
+    {
+        var editor = Editor3DSceneStatic.Editor;
+        if (editor?.root == null)
+            return;
+        string file = Path.Combine(Editor.cache.Root.Path, "StaticScene.vmap");
+        File.Delete(file);
+        editor.root.OnSaveFlush();
+        if (!editor.hasToSave())
+            return;
+        using (var s = File.Create(file))
+            editor.SaveStaticSceneToStream(s);
     }
 
     private static List<string> ListDependence()
