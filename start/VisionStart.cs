@@ -175,6 +175,7 @@ public static class VisionStart
         SetField(timelines, "Prefabs", Rows(timelines.transform, ("TimelineCharacter", typeof(TimelineCharacter)),
             ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer))));
         CharacterTracks(timelines.GetComponentInChildren<TimelineCharacter>(true));
+        ModelAnimationRow(timelines);
         Timeline_CanvasGraphic graphicRow = (Timeline_CanvasGraphic)GetField(Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform), "prefab");
         ((Component)GetField(graphicRow, "titleField")).gameObject.AddComponent<PopupTipsTextFollow>();
         LayerBar((Component)GetField(graphicRow, "animInfo"));
@@ -322,6 +323,7 @@ public static class VisionStart
         SetField(format, "formats", new[] { new VideoOutputWindowFormatProvider.formatToggle(VideoFormat.Mp4) { toggle = mp4 } });
         CreateSubtitleRows(canvas);
         CreateAnimationsWindow(canvas);
+        CreateModelAnimationsWindow(canvas);
         CreateBgmListRow(canvas);
         CreateResourcePanels(canvas);
         CreateRemotePanels(canvas);
@@ -465,6 +467,31 @@ public static class VisionStart
         SetField(preview, "renderCamera", Child<Camera>(preview.gameObject, "camera"));
         // its stage away from the scene's, out of the editor camera's clicks
         ((Transform)GetField(preview, "prefabRoot")).position = new Vector3(0, -1000, 0);
+    }
+
+    // A model's animations window: its lister on the window's object, with the item, search field and empty tip; the type
+    // filter with its item; cancel and submit (the window hides itself when it starts).
+    private static void CreateModelAnimationsWindow(Transform canvas)
+    {
+        AnimationWindow3DObjects window = Scene<AnimationWindow3DObjects>(nameof(AnimationWindow3DObjects), canvas);
+        Fill(window.gameObject.AddComponent<AnimationScrpits3DLister>());
+    }
+
+    // The animated model's row (TimelineAutoType) among the timelines' row prefabs, its clip prefab with its label.
+    private static void ModelAnimationRow(TimelineGUIManager timelines)
+    {
+        Array rows = (Array)GetField(timelines, "Prefabs"), added = Rows(timelines.transform, ("TimelineAutoType", typeof(TimelineAutoType)));
+        Array all = Array.CreateInstance(rows.GetType().GetElementType(), rows.Length + 1);
+        rows.CopyTo(all, 0);
+        added.CopyTo(all, rows.Length);
+        SetField(timelines, "Prefabs", all);
+    }
+
+    // The animated models' rows' colours (blank: none named).
+    private static void ModelAnimationColours(Vision.Config.EditorConfig config)
+    {
+        var assets = new List<Object>((Object[])GetField(config, "NamedAssets")) { Named(ScriptableObject.CreateInstance<ColorProfile>(), "_cpf_02") };
+        SetField(config, "NamedAssets", assets.ToArray());
     }
 
     // The subtitle window's rows: the row prefab sits in a layout under the drawer, with its time fields.
@@ -714,6 +741,7 @@ public static class VisionStart
             Asset<UpdateCheckWindow>("UpgradeWindow").gameObject, notifications,
             Named(ScriptableObject.CreateInstance<ColorProfile>(), "_cpf_01"),
         });
+        ModelAnimationColours(config);
         return config;
     }
 
