@@ -324,6 +324,8 @@ public static class VisionStart
         CreateSubtitleRows(canvas);
         CreateAnimationsWindow(canvas);
         CreateModelAnimationsWindow(canvas);
+        CreateInPlaceTextEditor(canvas);
+        CreatePropertyPops(canvas);
         CreateBgmListRow(canvas);
         CreateResourcePanels(canvas);
         CreateRemotePanels(canvas);
@@ -475,6 +477,30 @@ public static class VisionStart
     {
         AnimationWindow3DObjects window = Scene<AnimationWindow3DObjects>(nameof(AnimationWindow3DObjects), canvas);
         Fill(window.gameObject.AddComponent<AnimationScrpits3DLister>());
+    }
+
+    // The in-place text editor: its input field with the text it shows and its scrollbar, the align and style settings,
+    // the size, colour and list controls (it hides itself when it starts).
+    private static void CreateInPlaceTextEditor(Transform canvas)
+    {
+        ScreenAreaTextEditor editor = Scene<ScreenAreaTextEditor>(nameof(ScreenAreaTextEditor), canvas);
+        TMPro.TMP_InputField input = (TMPro.TMP_InputField)GetField(editor, "Input");
+        input.textComponent = Child<TMPro.TextMeshProUGUI>(input.gameObject, "text");
+        input.verticalScrollbar = Child<Scrollbar>(input.gameObject, "scrollbar");
+    }
+
+    // The properties rows' pops: the text detail row's font pop (its preset clip, a button, and the default font the
+    // presets are shown in), the rotate, spacing, font style and layer pops, each hidden until opened.
+    private static void CreatePropertyPops(Transform canvas)
+    {
+        GaldaNixDrawerPopupManager pops = Scene<GaldaNixDrawerPopupManager>(nameof(GaldaNixDrawerPopupManager), canvas);
+        object fonts = GetField(pops, "m_FontPop");
+        ((Component)GetField(GetField(fonts, "ds"), "prefab")).gameObject.AddComponent<Button>();
+        SetField(fonts, "font", Resources.Load<TMPro.TMP_FontAsset>("Fonts/System/NotoSansCJKsc-Regular SDF").sourceFontFile);
+        foreach (Transform pop in pops.transform)
+        {
+            pop.gameObject.SetActive(false);
+        }
     }
 
     // The animated model's row (TimelineAutoType) among the timelines' row prefabs, its clip prefab with its label.
