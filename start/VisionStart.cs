@@ -326,6 +326,7 @@ public static class VisionStart
         CreateModelAnimationsWindow(canvas);
         CreateInPlaceTextEditor(canvas);
         CreatePropertyPops(canvas);
+        CreateCameraMarkers(canvas);
         CreateBgmListRow(canvas);
         CreateResourcePanels(canvas);
         CreateRemotePanels(canvas);
@@ -501,6 +502,22 @@ public static class VisionStart
         {
             pop.gameObject.SetActive(false);
         }
+    }
+
+    // The camera markers over the view: a marker for each flag's camera, with its number; placed from the view's centre
+    // and shown within the layout's inner rect (Global.Param "layout_rect_in", which the scene's layout gives), here the
+    // view over the screen.
+    private static void CreateCameraMarkers(Transform canvas)
+    {
+        SingleInstance2DCameraFlagIndexDrawer markers = new GameObject("[Camera Markers]", typeof(RectTransform)).AddComponent<SingleInstance2DCameraFlagIndexDrawer>();
+        markers.transform.SetParent(canvas, false);
+        RectTransform view = (RectTransform)markers.transform;
+        view.sizeDelta = new Vector2(Screen.width, Screen.height);
+        Own.GetType("Global").GetNestedType("Param").GetMethod("TryUpdateParamGetter").MakeGenericMethod(typeof(RectTransform))
+            .Invoke(null, new object[] { "layout_rect_in", (Func<RectTransform>)(() => view) });
+        RectTransform marker = Child<RectTransform>(markers.gameObject, "marker");
+        Child<Text>(marker.gameObject, "index");
+        SetField(markers, "prefabTrans", marker);
     }
 
     // The animated model's row (TimelineAutoType) among the timelines' row prefabs, its clip prefab with its label.
