@@ -327,6 +327,7 @@ public static class VisionStart
         CreateInPlaceTextEditor(canvas);
         CreatePropertyPops(canvas);
         CreateCameraMarkers(canvas);
+        CreateObjectsList(canvas);
         CreateBgmListRow(canvas);
         CreateResourcePanels(canvas);
         CreateRemotePanels(canvas);
@@ -518,6 +519,26 @@ public static class VisionStart
         RectTransform marker = Child<RectTransform>(markers.gameObject, "marker");
         Child<Text>(marker.gameObject, "index");
         SetField(markers, "prefabTrans", marker);
+    }
+
+    // The properties panel's swap with the objects list (the hierarchy, hidden until chosen): its two buttons, each its
+    // own label, and the mark under the chosen one; the list with its row (fold button, label, icon, lock mark), empty tip
+    // and scrollbar.
+    private static void CreateObjectsList(Transform canvas)
+    {
+        VisionPropertiesPanelSwap swap = new GameObject("[Properties Swap]", typeof(RectTransform)).AddComponent<VisionPropertiesPanelSwap>();
+        swap.transform.SetParent(canvas, false);
+        SetField(swap, "properties", ((Component)GetField(canvas.GetComponentInChildren<EditorUI>(), "mainPropertiesPanel")).transform);
+        foreach (string button in new[] { "propertiesBtn", "hierarchyBtn" })
+        {
+            Text label = Child<Text>(swap.gameObject, button);
+            label.gameObject.AddComponent<Button>().targetGraphic = label;
+            SetField(swap, button, label.GetComponent<Button>());
+        }
+        SetField(swap, "guiTargetGraphic", Child<RectTransform>(swap.gameObject, "mark"));
+        VisionObjectsTreeView list = Scene<VisionObjectsTreeView>("hierarchy", swap.transform);
+        SetField(swap, "hierarchy", list.transform);
+        list.gameObject.SetActive(false);
     }
 
     // The animated model's row (TimelineAutoType) among the timelines' row prefabs, its clip prefab with its label.
