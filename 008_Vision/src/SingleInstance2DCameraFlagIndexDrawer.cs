@@ -72,8 +72,8 @@ public partial class SingleInstance2DCameraFlagIndexDrawer : MonoBehaviour
         Singleton = this;
         createPrefab();
         // Delayed so the resolution source and panel parameters exist first; until it runs, l, spl
-        // and the container size stay zero.
-        CoroutineHelper.DoInLater(FlagBinder.BindScEvents , 2.5f);
+        // and the container size stay zero. Skipped when this drawer's scene was left before then.
+        CoroutineHelper.DoInLater(() => { if (this) FlagBinder.BindScEvents(); }, 2.5f);
     }
     private void OnDestroy()
     {
