@@ -178,6 +178,7 @@ public static class VisionStart
             ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer))));
         RowsLayout(timelines);
         CharacterTracks(timelines.GetComponentInChildren<TimelineCharacter>(true));
+        ModelAnimationRow(timelines);
         Timeline_CanvasGraphic graphicRow = (Timeline_CanvasGraphic)GetField(Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform), "prefab");
         ((Component)GetField(graphicRow, "titleField")).gameObject.AddComponent<PopupTipsTextFollow>();
         LayerBar((Component)GetField(graphicRow, "animInfo"));
@@ -398,6 +399,11 @@ public static class VisionStart
         CreatePostProcessingSwitch(canvas.GetComponentInChildren<VideoOutputWindow>(true));
         CreateSubtitleRows(canvas);
         CreateAnimationsWindow(canvas);
+        CreateModelAnimationsWindow(canvas);
+        CreateInPlaceTextEditor(canvas);
+        CreatePropertyPops(canvas);
+        CreateCameraMarkers(canvas);
+        CreateObjectsList(canvas);
         CreateBgmListRow(canvas);
         CreateResourcePanels(canvas);
         CreateRemotePanels(canvas);
@@ -547,6 +553,91 @@ public static class VisionStart
         SetField(preview, "renderCamera", Child<Camera>(preview.gameObject, "camera"));
         // its stage away from the scene's, out of the editor camera's clicks
         ((Transform)GetField(preview, "prefabRoot")).position = new Vector3(0, -1000, 0);
+    }
+
+    // A model's animations window: its lister on the window's object, with the item, search field and empty tip; the type
+    // filter with its item; cancel and submit (the window hides itself when it starts).
+    private static void CreateModelAnimationsWindow(Transform canvas)
+    {
+        AnimationWindow3DObjects window = Scene<AnimationWindow3DObjects>(nameof(AnimationWindow3DObjects), canvas);
+        Fill(window.gameObject.AddComponent<AnimationScrpits3DLister>());
+    }
+
+    // The in-place text editor: its input field with the text it shows and its scrollbar, the align and style settings,
+    // the size, colour and list controls (it hides itself when it starts).
+    private static void CreateInPlaceTextEditor(Transform canvas)
+    {
+        ScreenAreaTextEditor editor = Scene<ScreenAreaTextEditor>(nameof(ScreenAreaTextEditor), canvas);
+        TMPro.TMP_InputField input = (TMPro.TMP_InputField)GetField(editor, "Input");
+        input.textComponent = Child<TMPro.TextMeshProUGUI>(input.gameObject, "text");
+        input.verticalScrollbar = Child<Scrollbar>(input.gameObject, "scrollbar");
+    }
+
+    // The properties rows' pops: the text detail row's font pop (its preset clip, a button, and the default font the
+    // presets are shown in), the rotate, spacing, font style and layer pops, each hidden until opened.
+    private static void CreatePropertyPops(Transform canvas)
+    {
+        GaldaNixDrawerPopupManager pops = Scene<GaldaNixDrawerPopupManager>(nameof(GaldaNixDrawerPopupManager), canvas);
+        object fonts = GetField(pops, "m_FontPop");
+        ((Component)GetField(GetField(fonts, "ds"), "prefab")).gameObject.AddComponent<Button>();
+        SetField(fonts, "font", Resources.Load<TMPro.TMP_FontAsset>("Fonts/System/NotoSansCJKsc-Regular SDF").sourceFontFile);
+        foreach (Transform pop in pops.transform)
+        {
+            pop.gameObject.SetActive(false);
+        }
+    }
+
+    // The camera markers over the view: a marker for each flag's camera, with its number; placed from the view's centre
+    // and shown within the layout's inner rect (Global.Param "layout_rect_in", which the scene's layout gives), here the
+    // view over the screen.
+    private static void CreateCameraMarkers(Transform canvas)
+    {
+        SingleInstance2DCameraFlagIndexDrawer markers = new GameObject("[Camera Markers]", typeof(RectTransform)).AddComponent<SingleInstance2DCameraFlagIndexDrawer>();
+        markers.transform.SetParent(canvas, false);
+        RectTransform view = (RectTransform)markers.transform;
+        view.sizeDelta = new Vector2(Screen.width, Screen.height);
+        Own.GetType("Global").GetNestedType("Param").GetMethod("TryUpdateParamGetter").MakeGenericMethod(typeof(RectTransform))
+            .Invoke(null, new object[] { "layout_rect_in", (Func<RectTransform>)(() => view) });
+        RectTransform marker = Child<RectTransform>(markers.gameObject, "marker");
+        Child<Text>(marker.gameObject, "index");
+        SetField(markers, "prefabTrans", marker);
+    }
+
+    // The properties panel's swap with the objects list (the hierarchy, hidden until chosen): its two buttons, each its
+    // own label, and the mark under the chosen one; the list with its row (fold button, label, icon, lock mark), empty tip
+    // and scrollbar.
+    private static void CreateObjectsList(Transform canvas)
+    {
+        VisionPropertiesPanelSwap swap = new GameObject("[Properties Swap]", typeof(RectTransform)).AddComponent<VisionPropertiesPanelSwap>();
+        swap.transform.SetParent(canvas, false);
+        SetField(swap, "properties", ((Component)GetField(canvas.GetComponentInChildren<EditorUI>(), "mainPropertiesPanel")).transform);
+        foreach (string button in new[] { "propertiesBtn", "hierarchyBtn" })
+        {
+            Text label = Child<Text>(swap.gameObject, button);
+            label.gameObject.AddComponent<Button>().targetGraphic = label;
+            SetField(swap, button, label.GetComponent<Button>());
+        }
+        SetField(swap, "guiTargetGraphic", Child<RectTransform>(swap.gameObject, "mark"));
+        VisionObjectsTreeView list = Scene<VisionObjectsTreeView>("hierarchy", swap.transform);
+        SetField(swap, "hierarchy", list.transform);
+        list.gameObject.SetActive(false);
+    }
+
+    // The animated model's row (TimelineAutoType) among the timelines' row prefabs, its clip prefab with its label.
+    private static void ModelAnimationRow(TimelineGUIManager timelines)
+    {
+        Array rows = (Array)GetField(timelines, "Prefabs"), added = Rows(timelines.transform, ("TimelineAutoType", typeof(TimelineAutoType)));
+        Array all = Array.CreateInstance(rows.GetType().GetElementType(), rows.Length + 1);
+        rows.CopyTo(all, 0);
+        added.CopyTo(all, rows.Length);
+        SetField(timelines, "Prefabs", all);
+    }
+
+    // The animated models' rows' colours (blank: none named).
+    private static void ModelAnimationColours(Vision.Config.EditorConfig config)
+    {
+        var assets = new List<Object>((Object[])GetField(config, "NamedAssets")) { Named(ScriptableObject.CreateInstance<ColorProfile>(), "_cpf_02") };
+        SetField(config, "NamedAssets", assets.ToArray());
     }
 
     // The subtitle window's rows: the row prefab sits in a layout under the drawer, with its time fields.
@@ -799,6 +890,7 @@ public static class VisionStart
             Asset<UpdateCheckWindow>("UpgradeWindow").gameObject, notifications,
             Named(ScriptableObject.CreateInstance<ColorProfile>(), "_cpf_01"),
         });
+        ModelAnimationColours(config);
         return config;
     }
 
