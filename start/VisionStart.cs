@@ -175,10 +175,10 @@ public static class VisionStart
         Scene<VisionProgressBar>("[Progress Bar]");
         TimelineGUIManager timelines = Scene<TimelineGUIManager>("[Timelines]");
         SetField(timelines, "Prefabs", Rows(timelines.transform, ("TimelineCharacter", typeof(TimelineCharacter)),
-            ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer))));
+            ("TimelineContent", typeof(TimelineContent)), ("TimelineSubtitleAudio", typeof(Timeline_SubtitleAudio)), ("TimelineCanvasLayer", typeof(Timeline_Canvaslayer)),
+            ("TimelineAutoType", typeof(TimelineAutoType))));
         RowsLayout(timelines);
         CharacterTracks(timelines.GetComponentInChildren<TimelineCharacter>(true));
-        ModelAnimationRow(timelines);
         Timeline_CanvasGraphic graphicRow = (Timeline_CanvasGraphic)GetField(Scene<TimelineCanvaslayerManager>("[Canvas Layer Timelines]", timelines.transform), "prefab");
         ((Component)GetField(graphicRow, "titleField")).gameObject.AddComponent<PopupTipsTextFollow>();
         LayerBar((Component)GetField(graphicRow, "animInfo"));
@@ -623,23 +623,6 @@ public static class VisionStart
         list.gameObject.SetActive(false);
     }
 
-    // The animated model's row (TimelineAutoType) among the timelines' row prefabs, its clip prefab with its label.
-    private static void ModelAnimationRow(TimelineGUIManager timelines)
-    {
-        Array rows = (Array)GetField(timelines, "Prefabs"), added = Rows(timelines.transform, ("TimelineAutoType", typeof(TimelineAutoType)));
-        Array all = Array.CreateInstance(rows.GetType().GetElementType(), rows.Length + 1);
-        rows.CopyTo(all, 0);
-        added.CopyTo(all, rows.Length);
-        SetField(timelines, "Prefabs", all);
-    }
-
-    // The animated models' rows' colours (blank: none named).
-    private static void ModelAnimationColours(Vision.Config.EditorConfig config)
-    {
-        var assets = new List<Object>((Object[])GetField(config, "NamedAssets")) { Named(ScriptableObject.CreateInstance<ColorProfile>(), "_cpf_02") };
-        SetField(config, "NamedAssets", assets.ToArray());
-    }
-
     // The subtitle window's rows: the row prefab sits in a layout under the drawer, with its time fields.
     private static void CreateSubtitleRows(Transform canvas)
     {
@@ -888,9 +871,8 @@ public static class VisionStart
             SubtitleTTSPanel(), Asset<EvravelAccountInfoPanel>("UserProfile").gameObject, PreviewVideoWindow(),
             Asset<EvravelLoginWindow>("LoginWindow").gameObject, Asset<EvravelPurchaseWindow>("PurchaseWindow").gameObject,
             Asset<UpdateCheckWindow>("UpgradeWindow").gameObject, notifications,
-            Named(ScriptableObject.CreateInstance<ColorProfile>(), "_cpf_01"),
+            Named(ScriptableObject.CreateInstance<ColorProfile>(), "_cpf_01"), Named(ScriptableObject.CreateInstance<ColorProfile>(), "_cpf_02"),
         });
-        ModelAnimationColours(config);
         return config;
     }
 

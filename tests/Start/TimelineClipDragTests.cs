@@ -32,7 +32,10 @@ public partial class StartTests
             {
                 File.WriteAllBytes(Path.Combine(dir, name + ".wav"), AudioFileImportTests.Wav(8000, 16000));
                 Player.Time.time = at;
+                int loaded = Object.FindObjectsOfType<TimelineContentClip>().Length;
                 UiKit.Call(UiKit.Type("AudioSystemUtil"), "LoadFromLocalAudioFileAsync", Path.Combine(dir, name + ".wav"));
+                // the file loads on another thread
+                UiKit.RunUntil(() => Object.FindObjectsOfType<TimelineContentClip>().Length > loaded);
                 Frames(10);
             }
             var clips = Object.FindObjectsOfType<TimelineContentClip>().OrderBy(c => c.Clip.start).ToArray();

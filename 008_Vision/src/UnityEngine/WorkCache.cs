@@ -92,16 +92,16 @@ namespace UnityEngine
                         catch (Exception e)
                         {
                             this.message_type = -1;
-                            this.finished = true;
                             this.hasError = true;
                             this.message = e.ToString();
+                            this.finished = true;
                             return;
                         }
                         // message_type 0 marks success.
                         this.message = "success";
                         this.message_type = 0;
-                        this.finished = true;
                         this.hasError = false;
+                        this.finished = true;
                     }
                     );
             }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // The started editor's model animations window, in-place text editor, camera markers and objects list, used as a user does.
-public class StartedEditorPartsTests
+public class StartedEditorToolsTests
 {
     // A model clicked at 1 s: its menu's anim opens the animations window; the entry animation chosen and submitted gets a
     // row whose clip starts at 1 s, and the model shows only from then.
