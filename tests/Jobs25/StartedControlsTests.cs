@@ -123,6 +123,18 @@ public class StartedControlsTests
 
         public string[] Flags()
         {
+            GameObject ruler = TwoFlagsFromTheRuler();
+            var flags = (System.Collections.IEnumerable)UiKit.Get(UiKit.Get(UiKit.Get(typeof(Timeline_Camera), "singleton"), "m_Config"), "flags");
+            seen.Add("flags at " + string.Join(" ", flags.Cast<object>().Select(f => UiKit.Get(f, "time"))));
+            ExecuteEvents.Execute(ruler, UiKit.Pointer(), ExecuteEvents.pointerExitHandler);
+            Click(new Vector2(700, 100));
+            seen.Add((ruler.GetComponentInChildren<Timeline_CameraQuickInstanceButton>() ? "marker shown" : "marker hidden") + ", flags " + flags.Cast<object>().Count());
+            return Frames(2) ? seen.ToArray() : new[] { error };
+        }
+
+        // the started editor's camera view chosen, two clicks over the ruler with the pointer on it (it stays there)
+        protected GameObject TwoFlagsFromTheRuler()
+        {
             VisionStart.SetUp();
             Frames(90);
             UnityEngine.Object.FindObjectsOfType<EditorViewEntryToggle>().Single(e => e.Profile.ViewName == "镜头").GetComponent<Toggle>().isOn = true;
@@ -131,12 +143,7 @@ public class StartedControlsTests
             ExecuteEvents.Execute(ruler, UiKit.Pointer(), ExecuteEvents.pointerEnterHandler);
             // the header is 132 pixels wide, a pixel 0.005 s
             foreach (float x in new[] { 300f, 500f }) Click(new Vector2(x, 100));
-            var flags = (System.Collections.IEnumerable)UiKit.Get(UiKit.Get(UiKit.Get(typeof(Timeline_Camera), "singleton"), "m_Config"), "flags");
-            seen.Add("flags at " + string.Join(" ", flags.Cast<object>().Select(f => UiKit.Get(f, "time"))));
-            ExecuteEvents.Execute(ruler, UiKit.Pointer(), ExecuteEvents.pointerExitHandler);
-            Click(new Vector2(700, 100));
-            seen.Add((ruler.GetComponentInChildren<Timeline_CameraQuickInstanceButton>() ? "marker shown" : "marker hidden") + ", flags " + flags.Cast<object>().Count());
-            return Frames(2) ? seen.ToArray() : new[] { error };
+            return ruler;
         }
 
         public string[] Hue()
@@ -190,13 +197,13 @@ public class StartedControlsTests
         }
 
         // a click on an object's mesh in the view
-        void Click(Component target)
+        protected void Click(Component target)
         {
             MeshFilter mesh = target.GetComponentInChildren<MeshFilter>();
             Click(Camera.main.WorldToScreenPoint(mesh.transform.TransformPoint(mesh.sharedMesh.bounds.center)));
         }
 
-        void Click(Vector2 at)
+        protected void Click(Vector2 at)
         {
             Input.mousePosition = at;
             Input.SetMouseButton(0, true);

@@ -65,7 +65,8 @@ public class StartedEditorToolsTests
         }
     }
 
-    public class Probe : StartTests.StartProbe
+    // the controls tests' probe, with its clicks in the view
+    public class Probe : StartedControlsTests.Probe
     {
         public string[] ObjectsList(string dir)
         {
@@ -87,13 +88,7 @@ public class StartedEditorToolsTests
 
         public string[] CameraMarkers()
         {
-            VisionStart.SetUp();
-            Frames(90);
-            UnityEngine.Object.FindObjectsOfType<EditorViewEntryToggle>().Single(e => e.Profile.ViewName == "镜头").GetComponent<Toggle>().isOn = true;
-            Frames(2);
-            GameObject ruler = GameObject.Find("[Ruler]");
-            ExecuteEvents.Execute(ruler, UiKit.Pointer(), ExecuteEvents.pointerEnterHandler);
-            foreach (float x in new[] { 300f, 500f }) Click(new Vector2(x, 100));
+            GameObject ruler = TwoFlagsFromTheRuler();
             ExecuteEvents.Execute(ruler, UiKit.Pointer(), ExecuteEvents.pointerExitHandler);
             // the wheel over the view moves the camera back from the flags' cameras
             Input.mousePosition = SceneMainRectToCamera.RectPosition + SceneMainRectToCamera.RectSize / 2;
@@ -167,22 +162,6 @@ public class StartedEditorToolsTests
             Vision.MovieDirector.Editor.Importer.ImportFile(file, m => box = m, Path.GetFileNameWithoutExtension(file), "obj");
             Frames(3);
             return box;
-        }
-
-        // a click on an object's mesh in the view
-        void Click(Component target)
-        {
-            MeshFilter mesh = target.GetComponentInChildren<MeshFilter>();
-            Click(Camera.main.WorldToScreenPoint(mesh.transform.TransformPoint(mesh.sharedMesh.bounds.center)));
-        }
-
-        void Click(Vector2 at)
-        {
-            Input.mousePosition = at;
-            Input.SetMouseButton(0, true);
-            Frames(1);
-            Input.SetMouseButton(0, false);
-            Frames(3);
         }
     }
 }
