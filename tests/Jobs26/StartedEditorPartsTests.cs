@@ -106,6 +106,9 @@ public class StartedEditorPartsTests
             var box = GameObject.Find("[Editor Canvas]").GetComponentsInChildren<MessageBox>(true).Single(b => b.GetType() == typeof(MessageBox));
             Func<string> shown = () => box.gameObject.activeInHierarchy ? ((Text)UiKit.Get(box, "titlelabel")).text + ": " + ((Text)UiKit.Get(box, "label")).text : "hidden";
             Button ok = (Button)UiKit.Get(box, "comfirm");
+            // the dialogs open in the folder they showed last (Mono keeps it in ~/.mono), which may be a test's folder
+            // removed since: they would stop at a message box
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue").Invoke(null, new object[] { "FileDialog", "LastFolder", Path.GetTempPath() });
             Answer(file);
             Choose("文件", "导出场景-(VMAP)");
             seen.Add(shown());
