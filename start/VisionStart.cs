@@ -53,7 +53,7 @@ public static class VisionStart
     }
 
     /// <summary>
-    /// Names the build scenes, makes the program folder's data folders, puts the settings asset and opens the home page; each scene load then
+    /// Names the build scenes, makes the program folder's data folders, puts the font preset's bundle and the settings asset, and opens the home page; each scene load then
     /// creates that scene's objects. A caller runs the frames itself.
     /// </summary>
     public static void SetUp()
@@ -66,6 +66,10 @@ public static class VisionStart
         {
             Directory.CreateDirectory(Path.Combine("Data_RT", folder));
         }
+        // the font style preset in Data_RT/FontPresets (a blank placeholder with its blank thumbnail): its bundle holds one
+        // material with the text's distance-field shader
+        AssetBundle.Put(Path.Combine("Data_RT", "FontPresets", "Default"),
+            AssetBundle.Create("Default").Add("Default", new Material(Shader.Find("TextMeshPro/Distance Field")) { name = "Default" }));
         Resources.Put("Fonts/System/NotoSansCJKsc-Regular SDF", TMPro.TMP_FontAsset.CreateFontAsset(new Font("NotoSansCJKsc-Regular")));
         Resources.Put("Data/Data", CreateSettings());
         Resources.Put("Prefabs/navipointArrow", Prefab("navipointArrow"));

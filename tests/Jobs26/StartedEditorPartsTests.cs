@@ -34,11 +34,12 @@ public class StartedEditorPartsTests
         }
     }
 
-    // A model selected and deleted with the edit toolbar's delete: its undo brings it back, its redo deletes it again.
+    // A model selected and deleted with the edit toolbar's delete: its undo brings it back, its redo deletes it again;
+    // undone, selected and deleted once more, its undo still brings it back.
     [Fact]
     public void TheToolbarDeletesAModelAndUndoesAndRedoesIt()
     {
-        Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "hidden", "shown", "hidden" },
+        Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "hidden", "shown", "hidden", "shown", "hidden", "shown" },
             StartTests.InOwnDomain<Probe>(probe => probe.UndoRedo()));
     }
 
@@ -93,9 +94,15 @@ public class StartedEditorPartsTests
                 Frames(2);
                 seen.Add(model.gameObject.activeSelf ? "shown" : "hidden");
             };
-            VAEditor.Select(model.gameObject);
-            Frames(2);
-            foreach (string button in new[] { "Delete", "Undo", "Redo" }) press(button);
+            foreach (string button in new[] { "Delete", "Undo", "Redo", "Undo", "Delete", "Undo" })
+            {
+                if (button == "Delete")
+                {
+                    VAEditor.Select(model.gameObject);
+                    Frames(2);
+                }
+                press(button);
+            }
             return Frames(2) ? seen.ToArray() : new[] { error };
         }
 

@@ -13,7 +13,8 @@ public class StaticSceneTests
 {
     // Two remote models dropped while the 场景 view is on, the project saved into the stage library (and an empty one
     // before them) and opened again: the models are back at their places. In a new editor the stage panel deploys the
-    // empty project: nothing is placed and the user is told (the harmless mistake); then the saved one: its models.
+    // empty project: nothing is placed and the user is told (the harmless mistake); then the saved one: its models; then,
+    // over a selected model of its own, the saved one again, the old scene unloaded: its models in their place.
     [Fact]
     public void TheStaticSceneComesBackWithItsProjectAndAsADeployedStage()
     {
@@ -34,7 +35,7 @@ public class StaticSceneTests
             // where the drops fall varies a little from run to run
             var placed = saved.Skip(2).Take(2).ToArray();
             Assert.Equal(started.Concat(placed).Concat(started).Concat(placed), saved);
-            Assert.Equal(started.Concat(new[] { "通知: 错误的场景文件", "no message" }).Concat(placed), StartTests.InOwnDomain<StartTests.StartProbe>(probe => probe.StaticSceneStagesDeployed()));
+            Assert.Equal(started.Concat(new[] { "通知: 错误的场景文件", "no message" }).Concat(placed).Concat(placed), StartTests.InOwnDomain<StartTests.StartProbe>(probe => probe.StaticSceneStagesDeployed()));
         }
     }
 }
@@ -84,6 +85,15 @@ public partial class StartTests
                 seen.Add(box.gameObject.activeInHierarchy ? ((Text)UiKit.Get(box, "titlelabel")).text + ": " + ((Text)UiKit.Get(box, "label")).text : "no message");
                 ((Button)UiKit.Get(box, "comfirm")).OnPointerClick(UiKit.Pointer());
             }
+            StaticModels();
+            // a static model selected, the saved stage deployed again and the question whether to unload the scene
+            // answered yes: its two models take the old ones' places
+            VAEditor.Select(Editor3DSceneStatic.Editor.root.GetComponentInChildren<ExposedTransform>().gameObject);
+            Frames(2);
+            Click(Items(panel).Last());
+            Frames(30);
+            ((Button)UiKit.Get(GameObject.Find("[Editor Canvas]").GetComponentInChildren<MessageBox_YesNoToggle>(), "comfirm")).OnPointerClick(UiKit.Pointer());
+            Frames(30);
             return StaticModels();
         }
 

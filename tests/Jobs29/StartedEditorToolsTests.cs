@@ -27,14 +27,15 @@ public class StartedEditorToolsTests
     }
 
     // A new layer's text clicked in the layer editor: its text detail row's font button opens the font pop (which reads the
-    // resources, the remote model libraries among them); the text's double-click opens the in-place editor, the typed text
-    // goes into it and stays, saved, once a click elsewhere closes it.
+    // resources, the remote model libraries among them), which lists the shipped preset, and the preset chosen styles the
+    // text; the text's double-click opens the in-place editor, the typed text goes into it and stays, saved, once a click
+    // elsewhere closes it.
     [Fact]
     public void ATextTypedInPlaceIsKept()
     {
         using (new ResourceStandIn("fsv.model/家具/椅子.zip", "model3d/植物/草.zip", "update/version.txt=1.1.8"))
         {
-            Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "font pop shown", "editing 你好", "你好 kept, editor hidden" },
+            Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "font pop shown", "presets Default", "styled, font pop hidden", "editing 你好", "你好 kept, editor hidden" },
                 StartTests.InOwnDomain<Probe>(probe => probe.TypeInPlace()));
         }
     }
@@ -120,6 +121,13 @@ public class StartedEditorToolsTests
             Click(SceneMainRectToCamera.RectPosition + SceneMainRectToCamera.RectSize / 2);
             ((Button)UiKit.Get(UnityEngine.Object.FindObjectOfType<GaldaNixDrawer_TextDetail>(), "font")).OnPointerClick(UiKit.Pointer());
             if (GaldaNixDrawerPopupManager.FontPop.gameObject.activeSelf) seen.Add("font pop shown");
+            Frames(3);
+            var presets = GaldaNixDrawerPopupManager.FontPop.GetComponentsInChildren<PropertyPop_TextStyleSelectionsClip>();
+            seen.Add("presets " + string.Join(" ", presets.Select(p => p.name)));
+            TMPro.TMP_FontAsset font = text.TextComponent.font;
+            presets[0].GetComponent<Button>().OnPointerClick(UiKit.Pointer());
+            seen.Add((text.TextComponent.font != font && text.TextComponent.font.material.shader == presets[0].Reference.originMaterial.shader ? "styled" : "not styled")
+                + (GaldaNixDrawerPopupManager.FontPop.gameObject.activeSelf ? ", font pop shown" : ", font pop hidden"));
             // the text's double-click handler (VAEditor2D's double-click action for a text it selects)
             text.OnDoubleClicked();
             var editor = VAEditor2D.singleton.TextEditor;

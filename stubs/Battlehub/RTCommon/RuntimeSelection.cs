@@ -1,6 +1,6 @@
 // Stand-in for the runtime-editor asset (Battlehub.RTCommon): the editor's selection, as plain state that
-// raises SelectionChanged (with the objects that were selected before) whenever it changes, and tells each newly
-// selected object's ExposeToEditor through its Selected event.
+// raises SelectionChanged (with the objects that were selected before and are not destroyed) whenever it changes,
+// and tells each newly selected object's ExposeToEditor through its Selected event.
 using System.Linq;
 using UnityEngine;
 
@@ -75,7 +75,8 @@ namespace Battlehub.RTCommon
             {
                 return;
             }
-            Object[] unselected = m_objects;
+            // a destroyed object is no longer selected, and is not handed on
+            Object[] unselected = m_objects.Where(o => o != null).ToArray();
             m_activeObject = active;
             m_objects = selected;
             SelectionChanged?.Invoke(unselected);

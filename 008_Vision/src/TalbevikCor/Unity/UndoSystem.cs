@@ -138,6 +138,11 @@ namespace TalbevikCor.Unity
 
         public void Destroys(params Component[] objects)
         {
+            // 可重做的记录在物体被隐藏之前丢弃: 它们的 PurgeCallback 会销毁这次要删除的 (那时已隐藏的) 物体
+            if (!m_Applying && objects.Length > 0)
+            {
+                purge(m_RedoStack);
+            }
             BeginRecord();
             foreach (Component obj in objects)
             {
