@@ -65,26 +65,10 @@ namespace Obsolute
             }
             else
             {
-
-                #region express code
-                // Part count rounds up, for example 70000 vertices gives 1 part plus a remainder
-                // of 4465, so 2 parts.
-                int part = meshData.vertices.Length / MeshVertCountEdge;
-                int remin = meshData.vertices.Length % MeshVertCountEdge;
-                if (remin != 0) { part++; }
-                UnityEngine.Mesh[] meshes = new UnityEngine.Mesh[part];
-                CombineInstance[] combi = new CombineInstance[part];
-
-                for (int i = 0; i < part; i++)
-                {
-                    UnityEngine.Mesh mesh = new UnityEngine.Mesh();
-                    int startIdx = i * MeshVertCountEdge;
-                    var points = new UnityEngine.Vector3[MeshVertCountEdge];
-                    meshData.vertices.CopyTo(points, startIdx);
-                    mesh.vertices = points;
-                    mesh.SetTriangles(meshData.triangles, 0, true);
-                }
-                #endregion
+                // 65535 or more vertices need 32-bit indices.
+                targetMesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt32;
+                targetMesh.vertices = meshData.vertices;
+                targetMesh.SetTriangles(meshData.triangles, 0, true);
             }
             // Normals and UVs are set on targetMesh in both branches.
             targetMesh.SetNormals(meshData.normals);
