@@ -12,7 +12,7 @@ public static class MultipleTextureProvider {
         TextureCutInfo[] cuts
     ) {
         Texture[] textures = new Texture[cuts.Length];
-        Bitmap bitmap = new Bitmap(fileName);
+        using (Bitmap bitmap = new Bitmap(fileName))
         for (int i = 0; i < cuts.Length; i++) {
             TextureCutInfo cut = cuts[i];
             // Each rectangle must lie inside the bitmap; Clone throws otherwise.
