@@ -174,7 +174,7 @@ public class AudioMixerUtil
         });
         Task log = Task.Run(() =>
         {
-            do { } while (!mixp.HasExited);
+            do { mixerTest.OnLog?.Invoke(mixp.StandardOutput.ReadLine()); } while (!mixp.HasExited);
         });
         // Blocks the calling thread, polling every 100 ms. This method returns only after the
         // mixer process has exited.
