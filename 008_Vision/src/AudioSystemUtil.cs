@@ -37,6 +37,7 @@ class AudioSystemUtil
         AudioType audioType = AudioType.MPEG;
         // The audio type defaults to MPEG when the file has no extension.
         if (!string.IsNullOrEmpty(extension)) audioType = extension.ExtensionToAudioType();
+        string loadPath = filename;
 
         // Paths containing '+' are first copied to a temporary file and that copy is loaded
         // instead.
@@ -47,9 +48,9 @@ class AudioSystemUtil
 
             string path = Path.GetTempFileName();
             Storage.Copy(filename, path, true);
-            filename = path;
+            loadPath = path;
         }
-        UnityWebRequest req = UnityWebRequestMultimedia.GetAudioClip(filename, audioType);
+        UnityWebRequest req = UnityWebRequestMultimedia.GetAudioClip(loadPath, audioType);
         UnityWebRequestAsyncOperation ao = req.SendWebRequest();
 
         // 等下载完成
