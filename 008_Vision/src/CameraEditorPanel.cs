@@ -117,7 +117,7 @@ public class CameraEditorPanel : MonoBehaviour, IMediator
         {
             Vector2 wh = graphic.rectTransform.rect.size;
             // ARGB64 stores 16 bits per channel. The size is truncated to whole pixels.
-            RenderTextureDescriptor desciptor = new RenderTextureDescriptor((int)wh.x, (int)wh.y, RenderTextureFormat.ARGB64);
+            RenderTextureDescriptor desciptor = new RenderTextureDescriptor((int)wh.x, (int)wh.y, RenderTextureFormat.ARGB64, 24);
             desciptor.sRGB = true;
             desciptor.msaaSamples = 4;
             desciptor.shadowSamplingMode = UnityEngine.Rendering.ShadowSamplingMode.RawDepth;
@@ -137,7 +137,10 @@ public class CameraEditorPanel : MonoBehaviour, IMediator
     {
         singleActivedState = v;
         // Does nothing when no panel has started yet; the stored flag is applied later in Start.
-        singleton?.onStateChanged();
+        if (singleton)
+        {
+            singleton.onStateChanged();
+        }
     }
 
     public string[] listNotificationInterests()
