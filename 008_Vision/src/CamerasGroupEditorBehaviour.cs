@@ -75,7 +75,7 @@ public class CamerasGroupEditorBehaviour : MonoBehaviour, IPointerEnterHandler, 
         // Renders the flag's view into RT, then shows it.
         CamerasGroupEditor.UpdateTemproryTex(RT,detail);
         previewImage.texture = RT;
-        no_previewImage.gameObject.SetActive(true);
+        no_previewImage.gameObject.SetActive(false);
     }
 
     private void SetAngleVal(float arg0)
