@@ -94,7 +94,7 @@ public class CanvasLayerAnimateInfoClip : RectMonoBehaviour,
         Rect.anchoredPosition = new Vector2(x, 0);
 
         // The body is inset by the block widths, so it covers only the middle part of the bar.
-        body.offsetMax = new Vector2(right.GetLength(), 0);
+        body.offsetMax = new Vector2(-right.GetLength(), 0);
         body.offsetMin = new Vector2(left.GetLength(), 0);
 
     }
