@@ -12,8 +12,8 @@ public class CanvasLayerCustom : ICanvasLayer
     [SerializeField] VisionTextBehaviour[] myTexts;
     [SerializeField] VisionImageBehaviour[] myImages;
     /// <summary>
-    /// TMPro texts get their save data updated before being returned; other text types pass as
-    /// null.
+    /// TMPro texts get their save data updated before being returned; other text types are
+    /// returned as they are.
     /// </summary>
     protected override VisionTextBehaviour[] GetPrebuildingTexts()
     {
@@ -38,7 +38,7 @@ public class CanvasLayerCustom : ICanvasLayer
     /// </summary>
     private void checkItem(VisionTextBehaviourTMPro txt)
     {
-        txt.UpdateSaveData();
+        if (txt != null) txt.UpdateSaveData();
     }
 
     [SerializeField] Image backGroundImage;
