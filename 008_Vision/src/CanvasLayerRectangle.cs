@@ -49,7 +49,7 @@ public class CanvasLayerRectangle : RectMonoBehaviour
         {
             var rect = coms[0].Rect;
             Rect.sizeDelta = rect.sizeDelta * size;
-            Rect.anchoredPosition = rect.localEulerAngles.z * Vector3.forward;
+            Rect.localEulerAngles = rect.localEulerAngles.z * Vector3.forward;
             Rect.anchoredPosition = rect.anchoredPosition * size;
             return;
         }
