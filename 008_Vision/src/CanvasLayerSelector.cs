@@ -58,9 +58,9 @@ public class CanvasLayerSelector : editorbase
             // Keeps only graphics whose Raycast hits the full-screen pointer position with the
             // main camera.
             hitComponents.RemoveAll(g => !g.Raycast(componentPointer, normalCamera));
-            // Sorted by ascending sibling index, so the first hit is the one with the lowest
+            // Sorted by descending sibling index, so the first hit is the one with the highest
             // index. The comparison only orders graphics that share a parent.
-            hitComponents.Sort(SortItByHierarchyIndex);
+            hitComponents.Sort((a, b) => SortItByHierarchyIndex(b, a));
             if (hitComponents.Count > 0)
                 HighLightObject(hitComponents[0]);
             else
