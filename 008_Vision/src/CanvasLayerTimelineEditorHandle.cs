@@ -45,6 +45,7 @@ public class CanvasLayerTimelineEditorHandle : RectMonoBehaviour
         // WaitUpdate marks the tag as stale until updateLasetActive picks the hovered handle
         // again.
         lastActiveTag = TimelineGraphicTag.WaitUpdate;
+        lastActive = null;
         A.SetVisible(false);
         B.SetVisible(false);
         C.SetVisible(false);
