@@ -87,8 +87,8 @@ public class CharacterAnimationsWindow : IVisionWindow
             // Scrollable pixel range; the scrollbar's change handler then moves the layout.
             float final = offset - UserInputUtility.GetMouseWheel() * Speed;
             // Scrollable is zero before the first list measure, and dividing by it would give an
-            // infinite or NaN value.
-            if (Scrollable != 0)
+            // infinite or NaN value; it is negative when there is nothing to scroll.
+            if (Scrollable > 0)
                 Scroll.value = Mathf.Clamp01(final / Scrollable);
         }
 
@@ -423,8 +423,8 @@ public class CharacterAnimationsWindow : IVisionWindow
         // lines = 138 px.
         int length = (Lis / 4 + (Lis % 4 == 0 ? 0 : 1)) * 46;
         RectTransform rt = Layout.transform as RectTransform;
-        // This is negative when the content is shorter than the view, so the clamp in Update
-        // always gives 0 there.
+        // This is negative when the content is shorter than the view, so Update does not move
+        // the scrollbar there.
         Scrollable = (int)(length - rt.rect.size.y);
 
         // The scrollbar thumb never gets smaller than 15% of the track.
