@@ -53,8 +53,8 @@ public class CharacterDeployHelper : MonoBehaviour {
 
     void click(int key) {
         Vector3 v3 = transform.position;
-        // Builds Euler angles from a direction vector.
-        Quaternion q = Quaternion.Euler(-transform.forward);
+        // Builds a rotation facing along a direction vector.
+        Quaternion q = Quaternion.LookRotation(-transform.forward);
         switch(key) {
             case 0:
                 Comfirm(v3, q);
