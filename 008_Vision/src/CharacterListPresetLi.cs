@@ -41,8 +41,9 @@ public class CharacterListPresetLi : MonoBehaviour, IRecyclable {
         btn.group = transform.parent.RawComponent<ToggleGroup>();
         reference = charset;
         name = txt.text = v;
-        // Adds a listener on every call, so a reused row that is set up again calls the handler
-        // once for each setup.
+        // Removes the listener first, so a reused row that is set up again calls the handler
+        // only once.
+        btn.onValueChanged.RemoveListener(OnSetCharPresetClick);
         btn.onValueChanged.AddListener(OnSetCharPresetClick);
     }
 
