@@ -63,9 +63,13 @@ public class CircleTimerGraphic : MonoBehaviour
 	{
 		// A zero or negative duration falls back to one second, which also prevents division by
 		// zero in Update.
+		System.Action previous = onFinished;
+		onFinished = null;
+		previous?.Invoke();
 		if (duration <= 0) Duration = 1;
 		else Duration = duration;
 		this.onFinished = callback;
+		this.starttime = Time.time;
 		gameObject.SetActive(true);
 	}
 }
