@@ -35,6 +35,7 @@ public abstract class ClipRange
 	{
 		if (PointIn(t1) || PointIn(t2)) return true;
 		if (pointIn(t1, t2, start) || (pointIn(t1, t2, end))) return true;
+		if (t1 == start && t2 == end) return true;
 
 		return false;
 	}
@@ -44,6 +45,7 @@ public abstract class ClipRange
 		if (PointIn(other.start) || PointIn(other.end)) return true;
 
 		if(other.PointIn(start) || other.PointIn(end)) return true;
+		if (start == other.start && end == other.end) return true;
 
 		return false;
 	}
