@@ -268,7 +268,7 @@ public class ColorPickerHDR : MonoBehaviour
         if (activeHDR){
             var canv = activeHDR.GetComponentInParent<Canvas>();
             var sca = activeHDR.transform.lossyScale.x;
-            Vector2 newPos = (Vector2)(activeHDR.transform.position-canv.transform.position+new Vector3(Screen.width,Screen.height)*0.5f /sca);          
+            Vector2 newPos = (Vector2)((activeHDR.transform.position-canv.transform.position)/sca+new Vector3(Screen.width,Screen.height)*0.5f);          
             var rect = mainBody.rect;
             // Keeps the panel on screen: y between the panel height and 80 px below the top, x at
             // least one panel width from either edge.
