@@ -295,9 +295,17 @@ public class CustomCursor : MonoBehaviour, ICursorDriver
     }
     public static bool UnRegisterController(ICursorDriver driver)
     {
-        // Removes the top driver even when it is a different one. The result only tells whether
-        // the two matched.
-        return CursorDriverStack.Pop().Equals(driver);
+        // Removes the given driver wherever it sits in the stack; the default driver always stays.
+        // The result tells whether a driver was removed.
+        if (driver == null || driver is defaultCursorDriver || !CursorDriverStack.Contains(driver))
+        {
+            return false;
+        }
+        var kept = new List<ICursorDriver>(CursorDriverStack);
+        kept.Remove(driver);
+        kept.Reverse();
+        CursorDriverStack = new Stack<ICursorDriver>(kept);
+        return true;
     }
     #endregion
 
