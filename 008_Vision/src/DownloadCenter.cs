@@ -39,6 +39,17 @@ public class DownloadCenter
             };
             request.SendWebRequest().completed += ao =>
             {
+                if (request.isHttpError || request.isNetworkError)
+                {
+                    Debug.LogError(request.error);
+                    Debug.LogError(request.url);
+                    request.Dispose();
+                    if (System.IO.File.Exists(filename))
+                    {
+                        System.IO.File.Delete(filename);
+                    }
+                    return;
+                }
                 TalbevikCor.Unity.CoroutineHelper.DoInLater(recall, 0.1f);
             };
             return;
