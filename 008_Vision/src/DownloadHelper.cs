@@ -84,7 +84,9 @@ public class DownloadHelper : MonoBehaviour
 		DownloadJsonAsync(categoryUrl, (categoryString) =>
 		{
 				//Converting...
-				var list = JsonMapper.ToObject<List<CategoryItem>>(categoryString);
+				List<CategoryItem> list = null;
+				try { list = JsonMapper.ToObject<List<CategoryItem>>(categoryString); }
+				catch (Exception e) { Debug.LogWarning(e); }
 			// An empty or unreadable list reports an error but still hands back an empty Category
 			// rather than null.
 			if (list == null || list.Count == 0) {
@@ -171,9 +173,9 @@ public class DownloadHelper : MonoBehaviour
 				FileInfo info = new FileInfo(tmp_download.FullName + "/" + tmpName);
 				if (!info.Directory.Exists) info.Directory.Create();
 				File.WriteAllBytes(info.FullName, dat);
-				// Dictionary.Add throws if the same address finishes twice, which can happen when
-				// two requests for it were queued before the first one completed.
-				downloadRecord.Add(uri, info.FullName);
+				// If the same address finishes twice, which can happen when two requests for it
+				// were queued before the first one completed, the later file replaces the record.
+				downloadRecord[uri] = info.FullName;
 				onfinished.Invoke(dat);
 			});
 		}
@@ -214,8 +216,8 @@ public class DownloadHelper : MonoBehaviour
 			if (BundleDownloadList.Count > 0)
 			{
 				var que = BundleDownloadList.Dequeue();
-				// The inner loop runs only once: on error the callback gets null and continue
-				// leaves the using block, so the request is never retried.
+				// The inner loop runs only once: on error the callback gets null and break
+				// leaves the inner loop, so the request is never retried.
 				while (true) {
 					using (var webrequest = new UnityWebRequest(que.url))
 					{
@@ -223,7 +225,7 @@ public class DownloadHelper : MonoBehaviour
 						if (webrequest.isHttpError || webrequest.isNetworkError)
 						{
 							OnErrorDownloadBundle(que);
-							continue;
+							break;
 						}
 						que.OnFinished.Invoke(webrequest.downloadHandler.data);
 					}
