@@ -61,6 +61,8 @@ public class EditorSceneCustomHandle : MonoBehaviour
         }
 
 
+        gameObject.SetActive(true);
+
         var offset = destinate.transform.position - camHost.position;
 
         transform.position = offset.normalized * distance + camHost.position;
