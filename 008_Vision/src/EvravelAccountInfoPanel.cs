@@ -74,7 +74,12 @@ public class EvravelAccountInfoPanel :UserDetectable{
         www.downloadHandler = new DownloadHandlerFile(localName);
         UnityWebRequestAsyncOperation ao = www.SendWebRequest();
         ao.completed += (AsyncOperation obj) => {
-            // Runs even when the download fails, with no check of the result.
+            // A failed or cut-off download leaves no file behind, so it is fetched again next time.
+            if (!string.IsNullOrEmpty(www.error)) {
+                www.Dispose();
+                if (File.Exists(localName)) File.Delete(localName);
+                return;
+            }
             loadLocalHeaderImageRightNow(localName);
         };
 
