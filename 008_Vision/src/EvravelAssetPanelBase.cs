@@ -70,7 +70,8 @@ public class EvravelAssetPanelBase : MonoBehaviour
 	protected void ClearAlreadyDisplayed()
 	{
 		ds.ClearAlreadyDisplay();
-		emptyListTips.gameObject.SetActive(true);
+		if (emptyListTips)
+			emptyListTips.gameObject.SetActive(true);
 	}
 
 	protected virtual void DrawListAppend(TelvarelAssetInfo[] lst)
@@ -89,7 +90,8 @@ public class EvravelAssetPanelBase : MonoBehaviour
 			viewScrollBar.normalizedPosition = Vector2.one;
 
 		// The empty-list hint is shown only while no clip is displayed.
-		emptyListTips.gameObject.SetActive(ds.alreadyDisplay.Count == 0);
+		if (emptyListTips)
+			emptyListTips.gameObject.SetActive(ds.alreadyDisplay.Count == 0);
 	}
 
 	protected virtual void CreateEmptyListTips()
