@@ -382,7 +382,7 @@ public static class FontUtil_MovieDirector
         void Start()
         {
             var text = base.GetComponentInChildren<UnityEngine.UI.Text>();
-            text.font = new Font(text.text);
+            text.font = Font.CreateDynamicFontFromOSFont(text.text, text.fontSize);
         }
     }
 }

@@ -18,6 +18,12 @@ namespace UnityEngine
             this.name = name;
         }
 
+        /// <summary>The operating system's font of that family name, at that size.</summary>
+        public static Font CreateDynamicFontFromOSFont(string fontname, int size)
+        {
+            return new Font(fontname);
+        }
+
         public static string[] GetOSInstalledFontNames()
         {
             using (var installed = new InstalledFontCollection())
