@@ -65,9 +65,8 @@ public class GaldaNixDrawer_2DBase : TalbevikCor.PropertyDrawer<GaldaNix_2DBase>
         reference.SetAnchorPosition(getAnchorPosition());
         reference.SetSizeDelta(getSizeDelta());
 
-        // The singleton is dereferenced here before the null-conditional on the next line, so the
-        // ?. there guards nothing.
-        if (SingleInstance2DEditorEditorRect.singleton.gameObject.activeInHierarchy)
+        // The singleton may not exist, so it is checked before its game object is read.
+        if (SingleInstance2DEditorEditorRect.singleton != null && SingleInstance2DEditorEditorRect.singleton.gameObject.activeInHierarchy)
             SingleInstance2DEditorEditorRect.singleton?.SourceRectPositionChange();
     }
     Vector2 getSizeDelta()
