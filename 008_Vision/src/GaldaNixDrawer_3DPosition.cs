@@ -98,11 +98,12 @@ public class GaldaNixDrawer_3DPosition : TalbevikCor.PropertyDrawer<GaldaNix_3DP
     }
 
     /// <summary>
-    /// Picked points bypass the fields and do not raise OnValueChanged.
+    /// Picked points are written straight to the reference, copied into the fields, and do not raise OnValueChanged.
     /// </summary>
     void pickPointPositionChanged(Vector3 p)
     {
         reference.Value = p;
+        UpdateFields();
     }
 
     void ValueChanged(float arg0)
