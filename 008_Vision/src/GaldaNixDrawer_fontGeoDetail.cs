@@ -112,6 +112,11 @@ public class GaldaNixDrawer_fontGeoDetail : MonoBehaviour
     internal void SetStyle(FontStyles fontStyle)
     {
         this.Style = fontStyle;
+        // The toggles follow the shown style without raising their events, so a later click
+        // keeps its other bits.
+        if (bold) bold.SetIsOnWithoutNotify((fontStyle & FontStyles.Bold) != 0);
+        if (italy) italy.SetIsOnWithoutNotify((fontStyle & FontStyles.Italic) != 0);
+        if (underline) underline.SetIsOnWithoutNotify((fontStyle & FontStyles.Underline) != 0);
     }
 
     internal void SetAlign(TextAlignmentOptions alignment)
