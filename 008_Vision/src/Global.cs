@@ -3,6 +3,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 using IO = System.IO;
 
@@ -225,10 +226,16 @@ internal static class Global
         // load user configs;
         if (File.Exists(configJson))
         {
-            // A malformed config.json throws here, inside the type initializer, which makes every
-            // later use of Global fail.
-            Setting = JsonMapper.ToObject<_ProgramSetting>
-                (File.ReadAllText(configJson));
+            // A malformed or unreadable config.json falls back to the default settings.
+            try
+            {
+                Setting = JsonMapper.ToObject<_ProgramSetting>
+                    (File.ReadAllText(configJson));
+            }
+            catch (Exception)
+            {
+                Setting = _ProgramSetting.GetDefaultPage();
+            }
         }
 
         else
@@ -442,9 +449,8 @@ internal static class Global
             var str = nextArg;
             // Turns ".8" into "0.8" before parsing.
             if (nextArg[0] == '.') str = "0" + nextArg;
-            // Parsed with the current culture, so on systems using a comma decimal separator "1.5"
-            // may parse differently.
-            if (float.TryParse(str, out var x))
+            // Parsed with the invariant culture, so "1.5" means one and a half on every system.
+            if (float.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out var x))
             {
                 // Accepted range is 0.5 to 5; for example 8 becomes 5.
                 x = Mathf.Clamp(x, 0.5f, 5);
