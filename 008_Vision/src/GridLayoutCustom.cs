@@ -328,6 +328,11 @@ public class GridLayoutCustom : UIBehaviour, IPointerEnterHandler,IPointerExitHa
         else
         {
             ScrollableArea = 0;
+            if (OffsetY != 0)
+            {
+                OffsetY = 0;
+                SetDirtyProtected();
+            }
             scroller.gameObject.SetActive(false);
         }
     }
