@@ -120,8 +120,8 @@ public class HiePropertties_SubtitleDrawerClip : GridLayoutChildCustom,IRecyclab
         Player.Seek(reference.start);
         float stopTime=reference.end;
         TalbevikDebug.LogWarning($"Preview start while {reference.start} - {reference.end}");
-        // The callback serves as the stop condition passed to Player.Play and as the stop button's
-        // action; it pauses and resets only once the player time reaches the line's end.
+        // The callback serves as the stop condition passed to Player.Play; it pauses and resets
+        // only once the player time reaches the line's end.
         stopPreviewCallback = () =>
         {
             bool b = Player.Time.time >= stopTime;
@@ -139,9 +139,10 @@ public class HiePropertties_SubtitleDrawerClip : GridLayoutChildCustom,IRecyclab
 
     private void stopPlaySourceIfItExist()
     {
-        // The stop button runs the same check, so a press before the line's end time does not
-        // pause playback.
-        stopPreviewCallback?.Invoke();
+        // The stop button pauses playback at once, whether or not the line's end time is reached.
+        Player.Pause();
+        ResetPreviewClipStatus();
+        stopPreviewCallback = null;
     }
 
     private void toSplitTTSByContentParagraph()
@@ -317,18 +318,18 @@ public class HiePropertties_SubtitleDrawerClip : GridLayoutChildCustom,IRecyclab
 
     private void BinginMixing(Action<ResponseTTSTask> callback)
     {
-        VisionGlobalCanvas.TTSMixingTaskPanel.SetActive(true);
-        VisionGlobalCanvas.TTSMixingTaskPanel.Log("语音合成中, 请稍后...");
-        readcalculate.LogCustom("请稍后", Color.green);
-        TTSTaskConfiguration conf = VisionGlobalCanvas.TTSMixingPanel.CreateConfig(txtInput.text);
-        // The task panel is shown before the login check, so with no signed-in user it stays open
-        // while the login prompt appears.
+        // The login check comes before the task panel and the wait note, so with no signed-in user
+        // neither is shown.
         Evravel.Account.User signedUser = EvravelLoginWindow.SigninedUser;
         if (signedUser == null)
         {
             EvravelLoginWindow.NeedsLogin();
             return;
         }
+        VisionGlobalCanvas.TTSMixingTaskPanel.SetActive(true);
+        VisionGlobalCanvas.TTSMixingTaskPanel.Log("语音合成中, 请稍后...");
+        readcalculate.LogCustom("请稍后", Color.green);
+        TTSTaskConfiguration conf = VisionGlobalCanvas.TTSMixingPanel.CreateConfig(txtInput.text);
         TTSHelper.BeginTTSMix(signedUser.ID.ToString(), conf, callback);
     }
 
