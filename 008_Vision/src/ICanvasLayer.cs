@@ -266,6 +266,12 @@ public abstract class ICanvasLayer : MonoBehaviour, IPropertiesProvider
         }
         images.Clear();
         texts.Clear();
+        // Rebuild the animator with only the phase animates so no destroyed child is still driven.
+        Player.UnRegisterObject(animator);
+        animator = new CanvasLayerAnimator();
+        animator.SetCnavas(this);
+        animator.AddAnimates(new ICanvasAnimate[] { CanvasInvisible, CanvasShown, CanvasUpdating, CanvasHide, CanvasWasHidden });
+        Player.RegisterObject(animator);
     }
 
     public RawImageClip[] GetImagetProfiles()
