@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -86,8 +87,11 @@ public abstract class IN_NumberBox : UIBehaviour {
         }
         string origin = GetInputString();
         if (!string.IsNullOrEmpty(origin)) {
-            origin = Regex.Replace(origin, numberPattern, string.Empty);
-            if (float.TryParse(origin, out float result)) {
+            origin = Regex.Replace(origin.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, "."), numberPattern, string.Empty);
+            if (float.TryParse(origin, NumberStyles.Float, CultureInfo.InvariantCulture, out float result)) {
+                if (Type == NumberBoxType.Percentage) {
+                    result /= 100f;
+                }
                 ChangeKernelValue(result);
                 return true;
             }
@@ -147,8 +151,12 @@ public abstract class IN_NumberBox : UIBehaviour {
         }
         // Text that does not parse, such as "-" or "1.2.3", becomes 0 and is then clamped to the
         // range.
-        if (!float.TryParse(Regex.Replace(stringValue, numberPattern, string.Empty), out float result)) {
+        string normalized = stringValue.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, ".");
+        if (!float.TryParse(Regex.Replace(normalized, numberPattern, string.Empty), NumberStyles.Float, CultureInfo.InvariantCulture, out float result)) {
             result = 0;
+        }
+        if (Type == NumberBoxType.Percentage) {
+            result /= 100f;
         }
         ChangeKernelValue(result);
     }
