@@ -169,7 +169,7 @@ public abstract class InfinityScrollDragableListBase<T> : UIBehaviour
             return;
 
         // Thumb size is the visible fraction of the content, kept between 5% and 100%.
-        viewScrollbarY.size = Mathf.Clamp(DisplayHeight / BottomY, 0.05f, 1);
+        viewScrollbarY.size = Mathf.Clamp(DisplayHeight / Mathf.Abs(BottomY), 0.05f, 1);
 
         if (!alphaGroup)
             alphaGroup = GetComponent<CanvasGroup>();
