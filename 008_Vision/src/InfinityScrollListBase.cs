@@ -72,13 +72,12 @@ public abstract class InfinityScrollListBase<T> : UIBehaviour
         List<InfinityScrollItem<T>> removeList = new List<InfinityScrollItem<T>>();
         foreach (var item in alreadyDisplay)
         {
-            // Visibility is checked by the stored index, so an item whose data moved keeps its old
-            // index.
-            if (!InDisplayArea(item.DataIndex))
+            // An item is kept only when its stored index is still visible and still holds the same data.
+            T data;
+            if (needDisplay.TryGetValue(item.DataIndex, out data) && EqualityComparer<T>.Default.Equals(data, item.Data))
+                needDisplay.Remove(item.DataIndex);
+            else
                 removeList.Add(item);
-
-            if(needDisplay.ContainsValue(item.Data))
-                ArrayHelper.RemoveWhere(needDisplay, (kvp) => { return kvp.Value.Equals(item.Data); });
         }
 
         //隐藏它们然后放进待用堆栈
