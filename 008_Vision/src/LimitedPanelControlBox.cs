@@ -68,6 +68,8 @@ using UnityEngine.UI;
         public void SetMaxPage(int max)
         {
             (this)._maxPage = max;
+            if ((this)._page > max)
+                (this)._page = Mathf.Max(1, max);
             (this).pageInputField.text = (this).Page.ToString();
             (this).PagesTexts.text = string.Format("/{0}", (this).MaxPage);
         }
@@ -130,7 +132,7 @@ using UnityEngine.UI;
             get { return _maxPage; }
             // Setting MaxPage always refreshes the labels and raises the event, even when the
             // current page is unchanged.
-            set { _maxPage = value; OnPageChange(); }
+            set { _maxPage = value; if (_page > value) _page = Mathf.Max(1, value); OnPageChange(); }
         }
 
         private void OnPageChange()
