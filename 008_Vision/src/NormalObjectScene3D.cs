@@ -618,9 +618,8 @@ public class SFXBehaviourParticleSystem : SFXBehaviour
 
         var tpast = time - Clip.start;
         // Time past the start wraps around the clip length; with a length of 2 and 5 seconds
-        // elapsed, the simulation runs to 1. A length of zero or less with time remaining never
-        // leaves this loop.
-        while (tpast > Clip.length)
+        // elapsed, the simulation runs to 1. A length of zero or less skips the wrap.
+        while (Clip.length > 0 && tpast > Clip.length)
         {
             tpast -= Clip.length;
         }
