@@ -48,11 +48,11 @@ public class ObjectDeployHelper : MonoBehaviour
         if ( !camera ) camera = Camera.main;
 
         var ray = camera.ScreenPointToRay ( UserInputUtility.MousePosition );
-        var res = Physics.RaycastAll ( ray , maxDistance );
+        var res = Physics.RaycastAll ( ray , maxDistance ).OrderBy ( h => h.distance ).ToArray ();
         if ( res.Length > 0 ) {
             var tagsList = new List<VisionObjectTag> ( flags );
-            // RaycastAll results come in no set order, so the first tagged hit found is not
-            // necessarily the nearest one.
+            // RaycastAll results come in no set order, so they are sorted by distance and the
+            // first tagged hit found is the nearest one.
             for ( int i = 0,c = res.Length ; i < c ; i++ ) {
                 var hit = res [ i ];
                 var obj = hit.transform.GetComponentInParent<SceneObjectMono> ();
