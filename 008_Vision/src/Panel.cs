@@ -80,6 +80,7 @@ public class Panel<T> : Panel
 
         AlphaGroup.alpha = 1f;
         AlphaGroup.blocksRaycasts = true;
+        IsOn = true;
         OnDisplay?.Invoke();
     }
     public virtual void SetOff()
@@ -87,6 +88,7 @@ public class Panel<T> : Panel
         if (!IsOn) return;
         AlphaGroup.alpha = 0f;
         AlphaGroup.blocksRaycasts = false;
+        IsOn = false;
         Panel<T> panel = this;
         // Together these lines leave current null whenever this panel's object is still alive.
         Panel.current = panel;
