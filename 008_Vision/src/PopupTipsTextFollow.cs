@@ -80,12 +80,12 @@ public class PopupTipsTextFollow : UserRect {
         switch (mode) {
             case RenderMode.WorldSpace:
                 return transform.position;
-            // For overlay canvases: offset from the canvas centre, times the scale, plus half the
+            // For overlay canvases: offset from the canvas centre, divided by the scale, plus half the
             // canvas size, gives coordinates measured from the bottom-left.
             case RenderMode.ScreenSpaceOverlay:
                 float scale = canvas.transform.lossyScale.y;
                 Vector3 pivotDiff=new Vector3(uiRectTransform.rect.width / 2, uiRectTransform.rect.height / 2);
-                return (transform.position - canvas.transform.position) * scale + pivotDiff;
+                return (transform.position - canvas.transform.position) / scale + pivotDiff;
 
             // Camera-space canvases are not handled and put the tip at the origin.
             case RenderMode.ScreenSpaceCamera:
