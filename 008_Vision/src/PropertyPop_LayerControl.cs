@@ -175,8 +175,7 @@ public class PropertyPop_LayerControl : PropertyPop
                 TalbevikDebug.LogWarning("multiple screen object was selected.");
                 List<SceneObjectScreen> l = new List<SceneObjectScreen>(obj);
                 // Sorted by sibling index, so when several objects move one step each move runs in
-                // a fixed order; reverse means the moves to the first or last place run from the
-                // highest index down.
+                // a fixed order; reverse means the moves run from the highest index down.
                 l.Sort((a,b)=> (reverse?-1:1) * (a.transform.GetSiblingIndex().CompareTo(b.transform.GetSiblingIndex())));
                 for (int i = 0; i < l.Count; i++)
                 {
@@ -199,11 +198,11 @@ public class PropertyPop_LayerControl : PropertyPop
 
     private void MoveObjectToTopMost()
     {
-        moveHandle(moveSingleToTopMost, true);
+        moveHandle(moveSingleToTopMost, false);
     }
 
     private void MoveObjectToUpper()
     {
-        moveHandle(moveSingleToTopOne, false);
+        moveHandle(moveSingleToTopOne, true);
     }
 }
