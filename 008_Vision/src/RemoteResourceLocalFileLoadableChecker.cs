@@ -150,13 +150,16 @@ public class RemoteResourceLocalFileLoadableChecker : MonoBehaviour
     }
     private void OnDisable()
     {
-        // Leaving the object disabled aborts an unfinished download and stops the progress
-        // coroutine so neither touches this item afterwards.
+        // Leaving the object disabled aborts an unfinished download quietly, with no failure box,
+        // sets the status back from the disk and stops the progress coroutine.
         if (downloadRequest != null && !downloadRequest.isDone)
         {
-            downloadRequest.Abort();
+            UnityWebRequest aborted = downloadRequest;
+            downloadRequest = null;
+            aborted.Abort();
             downloader.Clear();
             downloader.Dispose();
+            FileDownloadFailure();
         }
         if (syncUIProcess != null) {
             CoroutineHelper.Kill(syncUIProcess);
@@ -181,6 +184,8 @@ public class RemoteResourceLocalFileLoadableChecker : MonoBehaviour
         syncProgressIfItDownloading(ao);
         ao.completed += (_ao) =>
         {
+            if (((UnityWebRequestAsyncOperation)_ao).webRequest != downloadRequest)
+                return;
             // Errors are ignored when the handler reports skip; only then is the result treated as
             // a failure.
             if (!downloader.skip && !string.IsNullOrEmpty(downloadRequest.error))
