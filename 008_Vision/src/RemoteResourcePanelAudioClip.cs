@@ -21,6 +21,7 @@ public class RemoteResourcePanelAudioClip : EvravelAssetPanelClip
     [Header("GUI")]
     [SerializeField] private Graphic txtBgGraphic;
     private AudioType audioType;
+    private int loadRequestId;
 
     protected override bool isUsingLargeFile { get { return true; } }
 
@@ -65,7 +66,11 @@ public class RemoteResourcePanelAudioClip : EvravelAssetPanelClip
     }
     private void OnFileCheckReady()
     {
-        AudioClipUtil.LoadOrGetAudioAsync(new FileInfo(GetLocalFileName()).FullName, afi);
+        int requestId = ++loadRequestId;
+        AudioClipUtil.LoadOrGetAudioAsync(new FileInfo(GetLocalFileName()).FullName, clip =>
+        {
+            if (requestId == loadRequestId) afi(clip);
+        });
     }
     /// <summary>
     /// Buttons stay disabled and the title colour grey until a clip has been loaded.
@@ -115,6 +120,7 @@ public class RemoteResourcePanelAudioClip : EvravelAssetPanelClip
     /// </summary>
     public override void Recycle()
     {
+        loadRequestId++;
         if (audio)
         {
             audio.clip = null;
