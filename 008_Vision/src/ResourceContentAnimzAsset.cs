@@ -48,10 +48,12 @@ public class ResourceContentAnimzAsset : ResourceContentObject3D
     {
         string fbxname = Global.Environment.GetSaveName(this.reference.url);
         // Downloads only when no local file exists, then checks again so the download marks the
-        // content resolved.
+        // content resolved; a failed download leaves no file and nothing is imported.
         if (!Resolved)
         {
             yield return downloadResolved();
+            if (!File.Exists(fbxname))
+                yield break;
             activeContent = new ResourceContentObjectFile(fbxname);
         }
         checkLocalFiles();
@@ -89,6 +91,13 @@ public class ResourceContentAnimzAsset : ResourceContentObject3D
         {
             this.ResolveProgress = req.downloadProgress;
             yield return new WaitForEndOfFrame();
+        }
+        if (req.isHttpError || req.isNetworkError)
+        {
+            hasError = true;
+            Debug.LogError("NOT:" + reference.url + " " + req.error);
+            if (File.Exists(savename))
+                File.Delete(savename);
         }
 
     }
