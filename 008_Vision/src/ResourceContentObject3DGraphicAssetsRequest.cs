@@ -62,6 +62,14 @@ internal class ResourceContentObject3DGraphicAssetsRequest : ResourceContentObje
             yield return new WaitForEndOfFrame();
         }
 
+        if (NeedsToResolved == null)
+        {
+            ResolveProgress = 0;
+            ResolveName = "<color=red>加载出错</color>";
+            Resolved = false;
+            yield break;
+        }
+
         int length = NeedsToResolved.Length;
         int count = length + 1;
         int done = 0;
@@ -124,6 +132,13 @@ internal class ResourceContentObject3DGraphicAssetsRequest : ResourceContentObje
                     callProgress?.Invoke(p * 0.5f);
                     yield return new WaitForEndOfFrame();
                 }
+                if (!string.IsNullOrEmpty(req.error))
+                {
+                    req.Dispose();
+                    File.Delete(saveName);
+                    callback?.Invoke(null);
+                    yield break;
+                }
             }
 
             UnityWebRequest loadfileRequest = UnityWebRequestAssetBundle.GetAssetBundle(saveName);
@@ -159,7 +174,17 @@ internal class ResourceContentObject3DGraphicAssetsRequest : ResourceContentObje
         var requestMain = new UnityWebRequest(DependencyURL + "?list=" + VisionHelper.ToJson(new Dependency[] { main }, false));
         var downloadHadnlerMain = requestMain.downloadHandler = new DownloadHandlerBuffer();
         yield return requestMain.SendWebRequest();
+        if (!string.IsNullOrEmpty(requestMain.error))
+        {
+            detailResolveFinished = true;
+            yield break;
+        }
         var rr = LitJson.JsonMapper.ToObject<FileRequestResponse>(downloadHadnlerMain.text);
+        if (rr.list == null || rr.list.Length == 0)
+        {
+            detailResolveFinished = true;
+            yield break;
+        }
 
         this.main = rr.list[0];
 
@@ -171,6 +196,11 @@ internal class ResourceContentObject3DGraphicAssetsRequest : ResourceContentObje
         var request = new UnityWebRequest(DependencyURL + "?list=" + VisionHelper.ToJson(needs, false));
         var downloadHadnlerBuffer = request.downloadHandler = new DownloadHandlerBuffer();
         yield return request.SendWebRequest();
+        if (!string.IsNullOrEmpty(request.error))
+        {
+            detailResolveFinished = true;
+            yield break;
+        }
 
         var req = LitJson.JsonMapper.ToObject<FileRequestResponse>(downloadHadnlerBuffer.text);
 
@@ -191,6 +221,13 @@ internal class ResourceContentObject3DGraphicAssetsRequest : ResourceContentObje
             UnityWebRequest sendImageRequest = new UnityWebRequest(url);
             sendImageRequest.downloadHandler = new DownloadHandlerFile(fileName);
             yield return sendImageRequest.SendWebRequest();
+            if (!string.IsNullOrEmpty(sendImageRequest.error))
+            {
+                sendImageRequest.Dispose();
+                File.Delete(fileName);
+                callback?.Invoke();
+                yield break;
+            }
         }
 
         UnityWebRequest req = UnityWebRequestTexture.GetTexture(fileName);
@@ -221,6 +258,13 @@ internal class ResourceContentObject3DGraphicAssetsRequest : ResourceContentObje
             UnityWebRequest sendImageRequest = new UnityWebRequest(url);
             sendImageRequest.downloadHandler = new DownloadHandlerFile(fileName);
             yield return sendImageRequest.SendWebRequest();
+            if (!string.IsNullOrEmpty(sendImageRequest.error))
+            {
+                sendImageRequest.Dispose();
+                File.Delete(fileName);
+                detailResolveFinished = true;
+                yield break;
+            }
         }
 
         string fileText = File.ReadAllText(fileName);
