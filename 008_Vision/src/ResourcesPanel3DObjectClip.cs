@@ -201,6 +201,7 @@ public class ResourcesPanel3DObjectClip : RectMonoBehaviour, IObjectPreviewTextu
     internal void SetItem(ResourceContentObject3D content)
     {
         this.checkResoucesLoadable = () => false;
+        this.content = content;
         UpdateDownloadProgress();
 
         onPointerClicked = BeginDownloadAssets;
