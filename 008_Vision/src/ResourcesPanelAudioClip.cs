@@ -63,8 +63,23 @@ public class ResourcesPanelAudioClip : MonoBehaviour, IRecyclable
     {
         if (!source.isPlaying)
         {
+            if (!Reference.AudioClip)
+            {
+                StartCoroutine(playOnLoaded());
+                return;
+            }
+            if (source.clip != Reference.AudioClip)
+                source.clip = Reference.AudioClip;
             source.Play();
         }
+        UpdatePlayerState();
+    }
+
+    private IEnumerator playOnLoaded()
+    {
+        yield return Reference.PrepareAudio();
+        source.clip = Reference.AudioClip;
+        source.Play();
         UpdatePlayerState();
     }
 

@@ -70,7 +70,8 @@ public class AudioResourceTests
             Assert.False(pause.gameObject.activeSelf);
 
             play.onClick.Invoke();
-            Assert.True(source.isPlaying);
+            UiKit.RunUntil(() => source.isPlaying);
+            Assert.Same(entry.AudioClip, source.clip);
             Assert.False(play.gameObject.activeSelf);
             Assert.True(pause.gameObject.activeSelf);
             pause.onClick.Invoke();
