@@ -106,6 +106,9 @@ public class ResourcesPanelCharacterClip : RectMonoBehaviour, IRecyclable,
         UnityWebRequest gettReq = UnityWebRequestTexture.GetTexture(preferSaveName);
         gettReq.SendWebRequest().completed += (ao) =>
         {
+            // The tile may have been given other data meanwhile.
+            if (Source?.thumbnail != null || Global.Environment.GetSaveName(targetGraphic.name) != preferSaveName)
+                return;
             Texture2D imgTexture = DownloadHandlerTexture.GetContent(gettReq);
             targetGraphic.texture = imgTexture;
         };
@@ -129,6 +132,11 @@ public class ResourcesPanelCharacterClip : RectMonoBehaviour, IRecyclable,
         while (busyFrame == Time.frameCount)
         {
             yield return new WaitForEndOfFrame();
+        }
+        // The tile may have been given other data meanwhile; its own request covers that data.
+        if (Source?.thumbnail != null || Global.Environment.GetSaveName(targetGraphic.name) != savename)
+        {
+            yield break;
         }
         busyFrame = Time.frameCount;
 
