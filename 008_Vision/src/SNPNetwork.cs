@@ -77,9 +77,13 @@ public class SNPS_Client : IServiceClient
             {
                 while (true)
                 {
-                    // ReadLine returns null once the server closes the pipe, so callbacks may
-                    // receive null.
+                    // ReadLine returns null once the server closes the pipe, which ends the
+                    // loop.
                     string msg = sr.ReadLine();          //从管道读取消息
+                    if (msg == null)
+                    {
+                        break;
+                    }
                     if (null != OnRevClient)
                     {
                         // This runs on a pool thread, not on Unity's main thread.
@@ -135,7 +139,10 @@ public class SNPS_Server : IServiceServer
     private Stack<string> cmdStack = new Stack<string>();
     public void SendString(string info)
     {
-        cmdStack.Push(info);
+        lock (cmdStack)
+        {
+            cmdStack.Push(info);
+        }
     }
     public void Remove(IStringHandler handle)
     {
@@ -160,9 +167,18 @@ public class SNPS_Server : IServiceServer
                 while (true)
                 {
                     //Send
-                    if (cmdStack.Count > 0)
+                    string msg = null;
+                    bool hasMsg;
+                    lock (cmdStack)
                     {
-                        var msg = cmdStack.Pop();
+                        hasMsg = cmdStack.Count > 0;
+                        if (hasMsg)
+                        {
+                            msg = cmdStack.Pop();
+                        }
+                    }
+                    if (hasMsg)
+                    {
                         sw.WriteLine(msg);          //通过管道发数据
                         // Waits 40 ms per message in total, which caps sending at about 25 lines
                         // per second.
