@@ -26,14 +26,21 @@ public class SZMQ_S2C
                 {
                     while (true)
                     {
+                        Request_s2c r = default(Request_s2c);
+                        bool hasRequest;
+                        lock (request)
+                        {
+                            hasRequest = request.Count != 0;
+                            if (hasRequest)
+                                r = request.Pop();
+                        }
                         // When the stack is empty, the worker polls every 10 ms.
-                        if (request.Count == 0)
+                        if (!hasRequest)
                         {
                             // 具体业务逻辑处理时对清理现场的处理
                             System.Threading.Thread.Sleep(10);
                             continue;
                         }
-                        var r = request.Pop();
                         // A RequestSocket has to receive a reply before it sends again. This call
                         // blocks until the reply arrives.
                         socket.SendFrame(r.request);
@@ -54,10 +61,13 @@ public class SZMQ_S2C
         {
             handle = delegate (string s) { };
         }
-        request.Push(new Request_s2c
+        lock (request)
         {
-            request = cmd,
-            resultHandle = handle
-        });
+            request.Push(new Request_s2c
+            {
+                request = cmd,
+                resultHandle = handle
+            });
+        }
     }
 }
