@@ -148,6 +148,7 @@ public class SceneObjectBehaviourCastSkinnedMeshRenderer : SceneObjectBehaviourC
     public static bool ForceRayIntersectingUpdateCollider = true;
     SkinnedMeshRenderer render;
     MeshCollider collider;
+    Mesh bakedMesh;
 
     int lastUpdateFrame = 0;
     private bool updateColliderNextTime;
@@ -202,12 +203,21 @@ public class SceneObjectBehaviourCastSkinnedMeshRenderer : SceneObjectBehaviourC
             var mesh = new Mesh();
             render.BakeMesh(mesh);
             collider.sharedMesh = mesh;
+            if (bakedMesh)
+                Destroy(bakedMesh);
+            bakedMesh = mesh;
         }
         else
         {
             Debug.LogWarning(parent.name + " lost collider or render, run init first.");
         }
         isdirty = false;
+    }
+
+    void OnDestroy()
+    {
+        if (bakedMesh)
+            Destroy(bakedMesh);
     }
 
     public override void Init() {
