@@ -120,12 +120,11 @@ public class ScreenCanvas: RectMonoBehaviour
 
     internal static void CheckState()
     {
-        // The cast to object compares real references, not Unity's overloaded null that also
-        // treats destroyed objects as null.
-        if ((object)singleton == null)
+        // Unity's overloaded null check also treats destroyed objects as null.
+        if (!singleton)
             singleton = FindObjectOfType<ScreenCanvas>();
 
-        if ((object)singleton == null)
+        if (!singleton)
         {
             GameObject _ = new GameObject("[ScreenCanvas]");
             singleton = _.AddComponent<ScreenCanvas>();
