@@ -35,16 +35,16 @@ public struct SerializableValue
 
     public SerializableValue(string source)
     {
-        // Expects the shape produced by ToString, such as "Speed:1.5 (Float)". Splitting on ':'
-        // and space gives the name, the value and "(Float)". Values with spaces or colons, such as
-        // colors, break the positions.
-        string[] result = source.Split(new char[] { ':', ' ' });
-        FieldName = result[0];
-        valueStr = result[1].Trim();
+        // Expects the shape produced by ToString, such as "Speed:1.5 (Float)". The name ends at the
+        // first ':', and the type sits in the last " (...)", so the value between may hold spaces or colons.
+        int colon = source.IndexOf(':');
+        int open = source.LastIndexOf(" (");
+        FieldName = source.Substring(0, colon);
+        valueStr = source.Substring(colon + 1, open - colon - 1);
         Type v = Type.Color;
         // Strips the parentheses. If parsing fails, TryParse sets v to the default enum value
         // (Int), not Color.
-        Enum.TryParse<Type>(result[2].Substring(1, result[2].Length - 2), out v);
+        Enum.TryParse<Type>(source.Substring(open + 2, source.Length - open - 3), out v);
         type = v;
     }
 
