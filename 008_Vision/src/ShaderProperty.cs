@@ -121,7 +121,7 @@ public class ShaderProperty
             }
             else
             {
-                return v.objValue.ToString();
+                return v.ToString();
             }
         }
         public static implicit operator float(ShaderValue v)
