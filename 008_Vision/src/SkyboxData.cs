@@ -184,10 +184,15 @@ public class SkyboxData
 
     IEnumerator AsyncLoadSkybox(System.Action<Material> callback)
     {
-        // A second call while loading exits without invoking its callback, so only the first
-        // caller is notified.
+        // A second call while loading waits for the first load to finish, then invokes its
+        // callback with the same result.
         if (isloading)
         {
+            while (isloading)
+            {
+                yield return null;
+            }
+            callback.Invoke(_skybox);
             yield break;
         }
         isloading = true;
@@ -319,8 +324,8 @@ public class SkyboxData
                 {
                     _skybox = _materials_[0];
                 }
-                // Null bundle throws here even though the line above guards it with ?.
-                sourceData.Unload(false);
+                // Null bundle is skipped here as in the line above.
+                sourceData?.Unload(false);
             }
             else
             {
