@@ -107,8 +107,8 @@ public class SubtitlePlayerEditor : DragMoveGraphicAnchorPosition
         base.OnDrag(eventData);
         var pos = Rect.anchoredPosition;
         var size = Rect.sizeDelta;
-        // Only positions at a limit write the offset; a drag that ends between the limits does not
-        // store the new height.
+        // Positions at a limit are clamped first; the offset then stores the bottom edge of the
+        // resulting position.
         if (pos.y < size.y / 2f) {
             pos.y = size.y / 2;
             Rect.anchoredPosition = pos;
@@ -124,6 +124,7 @@ public class SubtitlePlayerEditor : DragMoveGraphicAnchorPosition
                 Rect.anchoredPosition = pos;
             }
         }
+        offset = pos.y - size.y / 2f;
     }
 
     public void OnPointerEnter(PointerEventData eventData) {
