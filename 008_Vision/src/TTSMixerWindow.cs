@@ -177,7 +177,11 @@ public class TTSMixerWindow : MonoBehaviour
     {
 
         if (EvravelLoginWindow.SigninedUser == null)
-        { EvravelLoginWindow.NeedsLogin(); return; }
+        {
+            enableButtons();
+            VisionGlobalCanvas.TTSMixingTaskPanel.SetActive(false);
+            EvravelLoginWindow.NeedsLogin(); return;
+        }
 
         TTSHelper.BeginTTSMix(EvravelLoginWindow.SigninedUser.ID.ToString(),
             conf, onCreateTaskFinished);
