@@ -34,13 +34,13 @@ namespace Test
         }
 
         /// <summary>
-        /// A clip that is playing or already prepared cannot be played again through this check.
+        /// A clip that is playing cannot be played again through this check; a prepared clip can.
         /// </summary>
         public bool CanPlay()
         {
             if (isPlaying) return false;
 
-            if (Prepared) return false;
+            if (Prepared) return true;
 
             return true;
         }
