@@ -172,6 +172,7 @@ public class TimeAndTimeScaleController : MonoBehaviour, TalbevikCor.MVC.Interfa
                 else
                 {
                     Debug.LogErrorFormat("Unable parse {0} , {1} ", array[0], array[1]);
+                    return;
                 }
             }
             else if (arg0.Length >= 3)
@@ -186,6 +187,7 @@ public class TimeAndTimeScaleController : MonoBehaviour, TalbevikCor.MVC.Interfa
                 else
                 {
                     Debug.LogErrorFormat("Unable parse {0} , {1} , {2} ", array[0], array[1], array[2]);
+                    return;
                 }
             }
             else
@@ -194,7 +196,7 @@ public class TimeAndTimeScaleController : MonoBehaviour, TalbevikCor.MVC.Interfa
                 return;
             }
         }
-        // When a colon form fails to parse, max is still 0 and is assigned.
+        // Only a successfully parsed value reaches this point and is assigned.
         MaxTime = max;
     }
 
