@@ -63,7 +63,7 @@ public class TimeChannel
             // no prior clip
             for (int i = 0; i < m_clips.Count; i++)
             {
-                if (m_clips[i].Start > clipTime)
+                if (m_clips[i].End >= clipTime)
                 {
                     next = m_clips[i];
                     break;
@@ -158,6 +158,7 @@ public class TimeChannel
 
         index = m_clips.IndexOf(next);
 
+        clip.Offset = clipTime - prior.End;
         if (clip.End + prior.End < next.Start)
         {
             // fill in at prior end
@@ -167,7 +168,7 @@ public class TimeChannel
             clip.Next = next;
             next.Prior = clip;
             // update
-            next.Offset -= clip.End;
+            next.Offset -= clip.Offset + clip.Length;
             return true;
         }
 
@@ -181,7 +182,7 @@ public class TimeChannel
             clip.Next = next;
             next.Prior = clip;
             // update
-            next.Offset -= clip.End;
+            next.Offset -= clip.Offset + clip.Length;
             return true;
         }
 
@@ -285,6 +286,10 @@ public class TimeChannel
                     next.Prior = null;
                 }
             }
+            else if (index > 0)
+            {
+                m_clips[index - 1].Next = null;
+            }
             return m_clips.Remove(clip);
         }
         return false;
@@ -369,7 +374,7 @@ public class TimeChannelClip
 
     /// <summary>
     /// Takes the requested shift from this gap first, then from earlier gaps in turn; returns what
-    /// is left unabsorbed, e.g. Offsets 2 and 1 with a request of 4 leave 1.
+    /// is left unabsorbed, e.g. Offsets 2 and 1 with a request of 4 leave 1, and then no gap changes.
     /// </summary>
     internal float ForceMoveReverse(float v)
     {
@@ -381,8 +386,9 @@ public class TimeChannelClip
         v -= Offset;
         if(Prior!=null)
         {
-            return Prior.ForceMoveReverse(v);
+            v = Prior.ForceMoveReverse(v);
         }
+        if (v == 0) Offset = 0;
         return v;
     }
 
