@@ -33,13 +33,18 @@ public class TimeStateMachine
 
             current = target;
 
-            // If no clip matches and defaultState is null, current becomes null here and this line
-            // throws.
-            current.OnEnter();
+            // If no clip matches and defaultState is null, current becomes null here.
+            if (current != null)
+            {
+                current.OnEnter();
+            }
         }
 
-        // Seeked on every call, including right after OnEnter.
-        current.Seek(time);
+        // Seeked on every call while a state is current, including right after OnEnter.
+        if (current != null)
+        {
+            current.Seek(time);
+        }
     }
 
 

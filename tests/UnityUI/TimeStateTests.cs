@@ -28,11 +28,16 @@ public class TimeStateTests
     }
 
     [Fact]
-    public void SeekOutsideEveryClipWithoutADefaultThrows()
+    public void SeekOutsideEveryClipWithoutADefaultExitsTheClipAndEntersNone()
     {
+        var log = new List<string>();
         var machine = new TimeStateMachine();
-        machine.Add(new LogClip { Name = "a", Log = new List<string>(), Start = 1f, Length = 1f });
+        machine.Add(new LogClip { Name = "a", Log = log, Start = 1f, Length = 1f });
 
-        Assert.Throws<System.NullReferenceException>(() => machine.Seek(5f));
+        machine.Seek(1.5f);
+        machine.Seek(5f);
+        machine.Seek(1.5f);
+
+        Assert.Equal(new[] { "enter a", "seek a", "exit a", "enter a", "seek a" }, log);
     }
 }
