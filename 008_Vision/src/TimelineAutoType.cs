@@ -62,6 +62,10 @@ public class TimelineAutoType : TimeLineGUISample, IPlayableObject ,IMediator
     private void OnDestroy()
     {
         TimelineGUIManager.UnRegisterTimeline(this);
+        if (mediatorName != null)
+        {
+            Facade.instance.RemoveMediator(mediatorName);
+        }
     }
 
     /// <summary>

@@ -235,6 +235,11 @@ public class TimelineContent : TimeLineGUISample, IMediator, IPlayableObject
 		Facade.instance.RegisterMediator(this);
 	}
 
+	private void OnDestroy()
+	{
+		Facade.instance.RemoveMediator(mediatorName);
+	}
+
 	private void Update()
 	{
 		DirtyCheck();
