@@ -115,9 +115,9 @@ public class TimelineCamera_CameraFlagPreview : RectMonoBehaviour, PreviewCamera
 
 
         // The focus predicate also requires the pointer over the display, so view controls act on
-        // this camera only while the window is focused and hovered. displayDraggableRaw is read
-        // here even when the display has no DragableGraphic.
-        VCTarget = new ViewControlTarget(targetCamera.transform, delegate() { return windowFocused && displayDraggableRaw.pointerStay; });
+        // this camera only while the window is focused and hovered. The pointer state comes from
+        // checkDisplayGraphicPointerStatus, which reports false when the display has no DragableGraphic.
+        VCTarget = new ViewControlTarget(targetCamera.transform, delegate() { return windowFocused && checkDisplayGraphicPointerStatus()[0]; });
         VCTarget.Input = new Timeline_CameraFlagTracerInput(this.backGroundGraphic, displayDraggableRaw);
         backGroundGraphic.graphic.color = Color.white;
         // With focus false this takes the unfocused branch and fades to the normal color from the

@@ -20,22 +20,22 @@ public class Timeline_CameraFlagTracerInput : IViewControllerInput
 
     public bool Get(int mouse)
     {
-        return main.pointerStay && UserInputUtility.Get(mouse);
+        return main && main.pointerStay && UserInputUtility.Get(mouse);
     }
 
     public bool GetDown(KeyCode keycode)
     {
-        return main.pointerStay && UserInputUtility.GetDown(keycode);
+        return main && main.pointerStay && UserInputUtility.GetDown(keycode);
     }
 
     public bool GetDown(int mouse)
     {
-        return main.pointerStay && UserInputUtility.GetDown(mouse);
+        return main && main.pointerStay && UserInputUtility.GetDown(mouse);
     }
 
     public float GetMouseWheel()
     {
-        if (main.pointerStay)
+        if (main && main.pointerStay)
             return UserInputUtility.GetMouseWheel();
         return 0;
     }
