@@ -177,6 +177,7 @@ public class TimelineChannelKeySizeFilter : MonoBehaviour,  ICursorDescriptionDr
     {
         if (key != null) key.UnLockLocation();
         key = null;
+        gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -220,7 +221,7 @@ public class TimelineChannelKeySizeFilter : MonoBehaviour,  ICursorDescriptionDr
             left.position = leftc.position;
             right.position = rightc.position;
             CursorDescription.Draw(null);
-            key.UnLockLocation();
+            if (key != null) key.UnLockLocation();
         }
     }
 
