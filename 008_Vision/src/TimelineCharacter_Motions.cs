@@ -244,13 +244,13 @@ public class TimelineCharacter_Motions : TimelineCharacter_
         UpdateAddButtonPosition();
     }
     /// <summary>
-    /// FindAll's result is discarded. The lambda only removes motions that already have a view from
-    /// needsToDrawList, so no view is recycled here.
+    /// Views whose motion is no longer to be drawn go back to the pool. Motions that already have a
+    /// view are removed from needsToDrawList.
     /// </summary>
     private void UpdateAlreadyDisplayAndDoRecycle()
     {
 
-        ds.alreadyDisplay.FindAll(
+        var stale = ds.alreadyDisplay.FindAll(
             (clip) =>
             {
                 var d = clip.Clip as CharacterMotion;
@@ -261,6 +261,12 @@ public class TimelineCharacter_Motions : TimelineCharacter_
                 }
                 return res;
             });
+        foreach (var item in stale)
+        {
+            ds.alreadyDisplay.Remove(item);
+            item.Recycle();
+            ds.freeToUse.Push(item);
+        }
         foreach (var item in ds.alreadyDisplay)
         {
             (item as TimelineCharacter_MotionsClip).Refresh();
