@@ -413,12 +413,12 @@ public class TimelineCharacter_Transforms : TimelineCharacter<CharacterMotivate>
             list.Remove(obj);
             float min2 = 0, max2 = Player.CaptureMaxLength;
 
-            // min2 becomes the latest end at or before the new start, and max2 the earliest start
-            // at or after it. Example: neighbours ending at 4 and starting at 10, new path 5..12,
-            // gives a gap of 4..10.
+            // min2 becomes the latest end of the paths ending at or before, or starting before, the
+            // new start, and max2 the earliest start at or after it. Example: neighbours ending at 4
+            // and starting at 10, new path 5..12, gives a gap of 4..10.
             foreach (CharacterMotivate subMotivate in list)
             {
-                if (subMotivate.end > min2 && subMotivate.end <= min1)
+                if (subMotivate.end > min2 && (subMotivate.end <= min1 || subMotivate.start < min1))
                     min2 = subMotivate.end;
                 if (subMotivate.start < max2 && subMotivate.start >= min1)
                     max2 = subMotivate.start;
@@ -426,7 +426,7 @@ public class TimelineCharacter_Transforms : TimelineCharacter<CharacterMotivate>
             //可用的时间长度
             float available1 = Mathf.Clamp(min1, min2, max2);
             float available2 = Mathf.Clamp(max1, min2, max2);
-            if (available2 < obj.end)
+            if (available2 < obj.end || available1 > obj.start)
             {
                 float ori_length = Mathf.Abs(available2 - available1);
                 // A gap shorter than 0.05 cannot hold a path, so the insert is dropped without
