@@ -101,6 +101,7 @@ public class TimelineCharacter_TransformsClipKeyflag : RectMonoBehaviour, IBegin
 		var delta = GetNewRepresentTime(eventData);
 		delta = Mathf.Clamp(delta, minTime, maxTime);
 		var timeNew = delta;
+		var timeOld = timeOri;
 
 		var undo = Vision.MovieDirector.Editor.RuntimeUndo;
 		undo.BeginRecord();
@@ -114,7 +115,7 @@ public class TimelineCharacter_TransformsClipKeyflag : RectMonoBehaviour, IBegin
 		});
 		var redoAction = new UndoRedoCallback(rec =>
 		{
-			ReferenceKey.time = timeOri;
+			ReferenceKey.time = timeOld;
 			SetDirty();
 			return true;
 		});
