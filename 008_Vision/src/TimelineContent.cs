@@ -455,8 +455,7 @@ public class TimelineContent : TimeLineGUISample, IMediator, IPlayableObject
 	}
 
 	/// <summary>
-	/// Emptiness is judged by the drawn items, so a track whose remaining clips are all off screen
-	/// also counts as empty and is deleted.
+	/// Emptiness is judged by the clips held in the file, so clips off screen keep the track.
 	/// </summary>
 	internal void Delete(TimelineContentClip clip)
 	{
@@ -477,7 +476,7 @@ public class TimelineContent : TimeLineGUISample, IMediator, IPlayableObject
 
 	private bool isEmptyTimeline()
 	{
-		return ds.alreadyDisplay.Count == 0;
+		return File.particles.Count == 0 && File.audios.Count == 0;
 	}
 	/// <summary>
 	/// Removes the file from the cache and the track from the manager, then seeks to the current
