@@ -125,11 +125,15 @@ public abstract class TimelineEditorable_Clip : Timeline_Clip, IRecyclable, IPro
 		return Player.TimelineAnchorPositionToTime(Rect.anchoredPosition.x);
 	}
 	/// <summary>
-	/// End time, that rect reference
+	/// End time, that rect reference. A clip drawn widened to the minimum width keeps its real
+	/// duration.
 	/// </summary>
 	/// <returns></returns>
 	protected virtual float GetRectReferenceEnd()
 	{
+		var duration = Clip.end - Clip.start;
+		var min = Vision.MovieDirector.Editor.Setting.TimelineClipMiniwidth;
+		if (Rect.sizeDelta.x <= min && duration * Player.Time2AnchoredPosition < min) return GetRectReferenceStart() + duration;
 		return Player.TimelineAnchorPositionToTime(Rect.anchoredPosition.x + Rect.rect.width);
 
 	}
