@@ -181,7 +181,7 @@ public class TimelineGUIManager : MonoBehaviour
         {
             var tl = Instantiate(timelinePrefab, transform);
             
-            // The ID is not checked against the map, so a colliding ID makes Add throw.
+            // GetTimeTickIndex gives an ID that the map does not hold yet.
             tl.timelineID = GetTimeTickIndex();
             tl.gameObject.SetActive(true);
             tl.SetController(ctrl);
@@ -544,7 +544,7 @@ public class TimelineGUIManager : MonoBehaviour
         contentTimeline.name = "FlexContentContainer (timeline)" + ContentTimelines.Count + 1;
         var newtl = Instantiate(contentTimeline, single.transform);
         newtl.TimelineIndex = ContentTimelines.Count;
-        // Loops until the ID is neither 0 nor already in the map, unlike the other creators.
+        // Loops until the ID is neither 0 nor already in the map.
         while (newtl.timelineID == 0 || single.m_TLMaps.ContainsKey(newtl.timelineID))
         {
             newtl.timelineID = GetTimeTickIndex();
@@ -556,11 +556,19 @@ public class TimelineGUIManager : MonoBehaviour
         return newtl;
     }
 
+    private static readonly System.Random s_TickRandom = new System.Random();
+
     internal static int GetTimeTickIndex()
     {
         // Adds a random int to the tick count; the int cast discards the high bits, so the result
-        // can be negative or zero and is not unique.
-        return (int)((DateTime.Now.Ticks % uint.MaxValue) + new System.Random().Next());
+        // can be negative or zero, and it is drawn again while the map already holds it.
+        int id;
+        do
+        {
+            id = (int)((DateTime.Now.Ticks % uint.MaxValue) + s_TickRandom.Next());
+        }
+        while (single != null && single.m_TLMaps.ContainsKey(id));
+        return id;
     }
 
     internal static TimelineContent TryGetTimelineByFreeFieldTime(float start, float end)
