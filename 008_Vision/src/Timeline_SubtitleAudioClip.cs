@@ -131,6 +131,7 @@ public class Timeline_SubtitleAudioClip : TimelineEditorable_Clip, IRecyclable
             if (record == null)
             {
                 config = VisionGlobalCanvas.TTSWindow.CreateConfig();
+                config.text = text;
             }
             else
             {
