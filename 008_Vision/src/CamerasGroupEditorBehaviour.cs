@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -91,7 +92,7 @@ public class CamerasGroupEditorBehaviour : MonoBehaviour, IPointerEnterHandler, 
     private void SetAngleTex(string arg0)
     {
         // Text that does not parse is ignored, and the field keeps what was typed.
-        if (float.TryParse(arg0, out float val))
+        if (float.TryParse(arg0.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out float val))
         {
             set_angle(val);
         }
@@ -99,7 +100,7 @@ public class CamerasGroupEditorBehaviour : MonoBehaviour, IPointerEnterHandler, 
 
     private void SetFovTex(string arg0)
     {
-        if (float.TryParse(arg0, out float val))
+        if (float.TryParse(arg0.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out float val))
         {
             set_fov(val);
         }

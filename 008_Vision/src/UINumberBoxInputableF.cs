@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine.UI;
 using UnityEngine;
 
@@ -24,7 +25,7 @@ public class UINumberBoxInputableF : UINumberBoxF {
         LockEvent = true;
         // LockEvent stops this text write from being handled as user input. "F" shows two
         // decimals, for example 0.3 as "0.30".
-        valueInputField.text = value.ToString("F");
+        valueInputField.text = value.ToString("F", CultureInfo.InvariantCulture);
         LockEvent = false;
     }
 
@@ -36,8 +37,9 @@ public class UINumberBoxInputableF : UINumberBoxF {
 
         LockEvent = true;
 
-        // Text that doesn't parse is ignored and leaves the value unchanged.
-        if (float.TryParse(arg0,out var x)) {
+        // A comma is read as the decimal point. Text that doesn't parse is ignored and leaves the
+        // value unchanged.
+        if (float.TryParse(arg0.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var x)) {
             this.SetValue(x);
             // Writes the clamped value back, so typing 5 with a max of 1 shows "1.00".
             ChangeTxtValue(this.Value);

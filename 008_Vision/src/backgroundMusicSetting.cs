@@ -1,6 +1,7 @@
 using TalbevikCor.Unity;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Vision.MovieDirector;
@@ -31,7 +32,7 @@ public class backgroundMusicSetting : RectMonoBehaviour
     {
         float parsed;
         // Text that does not parse is ignored and the field keeps what the user typed.
-        if (float.TryParse(arg0, out parsed))
+        if (float.TryParse(arg0.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
         {
             MDProject proj = Vision.MovieDirector.Editor.Project;
             if (proj != null)
@@ -51,7 +52,7 @@ public class backgroundMusicSetting : RectMonoBehaviour
     private void setFadeInTimeString(string arg0)
     {
         float parsed;
-        if (float.TryParse(arg0, out parsed))
+        if (float.TryParse(arg0.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
         {
             MDProject proj = Vision.MovieDirector.Editor.Project;
             if (proj != null)

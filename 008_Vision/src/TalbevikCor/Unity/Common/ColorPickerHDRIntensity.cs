@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -77,7 +78,7 @@ namespace TalbevikCor.Unity.Common
 
         void valuefieldValueChanged(string arg0)
         {
-            if (float.TryParse(arg0, out float result))
+            if (float.TryParse(arg0.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out float result))
             {
                 // Skipped when equal, so writing the formatted text back from the slider does not
                 // start another round.
