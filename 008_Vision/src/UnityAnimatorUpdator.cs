@@ -117,7 +117,7 @@ public class UnityAnimatorUpdator
         if (isPlaying)
         {
             anim.speed = 1;
-            if (sw)
+            if (sw && hasAnimationInfo)
             {
                 anim.CrossFade(updatedStateInfo.stateName, 0.1f);
             }
