@@ -245,11 +245,11 @@ namespace UnityEngine
 
         public T GetOrCreate<T>(string filename) where T : VisionFile, new()
         {
-            // Matches a Name equal to filename or to filename without its extension. "intro.txt"
-            // matches both "intro.txt" and "intro".
+            // Matches a file of type T whose Name equals filename or filename without its
+            // extension. "intro.txt" matches both "intro.txt" and "intro".
             Predicate<VisionFile> p = ff =>
             {
-                if (!string.IsNullOrEmpty(ff.Name))
+                if (ff is T && !string.IsNullOrEmpty(ff.Name))
                 {
                     string fn = Path.GetFileNameWithoutExtension(filename);
                     return ff.Name.Equals(filename) || ff.Name.Equals(fn);
