@@ -16,6 +16,7 @@ public class UpdateDownloadWindow : MonoBehaviour
     Slider progress;
 
     Coroutine couroutine;
+    UnityWebRequest request;
     private void Start()
     {
         progress.value = 0;
@@ -37,6 +38,7 @@ public class UpdateDownloadWindow : MonoBehaviour
         if (File.Exists(saveFile)) { File.Delete(saveFile); }
 
         var req = new UnityWebRequest(url);
+        request = req;
         req.downloadHandler = new DownloadHandlerFile(saveFile);
         req.SendWebRequest();
         string ori = title.text;
@@ -77,6 +79,12 @@ public class UpdateDownloadWindow : MonoBehaviour
         progress.value = 0;
         gameObject.SetActive(false);
         base.StopCoroutine(couroutine);
+        if (request != null)
+        {
+            request.Abort();
+            request.Dispose();
+            request = null;
+        }
     }
 
 }
