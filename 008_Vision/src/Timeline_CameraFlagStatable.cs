@@ -25,7 +25,7 @@ public class Timeline_CameraFlagStatable : MonoBehaviour, IPointerEnterHandler, 
         if (VAEditor.Actived)
             return;
 
-        lastEnter?.OnExit();
+        if (lastEnter != null) lastEnter.OnExit();
         lastEnter = this;
 
         lastEnter.OnEnter();

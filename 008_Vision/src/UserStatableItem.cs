@@ -40,7 +40,7 @@ public class UserStatableItem : UserInteractableItem, IPointerEnterHandler, IPoi
     /// </summary>
     public void OnPointerEnter(PointerEventData eventData)
     {
-        lastEnter?.OnPointerExit();
+        if (lastEnter != null) lastEnter.OnPointerExit();
         lastEnter = this;
         lastEnter.OnPointerEnter();
     }
