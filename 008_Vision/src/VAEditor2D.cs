@@ -581,7 +581,7 @@ public partial class VAEditor2D
         PurgeCallback purgeCallback = (record) =>
         {
             // Delete
-            if (!item.MarkAsDestroyed)
+            if (item.MarkAsDestroyed)
             {
                 Destroy(item.gameObject);
             }
