@@ -18,6 +18,8 @@ public class VAeditorFontEnumerator : MonoBehaviour
 
     private UnityFontCollection System, Local;
 
+    private readonly List<UnityEngine.Object> sourceFonts = new List<UnityEngine.Object>();
+
     public List<TMProPreviewFontInfo> SystemPreviews;
     public List<TMProPreviewFontInfo> LocalPreviews;
 
@@ -32,6 +34,12 @@ public class VAeditorFontEnumerator : MonoBehaviour
     private void OnDestroy()
     {
         instance = null;
+        foreach (var font in sourceFonts)
+        {
+            if (font != null)
+                Destroy(font);
+        }
+        sourceFonts.Clear();
     }
 
     private IEnumerator AsyncLoadFontsAndPreinstantiate()
@@ -82,9 +90,9 @@ public class VAeditorFontEnumerator : MonoBehaviour
                 preview_font = TMP_FontAsset.CreateFontAsset(resources[i].UnityFont, 46, 4,
                 GlyphRenderMode.SDFAA, 128, 256, AtlasPopulationMode.Dynamic, true)
             };
-            // Each source Font is scheduled for destruction one second after its preview asset is
-            // made.
-            Destroy(resources[i].UnityFont, 1);
+            // Each source Font is kept until this component is destroyed, as the dynamic preview
+            // asset reads new glyphs from it.
+            sourceFonts.Add(resources[i].UnityFont);
         }
 
         TalbevikDebug.LogEditor("Cost " + (DateTime.Now - time).TotalMilliseconds.ToString("F") + " ms (Add Font To lib)", TalbevikDebugLogType.Normal_2);
