@@ -149,12 +149,14 @@ public class VideoOutputWindowResolutionProvider : MonoBehaviour
 
     public int GetWidth()
     {
-        // Throws on empty or non-numeric text. It is only called when the Custom option is chosen.
-        return int.Parse(inputx.text);
+        // Falls back to the default width on empty or non-numeric text. It is only called when the Custom option is chosen.
+        int width;
+        return int.TryParse(inputx.text, out width) ? width : 768;
     }
 
     public int GetHeight()
     {
-        return int.Parse(inputy.text);
+        int height;
+        return int.TryParse(inputy.text, out height) ? height : 576;
     }
 }
