@@ -84,6 +84,8 @@ namespace Vision.Assets
                 {
                     yield return new WaitForEndOfFrame();
                 }
+                if (getdat.IsFaulted || getdat.IsCanceled)
+                    isRunAsyncLoader = false;
                 var dat = getdat.Result;
                 t.LoadImage(dat);
                 // Checked again because a synchronous conversion may have filled the entry while
