@@ -52,7 +52,7 @@ namespace Vision.Assets
                 {
                     CN_Support = true,
                     DisplayName = loadedAssetInfo.name,
-                    SourceFile = base.GetLocalFileName(),
+                    SourceFile = GetLocalFileName(),
                 };
             }
             VAeditorFontSelector.SelectFont(fontInfo);
