@@ -15,11 +15,10 @@ namespace Vision.MovieDirector
         }
 
         /// <summary>
-        /// Sorts in place on every call; List.Sort throws unless the element type is comparable,
-        /// and HierarchyItem as shown does not implement IComparable.
+        /// Sorts in place by weight on every call.
         /// </summary>
         public HierarchyItem[] ListChildren() {
-            children.Sort();
+            children.Sort((a, b) => a.weight.CompareTo(b.weight));
             return children.ToArray();
         }
 
