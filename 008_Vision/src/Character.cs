@@ -882,7 +882,8 @@ internal static class CharacterMotivateHelper
             Debug.LogError("没有发生交集, 这是不正确的...\n无法对Path进行裁切"); return;
         }
         // Finds the nearest key strictly before value and the nearest at or after it, then adds a
-        // key at value with linearly interpolated position and the left key's rotation.
+        // key at value with linearly interpolated position and the left key's rotation, unless a key
+        // already sits at value.
         Action<float> cuttingHelper = (float value) =>
         {
             RoleNaviPathKey left = null; RoleNaviPathKey right = null;
@@ -897,6 +898,7 @@ internal static class CharacterMotivateHelper
                 }
                 else if (right == null || right.time > k.time) right = k;
             }
+            if (right != null && right.time == value) return;
             if (left == null || right == null)
             {
                 Debug.LogError("无法找到正常的边界...\n无法对Path进行裁切");

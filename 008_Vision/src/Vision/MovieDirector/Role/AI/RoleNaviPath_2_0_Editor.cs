@@ -25,7 +25,7 @@ namespace Vision.MovieDirector.Role.AI
                 foreach (var item in role.Keys)
                 {
                     // Keys at exactly the cut time count as behind, so a cut on an existing key
-                    // interpolates with p 0.
+                    // keeps that key as the boundary.
                     if (item.time < value)
                     {
                         if (forward == null || forward.time < item.time)
@@ -38,6 +38,9 @@ namespace Vision.MovieDirector.Role.AI
                     }
                 }
 
+
+                if (behind != null && behind.time == value)
+                    return;
 
                 if (forward == null || behind == null)
                 {
