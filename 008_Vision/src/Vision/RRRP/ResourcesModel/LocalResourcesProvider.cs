@@ -176,8 +176,12 @@ namespace Vision.RRRP.ResourcesModel
         /// </summary>
         void LoadSceneTextures()
         {
-            // The Textures folder is not created when missing, so GetFiles throws if it is absent.
+            // The Textures folder is created when missing, so GetFiles finds an existing directory.
             DirectoryInfo dtextures = new DirectoryInfo(directory + "Textures");
+            if (!dtextures.Exists)
+            {
+                dtextures.Create();
+            }
             FileInfo[] infos = dtextures.GetFiles("*.meta",SearchOption.AllDirectories);
             
             var typeName = typeof(ResourceContentTexture).FullName;
