@@ -72,9 +72,9 @@ namespace Vision.RRRP.ResourcesModel
             {
                 case "ResourceContentObject3D":
                     
-                    // This throws if the list is still null, that is before the request finishes
-                    // or after it fails.
-                    ResourceContentObject3D[] arr = new ResourceContentObject3D[list_3d_objs.Count];
+                    // This returns an empty array if the list is still null, that is before the
+                    // request finishes or after it fails.
+                    ResourceContentObject3D[] arr = new ResourceContentObject3D[list_3d_objs == null ? 0 : list_3d_objs.Count];
                     for (int i = 0; i < arr.Length; ++i)
                         arr[i] = new ResourceContentObject3DGraphicAssetsRequest(list_3d_objs[i]);
                     return arr;
