@@ -92,10 +92,7 @@ public class VisionAssetBrowserWindow : VisionWindow
 
 			p.transform.SetAsLastSibling();
 
-			if (p.filterMatCount == 0)
-			{
-				p.gameObject.SetActive(false);
-			}
+			p.gameObject.SetActive(p.filterMatCount != 0);
 		}
 
 	}
