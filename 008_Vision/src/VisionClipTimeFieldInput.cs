@@ -113,9 +113,11 @@ public class VisionClipTimeFieldInput : MonoBehaviour {
                 addTime += GetFloat(strs [ i ], len - i + offset);
             }
         } else {
-            // A plain number is read as seconds. Empty or non-numeric text throws here and is not
-            // caught.
-            addTime = float.Parse ( arg0 );
+            // A plain number is read as seconds. Empty or non-numeric text keeps the current
+            // time.
+            if ( !float.TryParse ( arg0 , out addTime ) ) {
+                addTime = representTime;
+            }
         }
         // An unparsable part makes GetFloat return positive infinity, which this clamp caps at
         // 65535.
