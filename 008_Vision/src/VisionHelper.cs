@@ -214,9 +214,11 @@ public static class VisionHelper
     {
         try
         {
-            int Pos1 = str.IndexOf(firstString) + firstString.Length;
+            int Pos1 = str.IndexOf(firstString);
+            if (Pos1 < 0) return string.Empty;
+            Pos1 += firstString.Length;
             // Searches for lastString only after the end of firstString; if either is missing, the
-            // substring call throws and the result is empty.
+            // result is empty.
             int Pos2 = str.Substring(Pos1).IndexOf(lastString);
             return str.Substring(Pos1, Pos2);
         }
