@@ -31,6 +31,7 @@ public static class VisionImporterUtil
             var colorList = oriTexture.ConvertAll((input) => ConvertTexelToColor(input));
             // SetPixels needs exactly Width times Height colours, so the data length must match.
             tex.SetPixels(colorList.ToArray());
+            tex.Apply();
         }
         else
         {
