@@ -111,6 +111,7 @@ public class VisionImportorTrilib : VisionImportorBase
                 MessageBox.Show("文件导入成功,但无法正确回调, 似乎发生了点错误", "3D模型加载失败", () => Utility.ClearProgressBar());
                 TalbevikDebug.LogException(ex);
             }
+            isBusy = false;
         }
     }
 
