@@ -51,6 +51,7 @@ public class Evravel3DObjectResourceUnit : EvravelAssetPanelClip
 
 	void createCallback(GameObject obj)
 	{
+		if (obj == null) return;
 		Debug.Log("加载完了.");
 		var camera = Camera.main;
 		obj.transform.SetParent(root);

@@ -295,6 +295,8 @@ public class Editor3D_StaticFunctions
         // ends only after the callback has run.
         importor.ImportFile(tmpFile2, (go) =>
         {
+            // A failed import gives null: this object is skipped and the list goes on.
+            if (go == null) { loaded = true; return; }
             obj.transform.WriteToTransform(go.transform);
             {
                 var meshfs = go.transform.GetComponentsInChildren<MeshFilter>();

@@ -58,6 +58,16 @@ public class VisionImportorTrilibSilence : VisionImportorBase
         });
         var loadAssetError = new Action<IContextualizedError>((obj) => {
             TalbevikDebug.LogError($"load asset error {obj?.Context}");
+            this.loading -= 1;
+            if (loading == 0) {
+                Vision.MovieDirector.Editor.Utility.ClearProgressBar();
+            }
+            callback?.Invoke(null);
+
+            TalbevikCor.Unity.CoroutineHelper.DoInLater(() =>
+            {
+            openedStream.Dispose();
+            }, 0.25f);
         });
 
         // Zip archives go through the zip loader; any other type is loaded directly, named as
