@@ -15,7 +15,7 @@ public class VisionMakeObjectInvisible
 	{
 		if (obj)
 		{
-			obj.gameObject.SetActive(true);
+			obj.gameObject.SetActive(false);
 		}
 	}
 }
