@@ -33,13 +33,14 @@ public class VisionMaskGraphic : MonoBehaviour, IPointerDownHandler, IPointerCli
             return;
         if (Vector2.Distance(pointerDownPosition, eventData.position) > 4)
             return;
+        float doubleClickDeadline = waitDoubleClickTimer;
         waitDoubleClickTimer = Time.time + 0.5f;
         VAEditor2D.TrySelectNull();
-        // Only a release within 0.5 s of the press selects by raycast; a second click within 3
-        // pixels of the last one is treated as a double click and does not select.
+        // Only a release within 0.5 s of the press selects by raycast; a second click within 0.5 s
+        // and 3 pixels of the last one is treated as a double click and does not select.
         if (Time.time < clickTimer)
         {
-            if (waitDoubleClickTimer > Time.time)
+            if (doubleClickDeadline > Time.time)
             {
                 if (Vector2.Distance(clickPoint, eventData.position) < 3)
                 {
