@@ -43,7 +43,10 @@ public class backgroundMusicFloatingBarVolume : RectMonoBehaviour, IPointerEnter
 
     protected override void OnDisable()
     {
-        volumeTexTieldParent.gameObject.SetActive(false);
+        if (volumeTexTieldParent)
+        {
+            volumeTexTieldParent.gameObject.SetActive(false);
+        }
     }
 
     private void Update()
