@@ -25,16 +25,16 @@ namespace windowstart
                 {
                     while (true)
                     {
-                        if (qs.Count > 0)
-                        {
-                            System.IO.File.AppendAllText("111.txt", $"{qs.Dequeue()}{Environment.NewLine}");
-                        }
+                        string line = null;
+                        lock (qs) { if (qs.Count > 0) line = qs.Dequeue(); }
+                        if (line != null)
+                            System.IO.File.AppendAllText("111.txt", $"{line}{Environment.NewLine}");
                         Thread.Sleep(50);
                     }
                 });
             }
 
-            qs.Enqueue(value.ToString());
+            lock (qs) qs.Enqueue(value.ToString());
         }
 
         private class ForgWindow : IWin32Window
@@ -115,7 +115,10 @@ namespace windowstart
         public void SetText(string value)
         {
             print($"enqueue..{value}");
-            logs.Enqueue(value);
+            lock (logs)
+            {
+                logs.Enqueue(value);
+            }
         }
 
         public void Close()
@@ -164,15 +167,18 @@ namespace windowstart
                     // Queued text waits until the form has been shown; before that, and whenever
                     // the queue is empty, the current time is pushed. At most one entry is shown
                     // every 50 ms.
-                    if (isDialogShown && logs.Count > 0)
+                    lock (logs)
                     {
-                        print($"dequeue ");
+                        if (isDialogShown && logs.Count > 0)
+                        {
+                            print($"dequeue ");
 
-                        text = logs.Dequeue();
-                    }
-                    else
-                    {
-                        text = DateTime.Now.ToString();
+                            text = logs.Dequeue();
+                        }
+                        else
+                        {
+                            text = DateTime.Now.ToString();
+                        }
                     }
                     SetString?.Invoke(text);
                     Thread.Sleep(50);
