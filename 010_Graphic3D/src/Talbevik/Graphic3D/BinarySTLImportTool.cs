@@ -40,9 +40,18 @@ namespace Talbevik.Graphic3D
             return () =>
             {
                 STL stl = null;
-                using (FileStream fs = File.OpenRead(fileName))
+                try
                 {
-                    stl = STL.CreateFromBinary(fs);
+                    using (FileStream fs = File.OpenRead(fileName))
+                    {
+                        stl = STL.CreateFromBinary(fs);
+                    }
+                }
+                catch (Exception)
+                {
+                    ao.hasError = true;
+                    ao.isDone = true;
+                    return;
                 }
 
                 MeshDataProvider provider = null;
