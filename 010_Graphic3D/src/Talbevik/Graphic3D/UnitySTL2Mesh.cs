@@ -37,7 +37,11 @@ namespace Talbevik.Graphic3D
 
             // Distinct keeps the first occurrence of each position and preserves the original
             // order.
+            Vector3[] allVex = vex;
             vex = new List<Vector3>(vex).Distinct().ToArray();
+            Dictionary<Vector3, int> lookup = new Dictionary<Vector3, int>();
+            for (int k = 0; k < vex.Length; k++) lookup[vex[k]] = k;
+            for (int k = 0; k < triangles.Length; k++) triangles[k] = lookup[allVex[k]];
 
             Mesh mesh = new Mesh();
             mesh.Clear();
@@ -67,9 +71,8 @@ namespace Talbevik.Graphic3D
                 vex[1 + (3 * index)] = utri.Vertex2;
                 vex[2 + (3 * index)] = utri.Vertex3;
 
-                // No vertex sharing: triangle k uses vertices 3k, 3k+1 and 3k+2. With Unity's
-                // default 16-bit index format, that caps a mesh at 65535 vertices, or 21845
-                // triangles.
+                // No vertex sharing: triangle k uses vertices 3k, 3k+1 and 3k+2. Above 65535
+                // vertices (21845 triangles) the mesh switches to 32-bit indices below.
                 triangles[0 + (3 * index)] = 3 * index;
                 triangles[1 + (3 * index)] = 3 * index + 1;
                 triangles[2 + (3 * index)] = 3 * index + 2;
@@ -77,6 +80,7 @@ namespace Talbevik.Graphic3D
 
             Mesh mesh = new Mesh();
             mesh.Clear();
+            if (vex.Length > 65535) mesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt32;
             mesh.vertices = vex;
             mesh.SetTriangles(triangles, 0);
 
@@ -191,7 +195,7 @@ namespace Talbevik.Graphic3D
 
             Action<Vector3> tryAddPoint = vector =>
             {
-                points.Add(vector);
+                lock (points) points.Add(vector);
                 return;
             };
 
@@ -203,9 +207,9 @@ namespace Talbevik.Graphic3D
             DebugTimeSpan("Prepare");
 
             int handled = 0;
-            Action handleIncrease = () => handled++;
+            Action handleIncrease = () => Interlocked.Increment(ref handled);
 
-            Action threadComplete = () => doneThreads++;
+            Action threadComplete = () => Interlocked.Increment(ref doneThreads);
 
             Action<UNITY_Triangle, int> doVert = (utri, p) =>
                 {
@@ -250,6 +254,7 @@ namespace Talbevik.Graphic3D
             mesh.Clear();
 
             DebugTimeSpan("return 1");
+            mesh.vertices = points.ToArray();
             
             DebugTimeSpan("return 2");
             mesh.SetTriangles(triangles, 0);
@@ -309,7 +314,6 @@ namespace Talbevik.Graphic3D
             }
 
             List<Vector3> points = new List<Vector3>();
-            List<Vector3> normals = new List<Vector3>();
             List<int> triangles = new List<int>();
 
             // Linear search, same cost as in GetMeshAsync.
@@ -334,7 +338,6 @@ namespace Talbevik.Graphic3D
                 triangles.Add(findIndex(utris[i].Vertex1));
                 triangles.Add(findIndex(utris[i].Vertex2));
                 triangles.Add(findIndex(utris[i].Vertex3));
-                normals.Add(utris[i].Normal);
             }
 
             Mesh mesh = new Mesh();
@@ -343,7 +346,7 @@ namespace Talbevik.Graphic3D
             mesh.vertices = points.ToArray();
             mesh.SetTriangles(triangles,0);
 
-            mesh.SetNormals(normals);
+            mesh.RecalculateNormals();
             mesh.Optimize();
 
             return mesh;
