@@ -30,9 +30,9 @@ namespace v3dCharacter.RuntimeScripts
                 string tempFile = Path.GetTempFileName();
                 compilerParams.OutputAssembly = tempFile;
                 File.Delete(tempFile);
-                // Warnings also land in Errors, so any warning fails the build below.
+                // Warnings also land in Errors; only real errors fail the build below.
                 var compilerResults = provider.CompileAssemblyFromSource(compilerParams, sources);
-                if (compilerResults.Errors.Count > 0)
+                if (compilerResults.Errors.HasErrors)
                 {
                     string errorString = "Errors building " + compilerResults.PathToAssembly;
                     foreach (CompilerError error in compilerResults.Errors)
