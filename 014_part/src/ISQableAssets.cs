@@ -28,6 +28,7 @@ public class ISQableAssets
     private static readonly Func<string, byte[]> fileLoaderFallBack = File.ReadAllBytes;
 
     private AssetBundle bundle;
+    private AssetBundleCreateRequest bundleRequest;
     private string parameter;
     private Func<string, byte[]> dataLoader;
 
@@ -80,9 +81,9 @@ public class ISQableAssets
 
         if (continues)
         {
-            // The data loader runs on a worker thread, and isLoaded is set even when it throws so
-            // the wait below always ends.
-            Task.Run(() => {
+            // The data loader runs on a worker thread, and isLoaded is set only when it succeeds;
+            // the wait below ends when the task completes.
+            var loadTask = Task.Run(() => {
                 if (!isLoaded)
                 {
                     try
@@ -92,8 +93,6 @@ public class ISQableAssets
                     }
                     catch
                     {
-                        isLoaded = true;
-
                         //异常处理
                         Debug.LogError(string.Format("Unable to load data by {0} from {1}", nameof(dataLoader), parameter));
                         data = null;
@@ -101,13 +100,17 @@ public class ISQableAssets
                 }
             });
 
-            while (!isLoaded);
+            while (!loadTask.IsCompleted) yield return null;
 
-            // If loading threw, data is null at this point.
-            AssetBundleCreateRequest bundleAO =  AssetBundle.LoadFromMemoryAsync(data);
-            yield return bundleAO;
+            // If loading threw, the callback gets (false, null).
+            if (!isLoaded) { onfinished(false, null); yield break; }
 
-            bundle = bundleAO.assetBundle;
+            if (bundle == null && bundleRequest == null) bundleRequest = AssetBundle.LoadFromMemoryAsync(data);
+            if (bundleRequest != null)
+            {
+                yield return bundleRequest;
+                bundle = bundleRequest.assetBundle;
+            }
 
             if (!hasReturn) onfinished(true, bundle);
 
