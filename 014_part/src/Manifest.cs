@@ -85,7 +85,7 @@ public class Manifest
                 // joined onto it with a space.
                 if (str.StartsWith(p3))
                 {
-                    str = Regex.Replace(str, p3, string.Empty);
+                    str = str.Substring(p3.Length);
                     // Any value line that appears before the first header hits a null temp and
                     // throws.
                     temp.Add(str);
@@ -95,7 +95,7 @@ public class Manifest
 
                 if (str.StartsWith(p2))
                 {
-                    str = Regex.Replace(str, p2, string.Empty);
+                    str = str.Substring(p2.Length);
                     temp.Add(str);
 
                     prevush = false;
@@ -105,7 +105,7 @@ public class Manifest
 
                 if (str.StartsWith(p1))
                 {
-                    str = Regex.Replace(str, p1, string.Empty);
+                    str = str.Substring(p1.Length);
                     if (prevush)
                     {
                         str = Regex.Replace(str, "\n", string.Empty );
