@@ -40,7 +40,12 @@ public class VisionBundle
         // The coroutine needs a MonoBehaviour host, so a new GameObject is created for every call.
         GameObject obj = new GameObject();
         emptyComponent empty = obj.AddComponent< emptyComponent>();
-        empty.StartCoroutine(AsyncLoadBundleMainThread(OnLoadFinished,handle));
+        empty.StartCoroutine(RunAndDestroyHost(AsyncLoadBundleMainThread(OnLoadFinished,handle), obj));
+    }
+    private System.Collections.IEnumerator RunAndDestroyHost(System.Collections.IEnumerator routine, GameObject host)
+    {
+        yield return routine;
+        UnityEngine.Object.Destroy(host);
     }
     private class emptyComponent : MonoBehaviour { 
     
