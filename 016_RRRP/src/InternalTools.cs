@@ -26,10 +26,12 @@ internal static class InternalTools
     public static string RandonString(int length, string comclude = RandomStr)
     {
         int _lub = comclude.Length;
-        // The seed is only the current millisecond (0 to 999), so calls within the same
-        // millisecond return the same string.
-        int _Millisecond = DateTime.Now.Millisecond % 9999;
-        Random rnd = new Random(_Millisecond);
+        // The seed is drawn from a cryptographic generator, so each call starts
+        // from its own sequence.
+        byte[] _seed = new byte[4];
+        using (RNGCryptoServiceProvider _rng = new RNGCryptoServiceProvider())
+            _rng.GetBytes(_seed);
+        Random rnd = new Random(BitConverter.ToInt32(_seed, 0));
 
 
         StringBuilder builder = new StringBuilder();
