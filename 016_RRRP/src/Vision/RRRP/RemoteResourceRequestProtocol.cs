@@ -176,6 +176,8 @@ namespace Vision.RRRP
                             // 4.
                             if (item.SHA_1 != oldItem.SHA_1)
                                 item.Version = oldItem.Version + 1;
+                            else
+                                item.Version = oldItem.Version;
                             item.Access = oldItem.Access;
                         }
                         newVersion.Items.Add(item);
