@@ -28,16 +28,22 @@ public class HistoryUtil
 
     /// <summary>
     /// The undo record is created before the actual delete. If no handler is registered for the
-    /// concrete type name, GetHandle returns null and Delete throws.
+    /// concrete type name, GetHandle returns null and Delete throws before any record is made.
     /// </summary>
     public void Delete<T>(T obj) where T : ICRPObject
     {
+        var type = obj.GetType().FullName;
+        var handle = factory.GetHandle(type);
+        if (handle == null)
+        {
+            throw new NullReferenceException(type);
+        }
+
         VAEditor.RuntimeEditor_BT.Undo.BeginRecord();
         VAEditor.RuntimeEditor_BT.Undo.CreateRecord(redoDelete(obj), undoDelete(obj), null, null);
         VAEditor.RuntimeEditor_BT.Undo.EndRecord();
 
-        var type = obj.GetType().FullName;
-        factory.GetHandle(type).Delete(obj);
+        handle.Delete(obj);
     }
 
     public void Copy<T>(T obj) where T : ICRPObject
@@ -68,10 +74,10 @@ public class HistoryUtil
 
 public class CopyPasteRemoveHandleFactory
 {
-    public Dictionary<string, CopyPasteRemoveHandle> handlers;
+    public Dictionary<string, CopyPasteRemoveHandle> handlers = new Dictionary<string, CopyPasteRemoveHandle>();
     public CopyPasteRemoveHandle GetHandle(string type)
     {
-        // handlers is never assigned here, so it stays null unless set from outside.
+        // handlers starts empty here unless set from outside.
         if (handlers.ContainsKey(type))
         {
             return handlers[type];
