@@ -35,4 +35,14 @@ public class RolePathTimingTests
         Assert.Equal(new[] { 3f, 4f, 5f }, keys.Select(k => k.time));
         Assert.Equal(new[] { 2f, 4f, 6f }, keys.Select(k => k.position.x));
     }
+
+    [Fact]
+    public void CuttingAWalkOnAWaypointsTimeKeepsThatWaypointWithoutASecond()
+    {
+        var path = Walk();
+        UiKit.Call(typeof(CharacterMotivate).Assembly.GetType("CharacterMotivateHelper"), "CutTo", path, 4f, 5f);
+        var keys = path.Keys.OrderBy(k => k.time).ToList();
+        Assert.Equal(new[] { 4f, 5f }, keys.Select(k => k.time));
+        Assert.Equal(new[] { 4f, 6f }, keys.Select(k => k.position.x));
+    }
 }

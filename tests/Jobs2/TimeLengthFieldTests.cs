@@ -5,11 +5,8 @@ using Xunit;
 [Collection("UnityEngine loop")]
 public class TimeLengthFieldTests
 {
-    [Fact]
-    public void TypingHoursMinutesSecondsSetsTheMovieLengthAndTheFieldShowsItPadded()
+    static TimeAndTimeScaleController TimeBar()
     {
-        Jobs2Kit.PrepareProject();
-        var oldLength = Player.CaptureMaxLength;
         var root = new GameObject("time bar", typeof(RectTransform));
         var c = root.AddComponent<TimeAndTimeScaleController>();
         c.currentTimeText = UiKit.Add<Text>("current", root);
@@ -20,6 +17,23 @@ public class TimeLengthFieldTests
         c.timeScaleSlider = UiKit.Add<Slider>("scale", root);
         c.ZoomInMost = UiKit.Add<Button>("in", root);
         c.ZoomOffMost = UiKit.Add<Button>("off", root);
+        return c;
+    }
+
+    static void Release(TimeAndTimeScaleController c, int oldLength)
+    {
+        UiKit.Call(typeof(Player), "UnRegisterObject", c);
+        TalbevikCor.MVC.Core.Facade.instance.RemoveMediator(c.mediatorName);
+        Player.CaptureMaxLength = oldLength;
+        Object.Destroy(c.gameObject);
+    }
+
+    [Fact]
+    public void TypingHoursMinutesSecondsSetsTheMovieLengthAndTheFieldShowsItPadded()
+    {
+        Jobs2Kit.PrepareProject();
+        var oldLength = Player.CaptureMaxLength;
+        var c = TimeBar();
         try
         {
             EngineLoop.RunFrame(0.02f);
@@ -40,12 +54,25 @@ public class TimeLengthFieldTests
             c.addTime.onClick.Invoke();
             Assert.Equal(65536, Player.CaptureMaxLength);
         }
-        finally
+        finally { Release(c, oldLength); }
+    }
+
+    [Fact]
+    public void AColonFormThatDoesNotParseLeavesTheMovieLength()
+    {
+        Jobs2Kit.PrepareProject();
+        var oldLength = Player.CaptureMaxLength;
+        var c = TimeBar();
+        try
         {
-            UiKit.Call(typeof(Player), "UnRegisterObject", c);
-            TalbevikCor.MVC.Core.Facade.instance.RemoveMediator(c.mediatorName);
-            Player.CaptureMaxLength = oldLength;
-            Object.Destroy(root);
+            EngineLoop.RunFrame(0.02f);
+            var field = c.TimeTextInputfield;
+            field.onEndEdit.Invoke("2:30");
+            Assert.Equal(150, Player.CaptureMaxLength);
+
+            field.onEndEdit.Invoke("1:");
+            Assert.Equal(150, Player.CaptureMaxLength);
         }
+        finally { Release(c, oldLength); }
     }
 }

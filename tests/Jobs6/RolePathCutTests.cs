@@ -50,5 +50,14 @@ namespace Jobs6
             Assert.Equal(new[] { 4f, 6f, 10f }, path.Keys.Select(k => k.time));
             Assert.Equal(new Vector3(2, 0, 0), path.Keys[0].position);
         }
+
+        [Fact]
+        public void ACutOnAKeysTimeKeepsThatKeyWithoutAddingASecond()
+        {
+            var path = Path();
+            Cut(path, 6, 8);
+            Assert.Equal(new[] { 6f, 8f }, path.Keys.Select(k => k.time));
+            Assert.Equal(new Vector3(4, 0, 0), path.Keys[0].position);
+        }
     }
 }

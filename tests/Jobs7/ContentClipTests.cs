@@ -57,5 +57,21 @@ namespace Jobs7
             }
             finally { UnityEngine.Object.DestroyImmediate(row); }
         }
+
+        [Fact]
+        public void EndingAnEditOnAClipDrawnAtTheMinimumWidthKeepsItsRealDuration()
+        {
+            var row = new GameObject("row", typeof(RectTransform));
+            try
+            {
+                var block = Block(row, "localaudioclip", Color.red);
+                var text = new TextClip { start = 1, end = 1.001f };
+                SetItem(block, text);
+                block.EditorEndEdit();
+                Assert.Equal(1f, text.start, 3);
+                Assert.Equal(0.001f, text.end - text.start, 4);
+            }
+            finally { UnityEngine.Object.DestroyImmediate(row); }
+        }
     }
 }
