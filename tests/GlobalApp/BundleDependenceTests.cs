@@ -37,4 +37,29 @@ public class BundleDependenceTests
             Object.DestroyImmediate(marker);
         }
     }
+
+    [Fact]
+    public void LoadingABundleAgainGivesTheOneLoadedAndAnUnreadableOneGivesNothing()
+    {
+        byte[] bytes = { 71, 3 };
+        var main = AssetBundle.Create("ga-again");
+        AssetBundle.Put(bytes, main);
+        try
+        {
+            var loadedBefore = new ISQableAssets("again", _ => bytes) { Manifest = new Manifest { Dependencies = new string[0] } };
+            var unreadable = new ISQableAssets("unreadable", _ => throw new IOException("unreadable")) { Manifest = new Manifest { Dependencies = new string[0] } };
+            (bool, AssetBundle)? again = null, failed = null;
+
+            Assert.Same(main, loadedBefore.GetBundle());
+            loadedBefore.AsyncLoadBundle((loaded, bundle) => again = (loaded, bundle));
+            unreadable.AsyncLoadBundle((loaded, bundle) => failed = (loaded, bundle));
+            UiKit.RunUntil(() => again != null && failed != null);
+            Assert.Equal((true, main), again);
+            Assert.Equal((false, null), failed);
+        }
+        finally
+        {
+            main.Unload(false);
+        }
+    }
 }

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using TalbevikCor.Tools;
+using UnityEngine;
 using Xunit;
 
 namespace Jobs10
@@ -22,6 +25,30 @@ namespace Jobs10
                 Assert.Equal("smoke", new ResourceContentParticleLocalBundle("smoke_3.unity3d").DisplayName);
             }
             finally { UiKit.Set(data, "Chinese", before); }
+        }
+
+        [Fact]
+        public void SeekingAnEffectWhoseClipHasNoLengthSimulatesTheTimePastItsStart()
+        {
+            var fx = new GameObject("fx");
+            var child = new GameObject("particles");
+            child.transform.SetParent(fx.transform);
+            var system = child.AddComponent<ParticleSystem>();
+            try
+            {
+                var effect = fx.AddComponent<SFXBehaviourParticleSystem>();
+                UiKit.Call(effect, "SetReference", child);
+                var clip = Activator.CreateInstance(UiKit.Type("ParticleClip"));
+                UiKit.Set(clip, "start", 0f);
+                UiKit.Set(clip, "length", 0f);
+                UiKit.Set(clip, "end", 5f);
+                UiKit.Set(effect, "m_Clip", clip);
+
+                var seek = Task.Run(() => UiKit.Call(effect, "Seek", 3f));
+                Assert.True(seek.Wait(5000), "Seek did not return");
+                Assert.Equal(3f, system.time);
+            }
+            finally { UnityEngine.Object.DestroyImmediate(fx); }
         }
     }
 }

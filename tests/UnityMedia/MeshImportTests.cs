@@ -46,6 +46,20 @@ public class MeshImportTests
     }
 
     [Fact]
+    public void AMissingStlFileEndsTheOperationWithAnErrorAndNoMesh()
+    {
+        var op = new ProcessingOperationMesh { Mesh = new Mesh() };
+        bool finished = false;
+        op.onFinished = m => finished = true;
+
+        BinarySTLImportTool.ImportMeshFromSTL(op, Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".stl"))();
+
+        Assert.True(op.isDone);
+        Assert.True(op.hasError);
+        Assert.False(finished);
+    }
+
+    [Fact]
     public void AnObjModelLoadsAsARootWithItsFirstMeshAndTheDefaultMaterial()
     {
         var file = Path.Combine(Path.GetTempPath(), "quad" + Path.GetRandomFileName() + ".obj");
@@ -68,6 +82,33 @@ public class MeshImportTests
         }
         finally
         {
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
+    public void AnObjModelWithMoreThan65535VerticesLoadsIntoOneMeshWith32BitIndices()
+    {
+        const int vertices = 65538;
+        var file = Path.Combine(Path.GetTempPath(), "big" + Path.GetRandomFileName() + ".obj");
+        var text = new StringBuilder("o big\n");
+        for (int i = 0; i < vertices; i++) text.Append("v ").Append(i).Append(" 0 0\n");
+        for (int i = 1; i <= vertices; i += 3) text.Append("f ").Append(i).Append(' ').Append(i + 1).Append(' ').Append(i + 2).Append('\n');
+        File.WriteAllText(file, text.ToString());
+        var material = new UnityEngine.Material(Shader.Find("Standard"));
+        GameObject root = null;
+        try
+        {
+            root = Obsolute.AssimpUtil.LoadMeshFrom(file, material);
+
+            var mesh = root.transform.GetChild(0).GetComponent<MeshFilter>().sharedMesh;
+            Assert.Equal(vertices, mesh.vertexCount);
+            Assert.Equal(Enumerable.Range(0, vertices), mesh.triangles);
+            Assert.Equal(UnityEngine.Rendering.IndexFormat.UInt32, mesh.indexFormat);
+        }
+        finally
+        {
+            if (root != null) UnityEngine.Object.DestroyImmediate(root);
             File.Delete(file);
         }
     }
