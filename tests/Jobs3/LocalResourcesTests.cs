@@ -40,4 +40,24 @@ public class LocalResourcesTests
             Directory.Delete(dir, true);
         }
     }
+
+    [Fact]
+    public void TheLocalProviderStartsOnADataFolderWithoutTextures()
+    {
+        var old = UiKit.Get(typeof(LocalResourcesProvider), "directory");
+        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs3_" + Path.GetRandomFileName())).FullName + "/";
+        UiKit.Set(typeof(LocalResourcesProvider), "directory", dir);
+        try
+        {
+            var provider = new LocalResourcesProvider();
+
+            Assert.Empty(provider.Get<ResourceContentTexture>());
+            Assert.True(Directory.Exists(dir + "Textures"));
+        }
+        finally
+        {
+            UiKit.Set(typeof(LocalResourcesProvider), "directory", old);
+            Directory.Delete(dir, true);
+        }
+    }
 }

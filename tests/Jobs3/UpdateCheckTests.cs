@@ -1,3 +1,4 @@
+using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -62,6 +63,34 @@ public class UpdateCheckTests
                 UiKit.Set(typeof(UpdateCheckWindow), "isCheckUpdate", false);
                 Object.DestroyImmediate(go);
             }
+        }
+    }
+
+    [Fact]
+    public void MissingDownloadsCallBackOnceEachAndALaterDownloadStillArrives()
+    {
+        var go = new GameObject("downloads");
+        go.AddComponent<DownloadHelper>();
+        try
+        {
+            using (var server = new ResourceStandIn("ok.bin=hello"))
+            {
+                int missed = 0;
+                byte[] ok = null;
+                // as many misses as the helper has workers
+                for (int i = 0; i < 6; i++) DownloadHelper.DownloadDataAsync(server.Address + "files/missing" + i, d => missed++);
+                DownloadHelper.DownloadDataAsync(server.Address + "files/ok.bin", d => ok = d);
+                UiKit.RunUntil(() => ok != null && missed >= 6);
+                for (int i = 0; i < 10; i++) EngineLoop.RunFrame();
+
+                Assert.Equal("hello", ok == null ? null : Encoding.UTF8.GetString(ok));
+                Assert.Equal(6, missed);
+            }
+        }
+        finally
+        {
+            Object.Destroy(go);
+            EngineLoop.RunFrame();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,52 @@ namespace Jobs7
                 var bark = Assert.Single((Array)UiKit.Get(model, "NeedsToResolved"));
                 Assert.Equal(server.Address + "files/fsvs-model/shared/bark.bundle", UiKit.Get(bark, "url"));
                 Assert.Equal(server.Address + "files/fsvs-model/shared/bark.bundle", UiKit.Call(typeof(DownloadHelper), "GetBundleUrl", "bark"));
+            }
+        }
+
+        [Fact]
+        public void AModelWhoseDetailsFailToDownloadReportsALoadingError()
+        {
+            using (var server = new ResourceStandIn("model3d/家具/椅子.json"))
+            {
+                string url = server.Address + "files/model3d/植物/" + Guid.NewGuid() + ".json";
+                var model = (ResourceContentObject3D)Activator.CreateInstance(UiKit.Type("ResourceContentObject3DGraphicAssetsRequest"),
+                    new GraphicAssetsRequest { title = "松树", url = url });
+                try
+                {
+                    model.BeginResolve();
+                    UiKit.RunUntil(() => model.ResolveName != "未加载");
+
+                    Assert.Equal("<color=red>加载出错</color>", model.ResolveName);
+                    Assert.False(model.Resolved);
+                }
+                finally
+                {
+                    File.Delete((string)UiKit.Call(UiKit.Type("Global+Environment"), "GetSaveName", url));
+                }
+            }
+        }
+
+        [Fact]
+        public void AModelFileThatFailsToDownloadIsNeitherCachedNorResolved()
+        {
+            using (var server = new ResourceStandIn("fsv.model/家具/椅子.obj"))
+            {
+                string url = server.Address + "files/fsv.model/家具/" + Guid.NewGuid() + ".obj";
+                string file = (string)UiKit.Call(UiKit.Type("Global+Environment"), "GetSaveName", url);
+                var model = new ResourceContentAnimzAsset(new GraphicAssetsRequestTelvarel(new TelvarelAssetInfo { name = "桌子", url = url }));
+                try
+                {
+                    model.BeginResolve();
+                    UiKit.RunUntil(() => model.Resolved || (bool)UiKit.Get(model, "hasError"));
+
+                    Assert.False(model.Resolved);
+                    Assert.False(File.Exists(file));
+                }
+                finally
+                {
+                    File.Delete(file);
+                }
             }
         }
     }

@@ -22,6 +22,39 @@ public partial class StartTests
         }
     }
 
+    // A local audio file whose path holds a '+' goes on the timeline under the file's name, with the user's file
+    // (not a copy of it) as its source.
+    [Fact]
+    public void ALocalAudioFileWithAPlusInItsPathKeepsItsNameAndFileOnTheTimeline()
+    {
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        try
+        {
+            string file = Path.Combine(dir, "a+b.wav");
+            Assert.Equal(new[] { "a+b", file, file }, InOwnDomain<StartProbe>(probe => probe.ImportAudio(file)));
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+
+    public partial class StartProbe
+    {
+        public string[] ImportAudio(string file)
+        {
+            VisionStart.SetUp();
+            Frames(90);
+            File.WriteAllBytes(file, AudioFileImportTests.Wav(8000, 16000));
+            UiKit.Call(UiKit.Type("AudioSystemUtil"), "LoadFromLocalAudioFileAsync", file);
+            // the file loads on another thread
+            UiKit.RunUntil(() => Object.FindObjectOfType<AudioBehaviourLocalAudio>());
+            var audio = Object.FindObjectOfType<AudioBehaviourLocalAudio>();
+            if (error != null || !audio) return new[] { error ?? "no audio" };
+            return new[] { audio.reference.AudioName, audio.reference.ReferenceSoundFile, audio.Source.GetFilePath() };
+        }
+    }
+
     public class ClipDragProbe : StartProbe
     {
         public string[] Run(string dir)
