@@ -54,4 +54,23 @@ public class GridLayoutCustomTests
         Object.Destroy(grid.gameObject);
         Object.Destroy(bar.gameObject);
     }
+
+    [Fact]
+    public void WhenAScrolledListShrinksToFitTheRowsGoBackToTheTop()
+    {
+        var (grid, bar, items) = Grid(9);
+        bar.value = 1;
+        EngineLoop.RunFrame();
+        EngineLoop.RunFrame();
+        Assert.Equal(new Vector2(10, 205), items[0].anchoredPosition);
+
+        for (int i = 1; i < items.Count; i++) items[i].gameObject.SetActive(false);
+        EngineLoop.RunFrame();
+        EngineLoop.RunFrame();
+        EngineLoop.RunFrame();
+        Assert.False(bar.gameObject.activeSelf);
+        Assert.Equal(new Vector2(10, -5), items[0].anchoredPosition);
+        Object.Destroy(grid.gameObject);
+        Object.Destroy(bar.gameObject);
+    }
 }

@@ -59,4 +59,21 @@ public class NumberBoxTests
         Assert.Equal("256% opacity", input.text);
         Object.Destroy(box.gameObject);
     }
+
+    [Fact]
+    public void ASubmittedPercentageIsReadBackAsTheFractionItShows()
+    {
+        var box = UiKit.Add<NumberBox>("box");
+        var input = UiKit.Add<InputField>("input", box.gameObject);
+        UiKit.Set(box, "InputField", input);
+        UiKit.Set(box, "Type", NumberBoxType.Percentage);
+        UiKit.Set(box, "Range", new RangeF { Min = 0, Max = 1 });
+        EngineLoop.RunFrame();
+        box.SetValue(0.25f);
+        Assert.Equal("25%", input.text);
+        input.onEndEdit.Invoke(input.text);
+        Assert.Equal(0.25f, box.Value, 3);
+        Assert.Equal("25%", input.text);
+        Object.Destroy(box.gameObject);
+    }
 }

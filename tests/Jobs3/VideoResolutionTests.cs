@@ -8,7 +8,7 @@ using Res = RenderHeads.Media.AVProMovieCapture.CaptureBase.Resolution;
 public class VideoResolutionTests
 {
     [Fact]
-    public void TheCustomOptionShowsTheSizeInputsAndTheVideoTakesTheTypedSize()
+    public void TheCustomOptionShowsTheSizeInputsAndTheVideoTakesTheTypedSizeWithTheDefaultForAnEmptyInput()
     {
         var go = new GameObject("resolution");
         go.SetActive(false);
@@ -41,7 +41,9 @@ public class VideoResolutionTests
 
         options[1].toggle.isOn = true;
         Assert.True(inputs.activeSelf);
+        Assert.Equal(new Vector2Int(768, 576), provider.GetVideoSize());
         x.text = "640";
+        Assert.Equal(new Vector2Int(640, 576), provider.GetVideoSize());
         y.text = "360";
         Assert.Equal(new Vector2Int(640, 360), provider.GetVideoSize());
 

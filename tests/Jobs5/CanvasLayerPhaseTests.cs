@@ -8,7 +8,7 @@ namespace Jobs5
     public class CanvasLayerPhaseTests
     {
         // A layer as the scene holds it, kept inactive so only the jobs under test run.
-        internal static CanvasLayerCustom Layer()
+        internal static CanvasLayerCustom Layer(params VisionTextBehaviour[] texts)
         {
             Jobs2Kit.PutEditorData();
             Jobs2Kit.PrepareProject();
@@ -16,7 +16,7 @@ namespace Jobs5
             go.SetActive(false);
             var layer = go.AddComponent<CanvasLayerCustom>();
             UiKit.Set(layer, "m_canvas", go.AddComponent<Canvas>());
-            UiKit.Set(layer, "myTexts", new VisionTextBehaviour[0]);
+            UiKit.Set(layer, "myTexts", texts);
             UiKit.Set(layer, "myImages", new VisionImageBehaviour[0]);
             layer.PrecheckComponents();
             return layer;
@@ -54,6 +54,26 @@ namespace Jobs5
                 finally
                 {
                     Drop(layer);
+                }
+            }
+        }
+
+        [Fact]
+        public void ALayerTakesInItsPrebuiltTextsThatAreNotTmp()
+        {
+            using (new TempWorkCache())
+            {
+                var text = UiKit.Add<VisionTextBehaviourUGUI>("text");
+                UiKit.Set(text, "referenceClip", new TextClip { start = 1, end = 5 });
+                var layer = Layer(text);
+                try
+                {
+                    Assert.Equal(new VisionTextBehaviour[] { text }, layer.Texts);
+                }
+                finally
+                {
+                    Drop(layer);
+                    Object.DestroyImmediate(text.gameObject);
                 }
             }
         }

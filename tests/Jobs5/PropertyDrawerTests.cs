@@ -43,6 +43,34 @@ namespace Jobs5
         }
 
         [Fact]
+        public void APickedPointShowsInTheFieldsAndAFieldEditAfterItKeepsTheOtherPickedCoordinates()
+        {
+            var drawer = UiKit.Add<GaldaNixDrawer_3DPosition>("point drawer");
+            Kit.Put<Text>(drawer, "FieldText");
+            var x = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "x");
+            var y = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "y");
+            var z = Kit.Put<GaldaNixDrawer_NumberField>(drawer, "z");
+            var point = new GaldaNix_3DPosition { Value = new Vector3(1, 2, 3), FieldName = "目标点" };
+            try
+            {
+                Kit.Frames();
+                drawer.SetProperty(point);
+                Kit.Frames();
+
+                UiKit.Call(drawer, "pickPointPositionChanged", new Vector3(7, 8, 9));
+                Kit.Frames();
+                Assert.Equal((7f, 8f, 9f), (x.Value, y.Value, z.Value));
+                x.Value = 5;
+                Kit.Frames();
+                Assert.Equal(new Vector3(5, 8, 9), point.Value);
+            }
+            finally
+            {
+                Object.DestroyImmediate(drawer.gameObject);
+            }
+        }
+
+        [Fact]
         public void TheRectFieldsMoveAndSizeTheObjectTogetherAndTheEditFrameFollowsIt()
         {
             var target = UiKit.Add<RectTransform>("标题");

@@ -55,5 +55,23 @@ namespace Jobs7
             }
             finally { Object.DestroyImmediate(panel.gameObject); }
         }
+
+        [Fact]
+        public void AShownStyleLightsItsTogglesSoAnotherToggleAddsToIt()
+        {
+            var toggles = Panel(out var panel);
+            try
+            {
+                UiKit.Call(panel, "SetStyle", FontStyles.Bold);
+                EngineLoop.RunFrame();
+                Assert.True(toggles["bold"].isOn);
+                Assert.Equal(FontStyles.Bold, panel.Style);
+
+                toggles["italy"].isOn = true;
+                EngineLoop.RunFrame();
+                Assert.Equal(FontStyles.Bold | FontStyles.Italic, panel.Style);
+            }
+            finally { Object.DestroyImmediate(panel.gameObject); }
+        }
     }
 }

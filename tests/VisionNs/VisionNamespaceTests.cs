@@ -43,9 +43,12 @@ public class VisionNamespaceTests
         var a = new Range { start = 0f, end = 2f };
         var touching = new Range { start = 2f, end = 4f };
         var overlapping = new Range { start = 1f, end = 3f };
+        var same = new Range { start = 0f, end = 2f };
 
         Assert.False(a.Cross(touching));
         Assert.True(a.Cross(overlapping));
         Assert.True(a.Cross(-1f, 5f));
+        Assert.True(a.Cross(same));
+        Assert.True(a.Cross(0f, 2f));
     }
 }
