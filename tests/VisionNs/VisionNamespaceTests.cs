@@ -38,7 +38,7 @@ public class VisionNamespaceTests
     class Range : ClipRange { }
 
     [Fact]
-    public void ClipRangesThatOnlyTouchDoNotCross()
+    public void ClipRangesThatOnlyTouchDoNotCrossButIdenticalOnesDo()
     {
         var a = new Range { start = 0f, end = 2f };
         var touching = new Range { start = 2f, end = 4f };
