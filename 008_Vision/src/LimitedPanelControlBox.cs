@@ -38,12 +38,12 @@ using UnityEngine.UI;
 
         protected override void Start()
         {
-            First.onClick.AddListener(SetPage1);
-            Last.onClick.AddListener(SetPage_f1);
+            First.onClick.AddListener(SetFirstPage);
+            Last.onClick.AddListener(SetLastPage);
             Previour.onClick.AddListener(SetPrePage);
             Next.onClick.AddListener(SetNextPage);
             Go.onClick.AddListener(SubmitPageFieldTxt);
-            (this).OnPageChange();
+            OnPageChange();
         }
 
         /// <summary>
@@ -67,16 +67,16 @@ using UnityEngine.UI;
         /// <param name="max"></param>
         public void SetMaxPage(int max)
         {
-            (this)._maxPage = max;
-            if ((this)._page > max)
-                (this)._page = Mathf.Max(1, max);
-            (this).pageInputField.text = (this).Page.ToString();
-            (this).PagesTexts.text = string.Format("/{0}", (this).MaxPage);
+            _maxPage = max;
+            if (_page > max)
+                _page = Mathf.Max(1, max);
+            pageInputField.text = Page.ToString();
+            PagesTexts.text = string.Format("/{0}", MaxPage);
         }
 
         internal void Init()
         {
-            (this)._page = 1;
+            _page = 1;
         }
 
         /// <summary>
@@ -85,11 +85,11 @@ using UnityEngine.UI;
         /// </summary>
         internal void ResetPage(bool triggerEvent = false)
         {
-            if((this)._page != 1)
+            if(_page != 1)
             {
-                (this)._page = 1;
+                _page = 1;
                 if (triggerEvent)
-                    (this).OnPageChange();
+                    OnPageChange();
             }
                 
         }
@@ -99,29 +99,29 @@ using UnityEngine.UI;
             int page;
             // Text that does not parse as an integer is ignored and the field keeps the typed
             // text.
-            if(int.TryParse((this).pageInputField.text, out page))
+            if(int.TryParse(pageInputField.text, out page))
             {
                 // Out-of-range input is clamped, not rejected: typing 50 with MaxPage 12 goes to
                 // page 12, typing 0 or -3 goes to page 1.
-                if (page > (this).MaxPage)
-                    page = (this).MaxPage;
+                if (page > MaxPage)
+                    page = MaxPage;
                 if (page < 1)
                     page = 1;
 
-                if((page) != (this)._page)
+                if(page != _page)
                 {
-                    (this)._page = page;
-                    (this).OnPageChange();
+                    _page = page;
+                    OnPageChange();
                 }
             }
         }
 
         private void SetNextPage()
         {
-            if ((this).Page < (this).MaxPage)
+            if (Page < MaxPage)
             {
-                (this)._page += 1;
-                (this).OnPageChange();
+                _page += 1;
+                OnPageChange();
             }
         }
 
@@ -137,36 +137,36 @@ using UnityEngine.UI;
 
         private void OnPageChange()
         {
-            (this).pageInputField.text = (this).Page.ToString();
-            (this).PagesTexts.text = string.Format("/{0}", (this).MaxPage);
+            pageInputField.text = Page.ToString();
+            PagesTexts.text = string.Format("/{0}", MaxPage);
             // Listeners receive the new 1-based page number.
-            OnPageChanged?.Invoke((this).Page);
+            OnPageChanged?.Invoke(Page);
         }
 
         private void SetPrePage()
         {
-            if ((this)._page > 1)
+            if (_page > 1)
             {
-                (this)._page -= 1;
-                (this).OnPageChange();
+                _page -= 1;
+                OnPageChange();
             }
         }
 
-        private void SetPage1()
+        private void SetFirstPage()
         {
-            if ((this).Page != 1)
+            if (Page != 1)
             {
-                (this)._page = 1;
-                (this).OnPageChange();
+                _page = 1;
+                OnPageChange();
             }
         }
 
-        private void SetPage_f1()
+        private void SetLastPage()
         {
-            if ((this).Page != (this).MaxPage)
+            if (Page != MaxPage)
             {
-                (this)._page = (this).MaxPage;
-                (this).OnPageChange();
+                _page = MaxPage;
+                OnPageChange();
             }
         }
     }
