@@ -289,13 +289,13 @@ public class HiePropertties_SubtitleDrawerClip : GridLayoutChildCustom,IRecyclab
         var appendEnd = appendStart + toTimeByPercent;
 
 
-        float ssss = computeStringSpeechDaration(A) + appendStart;
-        float eeee = computeStringSpeechDaration(B) + appendEnd;
+        float endA = computeStringSpeechDaration(A) + appendStart;
+        float endB = computeStringSpeechDaration(B) + appendEnd;
         // Part A's own estimate is capped so that it ends no later than B's start.
-        ssss = ssss > appendEnd ? appendEnd : ssss;
+        endA = endA > appendEnd ? appendEnd : endA;
 
-        AddContent(A,appendStart, ssss);
-        AddContent(B, appendEnd, eeee);
+        AddContent(A,appendStart, endA);
+        AddContent(B, appendEnd, endB);
         SubtitlePlayer.singleton.Delete(reference);
         dataDirty();
     }

@@ -72,8 +72,8 @@ public class TimelineCharacter_MotionsBlinkEmotionClip : TimelineCharacter_Clip<
         }
         icon.sprite = sp;
 
-        var eatgs = Global.Data.GetNamedAssets<ColorProfile>("_cpf_01");
-        SetColor(eatgs[clrname]);
+        var colorProfile = Global.Data.GetNamedAssets<ColorProfile>("_cpf_01");
+        SetColor(colorProfile[clrname]);
     }
 
     protected override void onHoveredRightClick()

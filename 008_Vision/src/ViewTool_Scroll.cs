@@ -99,13 +99,13 @@ public class ViewTool_Scroll : IViewTool
         var x = VAEditor.RuntimeEditor_BT.Selection.activeGameObject;
         if (x)
         {
-            float nxqw = Vector3.Distance(vctmb.position, x.transform.position);
+            float distance = Vector3.Distance(vctmb.position, x.transform.position);
             // A closer active selection lowers the distance so zoom slows near it and does not
             // overshoot.
-            if (Math.Abs(lastUpdateSence) > Math.Abs(nxqw))
+            if (Math.Abs(lastUpdateSence) > Math.Abs(distance))
             {
                 //Set sence for first-person camera.( First person cam moving happenning with question: a looong dis could not move wall close to the eyes)
-                lastUpdateSence = nxqw;
+                lastUpdateSence = distance;
             }
         }
 

@@ -17,7 +17,7 @@ public class w2sResourcesFactoryUtil : MonoBehaviour {
         instance = null;
     }
 
-    private Iw2sResourcesFactory GetBraririxFactory() {
+    private Iw2sResourcesFactory GetFactory() {
         return defaultFactory;
     }
 
@@ -26,6 +26,6 @@ public class w2sResourcesFactoryUtil : MonoBehaviour {
             instance = FindObjectOfType<w2sResourcesFactoryUtil>();
         }
         // Null when no instance is in the scene.
-        return instance?.GetBraririxFactory();
+        return instance?.GetFactory();
     }
 }
