@@ -46,10 +46,10 @@ public class CameraModeController : MonoBehaviour
     /// </summary>
     void Update()
     {
-        var flag = VAEditor.Actived;
-        if (updatedState != flag)
+        var actived = VAEditor.Actived;
+        if (updatedState != actived)
         {
-            UpdateGraphicState(flag);
+            UpdateGraphicState(actived);
         }
     }
 

@@ -39,10 +39,10 @@ public class CameraModeController_Obsolute : MonoBehaviour, IPointerClickHandler
     /// </summary>
     void Update()
     {
-        var flag = VAEditor.Actived;
-        if (updatedState != flag)
+        var actived = VAEditor.Actived;
+        if (updatedState != actived)
         {
-            UpdateGraphicState(flag);
+            UpdateGraphicState(actived);
         }
     }
 

@@ -93,9 +93,9 @@ public class MaterialSDF_ShadowModule : MaterialSDF_Module {
         var cross = Vector3.Cross(Vector2.right, v);
         // Vector2.Angle returns only 0 to 180; a negative cross z means the offset points below
         // the X axis, so the angle is mirrored into 180 to 360.
-        var flag = cross.z < 0;
+        var belowXAxis = cross.z < 0;
         var angle = Vector2.Angle(v, Vector2.right);
-        if (flag) angle = 360f - angle;
+        if (belowXAxis) angle = 360f - angle;
 
         //设置
         Angle.SetValue(angle, 0, 360);

@@ -132,10 +132,10 @@ public class TimeAndTimeScaleController : MonoBehaviour, TalbevikCor.MVC.Interfa
         int max = 0;
         if (!arg0.Contains(":"))
         {
-            int num;
-            if (int.TryParse(arg0, out num))
+            int seconds;
+            if (int.TryParse(arg0, out seconds))
             {
-                max = num;
+                max = seconds;
                 // Plain seconds are clamped to the range 1 to 65535; the colon forms are not
                 // clamped.
                 if (max < 1)
@@ -155,38 +155,38 @@ public class TimeAndTimeScaleController : MonoBehaviour, TalbevikCor.MVC.Interfa
         }
         else
         {
-            string[] array = arg0.Split(new char[]
+            string[] parts = arg0.Split(new char[]
             {
             ':'
             });
 
-            if (array.Length == 2)
+            if (parts.Length == 2)
             {
-                int curr;
-                int min;
-                if (int.TryParse(array[0], out curr) && int.TryParse(array[1], out min))
+                int minutes;
+                int seconds;
+                if (int.TryParse(parts[0], out minutes) && int.TryParse(parts[1], out seconds))
                 {
                     // Example: "2:30" gives 2*60+30 = 150 seconds.
-                    max = curr * 60 + min;
+                    max = minutes * 60 + seconds;
                 }
                 else
                 {
-                    Debug.LogErrorFormat("Unable parse {0} , {1} ", array[0], array[1]);
+                    Debug.LogErrorFormat("Unable parse {0} , {1} ", parts[0], parts[1]);
                     return;
                 }
             }
             else if (arg0.Length >= 3)
             {
-                int h;
-                int curr2;
-                int min2;
-                if (int.TryParse(array[0], out h) && int.TryParse(array[1], out curr2) && int.TryParse(array[2], out min2))
+                int hours;
+                int minutes;
+                int seconds;
+                if (int.TryParse(parts[0], out hours) && int.TryParse(parts[1], out minutes) && int.TryParse(parts[2], out seconds))
                 {
-                    max = curr2 * 60 + min2 + h * 60 * 60;
+                    max = minutes * 60 + seconds + hours * 60 * 60;
                 }
                 else
                 {
-                    Debug.LogErrorFormat("Unable parse {0} , {1} , {2} ", array[0], array[1], array[2]);
+                    Debug.LogErrorFormat("Unable parse {0} , {1} , {2} ", parts[0], parts[1], parts[2]);
                     return;
                 }
             }

@@ -249,13 +249,13 @@ namespace Vision.MovieDirector
 
         private static void UnloadLoadedScene()
         {
-            int num = SceneManager.sceneCount;
-            Scene[] array = new Scene[num];
-            for (int i = 1; i < num; i++)
+            int sceneCount = SceneManager.sceneCount;
+            Scene[] scenes = new Scene[sceneCount];
+            for (int i = 1; i < sceneCount; i++)
             {
-                array[i] = SceneManager.GetSceneAt(i);
+                scenes[i] = SceneManager.GetSceneAt(i);
             }
-            foreach (Scene scene in array)
+            foreach (Scene scene in scenes)
             {
                 try
                 {
