@@ -14,12 +14,12 @@ public abstract class AbstractNumberBox<T> : UIBehaviour {
     /// The range is sorted on construction, so Min &lt;= Max holds whichever order the bounds are
     /// passed in.
     /// </summary>
-    protected class __dabnProperties {
+    protected class RangeProperties {
         public float Max;
         public float Min;
         public float Step;
         public float DefaultValue;
-        public __dabnProperties (float valueA, float valueB, float defaultValue, float step) {
+        public RangeProperties (float valueA, float valueB, float defaultValue, float step) {
             this.Step = step;
             this.DefaultValue = defaultValue;
             if (valueA.Equals(valueB)) {
@@ -40,7 +40,7 @@ public abstract class AbstractNumberBox<T> : UIBehaviour {
     /// Read on every step and clamp, so a subclass that builds this on each access gets a new
     /// object every time.
     /// </summary>
-    protected abstract __dabnProperties ___dRanged { get; }
+    protected abstract RangeProperties ___dRanged { get; }
 
     protected abstract float toD (T value);
 

@@ -29,10 +29,10 @@ public class UINumberBoxF : UINunberField<float> {
     /// A new range is built from the serialized fields on every read, so Inspector edits take
     /// effect at once.
     /// </summary>
-    protected override __dabnProperties ___dRanged => GenerateLabelRange();
+    protected override RangeProperties ___dRanged => GenerateLabelRange();
 
-    private __dabnProperties GenerateLabelRange () {
-        return new __dabnProperties(m_MinValue, m_MaxValue, m_DefaultValue, m_Step);
+    private RangeProperties GenerateLabelRange () {
+        return new RangeProperties(m_MinValue, m_MaxValue, m_DefaultValue, m_Step);
     }
 
     protected override float toD (float value) {
