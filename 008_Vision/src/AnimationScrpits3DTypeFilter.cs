@@ -30,7 +30,7 @@ public class AnimationScrpits3DTypeFilter : RectMonoBehaviour
         InitIfNotInit();
         ds.ClearAlreadyDisplay();
         // An empty type string is the all-types filter.
-        Toggle global = (Toggle)DrawFilter("", "全部动画");
+        Toggle global = DrawFilter("", "全部动画");
         //绘制类型过滤器
         for (int i = 0, c = animationTypies.Count; i < c; i++)
         {

@@ -107,7 +107,7 @@ public class CharacterHeadTrace : MonoBehaviour
             TalbevikDebug.LogError("对话气泡预制体不存在: " + content.data.dialogID);
             return null;
         }
-        var go = Instantiate(prefab, rect ? (Transform)rect : transform);
+        var go = Instantiate(prefab, rect ? rect : transform);
         go.name = role ? role.name + "_dialog" : "dialog";
         var dialog = go.GetComponent<DialogRoleText>();
         dialog.sourceContent = content;

@@ -93,7 +93,7 @@ public class CharacterImportWindow : IVisionWindow
         var targetTextureSize = CharacterPreview.rectTransform.rect.size;
         RuntimePreviewGenerator.TransparentBackground = true;
         // The preview is rendered at the RawImage's current rect size in pixels.
-        CharacterPreview.texture = (Texture)RuntimePreviewGenerator.GenerateModelPreview(CharPrefab.transform, (int)targetTextureSize.x, (int)targetTextureSize.y, false);
+        CharacterPreview.texture = RuntimePreviewGenerator.GenerateModelPreview(CharPrefab.transform, (int)targetTextureSize.x, (int)targetTextureSize.y, false);
     }
 
     public void Open(CharacterObject ch)

@@ -483,7 +483,7 @@ public class Editor3D_RolePath : editorbase, ICursorDescriptionDriver
 
         Renderer.DrawGrey(reference);
 
-        VisionEditor.Editor.SetEditor((IEditor)Renderer);
+        VisionEditor.Editor.SetEditor(Renderer);
 
         enable_exit_editor_button();
     }

@@ -203,7 +203,7 @@ public class RoleNavDrawer : MonoBehaviour, Iw2sWorldObjectProvider, IEditor
 
 	internal w2sRoleNavPointAgent FindAgent(RoleNaviPathKey key)
 	{
-		if (((System.Object)navMap != null) && (navMap.ContainsKey(key)))
+		if ((navMap != null) && (navMap.ContainsKey(key)))
 		{
 			return navMap[key];
 		}

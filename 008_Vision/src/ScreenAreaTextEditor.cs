@@ -211,7 +211,7 @@ public class ScreenAreaTextEditor : RectMonoBehaviour,IPointerEnterHandler,IPoin
             print(caret);
             return;
         }
-        RectTransform rect = ((Graphic)caret).rectTransform;
+        RectTransform rect = caret.rectTransform;
         rect.SetParent(Input.transform);
         rect.anchorMin = Vector2.zero;
         rect.anchorMax = Vector2.one;

@@ -25,14 +25,14 @@ internal class w2sResourcesFactoryDefault : ScriptableObject, Iw2sResourcesFacto
         if (pool.Count > 0) {
             // A pooled object is enabled again before it is handed out; a fresh clone is not,
             // since it starts enabled.
-            var screenObject = pool.Pop() as Iw2sScreenObject;
+            var screenObject = pool.Pop();
             screenObject.Enable();
             return screenObject;
         } else {
             if (Prefabs != null) {
                 for (int i = 0; i < Prefabs.Length; ++i) {
                     if (Prefabs[i].type.Equals(type)) {
-                        return Clone(Prefabs[i].prefab) as Iw2sScreenObject;
+                        return Clone(Prefabs[i].prefab);
                     }
                 }
             }

@@ -157,7 +157,7 @@ namespace Vision.RRRP
                 foreach (var file in files)
                 {
                     ++progress;
-                    loghandle?.Invoke(file.FullName, progress/(float)files.Count);
+                    loghandle?.Invoke(file.FullName, progress/files.Count);
                     if (file.Exists)
                     {
                         var item = RRDItem.CreateFromFile(file, rootDir);
