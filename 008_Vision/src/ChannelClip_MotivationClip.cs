@@ -23,8 +23,7 @@ public class ChannelClip_MotivationClip : TimeChannelClip
     {
         // Progress is 0 to 1 across the clip, for example Start 2, Length 4, time 3 gives 0.25.
         var progress = Mathf.Clamp01((time - Start) / Length);
-        var result = new TransformSnap();
-        return result;
+        return new TransformSnap();
     }
 }
 

@@ -110,8 +110,7 @@ public class DownloadHelper : MonoBehaviour
 				var catStr = client.DownloadString(url);
 				Thread.Sleep(10);
 				var list = JsonMapper.ToObject<List<CategoryItem>>(catStr);
-				var tmp = new Category() { items = list.ToArray() };
-				return tmp;
+				return new Category() { items = list.ToArray() };
 			}
 			catch (System.Net.WebException e) {
 				Debug.LogError("网络错误：" + e.Status);

@@ -399,8 +399,7 @@ internal static class Global
     {
         internal static _ProgramSetting GetDefaultPage()
         {
-            var obj = new _ProgramSetting();
-            return obj;
+            return new _ProgramSetting();
         }
     }
 

@@ -196,9 +196,7 @@ public class RoleNavDrawer : MonoBehaviour, Iw2sWorldObjectProvider, IEditor
 
 		navMap.Values.CopyTo(agents, 0);
 
-		Iw2sWorldObject[] array = agents;
-
-		return array;
+		return agents;
 	}
 
 	internal w2sRoleNavPointAgent FindAgent(RoleNaviPathKey key)

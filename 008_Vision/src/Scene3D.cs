@@ -133,8 +133,7 @@ public class VisionObjectTreeViewElement : TreeViewElement
     {
         if (body is TreeElementCanvaslayer)
         {
-            var re = TreeElementCanvaslayer.GetElementsCanvas(body as TreeElementCanvaslayer);
-            return re;
+            return TreeElementCanvaslayer.GetElementsCanvas(body as TreeElementCanvaslayer);
         }
 
         var childList = new List<VisionObjectTreeViewElement>();

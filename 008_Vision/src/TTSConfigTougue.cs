@@ -84,9 +84,7 @@ public class TTSConfigTougue : MonoBehaviour
 
     private int GetSpeechRate()
     {
-        int speechlvm = (int)speech.value;
-
-        return speechlvm;
+        return (int)speech.value;
     }
 
 

@@ -53,8 +53,7 @@ public abstract class TimelineCharacter<T> : TimelineCharacter_ where T : Charac
 	protected static T duplicateItem(T clip)
 	{
 		string tempJson = VisionHelper.ToJson(clip, false);
-		T t = VisionHelper.ToObject<T>(tempJson);
-		return t;
+		return VisionHelper.ToObject<T>(tempJson);
 	}
 
 	protected static int sortItemsByItemTime(CharacterClipRange x, CharacterClipRange y)

@@ -15,7 +15,6 @@ internal class sha_1
             sha = new SHA1CryptoServiceProvider();
         var hash = sha.ComputeHash(data);
         // Produces uppercase hex with no separators, 40 characters for a 20-byte hash.
-        var sha1Code = BitConverter.ToString(hash).Replace("-", "");
-        return sha1Code;
+        return BitConverter.ToString(hash).Replace("-", "");
     }
 }

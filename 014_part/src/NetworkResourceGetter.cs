@@ -10,8 +10,7 @@ public partial class NetworkResourceGetter : IDataLoader
         // Blocks the calling thread until the whole download finishes, and network errors are
         // thrown as WebException.
         WebClient client = new WebClient();
-        byte[] datas = client.DownloadData(url);
-        return datas;
+        return client.DownloadData(url);
     }
 
     public NetworkResourceGetter(string url)

@@ -14,8 +14,7 @@ internal static class InternalTools
             sha = new SHA1CryptoServiceProvider();
         byte[] _sha_byteData = sha.ComputeHash(data);
         // Hash text is uppercase hex pairs joined by dashes, so all 20 bytes give 59 characters.
-        string _sha_strData = BitConverter.ToString(_sha_byteData);
-        return _sha_strData;
+        return BitConverter.ToString(_sha_byteData);
     }
 
     public static FileType GetFileTypeByFileName(string fileName)

@@ -71,8 +71,7 @@ namespace Talbevik.Graphic3D
                 // finds a hit and returns its index in the sorted list.
                 Func<Vector3, int> getIndex = (v) =>
                 {
-                    var a = ver_collection.BinarySearch(v);
-                    return a;
+                    return ver_collection.BinarySearch(v);
                 };
 
                 for (int i = 0; i < tri_tmp.Length; i++)
