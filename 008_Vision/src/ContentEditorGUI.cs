@@ -213,7 +213,7 @@ public class ContentEditorGUI : MonoBehaviour, IPointerDownHandler, IDragHandler
         }
         else
         {
-            doubleClickCheckTime = Time.time + 0.5f;
+            doubleClickCheckTime = Time.time + Global.CONST.__SINGLE_DOUBLE_CLICK_TIMESPACING;
             CoroutineHelper.PushCoroutine(singleClickCheck());
         }
 
@@ -223,7 +223,7 @@ public class ContentEditorGUI : MonoBehaviour, IPointerDownHandler, IDragHandler
     {
         // Waits slightly longer than the double-click window so the window has surely expired
         // before giving up.
-        float exittime = Time.time + 0.5f + 0.1f;
+        float exittime = Time.time + Global.CONST.__SINGLE_DOUBLE_CLICK_TIMESPACING + 0.1f;
         while (exittime > Time.time)
         {
             yield return new WaitForEndOfFrame();

@@ -209,7 +209,7 @@ public abstract class TimelineEditorable_Clip : Timeline_Clip, IRecyclable, IPro
 		else
 		{
 			onClick();
-			doubleClickCheckTime = Time.time + 0.5f;
+			doubleClickCheckTime = Time.time + Global.CONST.__SINGLE_DOUBLE_CLICK_TIMESPACING;
 		}
 	}
 

@@ -205,7 +205,7 @@ public partial class VAEditor2D : MonoBehaviour , IMediator
         // Two clicks count as a double click when they are less than 0.5 s apart. lastClickTime is
         // not updated when a double click fires, so a third click within 0.5 s of the first also
         // counts as a double click.
-        if (lastClickTime + 0.5f > Time.time)
+        if (lastClickTime + Global.CONST.__SINGLE_DOUBLE_CLICK_TIMESPACING > Time.time)
         {
             OnDoubleClick();
         }

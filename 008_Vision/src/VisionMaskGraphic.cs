@@ -34,7 +34,7 @@ public class VisionMaskGraphic : MonoBehaviour, IPointerDownHandler, IPointerCli
         if (Vector2.Distance(pointerDownPosition, eventData.position) > 4)
             return;
         float doubleClickDeadline = waitDoubleClickTimer;
-        waitDoubleClickTimer = Time.time + 0.5f;
+        waitDoubleClickTimer = Time.time + Global.CONST.__SINGLE_DOUBLE_CLICK_TIMESPACING;
         VAEditor2D.TrySelectNull();
         // Only a release within 0.5 s of the press selects by raycast; a second click within 0.5 s
         // and 3 pixels of the last one is treated as a double click and does not select.

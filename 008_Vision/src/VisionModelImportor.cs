@@ -143,7 +143,7 @@ public partial class VisionModelImportor : IVisionWindow
         Camera cameraRaw = publicCamera.AddComponent<Camera>();
         cameraRaw.clearFlags = CameraClearFlags.SolidColor;
         // Only layer 26 is rendered, the layer the preview model is put on.
-        cameraRaw.cullingMask = LayerMask.GetMask(LayerMask.LayerToName(26));
+        cameraRaw.cullingMask = LayerMask.GetMask(LayerMask.LayerToName(Global.CONST.__LAYER_INVISIBLE_PREVIEW));
         publicCamera.transform.SetParent(transform);
         var previewRect = previewImage.rectTransform.rect;
         // The render texture is sized to match the preview image rect in whole pixels.
@@ -307,7 +307,7 @@ public partial class VisionModelImportor : IVisionWindow
 
         GameObject layerObject = new GameObject(reference);
         layerObject.transform.SetParent(VAEditor.Scene.Root.Root.transform);
-        var layer = 26;
+        var layer = Global.CONST.__LAYER_INVISIBLE_PREVIEW;
         // A single mesh goes on the root object; several meshes each get a child on layer 26.
         if (meshCount == 1)
         {
