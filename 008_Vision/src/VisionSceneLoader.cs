@@ -4,7 +4,6 @@ using TalbevikCor.FileAgent;
 
 /// <summary>
 /// 场景包 (.vscene, zip) 的加载器. 元数据里的 CustomLoader 是它的类型名, SaveAndLoad 据此创建它.
-/// (VisionSceneLoader.cs 里是按扩展名挑选元数据读取器的 MetaLoader, 所以本类放在这个文件.)
 /// </summary>
 public class VisionSceneLoader : IProjectLoader
 {
