@@ -14,14 +14,14 @@ public class EditorFinishedButtonTests
         {
             EditorFinishedButton.Disable();
             Assert.False(button.interactable);
-            Jobs5.Kit.Frames(1);
+            FrameKit.Frames(1);
             Assert.False(button.interactable);
-            Jobs5.Kit.Frames(1);
+            FrameKit.Frames(1);
             Assert.True(button.interactable);
         }
         finally
         {
-            Jobs5.Kit.Destroy(button);
+            FrameKit.Destroy(button);
         }
     }
 }

@@ -26,7 +26,7 @@ public class PlayerTimelineTests : IDisposable
         File.WriteAllText(file, "{\"Config\":{\"maxCaptureLength\":10}}");
         new FileHandlerMDProject().Generate(file);
         // the editor's start makes the particle manager the player registers with
-        Jobs2Kit.PrepareProject();
+        EditorMainKit.PrepareProject();
         Player.Setting.RealTime = false;
         Player.ElapseSpeed = 1;
         UiKit.Call(typeof(Player), "RegisterObject", track);

@@ -1,19 +1,16 @@
 using Obsolute;
 using Xunit;
 
-namespace Jobs10
+[Collection("UnityEngine loop")]
+public class ConverterChoiceTests
 {
-    [Collection("UnityEngine loop")]
-    public class ConverterChoiceTests
+    [Fact]
+    public void OnlyMeshesHaveAConverterWhetherAskedByTypeOrByName()
     {
-        [Fact]
-        public void OnlyMeshesHaveAConverterWhetherAskedByTypeOrByName()
-        {
-            var factory = new AssimpConverterFactory();
-            Assert.IsType<AssimpConverterMesh0>(factory.GetConverter<UnityEngine.Mesh>());
-            Assert.Null(factory.GetConverter<UnityEngine.Texture2D>());
-            Assert.IsType<AssimpConverterMesh0>(factory.GetConverter("Mesh0"));
-            Assert.Null(factory.GetConverter("mesh"));
-        }
+        var factory = new AssimpConverterFactory();
+        Assert.IsType<AssimpConverterMesh0>(factory.GetConverter<UnityEngine.Mesh>());
+        Assert.Null(factory.GetConverter<UnityEngine.Texture2D>());
+        Assert.IsType<AssimpConverterMesh0>(factory.GetConverter("Mesh0"));
+        Assert.Null(factory.GetConverter("mesh"));
     }
 }

@@ -54,8 +54,8 @@ public class SubtitleClipTests
     [Fact]
     public void MovingASubtitleBlockRewritesTheCaptionsTimesAndSavesThem()
     {
-        Jobs2Kit.PutEditorData();
-        Jobs2Kit.PrepareProject();
+        EditorMainKit.PutEditorData();
+        EditorMainKit.PrepareProject();
         var work = new TempWorkCache();
         var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
         try

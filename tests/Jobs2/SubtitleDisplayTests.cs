@@ -8,8 +8,8 @@ public class SubtitleDisplayTests
     [Fact]
     public void TheCaptionUnderThePlayheadIsShownAndTextSubmittedOnAGapBecomesAOneSecondCaption()
     {
-        Jobs2Kit.PrepareProject();
-        Jobs2Kit.PutEditorData();
+        EditorMainKit.PrepareProject();
+        EditorMainKit.PutEditorData();
         var work = new TempWorkCache();
         var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
         try

@@ -7,7 +7,7 @@ public class SubtitleRetimeTests
     [Fact]
     public void ANewCaptionLasts1_2SecondsAndLengtheningOneShiftsTheLaterCaptions()
     {
-        Jobs2Kit.PrepareProject();
+        EditorMainKit.PrepareProject();
         var work = new TempWorkCache();
         var go = new GameObject("[SRT PLAYER]", typeof(RectTransform));
         try

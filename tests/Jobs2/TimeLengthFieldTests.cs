@@ -31,7 +31,7 @@ public class TimeLengthFieldTests
     [Fact]
     public void TypingHoursMinutesSecondsSetsTheMovieLengthAndTheFieldShowsItPadded()
     {
-        Jobs2Kit.PrepareProject();
+        EditorMainKit.PrepareProject();
         var oldLength = Player.CaptureMaxLength;
         var c = TimeBar();
         try
@@ -60,7 +60,7 @@ public class TimeLengthFieldTests
     [Fact]
     public void AColonFormThatDoesNotParseLeavesTheMovieLength()
     {
-        Jobs2Kit.PrepareProject();
+        EditorMainKit.PrepareProject();
         var oldLength = Player.CaptureMaxLength;
         var c = TimeBar();
         try

@@ -7,7 +7,7 @@ public class TimelineScrollTests
     [Fact]
     public void TheTimelineScrollsOnlyLeftAndNoFurtherThanTheMoviesEnd()
     {
-        Jobs2Kit.PrepareProject();
+        EditorMainKit.PrepareProject();
         var oldLength = Player.CaptureMaxLength;
         var offset = new GameObject("offset").AddComponent<TimelineGUIOffset>();
         float heard = 1;

@@ -3,116 +3,113 @@ using UnityEngine.UI;
 using Vision.MovieDirector;
 using Xunit;
 
-namespace Jobs5
+[Collection("UnityEngine loop")]
+public class ScreenObjectPopupTests
 {
-    [Collection("UnityEngine loop")]
-    public class ScreenObjectPopupTests
+    // the 2D editor whose selection the pop-ups act on, kept inactive (its start needs the editor scene)
+    static GameObject Editor2D()
     {
-        // the 2D editor whose selection the pop-ups act on, kept inactive (its start needs the editor scene)
-        static GameObject Editor2D()
-        {
-            var go = new GameObject("2d editor");
-            go.SetActive(false);
-            UiKit.Set(typeof(VAEditor2D), "<singleton>k__BackingField", go.AddComponent<VAEditor2D>());
-            return go;
-        }
+        var go = new GameObject("2d editor");
+        go.SetActive(false);
+        UiKit.Set(typeof(VAEditor2D), "<singleton>k__BackingField", go.AddComponent<VAEditor2D>());
+        return go;
+    }
 
-        static TextItem[] Items(GameObject screen, int count)
-        {
-            var items = new TextItem[count];
-            for (int i = 0; i < count; i++) items[i] = UiKit.Add<TextItem>("item " + i, screen);
-            return items;
-        }
+    static TextItem[] Items(GameObject screen, int count)
+    {
+        var items = new TextItem[count];
+        for (int i = 0; i < count; i++) items[i] = UiKit.Add<TextItem>("item " + i, screen);
+        return items;
+    }
 
-        static void Cleanup(params GameObject[] gos)
+    static void Cleanup(params GameObject[] gos)
+    {
+        Selection.Clear();
+        UiKit.Set(typeof(VAEditor2D), "<singleton>k__BackingField", null);
+        foreach (var go in gos) Object.DestroyImmediate(go);
+    }
+
+    [Fact]
+    public void TheLayerButtonsMoveTheSelectionInDrawingOrderAndDisableTheMovesPastAnEnd()
+    {
+        var editor = Editor2D();
+        var screen = new GameObject("screen", typeof(RectTransform));
+        screen.SetActive(false);
+        var items = Items(screen, 3);
+        var pop = UiKit.Add<PropertyPop_LayerControl>("layer pop");
+        var top = FrameKit.Put<Button>(pop, "top");
+        var topMost = FrameKit.Put<Button>(pop, "topMost");
+        var low = FrameKit.Put<Button>(pop, "low");
+        var lowMost = FrameKit.Put<Button>(pop, "lowMost");
+        try
         {
+            FrameKit.Frames();
+            Selection.Select(items[1]);
+            top.onClick.Invoke();
+            FrameKit.Frames();
+            Assert.Equal(2, items[1].transform.GetSiblingIndex());
+            Assert.False(top.interactable);
+            Assert.False(topMost.interactable);
+            Assert.True(low.interactable);
+
+            lowMost.onClick.Invoke();
+            FrameKit.Frames();
+            Assert.Equal(0, items[1].transform.GetSiblingIndex());
+            Assert.False(lowMost.interactable);
+            Assert.True(topMost.interactable);
+
+            // two objects sent to the back keep their order between them
             Selection.Clear();
-            UiKit.Set(typeof(VAEditor2D), "<singleton>k__BackingField", null);
-            foreach (var go in gos) Object.DestroyImmediate(go);
+            Selection.Select(items[0]);
+            Selection.Select(items[2]);
+            lowMost.onClick.Invoke();
+            Assert.Equal(new[] { items[0], items[2], items[1] }, screen.GetComponentsInChildren<TextItem>(true));
+
+            Selection.Clear();
+            FrameKit.Frames();
+            Assert.False(top.interactable || topMost.interactable || low.interactable || lowMost.interactable);
         }
-
-        [Fact]
-        public void TheLayerButtonsMoveTheSelectionInDrawingOrderAndDisableTheMovesPastAnEnd()
+        finally
         {
-            var editor = Editor2D();
-            var screen = new GameObject("screen", typeof(RectTransform));
-            screen.SetActive(false);
-            var items = Items(screen, 3);
-            var pop = UiKit.Add<PropertyPop_LayerControl>("layer pop");
-            var top = Kit.Put<Button>(pop, "top");
-            var topMost = Kit.Put<Button>(pop, "topMost");
-            var low = Kit.Put<Button>(pop, "low");
-            var lowMost = Kit.Put<Button>(pop, "lowMost");
-            try
-            {
-                Kit.Frames();
-                Selection.Select(items[1]);
-                top.onClick.Invoke();
-                Kit.Frames();
-                Assert.Equal(2, items[1].transform.GetSiblingIndex());
-                Assert.False(top.interactable);
-                Assert.False(topMost.interactable);
-                Assert.True(low.interactable);
-
-                lowMost.onClick.Invoke();
-                Kit.Frames();
-                Assert.Equal(0, items[1].transform.GetSiblingIndex());
-                Assert.False(lowMost.interactable);
-                Assert.True(topMost.interactable);
-
-                // two objects sent to the back keep their order between them
-                Selection.Clear();
-                Selection.Select(items[0]);
-                Selection.Select(items[2]);
-                lowMost.onClick.Invoke();
-                Assert.Equal(new[] { items[0], items[2], items[1] }, screen.GetComponentsInChildren<TextItem>(true));
-
-                Selection.Clear();
-                Kit.Frames();
-                Assert.False(top.interactable || topMost.interactable || low.interactable || lowMost.interactable);
-            }
-            finally
-            {
-                Cleanup(pop.gameObject, screen, editor);
-            }
+            Cleanup(pop.gameObject, screen, editor);
         }
+    }
 
-        [Fact]
-        public void ATypedAngleIsFoldedIntoHalfATurnAndFlippingTwoObjectsMirrorsThemAboutTheirCentre()
+    [Fact]
+    public void ATypedAngleIsFoldedIntoHalfATurnAndFlippingTwoObjectsMirrorsThemAboutTheirCentre()
+    {
+        var editor = Editor2D();
+        var screen = new GameObject("screen", typeof(RectTransform));
+        screen.SetActive(false);
+        var items = Items(screen, 2);
+        var pop = UiKit.Add<PropertyPop_RotateControl>("rotate pop");
+        UiKit.Add<UserDetectable>("body", pop.gameObject);
+        var slider = FrameKit.Put<Slider>(pop, "rotationSlider");
+        slider.minValue = -180;
+        slider.maxValue = 180;
+        var field = FrameKit.Put<GaldaNixDrawer_NumberField>(pop, "rotationField");
+        var flip = FrameKit.Put<Button>(pop, "horizonFlip");
+        FrameKit.Put<Button>(pop, "verticalFlip");
+        try
         {
-            var editor = Editor2D();
-            var screen = new GameObject("screen", typeof(RectTransform));
-            screen.SetActive(false);
-            var items = Items(screen, 2);
-            var pop = UiKit.Add<PropertyPop_RotateControl>("rotate pop");
-            UiKit.Add<UserDetectable>("body", pop.gameObject);
-            var slider = Kit.Put<Slider>(pop, "rotationSlider");
-            slider.minValue = -180;
-            slider.maxValue = 180;
-            var field = Kit.Put<GaldaNixDrawer_NumberField>(pop, "rotationField");
-            var flip = Kit.Put<Button>(pop, "horizonFlip");
-            Kit.Put<Button>(pop, "verticalFlip");
-            try
-            {
-                Kit.Frames();
-                Selection.Select(items[0]);
-                field.Value = -190;
-                Assert.Equal(170f, slider.value);
-                Kit.Frames();
-                Assert.Equal(170f, items[0].transform.localEulerAngles.z, 3);
-                Assert.Equal(170f, field.Value, 3);
+            FrameKit.Frames();
+            Selection.Select(items[0]);
+            field.Value = -190;
+            Assert.Equal(170f, slider.value);
+            FrameKit.Frames();
+            Assert.Equal(170f, items[0].transform.localEulerAngles.z, 3);
+            Assert.Equal(170f, field.Value, 3);
 
-                items[0].Rect.anchoredPosition = new Vector2(0, 5);
-                items[1].Rect.anchoredPosition = new Vector2(100, 7);
-                Selection.Select(items[1]);
-                flip.onClick.Invoke();
-                Assert.Equal(new Vector2(100, 5), items[0].Rect.anchoredPosition);
-                Assert.Equal(new Vector2(0, 7), items[1].Rect.anchoredPosition);
-            }
-            finally
-            {
-                Cleanup(pop.gameObject, screen, editor);
-            }
+            items[0].Rect.anchoredPosition = new Vector2(0, 5);
+            items[1].Rect.anchoredPosition = new Vector2(100, 7);
+            Selection.Select(items[1]);
+            flip.onClick.Invoke();
+            Assert.Equal(new Vector2(100, 5), items[0].Rect.anchoredPosition);
+            Assert.Equal(new Vector2(0, 7), items[1].Rect.anchoredPosition);
+        }
+        finally
+        {
+            Cleanup(pop.gameObject, screen, editor);
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Reflection;
 using Vision.MovieDirector;
 
 // What Editor.Main does before the editor's parts run.
-static class Jobs2Kit
+static class EditorMainKit
 {
     // Editor.Main's ProjectPrepare: the player's first use needs the particle manager.
     public static void PrepareProject()

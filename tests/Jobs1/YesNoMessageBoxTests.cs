@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 [Collection("UnityEngine loop")]
-public class MessageBoxTests
+public class YesNoMessageBoxTests
 {
     static T Box<T>(UnityWindowManage mask, out Button ok, out Button cancel) where T : MessageBox_YesNo
     {
