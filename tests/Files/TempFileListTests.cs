@@ -7,7 +7,7 @@ public class TempFileListTests
     [Fact]
     public void AFolderListsItsFoldersAndFilesWithNamesRelativeToTheListedRoot()
     {
-        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs3_" + Path.GetRandomFileName()));
+        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tempfilelist_" + Path.GetRandomFileName()));
         Directory.CreateDirectory(Path.Combine(dir.FullName, "shots"));
         File.WriteAllText(Path.Combine(dir.FullName, "shots", "take.v2.png"), "");
         try

@@ -44,7 +44,7 @@ public class FontTests
         var database = typeof(objectDao).GetField("Database", Hidden);
         var before = database.GetValue(null);
         var cwd = Environment.CurrentDirectory;
-        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs4_" + Path.GetRandomFileName())).FullName;
+        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "fonts_" + Path.GetRandomFileName())).FullName;
         objectDao dao;
         Environment.CurrentDirectory = dir;
         try { dao = new objectDao(); }

@@ -10,7 +10,7 @@ public class TextFontChoiceTests
     public void ChoosingAFontFileBuildsOneDynamicFontAssetPerFileNamedForDisplayAndFallingBackToTheDefault()
     {
         EditorAssets.Put();
-        var file = Path.Combine(Path.GetTempPath(), "jobs6_" + Path.GetRandomFileName() + ".ttf");
+        var file = Path.Combine(Path.GetTempPath(), "fontchoice_" + Path.GetRandomFileName() + ".ttf");
         File.WriteAllText(file, "not really a font");
         var text = UiKit.Add<TextMeshProUGUI>("title");
         try

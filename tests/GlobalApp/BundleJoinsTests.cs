@@ -11,7 +11,7 @@ public class BundleJoinsTests
     static void InDownloads(Action<string> run)
     {
         string cwd = Environment.CurrentDirectory;
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs24_" + Path.GetRandomFileName())).FullName;
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bundles_" + Path.GetRandomFileName())).FullName;
         Directory.CreateDirectory(Path.Combine(dir, "Download"));
         Environment.CurrentDirectory = dir;
         try { run(Path.Combine(dir, "Download")); }

@@ -15,7 +15,7 @@ public class ViewBarEntryTests
         var bar = new GameObject("view bar", typeof(RectTransform));
         int ran = 0;
         var events = UiKit.Type("Global").GetProperty("Event", BindingFlags.Public | BindingFlags.Static).GetValue(null);
-        UiKit.Call(events, "AddEvent", "jobs7-camera-view", (System.Action)(() => ran++));
+        UiKit.Call(events, "AddEvent", "view-bar-camera-view", (System.Action)(() => ran++));
         try
         {
             managerObject.SetActive(false);
@@ -28,7 +28,7 @@ public class ViewBarEntryTests
             UiKit.Set(entry, "txtComponent", label);
             UiKit.Set(entry, "icon", UiKit.Add<Image>("icon", entry.gameObject));
 
-            entry.SetItem(new EditorView { ButtonName = "镜头编辑", Icon = "no-such-icon", ViewType = EditorViewState.CameraEditor, ActiveCallback = "jobs7-camera-view" });
+            entry.SetItem(new EditorView { ButtonName = "镜头编辑", Icon = "no-such-icon", ViewType = EditorViewState.CameraEditor, ActiveCallback = "view-bar-camera-view" });
             Assert.Equal(0, entry.transform.GetSiblingIndex());
             Assert.Equal("镜头编辑", label.text);
             Assert.Same(group, toggle.group);
@@ -44,7 +44,7 @@ public class ViewBarEntryTests
         {
             UiKit.Call(typeof(EditorViewManager), "SetActiveState", state);
             UiKit.Set(typeof(EditorViewManager), "instance", null);
-            UiKit.Call(events, "RemoveEvent", "jobs7-camera-view");
+            UiKit.Call(events, "RemoveEvent", "view-bar-camera-view");
             Object.DestroyImmediate(bar);
             Object.DestroyImmediate(managerObject);
         }

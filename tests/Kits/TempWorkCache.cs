@@ -9,7 +9,7 @@ sealed class TempWorkCache : IDisposable
 {
     static readonly FieldInfo field = typeof(Editor.CacheMgr).GetField("m_cache", BindingFlags.NonPublic | BindingFlags.Static);
 
-    public readonly string Dir = Path.Combine(Path.GetTempPath(), "jobs3_" + Path.GetRandomFileName());
+    public readonly string Dir = Path.Combine(Path.GetTempPath(), "workcache_" + Path.GetRandomFileName());
     public readonly WorkCache Cache;
 
     public TempWorkCache()

@@ -11,7 +11,7 @@ public class LocalResourcesTests
     public void TheLocalProviderMakesItsFoldersAndOffersTheCutsOfEachTextureSheet()
     {
         var old = UiKit.Get(typeof(LocalResourcesProvider), "directory");
-        var dir = Path.Combine(Path.GetTempPath(), "jobs3_" + Path.GetRandomFileName()) + "/";
+        var dir = Path.Combine(Path.GetTempPath(), "localresources_" + Path.GetRandomFileName()) + "/";
         var textures = Directory.CreateDirectory(dir + "Textures/walls").FullName;
         using (var bmp = new Bitmap(4, 2))
             bmp.Save(Path.Combine(textures, "brick.png"), System.Drawing.Imaging.ImageFormat.Png);
@@ -45,7 +45,7 @@ public class LocalResourcesTests
     public void TheLocalProviderStartsOnADataFolderWithoutTextures()
     {
         var old = UiKit.Get(typeof(LocalResourcesProvider), "directory");
-        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs3_" + Path.GetRandomFileName())).FullName + "/";
+        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "localresources_" + Path.GetRandomFileName())).FullName + "/";
         UiKit.Set(typeof(LocalResourcesProvider), "directory", dir);
         try
         {

@@ -8,7 +8,7 @@ using Xunit;
 
 public class CharacterJobTests
 {
-    // Job 7 from the started editor: a made character bundle imported, a motion given with the animations window's
+    // From the started editor: a made character bundle imported, a motion given with the animations window's
     // OK, a dialog added, an emotion chosen from the emotion track's menu, a path of two clicks on the ground ended by Space.
     [Fact]
     public void ACharacterIsImportedAndGivenAMotionADialogAnEmotionAndAPath()

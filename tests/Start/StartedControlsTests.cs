@@ -49,7 +49,7 @@ public class StartedControlsTests
     [Fact]
     public void ANewLayersTextTakesAFontFromItsRowKeptThroughASave()
     {
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs25_" + Path.GetRandomFileName())).FullName, cwd = Environment.CurrentDirectory;
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "startedcontrols_" + Path.GetRandomFileName())).FullName, cwd = Environment.CurrentDirectory;
         Directory.CreateDirectory(Path.Combine(dir, "Data_RT", "Fonts"));
         File.WriteAllBytes(Path.Combine(dir, "Data_RT", "Fonts", "楷体.ttf"), new byte[] { 1, 2, 3, 4 });
         Environment.CurrentDirectory = dir;

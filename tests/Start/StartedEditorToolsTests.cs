@@ -54,7 +54,7 @@ public class StartedEditorToolsTests
     [Fact]
     public void AClickOnARowOfTheObjectsListSelectsIt()
     {
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs29_" + Path.GetRandomFileName())).FullName;
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "editortools_" + Path.GetRandomFileName())).FullName;
         try
         {
             Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "rows a b, properties hidden", "b selected", "a locked" },

@@ -15,7 +15,7 @@ public class StartedJoinsTests
 
     static string[] InFolder(Func<Probe, string, string[]> run)
     {
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs24_" + Path.GetRandomFileName())).FullName;
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "startedjoins_" + Path.GetRandomFileName())).FullName;
         string cwd = Environment.CurrentDirectory;
         Environment.CurrentDirectory = dir;
         try { return StartTests.InOwnDomain<Probe>(probe => run(probe, dir)); }

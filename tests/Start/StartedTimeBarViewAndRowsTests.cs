@@ -13,7 +13,7 @@ public class StartedTimeBarViewAndRowsTests
     [Fact]
     public void TheLengthTypedInTheTimeBarIsTheOutputsLength()
     {
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs27_" + Path.GetRandomFileName())).FullName;
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "timebar_" + Path.GetRandomFileName())).FullName;
         try
         {
             Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "00:00:30", "00:00:05", "progress shown", "125 frames captured" },
@@ -27,7 +27,7 @@ public class StartedTimeBarViewAndRowsTests
     [Fact]
     public void TheViewsDropdownSetsItsRenderSizeAndTheRowsStackAndScroll()
     {
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs27_" + Path.GetRandomFileName())).FullName;
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "timebar_" + Path.GetRandomFileName())).FullName;
         try
         {
             Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "1920x1080", "800x450 (800.00, 450.00)", "rows at -100 -200", "rows at 20 -80" },

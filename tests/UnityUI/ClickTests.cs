@@ -11,7 +11,7 @@ public class ClickTests
     class Clicks : IMediator
     {
         public List<string> heard = new List<string>();
-        public string mediatorName { get; set; } = "jobs1 clicks";
+        public string mediatorName { get; set; } = "pointer clicks";
         public string[] listNotificationInterests() => new[] { "click", "double click" };
         public void HandleNotification(Notification n) => heard.Add(n.name);
         public void SendNotification(string name, object data) { }

@@ -10,7 +10,7 @@ public class VideoOutputFileTests
         Assert.Null(VideoOutputManager.CreateUtil(out string error));
         Assert.Equal("无法找到渲染组件,并且无法创建新的渲染实例", error);
 
-        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs3_" + Path.GetRandomFileName())).FullName;
+        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "videooutput_" + Path.GetRandomFileName())).FullName;
         try
         {
             var args = new object[] { Path.Combine(dir, "take.mp4") };

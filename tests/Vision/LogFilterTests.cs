@@ -12,7 +12,7 @@ public class LogFilterTests
     {
         var old = Environment.CurrentDirectory;
         var state = VisionApp.AppState;
-        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs10_" + Path.GetRandomFileName())).FullName;
+        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "logfilter_" + Path.GetRandomFileName())).FullName;
         Environment.CurrentDirectory = dir;
         Application.LogCallback hook = null;
         try

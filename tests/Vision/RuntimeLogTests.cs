@@ -12,7 +12,7 @@ public class RuntimeLogTests
     public void TheShortLogKeepsEveryMessageAndTheFullLogOnlyErrorsWithTheirStack()
     {
         var old = Environment.CurrentDirectory;
-        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "jobs3_" + Path.GetRandomFileName())).FullName;
+        var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "runtimelog_" + Path.GetRandomFileName())).FullName;
         Environment.CurrentDirectory = dir;
         try
         {
