@@ -30,25 +30,31 @@ public class VisionImportorTrilibSilence : VisionImportorBase
         // progress reaches 1.
         var openedStream = File.OpenRead(filename);
         
+        // Completion, or a failure with null: the counter drops, the callback gets the root
+        // object, and the stream is released.
+        var onFinished = new Action<GameObject>((root) =>
+        {
+            this.loading -= 1;
+            if (loading == 0) {
+                Vision.MovieDirector.Editor.Utility.ClearProgressBar();
+            }
+            callback?.Invoke(root);
+
+            // Disposal waits 0.25 s so the loader can finish touching the stream after the
+            // final progress report.
+            TalbevikCor.Unity.CoroutineHelper.DoInLater(() =>
+            {
+            openedStream.Dispose();
+            }, 0.25f);
+        });
+
         var onProgress = new Action<AssetLoaderContext, float>((content, progress) =>
         {
             Vision.MovieDirector.Editor.Utility.DisplayProgressBar("导入模型中...", title, progress);
-            // Progress 1 is treated as completion: the counter drops, the callback gets the root
-            // object, and the stream is released.
+            // Progress 1 is treated as completion.
             if (progress == 1)
             {
-                this.loading -= 1;
-                if (loading == 0) {
-                    Vision.MovieDirector.Editor.Utility.ClearProgressBar();
-                }
-                callback?.Invoke(content.RootGameObject);
-
-                // Disposal waits 0.25 s so the loader can finish touching the stream after the
-                // final progress report.
-                TalbevikCor.Unity.CoroutineHelper.DoInLater(() =>
-                {
-                openedStream.Dispose();
-                }, 0.25f);
+                onFinished(content.RootGameObject);
             }
         });
 
@@ -58,16 +64,7 @@ public class VisionImportorTrilibSilence : VisionImportorBase
         });
         var loadAssetError = new Action<IContextualizedError>((obj) => {
             TalbevikDebug.LogError($"load asset error {obj?.Context}");
-            this.loading -= 1;
-            if (loading == 0) {
-                Vision.MovieDirector.Editor.Utility.ClearProgressBar();
-            }
-            callback?.Invoke(null);
-
-            TalbevikCor.Unity.CoroutineHelper.DoInLater(() =>
-            {
-            openedStream.Dispose();
-            }, 0.25f);
+            onFinished(null);
         });
 
         // Zip archives go through the zip loader; any other type is loaded directly, named as
