@@ -365,8 +365,7 @@ public static class AudioClipUtil
     /// <param name="callBack"></param>
     public static void CreateAudio(string fileName, Action<VisionAudioClip> callBack, Func<string> altText = null)
     {
-        // A missing file reports null at once; ffmpeg failures after the start never call
-        // callBack.
+        // A missing file reports null at once; a failed conversion reports null once ffmpeg ends.
         if (File.Exists(fileName) == false)
         {
             callBack?.Invoke(null);
@@ -471,12 +470,14 @@ public static class AudioClipUtil
                     else
                     {
                         Debug.Log("Unkow exception." + myProcess.ExitCode);
+                        TalbevikCor.Unity.CoroutineHelper.DoInLater(() => callBack?.Invoke(null), 0);
                     }
                 }
                 catch (Exception e)
                 {
                     Debug.LogError("意料之外的错误");
                     Debug.LogError(e.ToString());
+                    TalbevikCor.Unity.CoroutineHelper.DoInLater(() => callBack?.Invoke(null), 0);
                 }
             });
         }

@@ -204,7 +204,9 @@ public class dependenceBundle : IBundleLoader
         AssetBundleCreateRequest ao = AssetBundle.LoadFromFileAsync(path);
         yield return ao;
         while (!ao.isDone) yield return new WaitForEndOfFrame();
-        bundle = ao.assetBundle;
+        // A second load that fails, because the first already loaded this file, keeps that first
+        // bundle.
+        bundle = ao.assetBundle ?? bundle;
         // As with Load, this is set regardless of whether assetBundle is null.
         loaded = true;
         onfinished?.Invoke(this);

@@ -140,7 +140,7 @@ public class CanvasLayerEditor : editorbase
 
     /// <summary>
     /// Deletion is soft and undoable: items are hidden and marked destroyed, and the purge callback
-    /// only destroys objects that are no longer marked.
+    /// only destroys objects that are still marked.
     /// </summary>
     public override bool Delete()
     {
@@ -176,7 +176,7 @@ public class CanvasLayerEditor : editorbase
 
             PurgeCallback ondestroyCallback = new PurgeCallback(delegate (Record record)
             {
-                if (!target.MarkAsDestroyed)
+                if (target && target.MarkAsDestroyed)
                 {
                     GameObject.Destroy(target.gameObject);
                 }

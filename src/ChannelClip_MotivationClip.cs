@@ -11,10 +11,6 @@ public class ChannelClip_MotivationClip : TimeChannelClip
         get{ return m_Speed; }
         set
         {
-            // Zero is never stored; an assignment of zero leaves the previous speed in place.
-            if (value == 0)
-                return;
-                
             m_Speed = value;
         }
     }

@@ -149,8 +149,6 @@ public class ChannelPathKeySamplePropertiesPopup : UserHoveredObject
         {
             // Duration and speed exclude each other: setting one stores zero for the other.
             Motion.Length = value;
-            // Speed ignores an assignment of zero, so the old speed stays stored and is shown
-            // again here.
             Motion.Speed = 0f;
             RunSpeed.text = string.Format("{0} m/s", Motion.Speed.ToString("F"));
         }

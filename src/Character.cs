@@ -581,9 +581,8 @@ public class VisionFileCharacter : VisionFileJsonSerialized
             if (this.m_Datas.ContainsKey(displayName))
             {
                 var l = this.m_Datas[displayName];
-                // Short-circuit: once dirty is true, onFlushCall is skipped for the remaining
-                // modules, so their lists are not refreshed before the Data snapshot is written.
-                dirty = dirty || go.onFlushCall(this, l);
+                // Every module flushes, so each list is refreshed before the Data snapshot is written.
+                dirty = go.onFlushCall(this, l) || dirty;
                 data += go.ComputeVersion();
             }
         }
@@ -919,10 +918,9 @@ internal static class CharacterMotivateHelper
                     var r = del / dur;
                     var npos = (right.position - left.position) * r + left.position;
                     var nrot = left.rotation;
-                    // New keys are appended, not inserted in order, so Keys can be out of time
-                    // order after a cut; start and end read the first and last list entries rather
-                    // than the min or max time.
-                    role.Keys.Add(new RoleNaviPathKey()
+                    // New keys go in before the right key, so Keys stay in time order; start and
+                    // end read the first and last list entries.
+                    role.Keys.Insert(role.Keys.IndexOf(right), new RoleNaviPathKey()
                     {
                         time = value,
                         position = npos,
@@ -932,8 +930,7 @@ internal static class CharacterMotivateHelper
                 }
             }
         };
-        // The end is cut first: role.end reads the last list entry, which a cut appends, while
-        // role.start reads the first entry, which a cut leaves in place.
+        // role.end reads the last list entry and role.start the first.
         if (role.end > end) cuttingHelper(end);
         if (role.start < begin) cuttingHelper(begin);
         // Keys exactly on begin or end are kept, including the ones just added.

@@ -19,13 +19,13 @@ public class GaldaNixDrawer_RangeField : GaldaNixDrawer_MAT_MODULE_FIELD
 	}
 
 	/// <summary>
-	/// The value is set before the range, so the slider clamps it to its old bounds.
+	/// The range is set before the value, so the slider clamps it to its new bounds.
 	/// </summary>
 	public void SetValue(float value , float min , float max)
 	{
+		SetRange(min,max);
 		number.Value = value;
 		slider.value = value;
-		SetRange(min,max);
 	}
 
 	public void SetRange(float min , float max)

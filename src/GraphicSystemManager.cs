@@ -132,8 +132,8 @@ public class GraphicSystemManager
         {
             foreach(var pair in map)
             {
-                // A null entry from a failed load would throw here if reached before a match.
-                if (pair.Value.Equals(texsource))
+                // A null entry from a failed load is passed over.
+                if (Equals(pair.Value, texsource))
                 {
                     key = pair.Key;
                     return true;

@@ -105,13 +105,13 @@ public abstract class TimeLineGUISample : MonoBehaviour
 
 
     /// <summary>
-    /// v true disables the clips; greyMask is turned off whichever value is passed.
+    /// v true shows greyMask and disables the clips.
     /// </summary>
     private void SetGreyMask(bool v)
     {
         if (greyMask)
         {
-            greyMask.enabled = false;
+            greyMask.enabled = v;
         }
 
         var clips = getKnownClips();

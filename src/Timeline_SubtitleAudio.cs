@@ -85,10 +85,14 @@ public class Timeline_SubtitleAudio : TimeLineGUISampleunknow, IVisionAudioSourc
 
     private bool undoDelete(TalbevikCor.Unity.Record record)
     {
-        // Undo puts the file back into the folder and reactivates the lane, then seeks to the
-        // current time so playback picks the clip up again.
+        // Undo puts the file back into the folder, reactivates and registers the lane again, then
+        // seeks to the current time so playback picks the clip up again.
         GetTTSAudioFolder().Add(referenceFile);
         gameObject.SetActive(true);
+        TimelineGUIManager.RegisterTimeline(this);
+        timelines.Add(this);
+        Initial();
+        RestoreConfig();
         Player.Seek(Player.Time.time);
 
         TalbevikDebug.LogWarning("audio undoDelete");
@@ -97,7 +101,8 @@ public class Timeline_SubtitleAudio : TimeLineGUISampleunknow, IVisionAudioSourc
 
     private void purgeDelete(TalbevikCor.Unity.Record record)
     {
-        ;
+        // A lane still deleted when its record leaves the history is destroyed for good.
+        if (this && !gameObject.activeSelf) Destroy(gameObject);
     }
 
     private bool redoDelete(TalbevikCor.Unity.Record record)
@@ -108,10 +113,11 @@ public class Timeline_SubtitleAudio : TimeLineGUISampleunknow, IVisionAudioSourc
         ContentEditor.Singleton.UnEdit();
 
         TimelineGUIManager.UnRegisterTimeline(this);
+        timelines.Remove(this);
+        VisionAudioPlayer.UnRegister(this);
         VAEditor.Editor.GetMainDynamicPropertiesPanel().SetOn();
-        // The GameObject is destroyed here, and undoDelete calls gameObject.SetActive on this same
-        // instance.
-        Destroy(gameObject);
+        // The lane is only hidden, so undoDelete can show this same instance again.
+        gameObject.SetActive(false);
         return true;
     }
 
@@ -189,8 +195,8 @@ public class Timeline_SubtitleAudio : TimeLineGUISampleunknow, IVisionAudioSourc
                 loadedTTSAudio = clip;
                 var clipsample = GetClipAudio();
                 // The clip length is divided by pitch because faster speech plays shorter: a 6 s
-                // clip at pitch 1.5 ends 4 s after its start.
-                clipsample.end = clipsample.start + clip.length / vAudioSource.Pitch;
+                // clip at pitch 1.5 ends 4 s after its start. An empty clip keeps the stored end.
+                if (clip != null) clipsample.end = clipsample.start + clip.length / vAudioSource.Pitch;
 
 
                 ProjectSaver.AppendSourceByFileName(link.originFileName);

@@ -47,4 +47,24 @@ public class AudioFileImportTests
             File.Delete(file);
         }
     }
+
+    [Fact]
+    public void AFileThatFfmpegCannotConvertIsAnsweredWithoutAClip()
+    {
+        string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".mp3");
+        File.WriteAllText(file, "no audio");
+        try
+        {
+            bool answered = false;
+            VisionAudioClip created = null;
+            AudioClipUtil.CreateAudio(file, c => { created = c; answered = true; });
+            UiKit.RunUntil(() => answered);
+            Assert.True(answered);
+            Assert.Null(created);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
 }

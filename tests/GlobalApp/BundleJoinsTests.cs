@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -58,7 +59,7 @@ public class BundleJoinsTests
     }
 
     [Fact]
-    public void ABundleWithoutAManifestIsReportedAndSkippedAndTheOthersLoad()
+    public void ABundleWithoutAManifestIsReportedAndSkippedAndTheOthersLoadAndADependenceAskedForTwiceAtOnceKeepsItsBundle()
     {
         InDownloads(download =>
         {
@@ -76,6 +77,11 @@ public class BundleJoinsTests
                     { "j24a", new Manifest { Dependencies = new[] { "j24x-dependence" } } }
                 }, errors.Add);
                 Assert.Equal(new[] { "not found j24b" }, errors);
+                int answers = 0;
+                manager.AsyncEnableDependende("j24x-dependence", (ok, _) => answers++);
+                manager.AsyncEnableDependende("j24x-dependence", (ok, _) => answers++);
+                EngineLoop.RunUntil(() => answers == 2, 100);
+                Assert.Same(dep, manager.dependences.Single().bundle);
                 Assert.Same(main, manager.LoadBundleByName("j24a"));
                 Assert.True(manager.CheckBundleDependence("j24x-dependence"));
             }

@@ -28,6 +28,10 @@ public class RangeFieldTests
         Assert.Equal(2f, slider.value);
         Assert.Equal(2f, field.Value);
         Assert.Equal(2f, heard[heard.Count - 1]);
+        // a value past the old range, given with its new range, is kept
+        field.SetValue(6, 0, 8);
+        Assert.Equal(6f, field.Value);
+        Assert.Equal(6f, slider.value);
         Object.Destroy(field.gameObject);
     }
 }

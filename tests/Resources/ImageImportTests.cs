@@ -7,7 +7,7 @@ using Xunit;
 public class ImageImportTests
 {
     [Fact]
-    public void AnImportedPictureIsKeyedByItsMd5AndFoundAgainByKeyAndByTexture()
+    public void AnImportedPictureIsKeyedByItsMd5AndFoundAgainByKeyAndByTexturePastAFailedImport()
     {
         var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
         using (var bmp = new System.Drawing.Bitmap(3, 2))
@@ -17,6 +17,8 @@ public class ImageImportTests
         }
         try
         {
+            // an import under a given id whose file is missing fails, and leaves its id behind
+            Assert.Throws<FileNotFoundException>(() => GraphicSystemManager.CreateFrom(file + ".missing", "missing picture"));
             var data = GraphicSystemManager.CreateFrom(file);
             Assert.Equal(new Vector2Int(3, 2), data.OriginSize);
             // each byte in hex without a leading zero

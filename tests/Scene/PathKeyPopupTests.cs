@@ -39,6 +39,8 @@ public class PathKeyPopupTests
             span.onEndEdit.Invoke("-4");
             Assert.Equal(0.01f, segment.Length, 5);
             Assert.StartsWith("0.01", span.text);
+            Assert.Equal(0f, segment.Speed);
+            Assert.Equal("0.00 m/s", speed.text);
 
             // 带单位的文字不是数字: 什么都不改
             span.onEndEdit.Invoke("5.00 s");

@@ -31,9 +31,9 @@ public class RolePathTimingTests
     {
         var path = Walk();
         UiKit.Call(typeof(CharacterMotivate).Assembly.GetType("CharacterMotivateHelper"), "CutTo", path, 3f, 5f);
-        var keys = path.Keys.OrderBy(k => k.time).ToList();
-        Assert.Equal(new[] { 3f, 4f, 5f }, keys.Select(k => k.time));
-        Assert.Equal(new[] { 2f, 4f, 6f }, keys.Select(k => k.position.x));
+        Assert.Equal(new[] { 3f, 4f, 5f }, path.Keys.Select(k => k.time));
+        Assert.Equal(new[] { 2f, 4f, 6f }, path.Keys.Select(k => k.position.x));
+        Assert.Equal((3f, 5f), (path.start, path.end));
     }
 
     [Fact]

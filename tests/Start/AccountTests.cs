@@ -1,14 +1,16 @@
 using UnityEngine.UI;
 using Xunit;
+using ZenFulcrum.EmbeddedBrowser;
 
 public partial class StartTests
 {
-    // Sign-in stays in force from the started editor: Login opens the login window and signs nobody in; with nobody
-    // signed in the TTS button asks for a login instead of opening the TTS window; Logout leaves nobody signed in.
+    // Sign-in stays in force from the started editor: Login opens the login window and signs nobody in, and a
+    // password it remembers is stored encrypted; with nobody signed in the TTS button asks for a login instead of
+    // opening the TTS window; Logout leaves nobody signed in.
     [Fact]
-    public void LoginAndTheTTSButtonOpenTheLoginWindowAndNobodyIsSignedIn()
+    public void LoginAndTheTTSButtonOpenTheLoginWindowAndNobodyIsSignedInAndARememberedPasswordIsEncrypted()
     {
-        Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "login window", "login window", "no TTS window", "signed out" },
+        Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "login window", "password encrypted", "login window", "no TTS window", "signed out" },
             InOwnDomain<StartProbe>(probe => probe.SignIn()));
     }
 
@@ -21,6 +23,13 @@ public partial class StartTests
             VisionGlobalCanvas.Login();
             Frames(5);
             if (VisionGlobalCanvas.LoginWindow.gameObject.activeSelf && EvravelLoginWindow.SigninedUser == null) seen.Add("login window");
+            // the page's "remember the password": kept encrypted, and read back as the page gave it
+            var config = typeof(Vision.MovieDirector.Editor).GetNestedType("Config", System.Reflection.BindingFlags.NonPublic);
+            var stored = (string)UiKit.Call(config, "Read", "atoPwcode");
+            UiKit.Call(VisionGlobalCanvas.LoginWindow, "remenberPasswdCallback", new JSONNode("pa55word"));
+            if (!((string)UiKit.Call(config, "Read", "atoPwcode")).Contains("pa55word") && (string)UiKit.Call(config, "GetLoginPwd") == new JSONNode("pa55word").AsJSON)
+                seen.Add("password encrypted");
+            UiKit.Call(config, "Write", "atoPwcode", stored);
             VisionGlobalCanvas.LoginWindow.Deactive();
             ((Button)UiKit.Get(UnityEngine.Object.FindObjectOfType<FunctionButtons>(), "tts")).onClick.Invoke();
             Frames(5);

@@ -9,14 +9,15 @@ using Xunit;
 public class CharacterJobTests
 {
     // From the started editor: a made character bundle imported, a motion given with the animations window's
-    // OK, a dialog added, an emotion chosen from the emotion track's menu, a path of two clicks on the ground ended by Space.
+    // OK, a dialog added, an emotion chosen from the emotion track's menu, a path of two clicks on the ground ended by Space;
+    // then the character renamed and its file written.
     [Fact]
-    public void ACharacterIsImportedAndGivenAMotionADialogAnEmotionAndAPath()
+    public void ACharacterIsImportedAndGivenAMotionADialogAnEmotionAndAPathAndRenamedItsFileKeepsEveryClip()
     {
         string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".vcab");
         try
         {
-            Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "hero", "wave", "dialogs 1", "smile", "path keys 2" }, StartTests.InOwnDomain<Probe>(probe => probe.Run(file)));
+            Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "hero", "wave", "dialogs 1", "smile", "path keys 2", "renamed, second dialog" }, StartTests.InOwnDomain<Probe>(probe => probe.Run(file)));
         }
         finally
         {
@@ -77,6 +78,13 @@ public class CharacterJobTests
             Input.SetKey(KeyCode.Space, true);
             Frames(1);
             Input.SetKey(KeyCode.Space, false);
+            // a dialog on the track not yet written, the character renamed, and its file written: both in it
+            Frames(5);
+            character.GetModule<CharacterDialogContent>().GetList().Add(new CharacterDialogContent { start = 4, end = 5, text = "bye" });
+            character.name = "heroine";
+            character.ReferenceFile.Flush();
+            string saved = File.ReadAllText(character.ReferenceFile.Path);
+            seen.Add((saved.Contains("heroine") ? "renamed" : "") + (saved.Contains("bye") ? ", second dialog" : ""));
             return Frames(5) ? seen.ToArray() : new[] { error };
         }
     }

@@ -74,6 +74,8 @@ public partial class StartTests
                 if (message == "NOT FONT FILE HERE ") return;
                 // the layer editor's note when a drag selects the dragged image
                 if (message == "请勿使用此方式执行内容选择") return;
+                // a speech lane's note on its delete, and on a file without audio
+                if (message == "Delete was called" || message == "Load an empty audio clip from file" || message.StartsWith("Cannot create an AudioClip")) return;
                 if (type == LogType.Error || type == LogType.Exception) error = error ?? message;
                 else if (message == "Editor started" || message.Contains("Runtime Editor Init Finished")) seen.Add(message.Contains("Runtime") ? "Runtime Editor Init Finished" : message);
             };

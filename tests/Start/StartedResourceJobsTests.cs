@@ -24,7 +24,7 @@ public class StartedResourceJobsTests
     }
 
     [Fact]
-    public void TwoImagesOfTheImagePanelGoOntoTheEditedCanvasLayerWithTheirSizes()
+    public void TwoImagesOfTheImagePanelGoOntoTheEditedCanvasLayerWithTheirSizesAndOneWhoseDeleteIsUndoneStays()
     {
         // this version is current: no update window over the view
         using (var server = new ResourceStandIn("update/version.txt=1.1.8"))
@@ -34,7 +34,7 @@ public class StartedResourceJobsTests
                 Directory.CreateDirectory(Path.Combine(server.Folder, "fsv.image", Path.GetDirectoryName(name)));
                 using (var picture = new System.Drawing.Bitmap(width, height)) picture.Save(Path.Combine(server.Folder, "fsv.image", name + ".png"));
             }
-            Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "椅子 200x150", "男孩 120x80", "moved (40.00, 20.00)" }, StartTests.InOwnDomain<StartTests.StartProbe>(probe => probe.PlaceImages()));
+            Assert.Equal(new[] { "Editor started", "Runtime Editor Init Finished", "椅子 200x150", "男孩 120x80", "moved (40.00, 20.00)", "kept" }, StartTests.InOwnDomain<StartTests.StartProbe>(probe => probe.PlaceImages()));
         }
     }
 
@@ -117,6 +117,19 @@ public partial class StartTests
             image.OnDrag(drag);
             image.OnEndDrag(drag);
             seen.Add("moved " + image.Rect.anchoredPosition);
+            // the moved image deleted by the layer editor, the delete undone with the toolbar, then the other one
+            // deleted: the first stays
+            var layerEditor = VisionEditor.Editor.Get<CanvasLayerEditor>();
+            var selection = (CanvasLayerSelection)UiKit.Get(layerEditor, "selection");
+            selection.objects = new Object[] { image };
+            layerEditor.Delete();
+            Frames(2);
+            ((Button)UiKit.Get(Object.FindObjectOfType<EditorButtons>(), "Undo")).OnPointerClick(UiKit.Pointer());
+            Frames(2);
+            selection.objects = new Object[] { layer.GetComponentsInChildren<VisionImageBehaviour>().Single(i => i != image) };
+            layerEditor.Delete();
+            Frames(2);
+            seen.Add(image != null && image.gameObject.activeSelf ? "kept" : "lost");
             return error == null ? seen.ToArray() : new[] { error };
         }
 

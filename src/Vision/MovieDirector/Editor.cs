@@ -1376,14 +1376,26 @@ namespace Vision.MovieDirector
                 return Read(key_atoLgTk);
             }
 
+            // The remembered password is stored encrypted for the current user (DPAPI); a value
+            // stored before in plain text, or by another user, reads as none.
             internal static string GetLoginPwd()
             {
-                return Read(key_atopwd);
+                string stored = Read(key_atopwd);
+                try
+                {
+                    return string.IsNullOrEmpty(stored) ? stored : System.Text.Encoding.UTF8.GetString(
+                        System.Security.Cryptography.ProtectedData.Unprotect(Convert.FromBase64String(stored), null, System.Security.Cryptography.DataProtectionScope.CurrentUser));
+                }
+                catch (Exception e) when (e is FormatException || e is System.Security.Cryptography.CryptographicException)
+                {
+                    return string.Empty;
+                }
             }
 
             internal static void SetLoginPwd(string pwd)
             {
-                Write(key_atopwd, pwd);
+                Write(key_atopwd, Convert.ToBase64String(System.Security.Cryptography.ProtectedData.Protect(
+                    System.Text.Encoding.UTF8.GetBytes(pwd), null, System.Security.Cryptography.DataProtectionScope.CurrentUser)));
             }
 
         }
