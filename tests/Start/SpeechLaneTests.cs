@@ -6,8 +6,8 @@ using Xunit;
 public partial class StartTests
 {
     // A speech lane of the started editor, made from a result whose file holds no audio: the lane keeps the clip's
-    // length; deleted, the lane hides and leaves the timeline and its
-    // list of speech to mix; its delete undone, it is back on both.
+    // length; deleted, the lane hides and leaves the timeline and its list of speech to mix; its delete undone, it
+    // is back on both.
     [Fact]
     public void ASpeechLaneWithoutItsAudioKeepsItsLengthAndADeleteOfItIsUndone()
     {

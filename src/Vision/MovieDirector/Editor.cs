@@ -22,6 +22,8 @@ using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading.Tasks;
 using TMPro;
 using TriLibCore;
@@ -1383,10 +1385,10 @@ namespace Vision.MovieDirector
                 string stored = Read(key_atopwd);
                 try
                 {
-                    return string.IsNullOrEmpty(stored) ? stored : System.Text.Encoding.UTF8.GetString(
-                        System.Security.Cryptography.ProtectedData.Unprotect(Convert.FromBase64String(stored), null, System.Security.Cryptography.DataProtectionScope.CurrentUser));
+                    return string.IsNullOrEmpty(stored) ? stored : Encoding.UTF8.GetString(
+                        ProtectedData.Unprotect(Convert.FromBase64String(stored), null, DataProtectionScope.CurrentUser));
                 }
-                catch (Exception e) when (e is FormatException || e is System.Security.Cryptography.CryptographicException)
+                catch (Exception e) when (e is FormatException || e is CryptographicException)
                 {
                     return string.Empty;
                 }
@@ -1394,8 +1396,8 @@ namespace Vision.MovieDirector
 
             internal static void SetLoginPwd(string pwd)
             {
-                Write(key_atopwd, Convert.ToBase64String(System.Security.Cryptography.ProtectedData.Protect(
-                    System.Text.Encoding.UTF8.GetBytes(pwd), null, System.Security.Cryptography.DataProtectionScope.CurrentUser)));
+                Write(key_atopwd, Convert.ToBase64String(ProtectedData.Protect(
+                    Encoding.UTF8.GetBytes(pwd), null, DataProtectionScope.CurrentUser)));
             }
 
         }
